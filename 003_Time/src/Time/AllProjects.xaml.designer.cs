@@ -1,0 +1,8 @@
+namespace Time {
+    public partial class AllProjects : BaseContentPage<Project> {
+        
+        public AllProjects() {
+            InitializeComponent();
+        }
+    }
+}

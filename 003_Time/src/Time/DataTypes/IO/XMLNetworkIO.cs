@@ -1,0 +1,9 @@
+namespace TIME.DataTypes.IO
+{
+    public class XMLNetworkIO
+    {
+        public XMLNetworkIO()
+        {
+        }
+    }
+}

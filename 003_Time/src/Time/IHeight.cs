@@ -1,0 +1,9 @@
+namespace Time
+{
+	public interface IHeight
+	{
+		double StatusBarHeight();
+
+		void RateThisApp ();
+	}
+}

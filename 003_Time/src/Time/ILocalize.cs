@@ -1,0 +1,11 @@
+using System.Globalization;
+
+namespace Time
+{
+	public interface ILocalize
+	{
+		CultureInfo GetCurrentCultureInfo();
+
+		void SetLocale();
+	}
+}

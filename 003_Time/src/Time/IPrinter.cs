@@ -1,0 +1,7 @@
+namespace Time
+{
+	public interface IPrinter
+	{
+		bool PrintPdf(string pdfFilePath, int numberPages);
+	}
+}

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace Time
+{
+    public class MyNumberEntry : Entry
+    {
+    }
+}

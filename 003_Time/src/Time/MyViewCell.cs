@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace Time
+{
+    public class MyViewCell : ViewCell
+    {
+        public MyViewCell()
+        {
+
+        }
+    }
+}

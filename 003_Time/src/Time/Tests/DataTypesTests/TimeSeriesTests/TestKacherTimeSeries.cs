@@ -1,0 +1,228 @@
+using System;
+using System.IO;
+using System.Collections.Generic;
+using NUnit.Framework;
+using TIME.DataTypes;
+using TIME.DataTypes.IO;
+using TIME.Core;
+using TIME.Management;
+
+namespace TIME.Tests.DataTypesTests.TimeSeriesTests
+{
+    [TestFixtureAttribute]
+    public class TestKacherTimeSeries
+    {
+        [Test]
+        [Ignore]
+        public void makeTSs()
+        {
+            Kacher.Kacher k = new Kacher.Kacher(100, 300, 100);
+            for (int tsnum = 0; tsnum < 1000 ; tsnum++)
+            {
+                DateTime start = new DateTime(1900, 1, 1);
+                DateTime end = new DateTime(2009, 12, 1);
+                TimeSeries ts = new TimeSeries(start, end, TimeStep.Daily);
+                for (int i = 0; i < ts.count(); i++)
+                {
+                    Random r = new Random();
+                    ts[i] = i * r.Next(1000000);
+                }
+                NonInteractiveIO.save(@"d:\temp\TS\ts_" + tsnum + ".csv", ts);
+                // for memory management
+                ts = null;
+            }
+        }
+
+        [Test]
+        [Ignore("Kacher being introduced by Alex")]
+        public void Ross11()
+        {
+            List<String> choosers = new List<String>();
+            choosers.Add("Amnesia");
+
+            for (int l = 0; l < choosers.Count; l++)
+            {
+                // Do our thing
+                switch (choosers[l])
+                {
+                    case "Kacher":
+                        Kacher.Kacher kacher = new Kacher.Kacher(100, 300, 100);
+                        break;
+                    case "Amnesia":
+                        TimeSeries.DefaultStateType = TimeSeries.TimeSeriesStateType.AmnesiaTimeSeries;
+                        break;
+                }
+
+                DateTime plusTime = DateTime.Now;
+                int loopcount = 10;
+
+                // Get the list of timeseries to add.
+                DirectoryInfo dinfo = new DirectoryInfo(@"D:\temp\TS");
+                FileInfo[] finfo = dinfo.GetFiles();
+
+                int k = 0;
+                TimeSeries[] alltimes = new TimeSeries[dinfo.GetFiles().Length * loopcount];
+                for (int j = 0; j < loopcount; j++)
+                    foreach (FileInfo f in dinfo.GetFiles())
+                    {
+                        TimeSeries loaded = NonInteractiveIO.loadSingleTimeSeries(f.FullName);
+                        alltimes[k] = loaded;
+                        k++;
+                        loaded = null;
+                    }
+
+                // Add
+                TimeSeries accum = new TimeSeries(alltimes[0]);
+                for (int i = 0; i < alltimes[0].count(); i++)
+                {
+                    double tempsum = 0;
+                    for (int j = 0; j < alltimes.Length; j++)
+                    {
+                        tempsum += alltimes[j][i];
+                    }
+                    accum[i] = tempsum;
+                }
+
+                // Finished
+                DateTime mintus = DateTime.Now;
+                TimeSpan ts = new TimeSpan();
+                ts = mintus - plusTime;
+            }
+        }
+        
+        [Test]
+        [Ignore]
+        public void KacherTest1()
+        {
+            Kacher.Kacher k = new Kacher.Kacher(100, 300, 100);
+            DateTime start = new DateTime(1992, 1, 1);
+            DateTime end = new DateTime(1992, 12, 31);
+            TimeSeries ts = ramp(start, end, TimeStep.Daily, 10);
+
+            Assert.AreEqual(TimeStep.Daily, ts.timeStep, "Time step");
+            Assert.AreEqual(366, ts.count(), "count == 366");
+            
+            Assert.AreEqual(1, ts.itemForTime(new DateTime(1992, 1, 1)), "Find index Address for Jan 1");
+            Assert.AreEqual(new DateTime(1992, 1, 1), ts.timeForItem(0), "Find time for item 0");
+
+            Assert.AreEqual(365, ts.itemForTime(new DateTime(1992, 12, 31)), "Find index Address for Dec 31");
+            Assert.AreEqual(new DateTime(1992, 12, 31), ts.timeForItem(365), "Find time for item 365");
+
+            Assert.AreEqual(58, ts.itemForTime(new DateTime(1992, 2, 28)), "Find index Address for Feb 28");
+            Assert.AreEqual(new DateTime(1992, 2, 28), ts.timeForItem(58), "Find time for item 58");
+
+            Assert.AreEqual(59, ts.itemForTime(new DateTime(1992, 2, 29)), "Find index Address for Feb 29");
+            Assert.AreEqual(new DateTime(1992, 2, 29), ts.timeForItem(59), "Find time for item 59");
+
+            Assert.AreEqual(60, ts.itemForTime(new DateTime(1992, 3, 1)), "Find index Address for Mar 1");
+            Assert.AreEqual(new DateTime(1992, 3, 1), ts.timeForItem(60), "Find time for item 60");
+        }
+
+        [Test]
+        [Ignore]
+        public void KacherTest2()
+        {
+            Kacher.Kacher k = new Kacher.Kacher(100, 300, 639);
+            DateTime start = new DateTime(1960, 1, 1);
+            DateTime end = new DateTime(2010, 12, 31);
+
+            TimeSeries _ts = ramp(start, end, TimeStep.Daily, 10);
+            Assert.AreEqual(TimeStep.Daily, _ts.timeStep, "Time step");
+
+            TimeSeries ts;
+            TimeSeries[] alltimes = new TimeSeries[4000];
+            for (int i = 0; i < alltimes.Length; i++)
+            {
+                ts = ramp(start, end, TimeStep.Daily, i);
+                alltimes[i] = ts;
+            }
+
+            for (int i = 0; i < alltimes[0].count(); i++)
+            {
+                for (int j = 0; j < (alltimes.Length / 2); j++)
+                {
+                    double value = (double)alltimes[j][i];
+                    alltimes[j].setItem(i, alltimes[alltimes.Length - j - 1][i]);
+                    alltimes[alltimes.Length - j - 1].setItem(i, value);
+                }
+            }
+
+            ts = alltimes[500];
+            double val = (double)alltimes[500][4];
+            Assert.AreEqual(3502, ts[3], "element 3 of TS 500");
+            Assert.AreEqual(3503, ts[4], "element 4 of TS 500");
+
+            ts = alltimes[400];
+            Assert.AreEqual(6599, ts[3000], "element 3000 of TS 400");
+            Assert.AreEqual(6598, ts[2999], "element 2999 of TS 400");
+
+            Assert.AreEqual(6499, alltimes[499][2999], "element 2999 of TS 499");
+        }
+
+        [Test]
+        [Ignore("Alex should look into this as part of DORMEVIK merge")]
+        public void AmnesiaSpeed()
+        {
+            DateTime start = new DateTime(1960, 1, 1);
+            DateTime end = new DateTime(2009, 12, 31);
+
+            TimeSeries _ts = ramp(start, end, TimeStep.Daily, 10);
+            Assert.AreEqual(TimeStep.Daily, _ts.timeStep, "Time step");
+
+            TimeSeries ts;
+            TimeSeries[] alltimes = new TimeSeries[4000];
+            for (int i = 0; i < alltimes.Length; i++)
+            {
+                ts = ramp(start, end, TimeStep.Daily, i);
+                alltimes[i] = ts;
+            }
+
+            for (int i = 0; i < alltimes[0].count(); i++)
+            {
+                for (int j = 0; j < (alltimes.Length / 2); j++)
+                {
+                    double value = (double)alltimes[j][i];
+                    alltimes[j].setItem(i, alltimes[alltimes.Length - j - 1][i]);
+                    alltimes[alltimes.Length - j - 1].setItem(i, value);
+                }
+            }
+
+            ts = alltimes[500];
+            double val = (double)alltimes[500][4];
+            Assert.AreEqual(3, ts[3], "element 3000 of TS 500");
+            Assert.AreEqual(4, ts[4], "element 2999 of TS 500");
+
+            ts = alltimes[400];
+            Assert.AreEqual(3400, ts[3000], "element 3000 of TS 400");
+            Assert.AreEqual(3399, ts[2999], "element 2999 of TS 400");
+
+            Assert.AreEqual(3499, alltimes[499][2999], "element 2999 of TS 499");
+        }
+
+
+        protected TimeSeries ramp(DateTime start, DateTime end, TimeStep t, int startVal)
+        {
+            TimeSeries ts = new TimeSeries();
+            ts.init(start, end, t);
+            ramp(ts, startVal);
+            return ts;
+        }
+
+        protected void init1990(TimeSeries ts)
+        {
+            ts.init(new DateTime(1990, 1, 1), new DateTime(1990, 12, 31), TimeStep.Daily);
+            Assert.AreEqual(365, ts.count(), "count == 365");
+        }
+        protected void init1990_95(TimeSeries ts)
+        {
+            ts.init(new DateTime(1990, 1, 1), new DateTime(1995, 12, 31), TimeStep.Daily);
+            Assert.AreEqual(2191, ts.count(), "count == 2191");
+        }
+
+        protected void ramp(Data d, int startVal)
+        {
+            for (int i = 0; i < d.itemCount(); i++)
+                d[i] = i + startVal;
+        }
+    }
+}

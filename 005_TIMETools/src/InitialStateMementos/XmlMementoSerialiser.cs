@@ -1,0 +1,10 @@
+using TIME.Core.Metadata;
+
+namespace TIME.Tools.InitialStateMementos
+{
+	public abstract class XmlMementoSerialiser : MementoSerialiser
+		{
+		protected XmlMementoSerialiser() : base ()
+			{}
+		}
+}

@@ -1,0 +1,17 @@
+using TIME.Core;
+using TIME.Core.Metadata;
+using TIME.Utility;
+
+using TIME.DataTypes;
+using TIME.Tools;
+using TIME.Tools.Reflection;
+
+namespace TIME.Tools.ModelExecution
+	{
+	public abstract class Connector
+		{
+		protected Connector()
+			{
+			}
+		}
+	}

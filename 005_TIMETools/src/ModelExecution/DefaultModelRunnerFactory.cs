@@ -1,0 +1,28 @@
+using System;
+
+namespace TIME.Tools.ModelExecution
+{
+	/// <summary>
+	/// Factory class creating model runners.
+	/// </summary>
+	public class DefaultModelRunnerFactory : IModelRunnerFactory
+	{
+		public DefaultModelRunnerFactory()
+		{
+		}
+
+		public DefaultModelRunnerFactory(bool useFastTimeSeriesIndexing)
+		{
+			this.useFastTimeSeriesIndexing = useFastTimeSeriesIndexing;
+		}
+
+		public IModelRunner CreateModelRunner(Type modelType)
+		{
+			IModelRunner runner = new ModelRunner(modelType, useFastTimeSeriesIndexing);
+
+			return runner;
+		}
+
+		private bool useFastTimeSeriesIndexing;
+	}
+}

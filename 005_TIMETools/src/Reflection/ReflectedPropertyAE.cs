@@ -1,0 +1,5 @@
+using TIME.DataTypes;
+using TIME.Core;
+namespace TIME.Tools.Reflection
+{
+}

@@ -1,0 +1,6 @@
+namespace TIME.Visualisation.Colors
+{
+    public partial class HybridColorSchemeDialog : System.Windows.Forms.Form
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace TIME.Visualisation.Layers
+{
+	public delegate void PieChartTextHandler( object sender, PieChartItemTextArgs args );
+}

@@ -1,0 +1,4 @@
+namespace TIME.Winforms.GenericEditor
+{
+    public delegate void PropertyChangedHandler(object sender, PropertyChangeArgs args);
+}

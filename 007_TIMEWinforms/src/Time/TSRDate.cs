@@ -1,0 +1,4 @@
+namespace TIME.Winforms.Time
+{
+    public enum TSRDate { begin, middle, end };
+}

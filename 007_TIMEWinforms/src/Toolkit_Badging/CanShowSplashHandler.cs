@@ -1,0 +1,4 @@
+namespace TIME.Winforms.Toolkit_Badging
+{
+    public delegate void CanShowSplash(object sender, ShowSplashArgs e);
+}

@@ -1,0 +1,4 @@
+namespace TIME.Winforms
+{
+    public delegate void UpdateFoundDelegate(object sender, UpdateFoundArgs args);
+}
