@@ -249,11 +249,11 @@ namespace TIME.Amnesia
 		private IPackUpable _parent;
 		IPackUpable IPackUpable.Parent { get { return _parent; } }
 		bool IPackUpable.IsPackedUp { get { return _isPackedUp; } }
-		void IPackUpable.SetParent(IPackUpable parent) { _parent = parent; ((IPackUpable)_dataMap).SetParent(parent); }
+		public void SetParent(IPackUpable parent) { _parent = parent; ((IPackUpable)_dataMap).SetParent(parent); }
 		#endregion
 
 		#region Implementation of IDisposable
-		void IDisposable.Dispose()
+		public void Dispose()
 		{
 			try
 			{

@@ -3,7 +3,6 @@
  * RefUnit; clone returns the same object, so every base unit stays one shared instance.
  */
 using System;
-using TIME.Core.Metamodel;
 
 namespace TIME.Core.Units {
 	[System.Serializable]

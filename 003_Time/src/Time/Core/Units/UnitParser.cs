@@ -2,7 +2,7 @@ using System;
 using System.Text.RegularExpressions;
 namespace TIME.Core.Units
 {
-	using DQ = TIME.Core.Units.DerivedQuantity;
+	using DQ = TIME.Core.DerivedQuantity;
 	public class UnitParser
 	{
 		static Regex _dotOrSlash = new Regex(@"([/\.])");
