@@ -93,9 +93,10 @@ namespace TIME.DataTypes
             }
             set
             {
+                bool changed = base.NullValue != value;
                 base.NullValue = value;
 
-                if((base.NullValue != value) &&
+                if(changed &&
                     (_state is NullTimeSeriesState))
                 {
                     ((NullTimeSeriesState)_state).SetNullValue(value);
@@ -223,6 +224,14 @@ namespace TIME.DataTypes
             {
                 return _state.timeStep;
             }
+        }
+
+        /// <summary>
+        /// The precision in which the state stores the values.
+        /// </summary>
+        public Precision Precision
+        {
+            get { return _state.Precision; }
         }
 
         /// <summary>
@@ -649,6 +658,7 @@ namespace TIME.DataTypes
                     _state = statetouse;
                     break;
 
+#if KACHER
                 case TimeSeriesStateType.KacherTimeSeries:
                     _state = new KacherTimeSeriesState(timeStep);
                     _state.init(startTime, recordCount);
@@ -659,6 +669,7 @@ namespace TIME.DataTypes
                         uniform(NullValue);
                     }
                     break;
+#endif
 
                 case TimeSeriesStateType.RainfallTimeSeries:
                     _state = new RainfallTimeSeriesState();

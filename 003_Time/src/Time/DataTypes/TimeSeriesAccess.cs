@@ -8,7 +8,7 @@
  */
 using System;
 using System.Collections.Generic;
-using TIME.Tools.Metrics;
+using TIME.Core;
 using TIME.DataTypes.TimeSeriesImplementation;
 
 

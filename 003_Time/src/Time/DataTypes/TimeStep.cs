@@ -7,6 +7,8 @@ namespace TIME.DataTypes
     [Serializable]
     public abstract class TimeStep
     {
+        public const int monthsPerYear = 12;
+
         protected static readonly TimeSpan DAILY;
         protected static readonly TimeSpan EIGHT_HOURS;
         protected static readonly TimeSpan FIFTEEN_MINUTES;
