@@ -1,4 +1,7 @@
+using System;
+using System.IO;
 using NUnit.Framework;
+using TIME.Core;
 
 namespace TIME.Tests.TestHelpers
 {
@@ -21,6 +24,7 @@ namespace TIME.Tests.TestHelpers
         public const double TEN_POWER_MINUS_ELEVEN = 1E-11;
         public const double TEN_POWER_MINUS_TWELVE = 1E-12;
         public const double TEN_POWER_MINUS_FOURTEEN = 1E-14;
+        public const double SECONDS_IN_ONE_DAY = 86400.0;
 
         [SetUp]
         protected virtual void SetUp()
@@ -30,6 +34,34 @@ namespace TIME.Tests.TestHelpers
         [TearDown]
         protected virtual void TearDown()
         {
+        }
+
+        /// <summary>
+        /// Writes the name of the running fixture, to separate the output of tests.
+        /// </summary>
+        protected void title()
+        {
+            Console.WriteLine("=== " + GetType().Name);
+        }
+
+        protected void deleteFile(string fileName)
+        {
+            if (File.Exists(fileName))
+                File.Delete(fileName);
+        }
+
+        protected void checkReferenceEquals(string message, object actual, object expected)
+        {
+            Assert.IsTrue(ReferenceEquals(actual, expected), message);
+        }
+
+        /// <summary>
+        /// Asserts that every item of d holds value.
+        /// </summary>
+        protected void checkUniformity(Data d, double value)
+        {
+            for (int i = 0; i < d.itemCount(); i++)
+                Assert.AreEqual(value, d[i], "item " + i);
         }
     }
 }
