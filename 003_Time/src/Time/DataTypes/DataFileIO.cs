@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Text;
 using TIME.Core;
+using TIME.DataTypes.Utils;
+using TIME.Management;
 
 namespace TIME.DataTypes
 {
@@ -8,8 +12,33 @@ namespace TIME.DataTypes
     /// Base of the readers and writers of data files. A subclass reads a file into its data sets
     /// (load) and writes the data it was given (save); this class opens and closes the file.
     /// </summary>
-    public abstract class DataFileIO
+    public abstract class DataFileIO : FileIO
     {
+        private static DoubleNumericValueFormatter _sharedDoubleFormatter = new DoubleNumericValueFormatter();
+
+        /// <summary>
+        /// Line ending written by the formats; Windows files keep their CR LF.
+        /// </summary>
+        protected static string _newLine = Environment.NewLine;
+
+        /// <summary>
+        /// The formatter every format reads and writes numbers with (see doubleFormatter).
+        /// </summary>
+        protected DoubleNumericValueFormatter _doubleFormatter
+        {
+            get { return doubleFormatter; }
+        }
+
+        /// <summary>
+        /// Reads and writes the numbers of all formats; replacing it changes how every format
+        /// writes numbers from then on.
+        /// </summary>
+        public static DoubleNumericValueFormatter doubleFormatter
+        {
+            get { return _sharedDoubleFormatter; }
+            set { _sharedDoubleFormatter = value; }
+        }
+
         /// <summary>
         /// A short description of the file format.
         /// </summary>
@@ -35,7 +64,7 @@ namespace TIME.DataTypes
         /// </summary>
         protected abstract void useData(Data d);
 
-        public void load(string filename)
+        public override void load(string filename)
         {
             FileReader reader = new FileReader(filename);
             try
@@ -48,7 +77,7 @@ namespace TIME.DataTypes
             }
         }
 
-        public void save(string filename)
+        public override void save(string filename)
         {
             FileWriter writer = new FileWriter(filename);
             try
@@ -66,7 +95,134 @@ namespace TIME.DataTypes
         /// </summary>
         public static string shortName(string filename)
         {
-            return Path.GetFileNameWithoutExtension(filename);
+            return getShortName(filename);
+        }
+
+        /// <summary>
+        /// The name given to the data read from filename (see shortName).
+        /// </summary>
+        public static string GetName(string filename)
+        {
+            return getShortName(filename);
+        }
+
+        /// <summary>
+        /// The name of file without folder and extension.
+        /// </summary>
+        public static string filenameOnly(FileInfo file)
+        {
+            return getShortName(file.Name);
+        }
+
+        /// <summary>
+        /// The dialog filter entry of the format: "description (*.ext)|*.ext".
+        /// </summary>
+        public string FilterString
+        {
+            get { return description() + " (*" + filter() + ")|*" + filter(); }
+        }
+
+        /// <summary>
+        /// Whether the format can save data of type t, as its WorksWith attributes say.
+        /// </summary>
+        public bool worksWith(Type t)
+        {
+            return Finder.compatibleType(t, GetType());
+        }
+
+        /// <summary>
+        /// Gives d to the format as data to save.
+        /// </summary>
+        public void use(Data d)
+        {
+            useData(d);
+        }
+
+        /// <summary>
+        /// Formats are equal when they are of the same type, so a list of formats holds each
+        /// format once.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            return obj != null && obj.GetType() == GetType();
+        }
+
+        public override int GetHashCode()
+        {
+            return GetType().GetHashCode();
+        }
+
+        public static double stringToValue(string s)
+        {
+            return doubleFormatter.parse(s);
+        }
+
+        public static string valueToString(double value)
+        {
+            return doubleFormatter.toString(value);
+        }
+
+        /// <summary>
+        /// The fields of a comma separated line. A field in double quotes may hold commas; its
+        /// quotes are removed and a doubled quote inside it stands for one quote.
+        /// </summary>
+        public static string[] splitCSVLine(string line)
+        {
+            List<string> fields = new List<string>();
+            StringBuilder field = new StringBuilder();
+            bool quoted = false;
+            for (int i = 0; i < line.Length; i++)
+            {
+                char c = line[i];
+                if (c == '"')
+                {
+                    if (quoted && i + 1 < line.Length && line[i + 1] == '"')
+                    {
+                        field.Append('"');
+                        i++;
+                    }
+                    else
+                    {
+                        quoted = !quoted;
+                    }
+                }
+                else if (c == ',' && !quoted)
+                {
+                    fields.Add(field.ToString());
+                    field.Length = 0;
+                }
+                else
+                {
+                    field.Append(c);
+                }
+            }
+            fields.Add(field.ToString());
+            return fields.ToArray();
+        }
+
+        /// <summary>
+        /// line cut to its first 80 characters, followed by "..." when it was longer, for error
+        /// messages.
+        /// </summary>
+        public static string truncateLine(string line)
+        {
+            const int MAX_LENGTH = 80;
+            if (line.Length <= MAX_LENGTH)
+                return line;
+            return line.Substring(0, MAX_LENGTH) + "...";
+        }
+
+        /// <summary>
+        /// Writes a header line "key value", as in ASCII grid headers.
+        /// </summary>
+        public static void writeKeyedDouble(StreamWriter sw, string key, double value)
+        {
+            sw.WriteLine(key + " " + valueToString(value));
+        }
+
+        public static void writeKeyedInt(StreamWriter sw, string key, int value)
+        {
+            sw.WriteLine(key + " " + value.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 
         /// <summary>

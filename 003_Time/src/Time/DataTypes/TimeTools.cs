@@ -166,6 +166,48 @@ namespace TIME.DataTypes
             return result;
         }
 
+        private static readonly CultureInfo _englishAustralia = new CultureInfo("en-AU");
+
+        /// <summary>
+        /// The culture of Australian English (day before month).
+        /// </summary>
+        public static CultureInfo englishAustralia
+        {
+            get { return _englishAustralia; }
+        }
+
+        private static readonly string[] isoFormats =
+            { "yyyy-MM-dd", "yyyy-MM-dd HH:mm", "yyyy-MM-dd HH:mm:ss", "yyyy-MM-ddTHH:mm", "yyyy-MM-ddTHH:mm:ss" };
+
+        /// <summary>
+        /// The ISO 8601 style format that reads date exactly, e.g. "yyyy-MM-dd HH:mm" for
+        /// "2000-01-31 13:00"; "" when none does.
+        /// </summary>
+        public static string detectFormat(string date)
+        {
+            DateTime d;
+            foreach (string format in isoFormats)
+            {
+                if (DateTime.TryParseExact(date.Trim(), format, CultureInfo.InvariantCulture, DateTimeStyles.None, out d))
+                    return format;
+            }
+            return "";
+        }
+
+        /// <summary>
+        /// The first of the cultures that reads date; null when none does.
+        /// </summary>
+        public static CultureInfo detectFormat(string date, CultureInfo[] cultures)
+        {
+            DateTime d;
+            foreach (CultureInfo c in cultures)
+            {
+                if (DateTime.TryParse(date, c, DateTimeStyles.None, out d))
+                    return c;
+            }
+            return null;
+        }
+
         /// <summary>
         /// Finds the time step of a series from the texts of its first, second and thirteenth
         /// dates. Each culture is tried in turn; it must read all three dates, the step from the

@@ -16,7 +16,6 @@ using System.Collections.Generic;
 using System.IO;
 using TIME.Core;
 using TIME.Core.Metadata;
-using TIME.CustomMetadataTypes;
 using TIME.DataTypes;
 
 namespace TIME.Management

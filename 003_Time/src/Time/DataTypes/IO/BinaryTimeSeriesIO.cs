@@ -70,17 +70,17 @@ namespace TIME.DataTypes.IO {
 		/// </summary>
 		private void makeUniqueShadowPath() {
 			string path;
-			string name = filePath;
+			string name = Path.GetFileName(filePath);
 			if (filePath.Contains("\\")) {
 				path = filePath.Substring(0, filePath.LastIndexOf("\\"));
 				name = filePath.Substring(filePath.LastIndexOf("\\"));
 
 			} else {
-				path = Path.GetTempPath() + @"\shadows";
+				path = Path.Combine(Path.GetTempPath(), "shadows");
 				if (!Directory.Exists(path)) {
 					Directory.CreateDirectory(path);
 				}
-				path += @"\";
+				path += Path.DirectorySeparatorChar;
 			}
 			name = name.Substring(0, name.LastIndexOf("."));
 			shadowPath = path + name + SHADOW_FILE_EXT;
@@ -295,8 +295,8 @@ namespace TIME.DataTypes.IO {
 		/// </summary>
 		internal static void writeHeader( StreamWriter sw , TimeSeriesDescription description ) {
 			try {
-				//Define Line Break based on the OS.
-				String lb = Environment.NewLine;
+				//CR LF on every OS: readHeader counts two characters per line break.
+				String lb = "\r\n";
 
 				String header = "";
 				header += "Binary TimeSeries" + lb;

@@ -5,10 +5,8 @@ using System.Text;
 
 using TIME.Core;
 using TIME.Core.Metadata;
-using TIME.DataTypes.Geometry;
 using TIME.Management;
 using TIME.Tools;
-using TIME.Utility;
 
 using TIME.DataTypes.IO;
 

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using TIME.Core;
-using TIME.Core.UnitTesting;
 
 namespace TIME.DataTypes.IO
 {

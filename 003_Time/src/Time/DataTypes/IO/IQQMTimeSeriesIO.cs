@@ -7,7 +7,6 @@ using System.Text;
 using TIME.Core;
 using TIME.Core.Exceptions;
 using TIME.Core.Units;
-using TIME.Utility;
 
 namespace TIME.DataTypes.IO
 {

@@ -137,7 +137,7 @@ namespace TIME.DataTypes.IO
 
         private void checkTimeStep()
         {
-            if (timeSeries.timeStep != TIME.Core.TimeStep.Monthly)
+            if (timeSeries.timeStep != TimeStep.Monthly)
             {
                 throw new System.ArgumentException(
                     "NSFM time series I/O cannot save time step " + timeSeries.timeStep.Name,

@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using NUnit.Framework;
 using TIME.DataTypes;
-using TIME.DataTypes.Functions;
 using TIME.Management;
 using TIME.Core.Metadata;
 

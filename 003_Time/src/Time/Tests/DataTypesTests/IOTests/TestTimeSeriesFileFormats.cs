@@ -1,0 +1,96 @@
+using System;
+using System.IO;
+using NUnit.Framework;
+using TIME.DataTypes;
+using TIME.DataTypes.IO;
+using TIME.Management;
+using TIME.Tests.TestHelpers;
+
+namespace TIME.Tests.DataTypesTests.IOTests
+{
+    public class TestTimeSeriesFileFormats : TIMETestCase
+    {
+        private static string tempFile(string name)
+        {
+            return AllTests.BasicDataFolder + name;
+        }
+
+        private static TimeSeries series(string name, double first)
+        {
+            TimeSeries ts = new TimeSeries(new DateTime(2000, 1, 30), TimeStep.Daily, new double[] { first, 2.25, -3.5 });
+            ts.name = name;
+            return ts;
+        }
+
+        [Test]
+        public void testCsvSavesLabelledSeriesAndReadsThemBack()
+        {
+            string fn = tempFile("TestTimeSeriesFileFormats.cdt");
+            CSVFileIO io = new CSVFileIO();
+            io.use("rain", series("a", 1.5));
+            io.use("evap", series("b", 7));
+            io.save(fn);
+
+            io = new CSVFileIO();
+            io.load(fn);
+            Assert.AreEqual(2, io.dataSets.Length);
+            TimeSeries evap = (TimeSeries)io.dataSets[1];
+            Assert.AreEqual("TestTimeSeriesFileFormats-evap", evap.name);
+            Assert.AreEqual(new DateTime(2000, 1, 30), evap.Start);
+            Assert.IsTrue(evap.timeStep.isSameTimeStepAs(TimeStep.Daily));
+            Assert.AreEqual(new double[] { 7, 2.25, -3.5 }, evap.ToArray());
+        }
+
+        [Test]
+        public void testBinaryTimeSeriesRoundTrip()
+        {
+            string fn = tempFile("TestTimeSeriesFileFormats" + new BinaryTimeSeriesIO().filter());
+            BinaryTimeSeriesIO io = new BinaryTimeSeriesIO();
+            io.use(series("rain", 1.5));
+            io.save(fn);
+
+            io = new BinaryTimeSeriesIO();
+            io.load(fn);
+            Assert.AreEqual(new double[] { 1.5, 2.25, -3.5 }, io.timeSeries.ToArray());
+        }
+
+        [Test]
+        public void testSiloColumnsBecomeNamedSeries()
+        {
+            string fn = tempFile("TestTimeSeriesFileFormats.silo2006");
+            File.WriteAllText(fn, "\"Station 1\"\nDate Day T.Max Rain FAO56\n20000101 1 30.5 0.0 6.1\n20000102 2 31.0 12,5 6.4\n");
+            Silo2006StandardIO io = new Silo2006StandardIO();
+            io.load(fn);
+            Assert.AreEqual(3, io.dataSets.Length);
+            Assert.AreEqual(new double[] { 0, 12.5 }, ((TimeSeries)io.dataSets[1]).ToArray());
+            Assert.AreEqual("FAO56", io.Pet.name);
+
+            File.WriteAllText(fn, "Date Day Rain\n20000101 1 0.0\n20000103 3 1.0\n");
+            try
+            {
+                io.load(fn);
+                Assert.Fail("A missing day is an error");
+            }
+            catch (LoadDataFileIOException e)
+            {
+                StringAssert.Contains("20000103", e.details);
+            }
+        }
+
+        [Test]
+        public void testSplitCSVLineKeepsCommasInQuotes()
+        {
+            Assert.AreEqual(new string[] { "Date", "Rain, mm", "say \"hi\"", "" },
+                DataFileIO.splitCSVLine("Date,\"Rain, mm\",\"say \"\"hi\"\"\","));
+        }
+
+        [Test]
+        public void testFiltersForTypesListsEachFormatOnce()
+        {
+            DataFileIO[] once = new IOFinder().filtersFor(typeof(TimeSeries));
+            DataFileIO[] twice = new IOFinder().filtersFor(new Type[] { typeof(TimeSeries), typeof(TimeSeries) });
+            Assert.Greater(once.Length, 1);
+            Assert.AreEqual(once.Length, twice.Length);
+        }
+    }
+}
