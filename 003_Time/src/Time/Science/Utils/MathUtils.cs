@@ -22,6 +22,12 @@ namespace TIME.Science.Utils
 			return y_zero + (x_diff * m);
 		}
 		
+		public static T linearInterpolation<T>(T x, T x_zero, T y_zero, T x_one, T y_one) where T : IConvertible
+		{
+			double result = linearInterpolation(x.ToDouble(null), x_zero.ToDouble(null), y_zero.ToDouble(null), x_one.ToDouble(null), y_one.ToDouble(null));
+			return (T)Convert.ChangeType(result, typeof(T));
+		}
+		
 		public static double slope(double x_zero, double y_zero, double x_one, double y_one)
 		{
 			double x_diff = x_one - x_zero;

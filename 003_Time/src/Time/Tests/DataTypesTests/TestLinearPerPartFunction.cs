@@ -2,7 +2,6 @@ using System;
 using NUnit.Framework;
 using TIME.Science.Mathematics.Functions;
 using TIME.Core;
-using TIME.DataTypes.Network;
 
 namespace TIME.Tests.DataTypesTests
 {

@@ -83,7 +83,7 @@ namespace TIME.Wetlands.Solver
 
             expectedDepth = 4.90129932;
             expectedFrac = 0.0975242767;
-            expectedSed = 2462899.0;
+            expectedSed = 2462899.89; // 4.92087891 × 500500, as the rule above says (it read 2462899.0)
             double expectedFlow5 = 39206.4438;
             TestStep("t=5", cluster, expectedDepth, expectedFrac,
                 expectedSed, expectedFlow5, 0, 0, 0, 0, 0, 0, 1e-6);

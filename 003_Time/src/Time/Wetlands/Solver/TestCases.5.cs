@@ -1,7 +1,6 @@
 using System;
 using NUnit.Framework;
 using TIME.Science.Mathematics.Functions;
-using TIME.Wetlands.Solver.Elements;
 
 namespace TIME.Wetlands.Solver {
     public partial class TestCases {

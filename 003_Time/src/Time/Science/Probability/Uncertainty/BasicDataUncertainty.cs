@@ -1,6 +1,5 @@
 using TIME.Core;
 using TIME.Core.Metadata;
-using TIME.Science.Mathematics.ProbabilityDensities;
 using TIME.Science.Probability;
 using TIME.Core.Uncertainty;
 using TIME.DataTypes;

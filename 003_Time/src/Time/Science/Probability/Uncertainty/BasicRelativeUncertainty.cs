@@ -1,7 +1,6 @@
 using System;
 using TIME.Core;
 using TIME.Core.Metadata;
-using TIME.Science.Mathematics.ProbabilityDensities;
 using TIME.Science.Probability;
 using TIME.Core.Uncertainty;
 using TIME.DataTypes;

@@ -1,5 +1,4 @@
 using System;
-using TIME.Science.Mathematics.ProbabilityDensities;
 using TIME.Core;
 using TIME.DataTypes;
 using TIME.Core.Metadata;
