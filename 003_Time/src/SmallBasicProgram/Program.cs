@@ -1,0 +1,10 @@
+namespace SmallBasicProgram
+{
+    class Program
+    {
+        static void Main()
+        {
+            _SmallBasicProgram._Main();
+        }
+    }
+}
