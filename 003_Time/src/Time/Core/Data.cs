@@ -379,6 +379,16 @@ namespace TIME.Core
             return itemwise(lhs, rhs, delegate(double a, double b) { return a - b; });
         }
 
+        public static Data add(Data lhs, Data rhs)
+        {
+            return lhs + rhs;
+        }
+
+        public static Data subtract(Data lhs, Data rhs)
+        {
+            return lhs - rhs;
+        }
+
         public static Data operator *(Data lhs, double factor)
         {
             return itemwise(lhs, factor, delegate(double a, double b) { return a * b; });

@@ -41,16 +41,14 @@ namespace TIME.DataTypes
             set { column = value; }
         }
 
-        public void add(RasterCell other)
+        public RasterCell add(RasterCell other)
         {
-            row += other.row;
-            column += other.column;
+            return this + other;
         }
 
-        public void subtract(RasterCell other)
+        public RasterCell subtract(RasterCell other)
         {
-            row -= other.row;
-            column -= other.column;
+            return this - other;
         }
 
         /// <summary>

@@ -2,7 +2,6 @@ using NUnit.Framework;
 using TIME.Core;
 using TIME.Core.Metadata;
 using TIME.DataTypes;
-using TIME.DataTypes.Spatial;
 
 namespace TIME.Tests.DataTypesTests
 {

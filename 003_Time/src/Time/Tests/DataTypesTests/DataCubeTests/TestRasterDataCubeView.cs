@@ -1,7 +1,6 @@
 using System;
 using NUnit.Framework;
 using TIME.DataTypes;
-using TIME.DataTypes.Spatial;
 
 namespace TIME.Tests.DataTypesTests.DataCubeTests
 {

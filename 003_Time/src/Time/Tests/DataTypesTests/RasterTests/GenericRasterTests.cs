@@ -1,6 +1,5 @@
 using NUnit.Framework;
 using TIME.DataTypes;
-using TIME.DataTypes.Spatial;
 
 namespace TIME.Tests.DataTypesTests.RasterTests
 {

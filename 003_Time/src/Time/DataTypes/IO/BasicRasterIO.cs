@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using TIME.Core;
+
+namespace TIME.DataTypes.IO
+{
+    /// <summary>
+    /// Base of the readers and writers of files holding one raster.
+    /// </summary>
+    public abstract class BasicRasterIO : DataFileIO
+    {
+        protected Raster raster;
+
+        public Raster Raster
+        {
+            get { return raster; }
+            set { raster = value; }
+        }
+
+        public override Data[] dataSets
+        {
+            get { return raster == null ? new Data[0] : new Data[] { raster }; }
+        }
+
+        public override IGeometry geometry
+        {
+            get { return raster; }
+        }
+
+        /// <summary>
+        /// True when there is a raster to save and the file name has this format's extension.
+        /// </summary>
+        public override bool canSave(string filename)
+        {
+            return raster != null && filename.EndsWith(filter(), StringComparison.OrdinalIgnoreCase);
+        }
+
+        protected override void useData(Data d)
+        {
+            raster = (Raster)d;
+        }
+
+        /// <summary>
+        /// Reads a header line "key value" and returns the value.
+        /// </summary>
+        public static double readKeyedDouble(StreamReader reader)
+        {
+            return double.Parse(splitOnWhitespace(reader.ReadLine())[1], System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        public static int readKeyedInt(StreamReader reader)
+        {
+            return (int)readKeyedDouble(reader);
+        }
+    }
+}
