@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using TIME.Core;
 using TIME.DataTypes;
-using TIME.DataTools;
 namespace TIME.Tools
 {
     /// <summary>

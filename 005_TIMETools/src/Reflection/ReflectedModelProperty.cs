@@ -3,7 +3,6 @@ using System.Reflection;
 using TIME.Core;
 using TIME.Core.Metadata;
 using TIME.DataTypes;
-using TIME.DataTools;
 using TIME.Tools.ModelExecution;
 namespace TIME.Tools.Reflection
 {

@@ -1,0 +1,7 @@
+namespace TIME.Tools.Collections
+{
+    /// <summary>
+    /// Called when item has changed
+    /// </summary>
+    public delegate void ItemChangedHandler(object item);
+}
