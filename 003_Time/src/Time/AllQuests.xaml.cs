@@ -8,7 +8,6 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace Time
 {
-    [XamlFilePath("Views/AllQuests.xaml")]
     public partial class AllQuests : BaseContentPage<Quest> {
         public AllQuests() {
             // Loads the page's XAML, which sets the translated title; the title stays unset until
@@ -17,7 +16,6 @@ namespace Time
         }
     }
 
-    [XamlFilePath("Views/AllWorkTimeModels.xaml")]
     public partial class AllWorkTimeModels : BaseContentPage<WorkTimeModel> {
         public AllWorkTimeModels() {
             InitializeComponent();

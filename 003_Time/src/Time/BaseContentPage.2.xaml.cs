@@ -34,7 +34,7 @@ namespace Time
 
         public async Task RefreshItems(bool syncItems)
         {
-            var queryResult = from x in await manager.GetItemsAsync(syncItems)
+            System.Collections.Generic.IEnumerable<T> queryResult = from x in await manager.GetItemsAsync(syncItems)
                 orderby x.Updated_At descending
                 select x;
 
