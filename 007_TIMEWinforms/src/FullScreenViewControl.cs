@@ -18,10 +18,7 @@ using System.Web.Services;
 
 using TIME.Core;
 using TIME.DataTypes;
-using TIME.DataTypes.Symbology;
-using TIME.Services;
 using TIME.Visualisation;
-using TIME.Visualisation.Gui;
 using TIME.Visualisation.Layers;
 using TIME.Management;
 using TIME.Winforms.Properties;

@@ -453,9 +453,9 @@ namespace TIME.Visualisation.Colors
 		/// gets a list of legend items that can be rendered
 		///</summary>
 		///<returns></returns>
-		public override LegendItems.LegendItem[] getLegendItems(double dataMin, double dataMax)
+		public override LegendItem[] getLegendItems(double dataMin, double dataMax)
 		{
-			List<LegendItems.LegendItem> items=new List<LegendItems.LegendItem>();
+			List<LegendItem> items=new List<LegendItem>();
 			foreach(ColorScheme sub in this._singleSchemes)
 			{
 				items.AddRange(sub.getLegendItems(dataMin,dataMax));

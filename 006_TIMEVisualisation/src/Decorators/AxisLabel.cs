@@ -134,7 +134,7 @@ namespace TIME.Visualisation.Decorators
          //at bottom left corner.  1 - ...
          //We go down by the margin first, then we have to go down by the height of the string
          //itself.
-         yOrigin = 1.0f - (YMargin + g.MeasureString(_text, _font).Height);
+         yOrigin = 1.0f - (YMargin + StringSizeInWorldCoordinates(g, _font, _text).Height);
 
          heightScaleFactor = yOrigin - YMargin;
          widthScaleFactor = 1.0f - xOrigin - XMargin;

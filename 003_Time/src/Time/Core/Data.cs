@@ -101,6 +101,12 @@ namespace TIME.Core
         public BiDictionary<double, object> Categories
         {
             get { return categories; }
+            set { categories = value; }
+        }
+
+        public int CategoryCount
+        {
+            get { return categories.Count; }
         }
 
         public bool classified
@@ -235,7 +241,7 @@ namespace TIME.Core
             return value;
         }
 
-        public void setCellObject(double value, string category)
+        public void setCellObject(double value, object category)
         {
             categories[value] = category;
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 
 namespace TIME.DataTypes
 {
@@ -20,6 +21,19 @@ namespace TIME.DataTypes
         {
             this.e = e;
             this.n = n;
+        }
+
+        public Coordinate(PointF p) : this(p.X, p.Y)
+        {
+        }
+
+        public Coordinate(Point p) : this(p.X, p.Y)
+        {
+        }
+
+        public static explicit operator PointF(Coordinate c)
+        {
+            return new PointF((float)c.e, (float)c.n);
         }
 
         public double E

@@ -60,6 +60,18 @@ namespace TIME.DataTypes
         public abstract void save(FileWriter writer);
 
         /// <summary>
+        /// Raised as a long load or save goes along.
+        /// </summary>
+        public event ProgressDelegate UpdateProgress;
+
+        /// <param name="percentComplete">How far the load or save has got, 0 to 100.</param>
+        protected void OnUpdateProgress(double percentComplete)
+        {
+            if (UpdateProgress != null)
+                UpdateProgress(this, new ProgressEventArgs(percentComplete));
+        }
+
+        /// <summary>
         /// Takes d as data to save.
         /// </summary>
         protected abstract void useData(Data d);

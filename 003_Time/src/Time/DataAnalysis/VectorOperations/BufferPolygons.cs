@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using TIME.Core;
 using TIME.Core.Metadata;
-using TIME.DataAnalysis.Support;
 using TIME.DataTypes;
 using TIME.DataTypes.Polygons;
 

@@ -5,8 +5,6 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using TIME.Core;
 using TIME.Core.Metadata;
-using TIME.DataTypes.Geometry;
-using TIME.DataTypes.Geometry.Features;
 using TIME.DataTypes.IO;
 using TIME.Management;
 

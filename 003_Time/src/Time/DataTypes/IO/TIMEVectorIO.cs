@@ -766,7 +766,7 @@ namespace TIME.DataTypes.IO
 
                     //determine number of attributes
                     TIMEVectorFlatDBFAccess dbase = new TIMEVectorFlatDBFAccess(fn);
-                    int columnCount = dbase.columnCount();
+                    int columnCount = dbase.databaseExist ? dbase.columnCount() : 0;
 
                     switch (h.shapeType)
                     {
@@ -796,7 +796,8 @@ namespace TIME.DataTypes.IO
 
 
                     
-                    dbase.extractTableIntoDatas(this._data, this._geometry);
+                    if (dbase.databaseExist)
+                        dbase.extractTableIntoDatas(this._data, this._geometry);
                 }
                 finally
                 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using TIME.Core;
-using TIME.Core.Errors;
 
 namespace TIME.DataTypes.Polygons
 {

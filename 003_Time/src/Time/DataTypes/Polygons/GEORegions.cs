@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using TIME.Core;
-using TIME.Core.Errors;
 
 namespace TIME.DataTypes.Polygons
 {

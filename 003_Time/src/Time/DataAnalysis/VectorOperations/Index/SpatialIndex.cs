@@ -3,7 +3,6 @@ using TIME.DataTypes;
 using TIME.DataAnalysis;
 using System.Collections;
 using System.Drawing;
-using TIME.Tools.Math;
 using TIME.DataAnalysis.VectorOperations.RGraph;
 
 namespace TIME.DataAnalysis.VectorOperations.Index
@@ -153,7 +152,7 @@ namespace TIME.DataAnalysis.VectorOperations.Index
 					Point bucketindex=new Point(gridX,gridY);
 					MergeBucket(outhash,bucketindex);
 										
-					if(LineIntersectsBucket(new Point(gridX,gridY+ystep),startpoint,endpoint))
+					if(startpoint.Y!=endpoint.Y && LineIntersectsBucket(new Point(gridX,gridY+ystep),startpoint,endpoint))
 					{						
 						if(LineIntersectsBucket(new Point(gridX+xstep,gridY),startpoint,endpoint))
 						{
@@ -254,7 +253,7 @@ namespace TIME.DataAnalysis.VectorOperations.Index
 				{
 					AddToBucket(so,gridX,gridY);
 										
-					if(LineIntersectsBucket(new Point(gridX,gridY+ystep),startpoint,endpoint))
+					if(startpoint.Y!=endpoint.Y && LineIntersectsBucket(new Point(gridX,gridY+ystep),startpoint,endpoint))
 					{						
 						if(LineIntersectsBucket(new Point(gridX+xstep,gridY),startpoint,endpoint))
 						{
@@ -317,7 +316,7 @@ namespace TIME.DataAnalysis.VectorOperations.Index
 				{
 					RemoveFromBucket(so,gridX,gridY);
 										
-					if(LineIntersectsBucket(new Point(gridX,gridY+ystep),startpoint,endpoint))
+					if(startpoint.Y!=endpoint.Y && LineIntersectsBucket(new Point(gridX,gridY+ystep),startpoint,endpoint))
 					{						
 						if(LineIntersectsBucket(new Point(gridX+xstep,gridY),startpoint,endpoint))
 						{

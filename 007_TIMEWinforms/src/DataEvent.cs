@@ -1,0 +1,9 @@
+using TIME.Core;
+
+namespace TIME.Winforms
+{
+    /// <summary>
+    /// Supplies the data a drag tool should drag.
+    /// </summary>
+    public delegate Data DataEvent();
+}

@@ -1,0 +1,4 @@
+namespace TIME.Winforms
+{
+    public delegate void ToolEventHandler(object sender, ToolEventArgs e);
+}
