@@ -56,8 +56,12 @@ namespace TimeHost
 
         public Task SaveAttributionDetails() => Task.CompletedTask;
 
+        /// <summary>Files handed to the mail client so far.</summary>
+        public static readonly List<string> Mailed = new List<string>();
+
         public void SendMail(string filePath, Xamarin.Forms.Page presentingPage, Dictionary<string, string> translations)
         {
+            Mailed.Add(filePath);
             Console.WriteLine("mail (no mail client here): " + filePath);
         }
 

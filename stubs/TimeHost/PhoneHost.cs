@@ -133,6 +133,8 @@ namespace TimeHost
                 page = navigation.CurrentPage;
             for (Element shown = page; shown is Page; shown = shown.Parent)
                 PlatformEnabled.SetValue(shown, true);
+            if (page != null)
+                HostWebView.Watch(page);
             page?.Dispatcher.BeginInvokeOnMainThread(() => ((IPageController)page).SendAppearing());
         }
     }

@@ -1,11 +1,14 @@
+using System.Linq;
+
 namespace Time
 {
-    /// <summary>Work report of a project: the same per-employee report as for a task, over the project's records.</summary>
+    /// <summary>Work report of a project: the per-employee report of PdfForQuest over all the project's records, headed by the project and its tasks.</summary>
     public static class PdfForProject
     {
         public static string GenerateJsCode(ProjectModel item)
         {
-            return PdfForQuest.GenerateJsCode(new QuestModel(new Quest { Name = item.Name }) { TimeRecords = item.TimeRecords });
+            string tasks = string.Join(", ", item.TimeRecords.Select(r => r.QuestNameString()).Distinct());
+            return PdfForQuest.GenerateJsCode(new QuestModel(new Quest { Name = tasks }) { TimeRecords = item.TimeRecords });
         }
     }
 }

@@ -1075,7 +1075,7 @@ namespace TIME.DataTypes
             }
         }
 
-        DateTime ITimeSeries<double>.StartDate
+        public DateTime StartDate
         {
             get 
             { 
@@ -1083,7 +1083,7 @@ namespace TIME.DataTypes
             }
         }
 
-        int ITimeSeries<double>.Count
+        public int Count
         {
             get 
             { 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using TIME.Core;
 using TIME.DataTypes;
 using TIME.DataTypes.NodeLinkNetwork;
 using TIME.DataTypes.Polygons;

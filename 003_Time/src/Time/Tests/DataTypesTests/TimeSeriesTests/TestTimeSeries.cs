@@ -1,6 +1,5 @@
 using System;
 using TIME.Tools;
-using TIME.Tools.NUnit;
 using NUnit.Framework;
 using TIME.Management;
 using TIME.DataTypes;
