@@ -12,7 +12,7 @@ namespace TIME.Tests.ManagementTests
     [TestFixture]
     public class TestPermissionLevels
     {
-        [Test, Ignore("not sure we should be able to write to C Drive")]
+        [Test, NUnit.Framework.Ignore("not sure we should be able to write to C Drive")]
         public void TestIRun()
         {
             string userName = Environment.UserName;
@@ -29,7 +29,7 @@ namespace TIME.Tests.ManagementTests
 
         }
 
-        [Test, Category("32 64 issues"), Ignore("not sure we should be able to write to C Drive")]
+        [Test, Category("32 64 issues"), NUnit.Framework.Ignore("not sure we should be able to write to C Drive")]
         public void TestCanWrite()
         {
             string userName = Environment.UserName;
