@@ -4,7 +4,6 @@ using System.Drawing.Design;
 using System.Linq;
 using TIME.DataTypes;
 using TIME.Tools.Reflection;
-using TIME.Tools.Calibration;
 using TIME.Tools.Optimisation;
 using System.Xml.Serialization;
 using TIME.Core.Metadata;

@@ -19,7 +19,6 @@ using TIME.Core;
 using TIME.Core.Metadata;
 using TIME.Visualisation;
 using TIME.Visualisation.Layers;
-using TIME.Visualisation.GraphPlotter;
 
 namespace TIME.Winforms
 {

@@ -9,7 +9,6 @@ using TIME.DataTypes;
 
 using TIME.Visualisation;
 using TIME.Visualisation.Layers;
-using TIME.Visualisation.Axes;
 using TIME.Visualisation.Decorators;
 using TIME.Visualisation.Colors;
 

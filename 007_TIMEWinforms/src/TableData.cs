@@ -17,7 +17,6 @@ using TIME.DataTypes;
 using TIME.Core;
 using TIME.Core.Metadata;
 using TIME.DataTypes.IO;
-using TIME.Utils;
 
 
 
@@ -295,6 +294,10 @@ namespace TIME.Winforms
 					
 					// Rebinding the view to the new table is what makes the grid show it.
 					dataView.Table = table;          
+					// Mono's DataGrid keeps the old table's columns and shows no rows until it is
+					// bound again.
+					grid.DataSource = null;
+					grid.DataSource = dataView;
 				}
 				else
 				{

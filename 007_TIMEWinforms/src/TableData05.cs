@@ -16,7 +16,6 @@ using TIME.DataTypes;
 using TIME.Core;
 using TIME.Core.Metadata;
 using TIME.DataTypes.IO;
-using TIME.Utils;
 
 namespace TIME.Winforms
 {

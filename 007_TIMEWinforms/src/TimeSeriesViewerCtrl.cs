@@ -11,7 +11,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using TIME.DataTypes;
-using TIME.Visualisation.CoordinateSystems;
 using TIME.Visualisation.Decorators;
 using TIME.Visualisation.Layers;
 

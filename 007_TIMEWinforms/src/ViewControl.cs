@@ -1110,12 +1110,12 @@ namespace TIME.Winforms
 					}
 				}
 				
-				if(toolCount == 0)
+				if(toolCount == 0 && this.ContextMenu.MenuItems.Contains(this._exclusiveToolsBreak))
 				{
 					this.ContextMenu.MenuItems.Remove(this._exclusiveToolsBreak);
 				}
 				
-				if((_tools.Count - toolCount) == 0)
+				if((_tools.Count - toolCount) == 0 && this.ContextMenu.MenuItems.Contains(this._toolsBreakMenuItem))
 				{
 					this.ContextMenu.MenuItems.Remove(this._toolsBreakMenuItem);
 				}

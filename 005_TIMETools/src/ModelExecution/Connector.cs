@@ -1,6 +1,5 @@
 using TIME.Core;
 using TIME.Core.Metadata;
-using TIME.Utility;
 
 using TIME.DataTypes;
 using TIME.Tools;

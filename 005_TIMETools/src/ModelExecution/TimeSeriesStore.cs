@@ -1,4 +1,5 @@
 using System;
+using TIME.Core;
 using TIME.DataTypes;
 using TIME.Core.Metadata;
 

@@ -470,9 +470,9 @@ namespace TIME.Visualisation.Colors
 		/// gets a list of legend items that can be rendered
 		/// </summary>
 		/// <returns></returns>
-		public override LegendItems.LegendItem[] getLegendItems(double dataMin, double dataMax)
+		public override LegendItem[] getLegendItems(double dataMin, double dataMax)
 		{
-			LegendItems.LegendItem[] temp=new LegendItems.LegendItem[1];
+			LegendItem[] temp=new LegendItem[1];
 
 			temp[0]=new TIME.Visualisation.LegendItems.ColumnLegendItem(this,dataMin,dataMax);
 			return temp;

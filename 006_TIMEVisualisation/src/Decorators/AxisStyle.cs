@@ -270,18 +270,18 @@ namespace TIME.Visualisation.Decorators
         {
             return _predefined;
         }
-    }
-
-
-    public class NamedAxisStyle: AxisStyle
-    {
-        public String Name;
 
         public void ApplyTo(AxisStyle aStyle)
         {
             aStyle.Ticker = Ticker;
             aStyle.Transform = Transform;
         }
+    }
+
+
+    public class NamedAxisStyle: AxisStyle
+    {
+        public String Name;
     }
 
     public class AxisStyleConverter: TypeConverter

@@ -36,7 +36,7 @@ namespace TIME.Visualisation.Layers
 			get { return _east; }
 		}
 
-		public override LegendItems.LegendItemGroup LegendItemGroup
+		public override LegendItemGroup LegendItemGroup
 		{
 			get { return null; }
 		}

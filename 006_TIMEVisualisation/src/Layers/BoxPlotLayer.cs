@@ -4,7 +4,6 @@ using System.Drawing;
 using TIME.Visualisation.Decorators;
 using TIME.Core;
 using TIME.Visualisation.LegendItems;
-using TIME.Tools.Exceptions.IO;
 
 namespace TIME.Visualisation.Layers
 {
@@ -37,9 +36,9 @@ namespace TIME.Visualisation.Layers
             }
         }
 
-        public override LegendItems.LegendItemGroup LegendItemGroup
+        public override LegendItemGroup LegendItemGroup
         {
-            get { throw new System.Exception("The method or operation is not implemented."); }
+            get { return null; }
         }
 
         public override Data data

@@ -1,3 +1,4 @@
+using TIME.Core;
 using TIME.Core.Metadata;
 using TIME.DataTypes;
 

@@ -187,8 +187,9 @@ namespace TIME.Visualisation.Layers
             var scaleFactorHeight = (float) _raster.Rows/h;
             var scaleFactorWidth = (float) _raster.Columns/w;
             var clip = new PointF[2];
-            clip[0] = new PointF(g.ClipBounds.Left, g.ClipBounds.Bottom);
-            clip[1] = new PointF(g.ClipBounds.Right, g.ClipBounds.Top);
+            RectangleF cb = g.ClipBounds; // Mono's libgdiplus leaves the height negative under a flipping transform
+            clip[0] = new PointF(cb.Left, Math.Max(cb.Top, cb.Bottom));
+            clip[1] = new PointF(cb.Right, Math.Min(cb.Top, cb.Bottom));
             g.Transform.TransformPoints(clip);
 
             var cell = new RasterCell();

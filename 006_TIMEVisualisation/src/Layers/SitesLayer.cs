@@ -5,11 +5,9 @@ using TIME.DataTypes.Polygons;
 using TIME.Visualisation.Colors;
 using TIME.Visualisation.Decorators;
 using TIME.Visualisation.LegendItems;
-using TIME.Visualisation.Scripting;
 using TIME.Visualisation.Symbols;
 using System.Drawing.Drawing2D;
 using TIME.DataTypes;
-using TIME.Tools.Metadata;
 
 namespace TIME.Visualisation.Layers
 {

@@ -8,7 +8,6 @@ using TIME.DataTypes;
 using TIME.Visualisation.Colors;
 using TIME.Visualisation.Decorators;
 using TIME.Visualisation.LegendItems;
-using TIME.Visualisation.Scripting;
 using TIME.Visualisation.Symbols;
 using TIME.Core.Metadata;
 
@@ -347,7 +346,7 @@ namespace TIME.Visualisation.Layers
                     rect = new RectangleF(thisP, new SizeF(Math.Max((float)step, 1), Math.Max((float)lowerBound - (float)upperBound, 1)));
                     brush = new LinearGradientBrush(rect, Uncertainty.UncertaintyMin, Uncertainty.GetMaxColor(_lineColor), 270, false);
                     b = new Blend();
-                    b.Positions = new float[Math.Min((int)rect.Height, 41)];
+                    b.Positions = new float[Math.Max(Math.Min((int)rect.Height, 41), 2)];
                     b.Factors = new float[b.Positions.Length];
                     if (b.Positions.Length > 1)
                     {

@@ -3,5 +3,5 @@ namespace TIME.Visualisation.Layers
 	/// <summary>
 	/// A list of display methods for display uncertainty.
 	/// </summary>
-	public enum UncertaintyDisplayMethod {FuzzyBox, ConfidenceInterval};
+	public enum UncertaintyDisplayMethod {FuzzyBox, ConfidenceInterval, Line = ConfidenceInterval};
 }

@@ -1,5 +1,4 @@
 using TIME.Tools;
-using TIME.Visualisation.Animation.MapAnimation;
 
 namespace TIME.Winforms.Filesystem
 {

@@ -15,6 +15,7 @@ using TIME.Winforms.Utils;
 
 namespace TIME.Winforms.GraphControlTools
 {
+    using AxisType = System.Windows.Forms.DataVisualization.Charting.AxisType;
     public partial class ChartControl : UserControl
     {
 

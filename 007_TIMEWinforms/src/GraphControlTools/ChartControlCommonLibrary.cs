@@ -9,6 +9,7 @@ using System.Windows.Forms.DataVisualization;
 
 namespace TIME.Winforms.GraphControlTools
 {
+    using AxisType = System.Windows.Forms.DataVisualization.Charting.AxisType;
     public static class ChartControlCommonLibrary
     {
         

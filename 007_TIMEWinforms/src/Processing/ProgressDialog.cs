@@ -73,6 +73,9 @@ namespace TIME.Winforms.Processing
 		public ProgressDialog()
 		{
 			InitializeComponent();
+			// Set again now that the caption exists: Mono sized the frame before the caption was
+			// set, which left the client area with a negative height.
+			ClientSize = progressBar.Size;
 			closed = false;
 			threadAboutEnabled = false;
 		}
@@ -412,7 +415,11 @@ namespace TIME.Winforms.Processing
                     gr.FillRectangle(brush2, rectf2);
                     // The finished frame is copied to the window in a single draw, so a half-built
                     // frame is never shown.
-                    Graphics.FromHwnd(this.Handle).DrawImage(backBuffer, 0, 0);
+                    using (Graphics g = Graphics.FromHwnd(this.Handle))
+                        g.DrawImage(backBuffer, 0, 0);
+                    brush.Dispose();
+                    brush2.Dispose();
+                    gr.Dispose();
 
                     DateTime currTime = DateTime.Now;
                     TimeSpan span = currTime.Subtract(prevTime);

@@ -51,7 +51,7 @@ namespace TIME.Winforms.ViewEditing
 
         private void editBtn_Click(object sender, EventArgs e)
         {
-            ColorSchemeDialog f = new ColorSchemeDialog();            
+            Designers.ColorSchemeDialog f = new Designers.ColorSchemeDialog();            
             ColorScheme a;
             // Starting from the pending scheme lets repeated edits build on each other before
             // anything is applied.

@@ -12,7 +12,7 @@ namespace TIME.Winforms.ViewEditing
     public partial class GraphPropertiesForm : Form
     {
         protected ViewControl _target;
-        protected View _view;
+        protected TIME.Visualisation.View _view;
 
         public GraphPropertiesForm()
         {
@@ -35,7 +35,7 @@ namespace TIME.Winforms.ViewEditing
         }
 
         
-        public View View
+        public TIME.Visualisation.View View
         {
             get
             {
@@ -60,7 +60,7 @@ namespace TIME.Winforms.ViewEditing
                 // Walks the chain from the outermost view inward, giving one tab per decorator and
                 // stopping at the first non-decorator, which gets no tab. For example, A wrapping
                 // B wrapping a plain view gives tabs A and B.
-                for (View p = _target.View; p is ViewDecorator; p = ((ViewDecorator)p).View)
+                for (TIME.Visualisation.View p = _target.View; p is ViewDecorator; p = ((ViewDecorator)p).View)
                 {
                     PropertyPage pp = new PropertyPage(p);                    
                     propertyPages.TabPages.Add(pp);

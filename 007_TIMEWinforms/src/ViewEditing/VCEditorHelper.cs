@@ -4,7 +4,7 @@ using System.Drawing;
 
 using TIME.Visualisation;
 using TIME.Visualisation.Decorators;
-using TIME.Winforms.Fields;
+using Decorators = TIME.Visualisation.Decorators;
 
 namespace TIME.Winforms.ViewEditing
 {

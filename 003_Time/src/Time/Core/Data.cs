@@ -308,6 +308,15 @@ namespace TIME.Core
         }
 
         /// <summary>
+        /// Copies the values, item by item, into target (which holds at least as many items).
+        /// </summary>
+        public void CopyTo(Data target)
+        {
+            for (int i = 0, c = itemCount(); i < c; i++)
+                target[i] = this[i];
+        }
+
+        /// <summary>
         /// A new Data on the same geometry holding the same values and metadata.
         /// </summary>
         public virtual Data copy()

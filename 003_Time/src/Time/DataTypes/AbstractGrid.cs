@@ -89,7 +89,7 @@ namespace TIME.DataTypes
         }
 
         /// <summary>
-        /// The value of the cell holding the coordinate; NullValue outside the grid.
+        /// The value of the cell holding the coordinate; NullValue outside the grid, where setting does nothing.
         /// </summary>
         public double this[Coordinate coordinate]
         {
@@ -97,6 +97,12 @@ namespace TIME.DataTypes
             {
                 RasterCell cell = cellForCoordinate(coordinate);
                 return cell == null ? NullValue : this[cell];
+            }
+            set
+            {
+                RasterCell cell = cellForCoordinate(coordinate);
+                if (cell != null)
+                    this[cell] = value;
             }
         }
 

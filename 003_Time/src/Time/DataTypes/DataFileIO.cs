@@ -71,6 +71,15 @@ namespace TIME.DataTypes
                 UpdateProgress(this, new ProgressEventArgs(percentComplete));
         }
 
+        /// <param name="percentComplete">How far the load or save has got, 0 to 100.</param>
+        /// <param name="action">What is being done, e.g. "Loading".</param>
+        /// <param name="filename">The file loaded or saved.</param>
+        protected void OnUpdateIO(double percentComplete, string action, string filename)
+        {
+            if (UpdateProgress != null)
+                UpdateProgress(this, new ProgressEventArgs(percentComplete, action + " " + filename));
+        }
+
         /// <summary>
         /// Takes d as data to save.
         /// </summary>

@@ -220,6 +220,14 @@ namespace TIME.DataTypes
 			}
 		}
 
+		/// <summary>
+		/// True when the cells hold measured values, false when they hold keys of Categories.
+		/// </summary>
+		public bool continuousData
+		{
+			get { return !classified; }
+		}
+
 		public double cellSize
 		{
 			get

@@ -270,6 +270,19 @@ namespace TIME.DataTypes
         }
 
         /// <summary>
+        /// With isFromConfigForm, the period chosen (in a configuration form) is cut to the period
+        /// the series share; without it, the whole shared period is taken.
+        /// </summary>
+        public static TemporalCharacteristics findTemporalCharacteristics(TimeSeries[] series, DateTime start, DateTime end, bool isFromConfigForm)
+        {
+            if (isFromConfigForm)
+            {
+                return findTemporalCharacteristics(series, start, end);
+            }
+            return findTemporalCharacteristics(series, DateTime.MinValue, DateTime.MaxValue);
+        }
+
+        /// <summary>
         /// The period shared by all the series (minimum to maximum) and that period cut to the
         /// requested start and end. With no series, minimum and maximum are DateTime.MinValue and
         /// DateTime.MaxValue and the requested period is kept; when the series share no period,

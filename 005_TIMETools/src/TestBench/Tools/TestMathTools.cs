@@ -1,7 +1,6 @@
 using NUnit.Framework;
 using TIME.DataTypes;
 using TIME.Tests.TestHelpers;
-using TIME.Tools.Maths;
 
 namespace TestBench.Tools
 {	

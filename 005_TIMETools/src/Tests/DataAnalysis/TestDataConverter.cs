@@ -19,7 +19,7 @@ namespace TIME.Tools.Tests.DataAnalysis
             ts[0]= ts.NullValue;
             TimeSeries tscon;
             Data dconverted; 
-            Tools.DataTools.DataConverter dc = new DataTools.DataConverter();
+            Tools.DataTools.DataConverter dc = new Tools.DataTools.DataConverter();
             dc.targetUnit = Unit.PredefinedUnit(CommonUnits.MM_per_Day);
             dc.quantity = new TIME.Core.Quantity(1.0, TIME.Core.Units.BaseUnit.electricCurrent);
             Assert.IsTrue(!dc.tryConvert(ts, out dconverted), "The conversion from ML/day to mm/day should have failed with improper quantity");

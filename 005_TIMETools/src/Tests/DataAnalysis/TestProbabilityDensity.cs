@@ -1,6 +1,5 @@
 using System;
 using TIME.Core;
-using TIME.Core.Interpolation;
 using TIME.DataTypes;
 using TIME.Management;
 using TIME.Science.Statistics;

@@ -5,7 +5,6 @@ using TIME.Core;
 using TIME.Science.Statistics;
 using TIME.DataTypes;
 using TIME.Tools.ModelExecution;
-using TIME.DataTools.Sequence;
 using TIME.Tools.DataTools;
 
 namespace TIME.Tools.Tests.DataTools

@@ -4,9 +4,7 @@ using NUnit.Framework;
 using TIME.Core;
 using TIME.Core.Metadata;
 using TIME.DataTypes;
-using TIME.Tools.Exchange.SimpleText;
 using TIME.Tools.Optimisation;
-using TIME.Utils;
 
 namespace TIME.Tools.Tests.Optimisation
 {

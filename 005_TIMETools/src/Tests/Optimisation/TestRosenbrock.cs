@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using NUnit.Framework;
 using TIME.Core;
 using TIME.DataTypes;
-using TIME.Tools.Exchange.SimpleText;
 using TIME.Tools.Optimisation;
 using TIME.Tools.Reflection;
 using Variables = TIME.Core.Metadata;

@@ -28,11 +28,11 @@ namespace TIME.DataTypes.IO
         }
 
         /// <summary>
-        /// True when there is a raster to save and the file name has this format's extension.
+        /// True when there is a raster to save; the file is written in this format whatever its name.
         /// </summary>
         public override bool canSave(string filename)
         {
-            return raster != null && filename.EndsWith(filter(), StringComparison.OrdinalIgnoreCase);
+            return raster != null;
         }
 
         protected override void useData(Data d)
@@ -45,7 +45,7 @@ namespace TIME.DataTypes.IO
         /// </summary>
         public static double readKeyedDouble(StreamReader reader)
         {
-            return double.Parse(splitOnWhitespace(reader.ReadLine())[1], System.Globalization.CultureInfo.InvariantCulture);
+            return stringToValue(splitOnWhitespace(reader.ReadLine())[1]);
         }
 
         public static int readKeyedInt(StreamReader reader)

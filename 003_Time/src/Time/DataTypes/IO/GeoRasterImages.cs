@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using TIME.Core;
 using TIME.Core.Metadata;
 
 namespace TIME.DataTypes.IO
@@ -54,7 +55,12 @@ namespace TIME.DataTypes.IO
             datastream.Close();
             reader.Close();
 
-            _dataSets[0] = new Raster(state, header.rows, header.columns);
+            Raster raster = new Raster(state, header.rows, header.columns);
+            raster.xllCorner = header.west;
+            raster.yllCorner = header.south;
+            raster.cellWidth = header.cellWidth;
+            raster.cellHeight = header.cellHeight;
+            _dataSets[0] = raster;
         }
 
         public override void save(FileWriter writer)
@@ -160,6 +166,7 @@ namespace TIME.DataTypes.IO
         private RasterState ReadData(System.IO.Stream sourceStream, TIME.DataTypes.RasterImplementation.SpatialDescription header)
         {
             RasterState state = Raster.getState(null,header.rows*header.columns >= Raster.RASTER_THRESHOLD);
+            state.resize(header.rows, header.columns);
             System.IO.BinaryReader reader = new System.IO.BinaryReader(sourceStream);
             for (int i = 0; i < header.rows; i++)
             {

@@ -41,6 +41,11 @@ namespace TIME.DataTypes.NodeLinkNetwork
             return nodes.count();
         }
 
+        public LinkSet linkSet
+        {
+            get { return links; }
+        }
+
         public int countLinks()
         {
             return links.count();

@@ -8,6 +8,7 @@ namespace TIME.Science.Algebra
     [Serializable]
     public class Vector
     {
+        private const double Tolerance = 1e-12;
         private readonly double[] _values;
 
         /// <summary>
@@ -51,6 +52,22 @@ namespace TIME.Science.Algebra
                         return false;
                 return true;
             }
+        }
+
+        /// <summary>
+        /// True when the norm is 1 (to rounding)
+        /// </summary>
+        public bool normalised
+        {
+            get { return Math.Abs(norm - 1.0) < Tolerance; }
+        }
+
+        /// <summary>
+        /// True when the dot product with other is 0 (to rounding)
+        /// </summary>
+        public bool orthogonal(Vector other)
+        {
+            return Math.Abs(this * other) < Tolerance;
         }
 
         /// <summary>

@@ -1,9 +1,7 @@
 using NUnit.Framework;
 using TIME.Core;
-using TIME.Utility;
 using TIME.DataTypes.IO;
 using TIME.DataTypes.RasterImplementation;
-using TIME.Management.FileManagement;
 using TIME.DataTypes;
 using TIME.Tests.TestHelpers;
 using TIME.Management;

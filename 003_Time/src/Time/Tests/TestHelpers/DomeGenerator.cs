@@ -3,7 +3,6 @@ using TIME.DataTypes;
 using System.Collections;
 using TIME.Core.Metadata;
 using TIME.Core;
-using TIME.Science.Maths;
 
 namespace TIME.Tests.TestHelpers
 {

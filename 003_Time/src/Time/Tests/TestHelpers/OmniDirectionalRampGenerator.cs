@@ -2,7 +2,6 @@ using System;
 using TIME.Core.Metadata;
 using TIME.DataTypes;
 using TIME.Core;
-using TIME.Science.Maths;
 
 namespace TIME.Tests.TestHelpers
 {

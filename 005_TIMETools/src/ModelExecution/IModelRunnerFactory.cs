@@ -1,0 +1,12 @@
+using System;
+
+namespace TIME.Tools.ModelExecution
+{
+    /// <summary>
+    /// Creates model runners for model types
+    /// </summary>
+    public interface IModelRunnerFactory
+    {
+        IModelRunner CreateModelRunner(Type modelType);
+    }
+}

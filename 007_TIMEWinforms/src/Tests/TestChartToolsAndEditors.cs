@@ -1,0 +1,181 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using NUnit.Framework;
+using TIME.DataTypes;
+using TIME.DataTypes.IO;
+using TIME.Visualisation;
+using TIME.Visualisation.Decorators;
+using TIME.Visualisation.Layers;
+using TIME.Winforms.DataCalculator;
+using TIME.Winforms.ViewEditing;
+
+namespace TIME.Winforms.Tests
+{
+    [TestFixture]
+    public class TestChartToolsAndEditors
+    {
+        private class DropTool : ViewControlDropTool
+        {
+            public void Drop(DragEventArgs e) { dragDrop(this, e); }
+        }
+
+        private static Raster raster(double a, double b, double c, double d)
+        {
+            Raster r = new Raster(new double[,] { { a, b }, { c, d } });
+            return r;
+        }
+
+        [Test]
+        public void DroppedFileBecomesALayer()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "drop" + Guid.NewGuid().ToString("N") + ".flt");
+            ESRIBinaryRasterIO io = new ESRIBinaryRasterIO();
+            io.use(raster(1, 2, 3, 4));
+            io.save(file);
+            try
+            {
+                ViewControl vc = new ViewControl();
+                DropTool tool = new DropTool();
+                vc.addTool(tool);
+                DataObject data = new DataObject(DataFormats.FileDrop, new string[] { file });
+                DragEventArgs e = new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
+                Assert.IsTrue(DragDropManager.instance.containsType(e, typeof(Raster)));
+                tool.Drop(e);
+                Assert.AreEqual(1, vc.Canvas.count);
+                Assert.IsInstanceOf(typeof(RasterLayer), vc.Canvas.item(0));
+                Assert.AreEqual(4.0, ((Raster)vc.Data[0]).getCell(new RasterCell(1, 1)));
+            }
+            finally
+            {
+                File.Delete(file);
+                File.Delete(Path.ChangeExtension(file, ".hdr"));
+            }
+        }
+
+        [Test]
+        public void AxisToolSwitchesTheAxisStyle()
+        {
+            ViewControl vc = new ViewControl();
+            ViewControlAxisTool tool = new ViewControlAxisTool();
+            vc.addTool(tool);
+            tool.enabled = true;
+            Assert.AreSame(tool.EnabledStyle, vc.Canvas.YAxisStyle);
+            tool.enabled = false;
+            Assert.AreSame(tool.DisabledStyle, vc.Canvas.YAxisStyle);
+        }
+
+        [Test]
+        public void PropertiesFormHasATabPerDecoratorAndLayer()
+        {
+            ViewControl vc = new ViewControl();
+            vc.AddLayer(new RasterLayer(raster(1, 2, 3, 4)));
+            GraphPropertiesForm form = new GraphPropertiesForm();
+            form.target = vc;
+            TabControl pages = (TabControl)typeof(GraphPropertiesForm).GetField("propertyPages", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            int decorators = 0;
+            for (TIME.Visualisation.View v = vc.View; v is ViewDecorator; v = ((ViewDecorator)v).View)
+                decorators++;
+            Assert.AreEqual(decorators + 1, pages.TabPages.Count);
+            Assert.IsInstanceOf(typeof(PropertyPage), pages.TabPages[pages.TabPages.Count - 1]);
+        }
+
+        [Test]
+        public void ViewControlEditorPagesChangeTheView()
+        {
+            ViewControl vc = new ViewControl();
+            vc.AddLayer(new RasterLayer(raster(1, 2, 3, 4)));
+            ViewControlEditor editor = new ViewControlEditor(vc);
+            ListBox pages = (ListBox)typeof(ViewControlEditor).GetField("listBoxPages", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor);
+            List<string> titles = new List<string>();
+            foreach (IVCEditor page in pages.Items)
+                titles.Add(page.Title);
+            CollectionAssert.IsSubsetOf(new string[] { "Axis", "Backgrounds", "Labels", "Legend" }, titles);
+            pages.SelectedIndex = titles.IndexOf("Legend");
+            PositionControl position = (PositionControl)typeof(VCEditLegend).GetField("positionControl1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pages.SelectedItem);
+            position.Position = Position.Right;
+            Assert.AreEqual(Position.Right, VCEditorHelper.FindLegend(vc).Position);
+        }
+
+        private static RecentHistoryStrip historyOn(Form f)
+        {
+            ToolStripMenuItem parent = new ToolStripMenuItem("Recent");
+            MenuStrip menu = new MenuStrip();
+            menu.Items.Add(parent);
+            f.Controls.Add(menu);
+            RecentHistoryStrip history = new RecentHistoryStrip();
+            history.Prefix = "file";
+            history.Form = f;
+            history.ParentMenu = parent;
+            return history;
+        }
+
+        [Test]
+        public void RecentHistoryKeepsItsListInTheUserStore()
+        {
+            string key = @"Software\" + Application.ProductName + @"\UserApplication\" + typeof(Form).FullName;
+            Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(key, false);
+            try
+            {
+                Form first = new Form();
+                RecentHistoryStrip history = historyOn(first);
+                first.Show();
+                history.RecentlyUsed("a.txt");
+                history.RecentlyUsed("b.txt");
+                history.RecentlyUsed("a.txt");
+                first.Close();
+
+                Form second = new Form();
+                RecentHistoryStrip again = historyOn(second);
+                second.Show();
+                CollectionAssert.AreEqual(new string[] { "a.txt", "b.txt" }, again.History);
+                second.Close();
+            }
+            finally
+            {
+                Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(key, false);
+            }
+        }
+
+        [Test]
+        public void FullScreenViewClosesCleanly()
+        {
+            ViewControl vc = new ViewControl();
+            vc.AddLayer(new RasterLayer(raster(1, 2, 3, 4)));
+            FullScreenViewControl full = new FullScreenViewControl(vc);
+            full.Show();
+            Application.DoEvents();
+            full.Close();
+            Assert.IsTrue(full.IsDisposed);
+        }
+
+        [Test]
+        public void PositionControlPicksTheClickedEdge()
+        {
+            PositionControl pc = new PositionControl();
+            pc.Size = new Size(64, 64);
+            int changes = 0;
+            pc.PositionChanged += delegate { changes++; };
+            typeof(PositionControl).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(pc, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 2, 32, 0) });
+            Assert.AreEqual(Position.Left, pc.Position);
+            Assert.AreEqual(1, changes);
+        }
+
+        [Test]
+        public void RasterMultiplierOperationMultipliesCellByCell()
+        {
+            Raster a = raster(1, 2, 3, 4);
+            Raster b = raster(2, 2, b0, 10);
+            Raster product = (Raster)new MulitResolutionRasterMulitplierMultipleDataOperation().calculate(a, b);
+            Assert.AreEqual(2.0, product.getCell(new RasterCell(0, 0)));
+            Assert.AreEqual(40.0, product.getCell(new RasterCell(1, 1)));
+            Assert.AreEqual(product.NullValue, product.getCell(new RasterCell(1, 0)));
+        }
+
+        private static double b0 { get { return new Raster(1, 1).NullValue; } }
+    }
+}

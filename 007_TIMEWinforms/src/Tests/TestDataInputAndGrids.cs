@@ -1,0 +1,84 @@
+using System;
+using System.ComponentModel;
+using System.Data;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using NUnit.Framework;
+using TIME.DataTypes;
+using TIME.Winforms.Prototyping;
+
+namespace TIME.Winforms.Tests
+{
+	[TestFixture]
+	public class TestDataInputAndGrids
+	{
+		public class Holder { public TimeSeries rain; }
+
+		private static object field(object o, string name)
+		{
+			return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+		}
+
+		[Test]
+		public void testInputControlLoadsAFileIntoTheFieldWithItsUnits()
+		{
+			string file = Path.Combine(Path.GetTempPath(), "inputcontrol.csv");
+			File.WriteAllText(file, "Date,mm\n01/03/2001,0.5\n02/03/2001,12\n03/03/2001,3\n");
+			Holder h = new Holder();
+			InputControl ic = new InputControl();
+			ic.obj = h;
+			ic.field = typeof(Holder).GetField("rain");
+			((OpenFileDialog)field(ic, "openFileDialog1")).FileName = file;
+			// what the open dialog's OK button runs
+			typeof(InputControl).GetMethod("loadFile", BindingFlags.Instance | BindingFlags.NonPublic)
+				.Invoke(ic, new object[] { null, new CancelEventArgs() });
+
+			Assert.AreEqual(3, h.rain.count());
+			Assert.AreEqual(12, h.rain[1]);
+			Assert.AreEqual("mm", h.rain.units.ToString());
+			Assert.AreEqual(file, ic.filename);
+		}
+
+		[Test]
+		public void testTableData05EditsFlowBackIntoTheSeries()
+		{
+			TimeSeries a = new TimeSeries(new DateTime(2000, 1, 1), TimeStep.Daily, new double[] { 2, 4, 9 });
+			a.name = "A";
+			TableData05 td = new TableData05();
+			Form f = new Form();
+			td.Dock = DockStyle.Fill;
+			f.Controls.Add(td);
+			f.Show();
+			td.add(a);
+			td.grid.ReadOnly = false;
+			td.grid.CurrentCell = td.grid.Rows[1].Cells[td.table.Columns.Count - 1];
+			td.table.Rows[1][td.table.Columns.Count - 1] = 40.0;
+			f.Close();
+
+			Assert.AreEqual(40, a[1]);
+		}
+
+		[Test]
+		public void testComboboxIDCtrlReportsOnlyTheUsersChoice()
+		{
+			ComboboxIDCtrl cb = new ComboboxIDCtrl();
+			Form f = new Form();
+			f.Controls.Add(cb);
+			f.Show();
+			ComboboxIDList items = new ComboboxIDList();
+			items.Add(new ComboBoxID(1, "one"));
+			items.Add(new ComboBoxID(2, "two"));
+			int raised = 0;
+			cb.selectedIndexChanged += delegate { raised++; };
+			cb.dataSource = items;
+			cb.selectedItem = items[1];
+			Assert.AreEqual(0, raised);
+
+			((ComboBox)field(cb, "comboBox")).SelectedIndex = 0;
+			f.Close();
+			Assert.AreEqual(1, raised);
+			Assert.AreEqual(1, cb.selectedItem.ID);
+		}
+	}
+}

@@ -1,0 +1,74 @@
+using System;
+using System.ComponentModel;
+using System.Threading;
+using System.Windows.Forms;
+using NUnit.Framework;
+using TIME.Core;
+using TIME.Management;
+using TIME.Tools.Time;
+using TIME.Winforms.Processing;
+using TIME.Winforms.Time;
+
+namespace TIME.Winforms.Tests
+{
+	[TestFixture]
+	public class TestProgressLogAndWidgets
+	{
+		[Test]
+		public void testDialogsRunTheWork()
+		{
+			ProgressDialog pd = new ProgressDialog();
+			int steps = 0;
+			pd.Execute(null, delegate
+			{
+				for (int i = 50; i <= 100; i += 50)
+				{
+					steps++;
+					pd.UpdateProgress(null, new ProgressEventArgs(i, "step"));
+				}
+			}, "Working");
+			Assert.AreEqual(2, steps);
+			Assert.AreEqual(DialogResult.OK, pd.DialogResult);
+
+			object r = WaitDialog.RunAsync(null, 10, delegate(BackgroundWorker w, object[] args)
+			{
+				Thread.Sleep(200);
+				return (int)args[0] * 2;
+			}, new object[] { 21 });
+			Assert.AreEqual(42, r);
+		}
+
+		[Test]
+		public void testLogReporterCountsMessagesByTypeUntilDetached()
+		{
+			LogReporter lr = new LogReporter();
+			lr.AttachToLog();
+			Log.WriteError(this, "disk full");
+			Log.WriteInfo(this, "hello");
+			Log.WriteInfo(this, "again");
+			lr.DetachFromLog();
+			Log.WriteWarning(this, "not heard");
+
+			string text = lr.GetFullLogText();
+			StringAssert.Contains("disk full", text);
+			StringAssert.DoesNotContain("not heard", text);
+			StringAssert.StartsWith("1 Errors", lr.Controls.Find("chkbError", true)[0].Text);
+			StringAssert.StartsWith("2 Info", lr.Controls.Find("chkbInfo", true)[0].Text);
+		}
+
+		[Test]
+		public void testDateTimePickerObserverFollowsAndEditsItsRecord()
+		{
+			TimeSpanRecord tsr = new TimeSpanRecord(new DateTime(2000, 1, 1), new DateTime(2000, 12, 31));
+			DateTimePickerObserver dp = new DateTimePickerObserver();
+			dp.observe(tsr, TSRDate.end);
+			tsr.end = new DateTime(2000, 6, 30);
+			Assert.AreEqual(new DateTime(2000, 6, 30), dp.Value);
+
+			dp.Value = new DateTime(2000, 3, 3);
+			Assert.AreEqual(new DateTime(2000, 3, 3), tsr.end);
+			tsr.middle = new DateTime(2000, 2, 2);
+			Assert.AreEqual(new DateTime(2000, 3, 3) - new DateTime(2000, 1, 1), tsr.end - tsr.begin);
+		}
+	}
+}
