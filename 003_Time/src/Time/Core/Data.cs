@@ -218,6 +218,14 @@ namespace TIME.Core
             }
         }
 
+        /// <summary>
+        /// The sum of the values that are not missing.
+        /// </summary>
+        public double total()
+        {
+            return TIME.Science.Statistics.DataStatistics.total(this);
+        }
+
         public virtual void uniform(double value)
         {
             bool wasSilent = silence;

@@ -253,5 +253,16 @@ namespace TIME.DataTypes
         {
             return line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
         }
+
+        /// <summary>
+        /// Splits the line into at most count words; the last word keeps the rest of the line.
+        /// </summary>
+        public static string[] splitOnWhitespace(string line, int count)
+        {
+            string[] words = line.Trim().Split(new[] { ' ', '\t' }, count, StringSplitOptions.RemoveEmptyEntries);
+            for (int i = 0; i < words.Length; i++)
+                words[i] = words[i].Trim();
+            return words;
+        }
     }
 }

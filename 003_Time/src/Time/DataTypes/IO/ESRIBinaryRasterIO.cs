@@ -54,8 +54,6 @@ namespace TIME.DataTypes.IO
             }
             else
             {
-                raster = new Raster(rows, columns, false);
-                describeRaster();
                 readData(reader, reader.FileName);
             }
             raster.name = shortName(reader.FileName);
@@ -92,6 +90,8 @@ namespace TIME.DataTypes.IO
                     case "byteorder": _lsbfirst = value.ToUpperInvariant() != "MSBFIRST"; break;
                 }
             }
+            raster = new Raster(rows, columns, false);
+            describeRaster();
         }
 
         /// <summary>
@@ -128,31 +128,52 @@ namespace TIME.DataTypes.IO
             }
         }
 
+        /// <summary>
+        /// Reads the cell values, stored in the given byte order, into a raster of the header's size.
+        /// </summary>
+        public void readBinaryData(BinaryReader reader, bool lsbfirst, string filename)
+        {
+            _lsbfirst = lsbfirst;
+            readBinaryData(reader, raster, filename);
+        }
+
         public override void save(FileWriter writer)
         {
             using (StreamWriter header = new StreamWriter(headerFile(writer.FileName)))
             {
-                header.WriteLine("ncols " + raster.Columns.ToString(CultureInfo.InvariantCulture));
-                header.WriteLine("nrows " + raster.Rows.ToString(CultureInfo.InvariantCulture));
-                header.WriteLine("xllcorner " + raster.xllCorner.ToString("R", CultureInfo.InvariantCulture));
-                header.WriteLine("yllcorner " + raster.yllCorner.ToString("R", CultureInfo.InvariantCulture));
-                header.WriteLine("cellsize " + raster.cellSize.ToString("R", CultureInfo.InvariantCulture));
-                header.WriteLine("NODATA_value " + raster.NullValue.ToString("R", CultureInfo.InvariantCulture));
-                header.WriteLine("byteorder " + (BitConverter.IsLittleEndian ? "LSBFIRST" : "MSBFIRST"));
+                writeHeader(header);
             }
             FileStream stream = writer.fileStream();
             try
             {
-                BinaryWriter data = new BinaryWriter(stream);
-                for (int r = 0; r < raster.Rows; r++)
-                    for (int c = 0; c < raster.Columns; c++)
-                        data.Write((float)raster[r, c]);
-                data.Flush();
+                writeBinaryData(new BinaryWriter(stream), writer.FileName);
             }
             finally
             {
                 stream.Close();
             }
+        }
+
+        public void writeHeader(StreamWriter header)
+        {
+            header.WriteLine("ncols " + raster.Columns.ToString(CultureInfo.InvariantCulture));
+            header.WriteLine("nrows " + raster.Rows.ToString(CultureInfo.InvariantCulture));
+            header.WriteLine("xllcorner " + raster.xllCorner.ToString("R", CultureInfo.InvariantCulture));
+            header.WriteLine("yllcorner " + raster.yllCorner.ToString("R", CultureInfo.InvariantCulture));
+            header.WriteLine("cellsize " + raster.cellSize.ToString("R", CultureInfo.InvariantCulture));
+            header.WriteLine("NODATA_value " + raster.NullValue.ToString("R", CultureInfo.InvariantCulture));
+            header.WriteLine("byteorder " + (BitConverter.IsLittleEndian ? "LSBFIRST" : "MSBFIRST"));
+        }
+
+        /// <summary>
+        /// Writes the cell values as 4 byte floats, row by row.
+        /// </summary>
+        public void writeBinaryData(BinaryWriter data, string filename)
+        {
+            for (int r = 0; r < raster.Rows; r++)
+                for (int c = 0; c < raster.Columns; c++)
+                    data.Write((float)raster[r, c]);
+            data.Flush();
         }
     }
 }

@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using NUnit.Framework;
+using TIME.DataTypes;
+using TIME.DataTypes.IO;
+
+namespace TIME.Tests.DataTypesTests.DataCubeTests
+{
+    [TestFixture]
+    public class TestDataCubeIO
+    {
+        [Test]
+        public void testSaveAndLoadBackEqual()
+        {
+            string folder = Path.Combine(AllTests.BasicDataFolder, "cubes");
+            if (Directory.Exists(folder)) Directory.Delete(folder, true);
+            Directory.CreateDirectory(folder);
+            DataCube cube = new DataCube(2, 3, new DateTime(2000, 1, 30), new DateTime(2000, 2, 2), TimeStep.Daily);
+            cube.xllCorner = 100;
+            cube.cellWidth = cube.cellHeight = 25;
+            for (int i = 0; i < cube.itemCount(); i++) cube[i] = i * 0.5;
+            cube.getRaster(new DateTime(2000, 2, 1))[1, 2] = cube.NullValue;
+
+            AbstractDataCubeIO[] ios = { new ArcAsciiDataCubeIO(), new BinaryDataCubeIO(), new CompressedDataCubeIO() };
+            foreach (AbstractDataCubeIO io in ios)
+            {
+                string file = Path.Combine(folder, "cube" + io.filter());
+                io.use(cube);
+                io.save(file);
+                AbstractDataCubeIO reader = (AbstractDataCubeIO)Activator.CreateInstance(io.GetType());
+                reader.load(io is ArcAsciiDataCubeIO ? Path.Combine(folder, "cube20000130.dcasc") : file);
+                DataCube back = (DataCube)reader.dataSets[0];
+                Assert.AreEqual(new DateTime(2000, 2, 2), back.end, io.description());
+                Assert.AreEqual(100, back.xllCorner, io.description());
+                Assert.IsTrue(back.equalData(cube), io.description());
+                Assert.AreEqual(cube.NullValue, back.getTimeSeries(1, 2).getTime(new DateTime(2000, 2, 1)), io.description());
+                Assert.AreEqual(5.0, back.getRasterCopy(1)[1, 1], io.description());
+                back[0] = 7;
+                Assert.AreEqual(7, back.getTimeSeriesCopy(0, 0)[0], io.description());
+            }
+            Directory.Delete(folder, true);
+        }
+    }
+}
