@@ -5,8 +5,6 @@ using System.Resources;
 using TIME.Core;
 using TIME.Core.Exceptions;
 using TIME.Tools;
-using TIME.Tools.Log.Listeners;
-using TIME.Tools.Log;
 using TIME.Core.Metadata;
 
 

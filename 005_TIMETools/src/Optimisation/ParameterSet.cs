@@ -203,6 +203,19 @@ namespace TIME.Tools.Optimisation
             }
         }
 
+        /// <summary>
+        /// The parameters in the order of their members (by name)
+        /// </summary>
+        public ParameterSpec[] sortedEntries
+        {
+            get
+            {
+                List<AccessorMemberInfo> keys = new List<AccessorMemberInfo>(_specs.Keys);
+                keys.Sort();
+                return keys.ConvertAll(k => _specs[k]).ToArray();
+            }
+        }
+
         public ParameterSpec paramSpec(AccessorMemberInfo ami)
         {
             ParameterSpec spec;

@@ -126,12 +126,12 @@ namespace TIME.Winforms.Parameters
                     foreach (ParameterSpec parameterInfo in _parameters.sortedEntries)
                     {
                         this.Rows.Add(new object[] {
-                            new ReflectedItems.MemberInfoWrapper(parameterInfo.member.member),
+                            new ReflectedItems.MemberInfoWrapper(parameterInfo.accessor.member),
                             parameterInfo.Value,
                             parameterInfo.min == Double.MinValue ? Double.NegativeInfinity : parameterInfo.min, 
                             parameterInfo.max == Double.MaxValue ? Double.PositiveInfinity : parameterInfo.max,
-                            Core.Metadata.CalculationUnitsAttribute.ExpectedUnits(parameterInfo.member.member),
-                            description(parameterInfo.member.member)
+                            Core.Metadata.CalculationUnitsAttribute.ExpectedUnits(parameterInfo.accessor.member),
+                            description(parameterInfo.accessor.member)
                         });
                     }
                 }
@@ -170,12 +170,12 @@ namespace TIME.Winforms.Parameters
                     {
                         ParameterSpec parameterInfo = allEntries[i];
                         Rows[i].ItemArray = new object[] {
-                            new ReflectedItems.MemberInfoWrapper(parameterInfo.member.member),
+                            new ReflectedItems.MemberInfoWrapper(parameterInfo.accessor.member),
                             parameterInfo.Value,
                             parameterInfo.min == Double.MinValue ? Double.NegativeInfinity : parameterInfo.min, 
                             parameterInfo.max == Double.MaxValue ? Double.PositiveInfinity : parameterInfo.max,
-                            Core.Metadata.CalculationUnitsAttribute.ExpectedUnits(parameterInfo.member.member),
-                            description(parameterInfo.member.member)
+                            Core.Metadata.CalculationUnitsAttribute.ExpectedUnits(parameterInfo.accessor.member),
+                            description(parameterInfo.accessor.member)
                         };
                     }
                     AcceptChanges();
