@@ -1,0 +1,44 @@
+using System.Drawing;
+using NUnit.Framework;
+using TIME.Core.Metadata;
+using TIME.Tools.Reflection;
+using TIME.Winforms.ReflectedItems;
+
+namespace TIME.Winforms.Tests
+{
+	[TestFixture]
+	public class TestReflectedItemControls
+	{
+		public class Holder
+		{
+			public string Name { get; set; }
+			[Minimum(0), Maximum(10)]
+			public double Rate { get; set; }
+		}
+
+		[Test]
+		public void testTextFieldWritesBackAndSliderFlagsOutOfRange()
+		{
+			Holder h = new Holder { Name = "a", Rate = 2 };
+			TextFieldControl text = new TextFieldControl();
+			text.item = ReflectedItem.NewItem("Name", h);
+			Assert.AreEqual("a", text.txtFieldValue.Text);
+			text.txtFieldValue.Text = "bc";
+			Assert.AreEqual("bc", h.Name);
+
+			SliderFieldControl slider = new SliderFieldControl();
+			slider.item = ReflectedItem.NewItem("Rate", h);
+			Assert.AreEqual(2.0, slider.Value);
+			Assert.IsFalse(slider.ValueOutsideRange);
+			slider.Value = 12;
+			Assert.AreEqual(12.0, h.Rate);
+			Assert.IsTrue(slider.ValueOutsideRange);
+
+			NumEditor ne = new NumEditor();
+			double seen = 0;
+			ne.ValueChanged += delegate { seen = ne.Value; };
+			ne.Text = "3.5";
+			Assert.AreEqual(3.5, seen);
+		}
+	}
+}
