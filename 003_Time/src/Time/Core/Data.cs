@@ -174,11 +174,25 @@ namespace TIME.Core
 
         private double extreme(int sign)
         {
+            return extreme(items(), sign);
+        }
+
+        private IEnumerable<double> items()
+        {
+            for (int i = 0, c = itemCount(); i < c; i++)
+                yield return this[i];
+        }
+
+        /// <summary>
+        /// The smallest (sign &lt; 0) or largest (sign &gt; 0) of values that is not missing;
+        /// NullValue when there is none.
+        /// </summary>
+        protected double extreme(IEnumerable<double> values, int sign)
+        {
             double result = NullValue;
             bool found = false;
-            for (int i = 0, c = itemCount(); i < c; i++)
+            foreach (double v in values)
             {
-                double v = this[i];
                 if (v == NullValue || double.IsNaN(v)) continue;
                 if (!found || (sign > 0 ? v > result : v < result))
                 {

@@ -80,22 +80,6 @@ namespace TIME.DataTypes
             get { return extreme(ys, 1); }
         }
 
-        private double extreme(List<double> values, int sign)
-        {
-            double result = NullValue;
-            bool found = false;
-            foreach (double v in values)
-            {
-                if (v == NullValue || double.IsNaN(v)) continue;
-                if (!found || (sign > 0 ? v > result : v < result))
-                {
-                    result = v;
-                    found = true;
-                }
-            }
-            return result;
-        }
-
         public int count()
         {
             return xs.Count;
