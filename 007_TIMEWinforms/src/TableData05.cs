@@ -465,7 +465,25 @@ namespace TIME.Winforms
 		/// </summary>
 		public void update(TIME.Core.Subject s)
 		{
-            
+			if(this.Visible)
+			{
+				// Column of the notifying series rewritten in place, as TableData.update does.
+				int dataIndex = _data.IndexOf(s) + firstDataColumn;
+				Data data = (Data)s;
+				table.BeginLoadData();
+				for(int i = 0, ic = data.itemCount(); i < ic ; i++)
+				{
+					if (data.classified)
+						table.Rows[i][dataIndex] = data.getObjectByIndex(i).ToString();
+					else
+						table.Rows[i][dataIndex] = data[i];
+				}
+				table.EndLoadData();
+			}
+			else
+			{
+				dirty = true;
+			}
 		}
     
 		#endregion

@@ -23,9 +23,7 @@ namespace TIME.Winforms.Designers
     using TIME.Visualisation.Decorators;
     using TIME.Visualisation.Decorators.AxisTickers;
     using TIME.Visualisation.Decorators.AxisTransforms;
-    using TIME.Visualisation.Glyphs;
     using TIME.Visualisation.Layers;
-    using TIME.Visualisation.Renderers;
     
     public class SelectColorSchemeDialog : System.Windows.Forms.Form
     {
@@ -613,6 +611,7 @@ namespace TIME.Winforms.Designers
         
         private void Finished(PDFLayer layer) {
             dataDistributionViewControl.AddLayer(layer);
+            dataDistributionViewControl.Refresh();
             progressLabel.Visible = false;
             pdfCalculationProgressBar.Visible = false;
             pdfCalculated = true;
