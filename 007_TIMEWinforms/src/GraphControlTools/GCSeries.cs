@@ -398,7 +398,8 @@ namespace TIME.Winforms.GraphControlTools {
             
             foreach (Series ser in this.SeriesDictionary.Keys) {
                 Series series = ser;
-                temp.Add(series, this.SeriesDictionary[series]);
+                if (this._chart.Series.Contains(series))
+                    temp.Add(series, this.SeriesDictionary[series]);
             }
             
             this.SeriesDictionary.Clear();
