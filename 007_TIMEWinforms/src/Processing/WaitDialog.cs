@@ -2,7 +2,7 @@
  * Runs a delegate on a BackgroundWorker while a modal "Please wait" form shows a status line and a
  * percentage. Each RunAsync starts the worker, makes the calling thread sleep for startafter ms
  * (1000 in the shorter overloads), then shows the dialog. The work reports through the worker's
- * ReportProgress, which updates the labels, and the completion handler disposes the dialog, which
+ * ReportProgress, which updates the labels, and the completion handler closes the dialog, which
  * ends ShowDialog. Errors from the work go to an error popup; the returning overloads hand back
  * the work's result, or null after an error.
  */
@@ -108,9 +108,9 @@ namespace TIME.Winforms.Processing
 			worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(delegate(object sender, RunWorkerCompletedEventArgs args)
 			{
 
-				// Disposing the modal form closes it, which makes the ShowDialog call below
-				// return.
-				wdlg.Dispose();
+				// Closing the modal form makes the ShowDialog call below return (under Mono, a
+				// form disposed in its own modal loop leaves ShowDialog waiting after an error popup).
+				wdlg.Close();
 				if (args.Cancelled == true) return;
 				if (args.Error != null)
 				{
@@ -169,7 +169,7 @@ namespace TIME.Winforms.Processing
 			worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(delegate(object sender, RunWorkerCompletedEventArgs args)
 			{
 
-				wdlg.Dispose();
+				wdlg.Close();
 
 				if (args.Error != null)
 				{

@@ -39,6 +39,40 @@ namespace TIME.Winforms.Tests
 		}
 
 		[Test]
+		public void testWaitDialogShowsTheErrorOfAFailedJobAndReturns()
+		{
+			// Run from a window's event, as a program does: the work's error pops up in an
+			// ErrorForm, and RunAsync returns null once that is closed.
+			object r = 1;
+			bool errorShown = false;
+			// A RunAsync that never returns would stall the whole run: end it as failed instead.
+			ManualResetEvent returned = new ManualResetEvent(false);
+			new Thread(delegate() { if (!returned.WaitOne(30000)) Environment.Exit(1); }) { IsBackground = true }.Start();
+			Form main = new Form();
+			System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer();
+			closer.Interval = 300;
+			closer.Tick += delegate
+			{
+				foreach (Form f in Application.OpenForms)
+					if (f is ErrorForm) { errorShown = true; f.Close(); break; }
+			};
+			closer.Start();
+			main.Shown += delegate
+			{
+				r = WaitDialog.RunAsync(null, 10, delegate(BackgroundWorker w, object[] args)
+				{
+					throw new InvalidOperationException("no data");
+				}, null);
+				main.BeginInvoke((MethodInvoker)main.Close);
+			};
+			Application.Run(main);
+			returned.Set();
+			closer.Stop();
+			Assert.IsTrue(errorShown);
+			Assert.IsNull(r);
+		}
+
+		[Test]
 		public void testLogReporterCountsMessagesByTypeUntilDetached()
 		{
 			LogReporter lr = new LogReporter();
