@@ -329,7 +329,7 @@ namespace TIME.Winforms
 		{
 			// Called for changes to the bound item that come from elsewhere, and routes them
 			// through the same Value path.
-			this.Value = (double)itemValue;
+			this.Value = System.Convert.ToDouble(itemValue);
 		}
 
 		#region Windows Form Designer generated code

@@ -14,6 +14,7 @@ namespace TIME.Winforms.Tests
 			public string Name { get; set; }
 			[Minimum(0), Maximum(10)]
 			public double Rate { get; set; }
+			public int Count { get; set; }
 		}
 
 		[Test]
@@ -33,6 +34,10 @@ namespace TIME.Winforms.Tests
 			slider.Value = 12;
 			Assert.AreEqual(12.0, h.Rate);
 			Assert.IsTrue(slider.ValueOutsideRange);
+			// An int member takes the value truncated.
+			slider.item = ReflectedItem.NewItem("Count", h);
+			slider.Value = 3.7;
+			Assert.AreEqual(3, h.Count);
 
 			NumEditor ne = new NumEditor();
 			double seen = 0;
