@@ -625,7 +625,7 @@ namespace TIME.Winforms
 					m = tool.menu;
 					
 					tool.setCustomMenuItems();
-					if(tool.activeButton == MouseButtons.Left)
+					if(tool.activeButton == MouseButtons.None)
 					{
 						//standard left clickType
 						if(this._toolsBreakMenuItem.Parent == null)
@@ -1104,7 +1104,7 @@ namespace TIME.Winforms
 				int toolCount = 0;
 				foreach(ViewControlTool vt in this._tools)
 				{
-					if(vt.activeButton != MouseButtons.Left)
+					if(vt.activeButton != MouseButtons.None)
 					{
 						toolCount++;
 					}

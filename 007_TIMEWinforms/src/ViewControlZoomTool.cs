@@ -326,7 +326,7 @@ namespace TIME.Winforms
                 double ratioY = (canvas.ViewNorth - canvas.ViewSouth) / dy;
                 double east = canvas.ViewWest - ((beginPointCoord.E - canvas.ViewWest) * ratioX);
                 double west = canvas.ViewEast + ((canvas.ViewEast - newPoint.E) * ratioX);
-                double south = canvas.ViewSouth - ((newPoint.N - canvas.South) * ratioY);
+                double south = canvas.ViewSouth - ((newPoint.N - canvas.ViewSouth) * ratioY);
                 double north = canvas.ViewNorth + ((canvas.ViewNorth - beginPointCoord.N) * ratioY);
 
                 if (dx > 0 && dy > 0)

@@ -62,6 +62,7 @@ namespace TIME.Winforms.Tests
             ViewControl vc = new ViewControl();
             ViewControlAxisTool tool = new ViewControlAxisTool();
             vc.addTool(tool);
+            tool.enabled = false;
             tool.enabled = true;
             Assert.AreSame(tool.EnabledStyle, vc.Canvas.YAxisStyle);
             tool.enabled = false;

@@ -1,0 +1,98 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using NUnit.Framework;
+using TIME.DataTypes;
+using TIME.Visualisation;
+using TIME.Visualisation.Colors;
+using TIME.Visualisation.Layers;
+
+namespace TIME.Winforms.Tests
+{
+	[TestFixture]
+	public class TestViewControlTools
+	{
+		private class ZoomTool : ViewControlZoomTool
+		{
+			public void BoxOut(Point from, Point to)
+			{
+				start = from;
+				active = ZoomingOut = true;
+				mouseUp(this, new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
+			}
+		}
+
+		private Form form;
+
+		/// <summary>
+		/// A 20 by 20 raster map in a shown view control of the given size.
+		/// </summary>
+		private ViewControl shownRaster(int width, int height)
+		{
+			ViewControl vc = new ViewControl();
+			vc.Size = new Size(width, height);
+			vc.AddLayer(new RasterLayer(new Raster(new double[20, 20])));
+			form = new Form();
+			form.Controls.Add(vc);
+			form.Show();
+			vc.Refresh();
+			return vc;
+		}
+
+		private static void raise(ViewControl vc, string handler, MouseButtons button, int x, int y, int delta)
+		{
+			typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(vc, new object[] { new MouseEventArgs(button, 1, x, y, delta) });
+		}
+
+		[TearDown]
+		public void TearDown()
+		{
+			form.Close();
+		}
+
+		[Test]
+		public void DrawToolTurnsClicksIntoAClosedPolygonInWorldCoordinates()
+		{
+			ViewControl vc = shownRaster(300, 300);
+			ViewControlDrawTool tool = new ViewControlDrawTool();
+			vc.addTool(tool);
+			List<Coordinate> drawn = null;
+			tool.Drawn += delegate(object s, ViewControlDrawEventArgs e) { drawn = new List<Coordinate>(e.Coords); };
+			Point[] clicks = { new Point(50, 50), new Point(250, 50), new Point(150, 250) };
+			foreach (Point p in clicks)
+				raise(vc, "OnMouseDown", MouseButtons.Left, p.X, p.Y, 0);
+			typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(vc, new object[] { System.EventArgs.Empty });
+			Assert.AreEqual(4, drawn.Count);
+			for (int i = 0; i < 3; i++)
+				Assert.AreEqual(clicks[i], vc.screenPixel(drawn[i]));
+			Assert.AreSame(drawn[0], drawn[3]);
+		}
+
+		[Test]
+		public void TransparencyToolFadesTheTopLayerOnTheWheel()
+		{
+			ViewControl vc = shownRaster(300, 300);
+			ViewControlTransparencyTool tool = new ViewControlTransparencyTool();
+			vc.addTool(tool);
+			Assert.IsTrue(tool.enabled);
+			raise(vc, "OnMouseWheel", MouseButtons.None, 150, 150, -120);
+			ContinuousColorScheme scheme = (ContinuousColorScheme)((RasterLayer)vc.Canvas.Layers[0]).colorScheme;
+			Assert.AreEqual(253, scheme.MaxColor.A);
+		}
+
+		[Test]
+		public void ZoomingOutAroundACentredBoxKeepsTheCentre()
+		{
+			ViewControl vc = shownRaster(200, 400);
+			ZoomTool tool = new ZoomTool();
+			vc.addTool(tool);
+			Canvas c = vc.Canvas;
+			Point centre = vc.screenPixel(new Coordinate((c.ViewWest + c.ViewEast) / 2, (c.ViewNorth + c.ViewSouth) / 2));
+			tool.BoxOut(new Point(centre.X - 20, centre.Y - 20), new Point(centre.X + 20, centre.Y + 20));
+			Assert.AreEqual(10, (c.ViewWest + c.ViewEast) / 2, 0.2);
+			Assert.AreEqual(10, (c.ViewNorth + c.ViewSouth) / 2, 0.2);
+		}
+	}
+}
