@@ -88,6 +88,7 @@ namespace TIME.Winforms
             // here and then raises this control's SuccessfulDrop.
             abstractViewerCtrl1.dropTool.SuccessfulDrop += new ViewControlDropTool.DropHandler(dropTool_SuccessfulDrop);
             layerLegendControl1.ViewControl = abstractViewerCtrl1.ViewControl;
+            abstractViewerCtrl1.ViewControl.MouseMove += new MouseEventHandler(viewControl_MouseMove);
 		}
 
         /// <summary>

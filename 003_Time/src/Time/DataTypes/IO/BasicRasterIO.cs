@@ -7,6 +7,7 @@ namespace TIME.DataTypes.IO
     /// <summary>
     /// Base of the readers and writers of files holding one raster.
     /// </summary>
+    [TIME.Core.Metadata.WorksWith(typeof(Raster))]
     public abstract class BasicRasterIO : DataFileIO
     {
         protected Raster raster;

@@ -1,0 +1,66 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using NUnit.Framework;
+using TIME.Core;
+using TIME.DataTypes;
+using TIME.Management;
+
+namespace TIME.Winforms.Tests
+{
+    [TestFixture]
+    public class TestViewers
+    {
+        private static TimeSeries series(params double[] values)
+        {
+            return new TimeSeries(new DateTime(2000, 1, 1), TimeStep.Daily, values);
+        }
+
+        private static void raise(Control c, string method, EventArgs e)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { e });
+        }
+
+        [Test]
+        public void testTimeSeriesViewerShowsADroppedSeries()
+        {
+            TimeSeriesViewerCtrl viewer = new TimeSeriesViewerCtrl(series(1, 2, 3));
+            TimeSeries flow = series(10, 15, 9);
+            flow.name = "flow";
+            raise(viewer.ViewControl, "OnDragDrop", new DragEventArgs(new DataObject(new Data[] { flow }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+            Assert.AreSame(flow, viewer.timeSeries);
+            Assert.AreEqual("flow", viewer.title.Text);
+        }
+
+        [Test]
+        public void testBasicViewingControlStatusBarShowsThePositionUnderTheMouse()
+        {
+            BasicViewingControl bvc = new BasicViewingControl();
+            bvc.addData(new Raster(new double[,] { { 1, 2 }, { 3, 4 } }));
+            Form form = new Form();
+            bvc.Dock = DockStyle.Fill;
+            form.Controls.Add(bvc);
+            form.Show();
+            try
+            {
+                AbstractViewerCtrl viewer = (AbstractViewerCtrl)typeof(BasicViewingControl).GetField("abstractViewerCtrl1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(bvc);
+                viewer.ViewControl.Refresh();
+                raise(viewer.ViewControl, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, viewer.ViewControl.Width / 2, viewer.ViewControl.Height / 2, 0));
+                StatusBarPanel east = (StatusBarPanel)typeof(BasicViewingControl).GetField("sbpE", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(bvc);
+                StringAssert.StartsWith("E: ", east.Text);
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+
+        [Test]
+        public void testRasterFormatsAreOfferedForRasters()
+        {
+            // RasterMapper's Open and Save offer the formats that work with Raster.
+            DataFileIO[] formats = new IOFinder().filtersFor(typeof(Raster));
+            Assert.Contains(".asc", Array.ConvertAll(formats, io => io.filter()));
+        }
+    }
+}
