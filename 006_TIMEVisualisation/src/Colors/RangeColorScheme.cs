@@ -5,7 +5,7 @@ using TIME.Visualisation.LegendItems;
 namespace TIME.Visualisation.Colors
 {
 	///<summary>
-	///colorscheme that gives one color to the data values from Minimum up to (not including) Maximum
+	///colorscheme that gives one color to the data values from Minimum to Maximum
 	///</summary>
 	[Serializable]
 	public class RangeColorScheme : ColorScheme, ColorModifier
@@ -45,13 +45,14 @@ namespace TIME.Visualisation.Colors
 		}
 
 		///<summary>
-		///true for min &lt;= val &lt; max; with UseDataMin/UseDataMax the data's own bound stands in
+		///true for min &lt;= val &lt;= max, as in ContinuousColorScheme (where ranges of a DiscreteColorScheme
+		///meet, it takes the narrower); with UseDataMin/UseDataMax the data's own bound stands in
 		///</summary>
 		public override bool valueInRange(double val, double dataMin, double dataMax)
 		{
 			double min = UseDataMin ? dataMin : _min;
 			double max = UseDataMax ? dataMax : _max;
-			return val >= min && (val < max || (UseDataMax && val == max));
+			return val >= min && val <= max;
 		}
 
 		public override LegendItem[] getLegendItems(double dataMin, double dataMax)

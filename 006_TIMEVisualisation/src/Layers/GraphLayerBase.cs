@@ -22,7 +22,7 @@ namespace TIME.Visualisation.Layers
         protected bool _showPoints;
         private SmoothingMode _smoothingMode;
         protected int _penWidth = 2;
-        protected PointInfo _pointInfo = new PointInfo();
+        protected PointInfo _pointInfo; // made (and subscribed to) by Points
 
         #region attributes
 

@@ -158,7 +158,7 @@ namespace TIME.Visualisation.Layers
                 if (_showPoints)
                 {
                     slci.legendIcon = new GraphLegendIcon(
-                        1, _lineColor, _pointInfo.Symbol, pointFill, pointOutline, pointSize);
+                        1, _lineColor, Points.Symbol, pointFill, pointOutline, pointSize);
                 }
                 else
                 {
@@ -349,7 +349,7 @@ namespace TIME.Visualisation.Layers
             {
                 if (p.X >= bounds[0].X && p.X <= bounds[1].X && p.Y >= bounds[0].Y && p.Y <= bounds[1].Y)
                 {
-                    _pointInfo.Symbol.DrawInSquare(g, new RectangleF(p.X - pointSize, p.Y - pointSize,
+                    Points.Symbol.DrawInSquare(g, new RectangleF(p.X - pointSize, p.Y - pointSize,
                                                                     2*pointSize, 2*pointSize), pointFill, pointOutline);
                 }
             }

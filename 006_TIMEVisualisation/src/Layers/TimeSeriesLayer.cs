@@ -414,8 +414,8 @@ namespace TIME.Visualisation.Layers
 
             float right = g.ClipBounds.Right;
             float left = g.ClipBounds.Left;
-            float top = g.ClipBounds.Top;
-            float bot = g.ClipBounds.Bottom;
+            float top = Math.Min(g.ClipBounds.Top, g.ClipBounds.Bottom); // libgdiplus: negative height under a flipped y axis
+            float bot = Math.Max(g.ClipBounds.Top, g.ClipBounds.Bottom);
 
             PointF[] pts = new PointF[2];
             pts[0] = new PointF(left, top);

@@ -157,6 +157,7 @@ namespace TIME.Visualisation.Tests
 			DiscreteColorScheme d = new DiscreteColorScheme();
 			d.createFrom(new ArrayedData(new double[] { 0, 2, 4, 6, 8 }), new VisiblyDifferentColors(), new EqualIntervalGenerator(), 4);
 			Assert.AreNotEqual(d.colorFor(1, 0, 8), d.colorFor(7, 0, 8));
+			Assert.AreEqual(d.colorFor(7, 0, 8), d.colorFor(8, 0, 8)); // the data's maximum is in the top class
 
 			string file = System.IO.Path.GetTempFileName();
 			ColorScheme.save(file, d);

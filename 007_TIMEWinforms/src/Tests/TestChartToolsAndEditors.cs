@@ -177,6 +177,60 @@ namespace TIME.Winforms.Tests
             Assert.AreEqual(product.NullValue, product.getCell(new RasterCell(1, 0)));
         }
 
+        [Test]
+        public void GradientEditorKeepsItsPreviewAtTheEditorsSize()
+        {
+            GradientEditor editor = new GradientEditor();
+            editor.Size = new Size(150, 66);
+            Panel preview = (Panel)typeof(GradientEditor).GetField("preview", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor);
+            Assert.AreEqual(36, preview.Height);
+        }
+
+        [Test]
+        public void RemovingALabelListsTheRestByName()
+        {
+            ViewControl vc = new ViewControl();
+            vc.AddLayer(new RasterLayer(raster(1, 2, 3, 4)));
+            VCEditLabels page = new VCEditLabels();
+            page.ViewControl = vc;
+            BindingFlags f = BindingFlags.NonPublic | BindingFlags.Instance;
+            typeof(VCEditLabels).GetMethod("btnAdd_Click", f).Invoke(page, new object[] { null, EventArgs.Empty });
+            typeof(VCEditLabels).GetMethod("btnRemove_Click", f).Invoke(page, new object[] { null, EventArgs.Empty });
+            ListBox list = (ListBox)typeof(VCEditLabels).GetField("listBoxLabels", f).GetValue(page);
+            Assert.AreEqual(4, list.Items.Count);
+            Assert.AreEqual("Title", list.GetItemText(list.SelectedItem));
+        }
+
+        private class Counter : TIME.Core.Observer
+        {
+            public int count;
+            public void update(TIME.Core.Subject s) { count++; }
+        }
+
+        [Test]
+        public void ShowPointsInTheLayerEditorRedrawsWithPoints()
+        {
+            TimeSeriesLayer layer = new TimeSeriesLayer(new TimeSeries(new DateTime(2000, 1, 1), TimeStep.Daily, new double[] { 2, 4, 9, 3 }), Color.Red);
+            ViewControl vc = new ViewControl();
+            vc.Size = new Size(200, 150);
+            vc.AddLayer(layer);
+            ViewEditing.LayerEditors.TimeSeriesLayerEditor editor = new ViewEditing.LayerEditors.TimeSeriesLayerEditor();
+            editor.setLayer(layer);
+            layer.Points.PointFill = Color.Lime;
+            Counter counter = new Counter();
+            layer.subscribe(counter);
+            ((CheckBox)typeof(ViewEditing.LayerEditors.TimeSeriesLayerEditor).GetField("cbShowPoints", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor)).Checked = true;
+            Assert.Greater(counter.count, 0);
+            Bitmap image = new Bitmap(200, 150);
+            vc.drawToImage(image);
+            int lime = 0;
+            for (int x = 0; x < image.Width; x++)
+                for (int y = 0; y < image.Height; y++)
+                    if (image.GetPixel(x, y).ToArgb() == Color.Lime.ToArgb())
+                        lime++;
+            Assert.Greater(lime, 0);
+        }
+
         private static double b0 { get { return new Raster(1, 1).NullValue; } }
     }
 }

@@ -32,7 +32,7 @@ namespace TIME.Winforms.ViewEditing
             angle.Maximum = 360;
             angle.ValueChanged += angle_ValueChanged;
             preview.SetBounds(0, 28, 150, 36);
-            preview.Anchor = AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Top | AnchorStyles.Bottom;
+            preview.Anchor = AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Top;
             preview.Paint += preview_Paint;
             Controls.AddRange(new Control[] { beginButton, endButton, angle, preview });
             Enabled = false;

@@ -331,7 +331,9 @@ namespace TIME.Winforms.ViewEditing
 				ctrl = (ctrl.View as ViewDecorator);
 			}
 
-			// remove it from the internal list
+			// remove it from the internal list (with the title selected first: Mono's ListBox, when
+			// rebound, reselects the old index, which a shorter list no longer has)
+			listBoxLabels.SelectedIndex = 0;
 			labelWrappers.Remove(alw);
 
 			// update the list
