@@ -281,6 +281,9 @@ namespace TIME.Winforms
 			{
 				if(this.Visible == true)
 				{
+					// Mono's DataGrid keeps the old table's columns and shows no rows until it is
+					// bound again; unbound first, so clearing the table it edits does not jam it.
+					grid.DataSource = null;
 					clearTable();
 					// A new DataTable is made on every redraw, so the ColumnChanged handler that
 					// doDrawGrid hooks goes onto a fresh table instead of piling up on the old
@@ -294,9 +297,6 @@ namespace TIME.Winforms
 					
 					// Rebinding the view to the new table is what makes the grid show it.
 					dataView.Table = table;          
-					// Mono's DataGrid keeps the old table's columns and shows no rows until it is
-					// bound again.
-					grid.DataSource = null;
 					grid.DataSource = dataView;
 				}
 				else
@@ -536,6 +536,8 @@ namespace TIME.Winforms
 				Data data = (Data)s;
 				// BeginLoadData and EndLoadData suspend notifications, index upkeep and
 				// constraints while the column is rewritten.
+				// Unhooked while rewriting, so the current cell's old value is not written back.
+				table.ColumnChanged -= this.table_ColumnChanged;
 				table.BeginLoadData();
 				// Rows are rewritten in place, so the table must already have at least itemCount
 				// rows; unlike doDrawGrid, null markers are written as plain numbers.
@@ -553,6 +555,7 @@ namespace TIME.Winforms
 					table.Rows[i].EndEdit();
 				}
 				table.EndLoadData();
+				table.ColumnChanged += this.table_ColumnChanged;
 			}
 			else
 			{
@@ -741,6 +744,8 @@ namespace TIME.Winforms
             // TableData
             // 
             this.ContextMenu = this.statTools;
+            // Mono does not pass a child's right click on to its parent's menu.
+            this.grid.ContextMenu = this.statTools;
             this.Controls.Add(this.grid);
             this.Name = "TableData";
             this.Size = new System.Drawing.Size(80, 412);

@@ -470,6 +470,8 @@ namespace TIME.Winforms
 				// Column of the notifying series rewritten in place, as TableData.update does.
 				int dataIndex = _data.IndexOf(s) + firstDataColumn;
 				Data data = (Data)s;
+				// Unhooked while rewriting, so the current cell's old value is not written back.
+				table.ColumnChanged -= this.table_ColumnChanged;
 				table.BeginLoadData();
 				for(int i = 0, ic = data.itemCount(); i < ic ; i++)
 				{
@@ -479,6 +481,7 @@ namespace TIME.Winforms
 						table.Rows[i][dataIndex] = data[i];
 				}
 				table.EndLoadData();
+				table.ColumnChanged += this.table_ColumnChanged;
 			}
 			else
 			{

@@ -41,6 +41,25 @@ namespace TIME.Winforms.Tests
 		}
 
 		[Test]
+		public void testTableDataTakesACellChosenAfterARedraw()
+		{
+			TimeSeries a = new TimeSeries(new DateTime(2000, 1, 1), TimeStep.Daily, new double[] { 2, 4, 9 });
+			a.name = "A";
+			TableData td = new TableData();
+			Form f = new Form();
+			f.Controls.Add(td);
+			f.Show();
+			td.readOnly = false;
+			td.add(a);
+			td.redrawGrid();  // clears the table the grid is showing
+			td.grid.CurrentCell = new DataGridCell(1, 0);
+			td.table.Rows[1][0] = 40.0;
+			f.Close();
+
+			Assert.AreEqual(40, a[1]);
+		}
+
+		[Test]
 		public void testTableData05EditsFlowBackIntoTheSeries()
 		{
 			TimeSeries a = new TimeSeries(new DateTime(2000, 1, 1), TimeStep.Daily, new double[] { 2, 4, 9 });
@@ -72,6 +91,22 @@ namespace TIME.Winforms.Tests
 			a.notify();
 			f.Close();
 			Assert.AreEqual(7.0, td.table.Rows[2][td.table.Columns.Count - 1]);
+		}
+
+		[Test]
+		public void testTableData05KeepsAChangeMadeInTheSeriesUnderTheCurrentCell()
+		{
+			TimeSeries a = new TimeSeries(new DateTime(2000, 1, 1), TimeStep.Daily, new double[] { 2, 4, 9 });
+			TableData05 td = new TableData05();
+			Form f = new Form();
+			f.Controls.Add(td);
+			f.Show();
+			td.add(a);
+			td.grid.CurrentCell = td.grid.Rows[2].Cells[0];
+			a[2] = 7;
+			a.notify();
+			f.Close();
+			Assert.AreEqual(7, a[2]);
 		}
 
 		[Test]
