@@ -1523,6 +1523,11 @@ namespace TIME.Winforms.Designers
 
 		private void saveBtn_Click(object sender, EventArgs e)
 		{
+			// Saves to the file last saved or opened; with none yet, asks as Save As does.
+			if (saveFileDialog.FileName == "")
+				saveAsBtn_Click(sender, e);
+			else
+				saveColorScheme(saveFileDialog.FileName);
 		}
 
 		private void saveAsBtn_Click(object sender, EventArgs e)
@@ -1552,6 +1557,7 @@ namespace TIME.Winforms.Designers
 			if (openFileDialog.ShowDialog() == DialogResult.OK)
 			{
 				loadColorScheme(openFileDialog.FileName);
+				saveFileDialog.FileName = openFileDialog.FileName;
 			}
 		}
 

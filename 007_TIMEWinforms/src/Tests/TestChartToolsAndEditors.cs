@@ -232,5 +232,19 @@ namespace TIME.Winforms.Tests
         }
 
         private static double b0 { get { return new Raster(1, 1).NullValue; } }
+
+        [Test]
+        public void ColorSchemeDialogSaveWritesTheSchemeToItsFile()
+        {
+            string file = Path.GetTempFileName();
+            BindingFlags f = BindingFlags.NonPublic | BindingFlags.Instance;
+            Designers.ColorSchemeDialog dlg = new Designers.ColorSchemeDialog();
+            dlg.colorScheme = new TIME.Visualisation.Colors.ContinuousColorScheme(Color.Red, 0, Color.Blue, 10);
+            ((SaveFileDialog)typeof(Designers.ColorSchemeDialog).GetField("saveFileDialog", f).GetValue(dlg)).FileName = file;
+            typeof(Designers.ColorSchemeDialog).GetMethod("saveBtn_Click", f).Invoke(dlg, new object[] { null, EventArgs.Empty });
+            TIME.Visualisation.Colors.ColorScheme loaded = TIME.Visualisation.Colors.ColorScheme.load(file);
+            File.Delete(file);
+            Assert.AreEqual(Color.Blue.ToArgb(), loaded.colorFor(10, 0, 10).ToArgb());
+        }
     }
 }
