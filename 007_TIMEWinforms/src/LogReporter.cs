@@ -608,6 +608,7 @@ namespace TIME.Winforms
         {
             // The same list, not a copy, so nothing may add to loggedMessages while this loop
             // runs. It uses _colorText and applies no toggle filtering.
+            rtbMain.Clear();
             List<LogMessageArgs> msgList = loggedMessages;
             foreach (LogMessageArgs args in msgList)
             {

@@ -91,6 +91,22 @@ namespace TIME.Winforms.Tests
 		}
 
 		[Test]
+		public void testGroupedLogReporterShowsEachMessageOnce()
+		{
+			// With GroupMessages on, each message rewrites the whole text, which must not pile up.
+			LogReporter lr = new LogReporter();
+			lr.GroupMessages = true;
+			lr.AttachToLog();
+			Log.WriteError(this, "first");
+			Log.WriteInfo(this, "second");
+			lr.DetachFromLog();
+
+			string text = lr.GetFullLogText();
+			Assert.AreEqual(text.IndexOf("first"), text.LastIndexOf("first"));
+			StringAssert.Contains("second", text);
+		}
+
+		[Test]
 		public void testDateTimePickerObserverFollowsAndEditsItsRecord()
 		{
 			TimeSpanRecord tsr = new TimeSpanRecord(new DateTime(2000, 1, 1), new DateTime(2000, 12, 31));
