@@ -79,22 +79,7 @@ namespace TIME.Winforms.Tests
 		}
 
 		[Test]
-		public void testTableData05RedrawsAChangedSeries()
-		{
-			TimeSeries a = new TimeSeries(new DateTime(2000, 1, 1), TimeStep.Daily, new double[] { 2, 4, 9 });
-			TableData05 td = new TableData05();
-			Form f = new Form();
-			f.Controls.Add(td);
-			f.Show();
-			td.add(a);
-			a[2] = 7;
-			a.notify();
-			f.Close();
-			Assert.AreEqual(7.0, td.table.Rows[2][td.table.Columns.Count - 1]);
-		}
-
-		[Test]
-		public void testTableData05KeepsAChangeMadeInTheSeriesUnderTheCurrentCell()
+		public void testTableData05RedrawsAChangedSeriesAndKeepsTheChange()
 		{
 			TimeSeries a = new TimeSeries(new DateTime(2000, 1, 1), TimeStep.Daily, new double[] { 2, 4, 9 });
 			TableData05 td = new TableData05();
@@ -106,6 +91,7 @@ namespace TIME.Winforms.Tests
 			a[2] = 7;
 			a.notify();
 			f.Close();
+			Assert.AreEqual(7.0, td.table.Rows[2][0]);
 			Assert.AreEqual(7, a[2]);
 		}
 
