@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Linq;
 
@@ -111,10 +112,15 @@ namespace GUITool {
         protected void drawHorizontalBar( Graphics g, Brush fillBrush, Pen contourPen, float xTop, float yTop, double value, float barWidth, AxisTransform atX ) {
             float f = (float) (atX == null ? value : atX.Function( value ));
             g.FillRectangle( fillBrush, xTop, yTop, f, barWidth );
-            g.DrawLine( contourPen, xTop, yTop, xTop + f, yTop );
-            g.DrawLine( contourPen, xTop + f, yTop, xTop + f, yTop + barWidth );
-            g.DrawLine( contourPen, xTop + f, yTop + barWidth, xTop, yTop + barWidth );
-            g.DrawLine( contourPen, xTop, yTop + barWidth, xTop, yTop );
+            // The outline is drawn in device pixels: libgdiplus widens a pen thinner than a pixel to a
+            // pixel of the smaller axis scale, a wide band where the two scales differ a lot.
+            PointF[] p = { new PointF( xTop, yTop ), new PointF( xTop + f, yTop ), new PointF( xTop + f, yTop + barWidth ),
+                           new PointF( xTop, yTop + barWidth ), new PointF( xTop, yTop ) };
+            Matrix world = g.Transform;
+            world.TransformPoints( p );
+            g.ResetTransform();
+            g.DrawLines( contourPen, p );
+            g.Transform = world;
         }
 
         public override void Paint( Graphics g, AxisTransform atX, AxisTransform atY ) {

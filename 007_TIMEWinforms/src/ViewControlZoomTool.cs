@@ -305,7 +305,7 @@ namespace TIME.Winforms
                 double dx = newPoint.E - beginPointCoord.E;
                 // A box with zero width or height, such as a click without dragging, does not
                 // zoom.
-                if (dx > 0 && dy > 0)
+                if (dx > 0 && dy != 0)
                 {
                     NewZoom(beginPointCoord.E, beginPointCoord.N, newPoint.E, newPoint.N);
                 }
@@ -329,7 +329,7 @@ namespace TIME.Winforms
                 double south = canvas.ViewSouth - ((newPoint.N - canvas.ViewSouth) * ratioY);
                 double north = canvas.ViewNorth + ((canvas.ViewNorth - beginPointCoord.N) * ratioY);
 
-                if (dx > 0 && dy > 0)
+                if (dx > 0 && dy != 0)
                 {
                     // The value held in east is the west bound of the new extent and west is the
                     // east bound, matching the parameter order of NewZoom.
@@ -390,8 +390,11 @@ namespace TIME.Winforms
         public void rectangleDirectionCorrection(Coordinate begin, Coordinate end)
         {
             // begin and end are changed in place, so the caller's coordinates come back corrected.
+            // North is the view's north: where the view's north value is below its south (a depth
+            // axis growing downward), begin takes the smaller value, so a zoom keeps the orientation.
             var hold = new Coordinate();
-            if (end.N > begin.N)
+            bool northUp = control == null || control.Canvas.ViewNorth >= control.Canvas.ViewSouth;
+            if ((end.N > begin.N) == northUp)
             {
                 hold.N = end.N;
                 end.N = begin.N;

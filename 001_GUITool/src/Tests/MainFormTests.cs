@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -141,6 +142,55 @@ namespace GUITool.Tests
             Call(manager, "deleteBtn_Click", manager, EventArgs.Empty);
             CollectionAssert.DoesNotContain(Canvas.Layers, layers[2]);
             Assert.AreEqual(2, tree.Nodes.Count);
+        }
+
+        [Test]
+        public void BarOutlinesStayThinSoTheBarsShow()
+        {
+            Import().SelectedIndex = 0;
+            ViewControl vc = Get<ViewControl>("viewControl1");
+            using (Bitmap img = new Bitmap(vc.Width, vc.Height))
+            {
+                vc.drawToImage(img, Color.White);
+                int black = 0;
+                for (int x = 0; x < img.Width; x++)
+                    for (int y = 0; y < img.Height; y++)
+                    {
+                        Color c = img.GetPixel(x, y);
+                        if (c.R + c.G + c.B < 150) black++;
+                    }
+                Assert.Less(black, img.Width * img.Height / 50, "outlines one or two pixels wide");
+            }
+        }
+            [Test]
+        public void ZoomBoxKeepsTheDepthGrowingDownward()
+        {
+            Import().SelectedIndex = 0;
+            ViewControl vc = Get<ViewControl>("viewControl1");
+            ViewControlZoomTool zoom = Get<ViewControlZoomTool>("viewControlZoomTool1");
+            zoom.enabled = true;
+            Point from = vc.screenPixel(new Coordinate(0.5, 10)), to = vc.screenPixel(new Coordinate(1.5, 60));
+            Call(vc, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
+            foreach (string flag in new[] { "ZoomingIn", "ZoomingOut" })
+            {
+                typeof(ViewControlZoomTool).GetField(flag, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(zoom, true);
+                typeof(ViewControlPanTool).GetField("active", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(zoom, true);
+                Call(vc, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
+                if (flag == "ZoomingIn")
+                {
+                    Assert.AreEqual(10, Canvas.ViewNorth, 0.5, "the box's top stays at the top");
+                    Assert.AreEqual(60, Canvas.ViewSouth, 0.5);
+                    from = vc.screenPixel(new Coordinate(0.5, 20));
+                    to = vc.screenPixel(new Coordinate(1.5, 30));
+                    Call(vc, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
+                }
+            }
+            // zooming out shrinks the view (10 to 60) into the box (20 to 30): five times as deep
+            Assert.AreEqual(-40, Canvas.ViewNorth, 5);
+            Assert.AreEqual(210, Canvas.ViewSouth, 5);
+            Call(zoom, "doubleClick", form, EventArgs.Empty);
+            Assert.AreEqual(0, Canvas.ViewNorth, 1e-9, "Undo Zoom returns to the full extent");
+            Assert.AreEqual(200, Canvas.ViewSouth, 1e-9);
         }
     }
 }
