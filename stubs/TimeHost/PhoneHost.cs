@@ -1,7 +1,7 @@
 // Stand-in for the phone platform (Xamarin.Forms' Android renderers and the app's Android project):
 // it reports the platform "Android", runs timers and main-thread calls, registers the
 // DependencyService implementations the app asks for, answers alerts, prompts and action sheets,
-// tells pages when they appear, and starts the app. It draws nothing.
+// tells pages when they appear and disappear, and starts the app. It draws nothing.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -72,6 +72,7 @@ namespace TimeHost
             Init();
             var app = new Time.App();
             Application.Current = app;
+            app.ModalPushing += (s, e) => (VisiblePage(app) as IPageController)?.SendDisappearing();
             app.ModalPushed += (s, e) => Appear(e.Modal);
             app.ModalPopped += (s, e) => Appear(VisiblePage(app));
             Watch(app.MainPage);
@@ -111,7 +112,7 @@ namespace TimeHost
             }
             if (page is NavigationPage navigation)
             {
-                navigation.Pushed += (s, e) => Appear(e.Page);
+                navigation.Pushed += (s, e) => { (navigation.Navigation.NavigationStack.Reverse().Skip(1).FirstOrDefault() as IPageController)?.SendDisappearing(); Appear(e.Page); };
                 navigation.Popped += (s, e) => { ((IPageController)e.Page).SendDisappearing(); Appear(navigation.CurrentPage); };
             }
         }

@@ -205,5 +205,16 @@ namespace Time.Tests
             Ui.Tap(Ui.All<Label>(Ui.Shows<Intro>()).Last(l => l.GestureRecognizers.Count > 0));
             Ui.Shows<Settings>();
         }
+
+        [Test]
+        public void PickedProjectShowsWhenTheRecordPageComesBack()
+        {
+            PickMenu(AppResources.Add);
+            var add = Ui.Shows<AddTimeRecord>();
+            Ui.Focus(Ui.Named<Entry>(add, "project"));
+            Ui.Select(Ui.All<ListView>(Ui.Shows<AllProjects>()).Single(), p => ((Project)p).Name == "Beta");
+            Assert.AreSame(add, Ui.Shows<AddTimeRecord>());
+            Assert.AreEqual("Beta", Ui.Named<Entry>(add, "project").Text, "the covered page runs OnAppearing again");
+        }
     }
 }

@@ -1,4 +1,4 @@
-// Test helper: what a user's finger does on the stand-in host (select, tap, press a toolbar button).
+// Test helper: what a user's finger does on the stand-in host (select, tap, focus an entry, press a toolbar button).
 using System;
 using System.Linq;
 using System.Threading;
@@ -41,6 +41,8 @@ namespace Time.Tests
         }
 
         public static void Tap(View view) => ((TapGestureRecognizer)view.GestureRecognizers[0]).SendTapped(view);
+
+        public static void Focus(Entry entry) => ((IElementController)entry).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
 
         public static void Toolbar(Page page, int index = 0) => ((IMenuItemController)page.ToolbarItems[index]).Activate();
 
