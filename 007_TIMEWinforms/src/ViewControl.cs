@@ -103,6 +103,8 @@ namespace TIME.Winforms
 		protected Bitmap _offscreenBuffer;
 		
 		private Color _backcolor = System.Drawing.Color.Transparent;
+
+		private bool _sharesView;
 		
 		#region Delegates/Events
 		public event System.EventHandler viewChanged;
@@ -144,6 +146,7 @@ namespace TIME.Winforms
 			this.DragSource = false;
 			
 			View = vc.View;
+			_sharesView = true;
 			
 			_enableFullScreenOption = false;
 			_tools = new List<ViewControlTool>();
@@ -290,7 +293,8 @@ namespace TIME.Winforms
 		{
 			if (disposing)
 			{
-				View.Clear();
+				// A copy made with ViewControl(vc) shares the other control's View, which stays filled.
+				if (!_sharesView) View.Clear();
 				foreach (Object o in _tools)
 				{
 					System.IDisposable d = o as System.IDisposable;

@@ -294,8 +294,8 @@ namespace TIME.Visualisation.Layers
             double last_x = pts[0].X;
             double last_y = pts[0].Y;
             PointF last = new PointF(0, 0);
-            last.X = (float) (base_x + (Transform(last_x, atX) - left)*sx);
-            last.Y = (float) (base_y - (Transform(last_y, atY) - bottom)*sy);
+            last.X = (float) (base_x + (last_x - left)*sx);
+            last.Y = (float) (base_y - (last_y - bottom)*sy);
             for (int i = 1, l = pts.Length; i < l; i++)
             {
                 last_x = pts[i].X;
@@ -307,8 +307,8 @@ namespace TIME.Visualisation.Layers
                 }
 
                 PointF next = new PointF(0, 0);
-                next.X = (float) (base_x + (Transform(last_x, atX) - left)*sx);
-                next.Y = (float) (base_y - (Transform(last_y, atY) - bottom)*sy);
+                next.X = (float) (base_x + (last_x - left)*sx);
+                next.Y = (float) (base_y - (last_y - bottom)*sy);
 
                 if (last_y != _yAxis.NullValue && llast_y != _yAxis.NullValue)
                 {

@@ -123,6 +123,20 @@ namespace TIME.Visualisation.Tests
 			Assert.AreEqual(Color.Red.ToArgb(), b.GetPixel(150, 50).ToArgb());
 		}
 
+		[Test]
+		public void testGraphLinesOnALogAxisAreTransformedOnce()
+		{
+			Canvas c = new Canvas();
+			c.AtY = new LogTransform(10);
+			GraphLayer l = new GraphLayer(new double[] { 0, 1, 2, 3, 4 }, new double[] { 1, 10, 100, 1000, 10000 }, Color.Red);
+			l.showPoints = false;
+			c.AddLayer(l);
+			Bitmap b = Draw(c, 200, 200);
+			// the straight diagonal crosses the middle column at the middle height, where 100 lies
+			Assert.IsTrue(Has(b, new Rectangle(99, 95, 3, 11), Color.Red));
+			Assert.IsFalse(Has(b, new Rectangle(99, 150, 3, 50), Color.Red));
+		}
+
 		private class BurrOnData : TIME.Science.Probability.Uncertainty.BasicRelativeUncertainty
 		{
 			public BurrOnData(TIME.Core.Data d) : base(d)

@@ -154,6 +154,23 @@ namespace TIME.Winforms.Tests
         }
 
         [Test]
+        public void ClosingFullScreenKeepsTheOriginalChart()
+        {
+            ViewControl vc = new ViewControl { EnableFullScreenOption = true };
+            vc.AddLayer(new TimeSeriesLayer(new TimeSeries(new DateTime(2000, 1, 1), TimeStep.Daily, new double[12]), Color.Blue));
+            vc.AddLayer(new TimeSeriesLayer(new TimeSeries(new DateTime(2000, 1, 1), TimeStep.Daily, new double[12]), Color.Red));
+            Form form = new Form();
+            form.Controls.Add(vc);
+            form.Show();
+            ((MenuItem)typeof(ViewControl).GetField("_fullScreenMenuItem", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(vc)).PerformClick();
+            Form full = Application.OpenForms[Application.OpenForms.Count - 1];
+            Assert.IsInstanceOf(typeof(FullScreenViewControl), full);
+            full.Close();
+            Assert.AreEqual(2, vc.Canvas.Layers.Count);
+            form.Close();
+        }
+
+        [Test]
         public void PositionControlPicksTheClickedEdge()
         {
             PositionControl pc = new PositionControl();
