@@ -17,7 +17,7 @@ namespace TIME.DataTypes.TimeSeriesImplementation
 
         public override void setItem(int i, double v)
         {
-            base.setItem(i, (float)v);
+            base.setItem(i, (double)(float)v);
         }
     }
 }
