@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 namespace TIME.Science.Probability
 {
     /// <summary>
@@ -351,8 +352,8 @@ namespace TIME.Science.Probability
             if (Math.Abs(q) <= EPS)
             {
                 r = d - q * q;
-                cdf_inv = q * TIME.Science.Mathematics.Functions.PolynomialUnivariate.evaluatePolynom(r, a, 8)
-                    / TIME.Science.Mathematics.Functions.PolynomialUnivariate.evaluatePolynom(r, b, 8);
+                cdf_inv = q * TIME.Science.Mathematics.Functions.PolynomialUnivariate.evaluatePolynom(r, a.Reverse().ToArray(), 7)
+                    / TIME.Science.Mathematics.Functions.PolynomialUnivariate.evaluatePolynom(r, b.Reverse().ToArray(), 7);
             }
             else
             {
@@ -376,14 +377,14 @@ namespace TIME.Science.Probability
                 if (r <= BIG)
                 {
                     r = r - e;
-                    cdf_inv = TIME.Science.Mathematics.Functions.PolynomialUnivariate.evaluatePolynom(r, c, 8)
-                        / TIME.Science.Mathematics.Functions.PolynomialUnivariate.evaluatePolynom(r, f, 8);
+                    cdf_inv = TIME.Science.Mathematics.Functions.PolynomialUnivariate.evaluatePolynom(r, c.Reverse().ToArray(), 7)
+                        / TIME.Science.Mathematics.Functions.PolynomialUnivariate.evaluatePolynom(r, f.Reverse().ToArray(), 7);
                 }
                 else
                 {
                     r = r - BIG;
-                    cdf_inv = TIME.Science.Mathematics.Functions.PolynomialUnivariate.evaluatePolynom(r, g, 8)
-                        / TIME.Science.Mathematics.Functions.PolynomialUnivariate.evaluatePolynom(r, h, 8);
+                    cdf_inv = TIME.Science.Mathematics.Functions.PolynomialUnivariate.evaluatePolynom(r, g.Reverse().ToArray(), 7)
+                        / TIME.Science.Mathematics.Functions.PolynomialUnivariate.evaluatePolynom(r, h.Reverse().ToArray(), 7);
                 }
 
                 if (q < 0.0)
