@@ -62,14 +62,22 @@ namespace TIME.Science.Mathematics.Solvers.RootFinders
         }
 
         /// <summary>
-        /// Finds an interval enclosing a sign change of the function, moving the lower guess down until the
-        /// function is strictly negative there and the upper guess up until it is positive there.
+        /// Finds an interval enclosing a sign change of the function, whichever way the function runs: while the
+        /// function has the same sign at both bounds, the bound where it is nearer zero is moved outwards by the
+        /// interval's width. The bounds may still share a sign when no change of sign was found.
         /// </summary>
         protected void findStartingValues(IUnivariateFunction function, double lowerGuessValue, out double lowerBound, double upperGuessValue, out double upperBound)
         {
-            // a zero at the lower guess is a root already: keep it as the bound
-            lowerBound = function.f(lowerGuessValue) == 0.0 ? lowerGuessValue : smallerUntilStrictlyNegative(function, lowerGuessValue);
-            upperBound = largerUntilPositive(function, upperGuessValue);
+            lowerBound = lowerGuessValue;
+            upperBound = upperGuessValue > lowerGuessValue ? upperGuessValue : lowerGuessValue + Math.Max(1.0, Math.Abs(lowerGuessValue));
+            double fl = function.f(lowerBound), fu = function.f(upperBound);
+            for (int i = 0; i < MAX_ITERATIONS && fl * fu > 0; i++)
+            {
+                if (Math.Abs(fl) < Math.Abs(fu))
+                    fl = function.f(lowerBound -= upperBound - lowerBound);
+                else
+                    fu = function.f(upperBound += upperBound - lowerBound);
+            }
         }
 
         protected double smallerUntilStrictlyNegative(IUnivariateFunction function, double tryFirst)
