@@ -71,7 +71,7 @@ namespace TIME.DataTypes.IO
                 Raster r = ra.Raster;
                 if (_cube == null)
                 {
-                    _cube = new DataCube(r.Rows, r.Columns, entries[0], entries[entries.Count -1], 
+                    _cube = new DataCube(r, entries[0], entries[entries.Count -1], 
                                          TimeStep.Daily);
                     _cube.xllCorner = r.xllCorner;
                     _cube.yllCorner = r.yllCorner;
