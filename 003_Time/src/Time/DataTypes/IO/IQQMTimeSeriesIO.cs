@@ -1016,7 +1016,7 @@ namespace TIME.DataTypes.IO
                 return stringForValue(newval);
             }
 
-            return "-1";
+            return "-1?"; // a day outside the series: the extra character denotes 'missing' in IQQM
         }
 
         private string stringForValue(double val)

@@ -41,9 +41,9 @@ namespace TIME.DataTypes.IO
 
                 lineNumber++;
                 line = sr.ReadLine();
-                if (line == null) return;
+                if (line == null) break;
                 line = line.Trim();
-            } while (!sr.EndOfStream);
+            } while (line != "");
 
             DateTime timeStart = dates[0];
             DateTime timeEnd = dates[dates.Count - 1];
