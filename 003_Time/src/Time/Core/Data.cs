@@ -92,7 +92,7 @@ namespace TIME.Core
         public DataUncertainty uncertainty
         {
             get { return _uncertainty; }
-            set { _uncertainty = value; }
+            set { _uncertainty = value; if (value != null) value._data = this; }
         }
 
         /// <summary>
