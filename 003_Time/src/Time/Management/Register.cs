@@ -261,7 +261,9 @@ namespace TIME.Management
 
         private static string processAssemblyNameArgument(string assembly)
         {
-            return assembly.ToLower();
+            // names ignore case, as Windows paths do; a file that only its own spelling finds
+            // (a case-sensitive file system) keeps its case
+            return File.Exists(assembly) && !File.Exists(assembly.ToLower()) ? assembly : assembly.ToLower();
         }
 
         protected void clearRegistryKey(RegisterScope whereTo)
