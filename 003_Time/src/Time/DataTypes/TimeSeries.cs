@@ -658,7 +658,6 @@ namespace TIME.DataTypes
                     _state = statetouse;
                     break;
 
-#if KACHER
                 case TimeSeriesStateType.KacherTimeSeries:
                     _state = new KacherTimeSeriesState(timeStep);
                     _state.init(startTime, recordCount);
@@ -669,7 +668,6 @@ namespace TIME.DataTypes
                         uniform(NullValue);
                     }
                     break;
-#endif
 
                 case TimeSeriesStateType.RainfallTimeSeries:
                     _state = new RainfallTimeSeriesState();

@@ -55,8 +55,8 @@ namespace TIME.DataTypes.TimeSeriesImplementation
             if(bestThread != null)//assume the new series will complete the thread
             {
                 kacherThreadNum = bestThread.KacherThread;
-                TimeSeriesThread.AssignKacherTSThread(_count + 365, ref kacherColumn, ref TSthread);
                 TSthread = bestThread;
+                TimeSeriesThread.AssignKacherTSThread(_count + 365, ref kacherColumn, ref TSthread);
             }
             return true;
         }
@@ -175,7 +175,11 @@ namespace TIME.DataTypes.TimeSeriesImplementation
         /// </summary>
         public override TimeSeriesState Clone()
         {
-            throw new System.Exception("The method or operation is not implemented.");
+            KacherTimeSeriesState clone = new KacherTimeSeriesState(_timeStep);
+            clone.init(_startTime, _count);
+            for (int i = 0; i < _count; i++)
+                clone.setItem(i, item(i));
+            return clone;
         }
         #endregion
     }

@@ -71,12 +71,18 @@ namespace TIME.Tests.DataTypesTests.RasterTests
       assertRamp(r);
     }
 
-    [Test, ExpectedException(typeof(NotSupportedException))]
-    public void kacherStateNeedsKacher()
+    [Test]
+    public void kacherStateKeepsValues()
     {
       Raster.RASTER_THRESHOLD = 0;
       Raster.LARGE_RASTER_SUPPORT_TYPE = Raster.largeRasterSupportType.KacherRaster;
-      new Raster(2, 2);
+      Raster r = ramp();
+      Assert.IsInstanceOf(typeof(KacherRasterState), r.State);
+      assertRamp(r);
+      r.NullValue = -1;
+      Raster blank = (Raster)r.blankData();
+      Assert.AreEqual(-1, blank[3, 2]);
+      Assert.AreEqual(r.count() * 0.5 - 0.5, r[r.count() - 1], "a raster of its own");
     }
 
     [Test]

@@ -27,7 +27,7 @@ namespace TIME.Tests.DataTypesTests.TimeSeriesTests
                     Random r = new Random();
                     ts[i] = i * r.Next(1000000);
                 }
-                NonInteractiveIO.save(@"d:\temp\TS\ts_" + tsnum + ".csv", ts);
+                NonInteractiveIO.Save(@"d:\temp\TS\ts_" + tsnum + ".csv", ts);
                 // for memory management
                 ts = null;
             }
@@ -65,7 +65,7 @@ namespace TIME.Tests.DataTypesTests.TimeSeriesTests
                 for (int j = 0; j < loopcount; j++)
                     foreach (FileInfo f in dinfo.GetFiles())
                     {
-                        TimeSeries loaded = NonInteractiveIO.loadSingleTimeSeries(f.FullName);
+                        TimeSeries loaded = NonInteractiveIO.LoadSingleTimeSeries(f.FullName);
                         alltimes[k] = loaded;
                         k++;
                         loaded = null;
@@ -157,6 +157,27 @@ namespace TIME.Tests.DataTypesTests.TimeSeriesTests
             Assert.AreEqual(6598, ts[2999], "element 2999 of TS 400");
 
             Assert.AreEqual(6499, alltimes[499][2999], "element 2999 of TS 499");
+        }
+
+        [Test]
+        public void KacherStateHoldsTheMemoryStatesValues()
+        {
+            DateTime start = new DateTime(1992, 1, 1);
+            TimeSeries[] memory = { ramp(start, new DateTime(1992, 12, 31), TimeStep.Daily, 10), ramp(start, new DateTime(1992, 12, 30), TimeStep.Daily, 500) };
+            foreach (TimeSeries m in memory)
+            {
+                TimeSeries kacher = new TimeSeries();
+                kacher.StateType = TimeSeries.TimeSeriesStateType.KacherTimeSeries;
+                kacher.init(m.Start, m.End, TimeStep.Daily);
+                Assert.AreEqual(kacher.NullValue, kacher[5], "nulls to begin with");
+                for (int i = 0; i < m.count(); i++)
+                    kacher[i] = m[i];
+                m.padEnd(new DateTime(1993, 1, 10));
+                kacher.padEnd(new DateTime(1993, 1, 10));
+                Assert.AreEqual(m.count(), kacher.count());
+                for (int i = 0; i < m.count(); i++)
+                    Assert.AreEqual(m[i], kacher[i], "item " + i);
+            }
         }
 
         [Test]
