@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Microsoft.Office.Interop.Excel;
 using NUnit.Framework;
 using TIME.DataTypes;
 using TIME.DataTypes.IO;
@@ -39,6 +40,52 @@ namespace TIME.Tests.DataTypesTests.IOTests
             Assert.AreEqual(new DateTime(2000, 1, 30), evap.Start);
             Assert.IsTrue(evap.timeStep.isSameTimeStepAs(TimeStep.Daily));
             Assert.AreEqual(new double[] { 7, 2.25, -3.5 }, evap.ToArray());
+        }
+
+        [Test]
+        public void testExcelWorkbookLoadsIntoNamedSeriesAndSavesAsXlsAndXlsx()
+        {
+            string fn = tempFile("TestExcel.xls");
+            Application excel = new Application();
+            Workbook book = excel.Workbooks.Add();
+            Worksheet sheet = (Worksheet)book.Worksheets[1];
+            sheet.Cells[1, 1] = "Date";
+            sheet.Cells[1, 2] = "mm";
+            sheet.Cells[1, 3] = "Flow";
+            for (int i = 0; i < 5; i++)
+            {
+                sheet.Cells[i + 2, 1] = new DateTime(2001, 2, 26).AddDays(i);
+                sheet.Cells[i + 2, 2] = i * 1.5;
+                sheet.Cells[i + 2, 3] = 100.0 + i;
+            }
+            book.SaveAs(fn, XlFileFormat.xlWorkbookNormal);
+
+            ExcelFileIO io = new ExcelFileIO();
+            io.load(fn);
+            Assert.AreEqual(2, io.dataSets.Length);
+            TimeSeries rain = (TimeSeries)io.dataSets[0], flow = (TimeSeries)io.dataSets[1];
+            Assert.AreEqual("TestExcel-mm", rain.name);
+            Assert.AreEqual("TestExcel-Flow", flow.name);
+            Assert.AreEqual("mm", rain.units.ToString());
+            Assert.AreEqual(new DateTime(2001, 3, 2), rain.End);
+            Assert.IsTrue(rain.timeStep.isSameTimeStepAs(TimeStep.Daily));
+            Assert.AreEqual(new double[] { 0, 1.5, 3, 4.5, 6 }, rain.ToArray());
+            Assert.AreEqual(new double[] { 100, 101, 102, 103, 104 }, flow.ToArray());
+
+            foreach (ExcelFileIO format in new ExcelFileIO[] { io, new Excel2007FileIO() })
+            {
+                string saved = tempFile("TestExcelSaved" + format.filter());
+                if (format != io)
+                    format.use(flow);
+                format.save(saved);
+                ExcelFileIO again = new ExcelFileIO();
+                again.load(saved);
+                TimeSeries last = (TimeSeries)again.dataSets[again.dataSets.Length - 1];
+                Assert.AreEqual(flow.Start, last.Start, saved);
+                Assert.AreEqual(flow.ToArray(), last.ToArray(), saved);
+                if (format == io)
+                    Assert.AreEqual("mm", ((TimeSeries)again.dataSets[0]).units.ToString(), "the labels are saved");
+            }
         }
 
         [Test]
