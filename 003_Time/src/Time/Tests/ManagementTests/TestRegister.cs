@@ -2,6 +2,9 @@ using System;
 using NUnit.Framework;
 using Microsoft.Win32;
 using TIME.Management;
+using System.IO;
+using TIME.Core;
+using TIME.Tests.TestHelpers;
 
 
 namespace TIME.Tests.ManagementTests
@@ -112,6 +115,33 @@ namespace TIME.Tests.ManagementTests
 		protected static RegistryKey timeKey (RegistryKey k)
 		{
 			return k.OpenSubKey("Software").OpenSubKey("TIME");
+		}
+
+		[Test]
+		public void testRegistersPluginWhosePathHasCapitals()
+		{
+			string folder = Path.Combine(AllTests.BasicDataFolder, "RegisterCase/Plugins");
+			Directory.CreateDirectory(folder);
+			string plugin = Path.Combine(folder, "MyModels.dll");
+			File.Copy(typeof(DummyModel).Assembly.Location, plugin, true);
+
+			Register register = new Register("PluginPathCase");
+			register.removeAll(RegisterScope.All);
+			try
+			{
+				register.add(plugin, RegisterScope.CurrentUser);
+				register.add(plugin, RegisterScope.CurrentUser);
+				Assert.AreEqual(1, register.Count);
+
+				Register again = new Register("PluginPathCase");
+				Assert.AreEqual(1, again.Count);
+				Assert.IsTrue(again.has(plugin));
+				Assert.Contains(typeof(DummyModel), again.getAllTypes(typeof(Model)));
+			}
+			finally
+			{
+				register.removeAll(RegisterScope.All);
+			}
 		}
 	}
 }
