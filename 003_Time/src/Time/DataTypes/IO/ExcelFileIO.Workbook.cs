@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Runtime.InteropServices;
 using Microsoft.Office.Interop.Excel;
 using TIME.Core;
 
@@ -55,11 +56,19 @@ namespace TIME.DataTypes.IO
             {
                 book.Close(false);
                 excel.Quit();
-                NAR(used);
-                NAR(sheet);
-                NAR(book);
-                NAR(excel);
+                release(used, sheet, book, excel);
             }
+        }
+
+        /// <summary>
+        /// Releases each of Excel's objects with NAR; an object that is not a COM object (as under a
+        /// stand-in of the interop assembly) holds nothing to release.
+        /// </summary>
+        private static void release(params object[] objects)
+        {
+            foreach (object o in objects)
+                if (Marshal.IsComObject(o))
+                    NAR(o);
         }
 
         private static bool tryDate(object cell, out DateTime date)
@@ -93,9 +102,7 @@ namespace TIME.DataTypes.IO
             {
                 book.Close(false);
                 excel.Quit();
-                NAR(sheet);
-                NAR(book);
-                NAR(excel);
+                release(sheet, book, excel);
             }
         }
     }

@@ -163,7 +163,8 @@ namespace TIME.Tests.DataTypesTests.TimeSeriesTests
         public void KacherStateHoldsTheMemoryStatesValues()
         {
             DateTime start = new DateTime(1992, 1, 1);
-            TimeSeries[] memory = { ramp(start, new DateTime(1992, 12, 31), TimeStep.Daily, 10), ramp(start, new DateTime(1992, 12, 30), TimeStep.Daily, 500) };
+            // the longer second series shares the first one's thread, in a column of its own
+            TimeSeries[] memory = { ramp(start, new DateTime(1992, 12, 30), TimeStep.Daily, 10), ramp(start, new DateTime(1992, 12, 31), TimeStep.Daily, 500) };
             foreach (TimeSeries m in memory)
             {
                 TimeSeries kacher = new TimeSeries();
