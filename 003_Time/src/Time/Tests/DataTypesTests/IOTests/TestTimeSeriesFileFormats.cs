@@ -78,6 +78,7 @@ namespace TIME.Tests.DataTypesTests.IOTests
                 if (format != io)
                     format.use(flow);
                 format.save(saved);
+                Assert.AreEqual(format is Excel2007FileIO ? 0x50 : 0xD0, File.ReadAllBytes(saved)[0], "a zip (xlsx) or a compound document (xls)");
                 ExcelFileIO again = new ExcelFileIO();
                 again.load(saved);
                 TimeSeries last = (TimeSeries)again.dataSets[again.dataSets.Length - 1];
