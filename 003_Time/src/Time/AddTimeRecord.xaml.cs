@@ -122,7 +122,7 @@ namespace Time
 
                 var ts = new TimeSpan(Math.Abs(hours), Math.Abs(minutes), 0);
 
-                if (hours < 0)
+                if (split[0].Trim().StartsWith("-"))
                 {
                     ts = ts.Negate();
                 }

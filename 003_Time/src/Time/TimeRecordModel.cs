@@ -25,6 +25,8 @@ namespace Time
         public List<TimeRecord> TimeRecords { get; set; }
         public User User { get; set; }
 
+        WorkTimeModel Model => (User ?? CPU.DefaultManager.PuppetUser)?.WorkTimeModel;
+
         bool Special(TimeRecord r) => r.Holiday || r.Illness || r.Feast_Day;
 
         public TimeSpan NetHours => TimeRecords.Where(r => !Special(r)).Aggregate(TimeSpan.Zero, (sum, r) => sum + (r.End_Time - r.Start_Time - r.Pause));
@@ -34,7 +36,7 @@ namespace Time
         {
             get
             {
-                var model = (User ?? CPU.DefaultManager.PuppetUser)?.WorkTimeModel;
+                var model = Model;
                 if (model == null || view == "single")
                     return TimeSpan.Zero;
                 DateTime first = view == "year" ? new DateTime(Date.Year, 1, 1) : view == "month" ? new DateTime(Date.Year, Date.Month, 1) : Date.Date;
@@ -66,9 +68,12 @@ namespace Time
 
         public bool IsWeekend() => Date.DayOfWeek == DayOfWeek.Saturday || Date.DayOfWeek == DayOfWeek.Sunday;
 
-        public int VacationDays() => TimeRecords.Where(r => r.Holiday).Select(r => r.Start_Time.Date).Distinct().Count();
+        /// <summary>Days with such a record on which the work time model has target hours (all of them when there is no model).</summary>
+        int WorkDays(Func<TimeRecord, bool> kind) => TimeRecords.Where(kind).Select(r => r.Start_Time.Date).Distinct().Count(d => Model == null || Target(Model, d.DayOfWeek) > TimeSpan.Zero);
 
-        public int IllnessDays() => TimeRecords.Where(r => r.Illness).Select(r => r.Start_Time.Date).Distinct().Count();
+        public int VacationDays() => WorkDays(r => r.Holiday);
+
+        public int IllnessDays() => WorkDays(r => r.Illness);
 
         TimeRecord Single => TimeRecords.FirstOrDefault();
 

@@ -1,7 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using System.Collections.Generic;
 using NUnit.Framework;
+using Plugin.InAppBilling;
+using Plugin.InAppBilling.Abstractions;
 using Time.Resx;
 using TimeHost;
 using Xamarin.Forms;
@@ -215,6 +220,79 @@ namespace Time.Tests
             Ui.Select(Ui.All<ListView>(Ui.Shows<AllProjects>()).Single(), p => ((Project)p).Name == "Beta");
             Assert.AreSame(add, Ui.Shows<AddTimeRecord>());
             Assert.AreEqual("Beta", Ui.Named<Entry>(add, "project").Text, "the covered page runs OnAppearing again");
+        }
+
+        [Test]
+        public void SignedNetTimeUnderAnHourEndsBeforeTheStart()
+        {
+            PickMenu(AppResources.Add);
+            var add = Ui.Shows<AddTimeRecord>();
+            Ui.Named<DatePicker>(add, "startDate").Date = new DateTime(2025, 9, 1);
+            Ui.Named<TimePicker>(add, "startTime").Time = TimeSpan.FromHours(8);
+            Ui.Named<TimePicker>(add, "pause").Time = TimeSpan.Zero;
+            var end = Ui.Named<TimePicker>(add, "endTime");
+            end.Time = TimeSpan.FromHours(12);
+            var net = Ui.Named<Entry>(add, "netTime");
+            Ui.Focus(net);
+            net.Text = "-00:30";
+            Ui.WaitFor(() => end.Time == TimeSpan.FromHours(12) ? null : (object)end.Time);
+            Assert.AreEqual(new TimeSpan(7, 30, 0), end.Time);
+        }
+
+        /// <summary>Test-only store that has sold everything, so that records past the free tenth can be entered.</summary>
+        class PaidStore : IInAppBilling
+        {
+            public Task<bool> ConnectAsync() => Task.FromResult(true);
+            public Task DisconnectAsync() => Task.CompletedTask;
+            public Task<IEnumerable<InAppBillingProduct>> GetProductInfoAsync(ItemType itemType, params string[] productIds) => null;
+            public Task<InAppBillingPurchase> PurchaseAsync(string productId, ItemType itemType, string payload, object verifyPurchase) => null;
+            public Task<IEnumerable<InAppBillingPurchase>> GetPurchasesAsync(ItemType itemType) =>
+                Task.FromResult<IEnumerable<InAppBillingPurchase>>(new[] { new InAppBillingPurchase { ProductId = "com.prilalor.time.iap.all" } });
+        }
+
+        [Test]
+        public void WeekendDaysOfAHolidayOrIllnessAreNoDaysOff()
+        {
+            var model = new WorkTimeModel { Name = "Mon-Fri", Monday = TimeSpan.FromHours(6), Tuesday = TimeSpan.FromHours(6), Wednesday = TimeSpan.FromHours(6), Thursday = TimeSpan.FromHours(6), Friday = TimeSpan.FromHours(6) };
+            ModelManager<WorkTimeModel>.DefaultManager.SaveTaskAsync(model, false).Wait();
+            var grace = new User { Name = "Grace", Work_Time_Model_Id = model.Id };
+            ModelManager<User>.DefaultManager.SaveTaskAsync(grace, false).Wait();
+            CPU.DefaultManager.User = CPU.DefaultManager.PuppetUser = grace;
+            var defaults = CPU.DefaultManager.Default;
+            defaults.Filter_Start = "2025-09-01";
+            defaults.Filter_End = "2025-09-30";
+            ModelManager<Default>.DefaultManager.SaveTaskAsync(defaults, false).Wait();
+
+            var store = typeof(CrossInAppBilling).GetField("<Current>k__BackingField", BindingFlags.NonPublic | BindingFlags.Static);
+            var unpaid = store.GetValue(null);
+            store.SetValue(null, new PaidStore());
+            try
+            {
+                PickMenu(AppResources.Add);
+                var add = Ui.Shows<AddTimeRecord>();
+                Ui.Named<Switch>(add, "holiday").IsToggled = true;
+                EnterRecord(add, new DateTime(2025, 9, 5, 8, 0, 0), new DateTime(2025, 9, 8, 14, 0, 0), TimeSpan.Zero);
+                Ui.Named<Switch>(add, "illness").IsToggled = true;
+                EnterRecord(add, new DateTime(2025, 9, 12, 8, 0, 0), new DateTime(2025, 9, 15, 14, 0, 0), TimeSpan.Zero);
+                Ui.WaitFor(() => ModelManager<TimeRecord>.DefaultManager.GetItemsAsync().Result.Count(r => r.User_Id == grace.Id) == 8 ? "" : null);
+            }
+            finally
+            {
+                store.SetValue(null, unpaid);
+            }
+
+            PickMenu(AppResources.WorkingTimes);
+            var all = Ui.Shows<AllTimeRecords>();
+            foreach (string view in new[] { "month", "year" })
+            {
+                Ui.Tap(Ui.Named<Label>(all, view));
+                var row = Row<TimeRecordModel>(all, m => m.TimeRecords.Count == 8);
+                Assert.AreEqual(new[] { 2, 2 }, new[] { row.VacationDays(), row.IllnessDays() }, view);
+            }
+            Ui.Tap(Ui.Named<Label>(all, "month"));
+            PhoneHost.AnswerActionSheet = a => AppResources.CompleteMonthPdfAllTimeRecords;
+            Ui.Named<ListView>(all, "listView").SelectedItem = Row<TimeRecordModel>(all, m => m.TimeRecords.Count == 8);
+            StringAssert.Contains("doc.text(\"2\", xPosHolidayDays", ((HtmlWebViewSource)Ui.Named<WebView>(Ui.Shows<PdfViewer>(), "browser").Source).Html);
         }
     }
 }
