@@ -46,6 +46,7 @@ namespace Kacher
             {
                 if (Threads.Count >= maxThreads)
                     throw new InvalidOperationException("The cache holds no more than " + maxThreads + " threads");
+                Reserve(thread.ColumnBytes);
                 thread.KacherThread = Threads.Count;
                 Threads.Add(thread);
             }

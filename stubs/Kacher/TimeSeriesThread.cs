@@ -21,13 +21,19 @@ namespace Kacher
         /// <summary>The thread's number in the cache, given when it is added.</summary>
         public int KacherThread { get; internal set; }
 
+        /// <summary>Bytes of one assigned column.</summary>
+        internal long ColumnBytes
+        {
+            get { return (long)records * fieldSize; }
+        }
+
         internal long Bytes
         {
             get
             {
                 long n = 0;
                 foreach (double[] c in columns)
-                    if (c != null) n += (long)records * fieldSize;
+                    if (c != null) n += ColumnBytes;
                 return n;
             }
         }
@@ -74,7 +80,7 @@ namespace Kacher
                 }
                 if (t == null || t.freeColumn() < 0)
                     return;
-                Kacher.Reserve((long)t.records * t.fieldSize);
+                Kacher.Reserve(t.ColumnBytes);
                 column = t.freeColumn();
                 t.columns[column] = new double[t.records];
                 thread = t;

@@ -105,6 +105,7 @@ namespace TIME.Winforms.Tests
             saved.ChartTitleFontSize = 17;
             saved.ChartSeriesLineColor3 = Color.FromArgb(10, 20, 30);
             saved.ChartTitleSecDocking = "Bottom";
+            saved.XaxisMaglInterval = saved.YaxisMiglInterval = 0.5;
             string file = Path.Combine(Path.GetTempPath(), "graph" + Guid.NewGuid().ToString("N") + ".xml");
             try
             {
@@ -114,6 +115,7 @@ namespace TIME.Winforms.Tests
                 Assert.AreEqual(17, loaded.ChartTitleFontSize);
                 Assert.AreEqual(Color.FromArgb(10, 20, 30), loaded.ChartSeriesLineColor3);
                 Assert.AreEqual("Bottom", loaded.ChartTitleSecDocking);
+                Assert.AreEqual(new[] { 0.5, 0.5 }, new[] { loaded.XaxisMaglInterval, loaded.YaxisMiglInterval }, "fractional grid intervals");
                 Assert.AreEqual(saved.ChartSeriesLineColor0, loaded.ChartSeriesLineColor0);
             }
             finally

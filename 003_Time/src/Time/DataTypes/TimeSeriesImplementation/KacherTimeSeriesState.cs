@@ -28,7 +28,7 @@ namespace TIME.DataTypes.TimeSeriesImplementation
         #region Destructors
         ~KacherTimeSeriesState()
         {
-            if (TSthread != null)
+            if (TSthread != null && kacherColumn >= 0)
             {
                 TSthread.DeassignTimeSeries(kacherColumn);
             }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Collections.Generic;
 using NUnit.Framework;
 using TIME.DataTypes;
@@ -178,6 +179,34 @@ namespace TIME.Tests.DataTypesTests.TimeSeriesTests
                 Assert.AreEqual(m.count(), kacher.count());
                 for (int i = 0; i < m.count(); i++)
                     Assert.AreEqual(m[i], kacher[i], "item " + i);
+            }
+        }
+
+        [Test]
+        public void RefusedSeriesLeavesTheCacheAsItWas()
+        {
+            TimeSeries.TimeSeriesStateType before = TimeSeries.DefaultStateType;
+            new Kacher.Kacher(10, 10, 1);
+            TimeSeries.DefaultStateType = TimeSeries.TimeSeriesStateType.KacherTimeSeries;
+            try
+            {
+                DateTime start = new DateTime(2000, 1, 1);
+                Assert.Throws<InvalidOperationException>(() => ramp(start, start.AddHours(199999), TimeStep.Hourly, 0), "more than 1 MB");
+                Assert.AreEqual(9, ramp(start, start.AddDays(9), TimeStep.Daily, 0)[9], "a small series still fits");
+
+                // the second series fits the first one's thread but not the cache: its state gets no column
+                TimeSeries first = ramp(start, start.AddHours(89999), TimeStep.Hourly, 0);
+                TimeSeries second = new TimeSeries();
+                Assert.Throws<InvalidOperationException>(() => second.init(start, start.AddHours(89999), TimeStep.Hourly));
+                // what the garbage collector runs for the refused state
+                second.state.GetType().GetMethod("Finalize", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(second.state, null);
+                GC.SuppressFinalize(second.state);
+                Assert.AreEqual(89999, first[89999]);
+            }
+            finally
+            {
+                TimeSeries.DefaultStateType = before;
+                new Kacher.Kacher(int.MaxValue, 100, int.MaxValue);
             }
         }
 
