@@ -17,7 +17,7 @@ namespace GUITool {
     public partial class MainForm : Form {
         public MainForm() {
             #pragma warning disable 168
-            var demo = File.Create( Path.Combine( Application.StartupPath, "TestVCEditor.txt" ) );
+            using( var demo = File.Open( Path.Combine( Application.StartupPath, "TestVCEditor.txt" ), FileMode.OpenOrCreate ) ) { }
             #pragma warning restore 168
 
             InitializeComponent();
