@@ -130,14 +130,15 @@ namespace GUITool {
             if( atY != null && atY is ItemNameTransform )
                 (atY as ItemNameTransform).descriptions = _descriptions;
 
-            Pen fill = new Pen( _barsColor, 1.0f / g.DpiX );
-            Pen contours = new Pen( _barsContours, 1.0f / g.DpiX );
-            double draw = 0;
-            for( int i = 0; i < _values.Length; i++ ) {
-                // Get widths.
-                double w = _barWidth * (_widthEnd[i] - _widthStart[i]);
-                draw = _widthEnd[i];
-                drawHorizontalBar( g, fill.Brush, contours, 0, (float) (draw - w), _values[i], (float) w, atX );
+            using( Pen fill = new Pen( _barsColor, 1.0f / g.DpiX ) )
+            using( Pen contours = new Pen( _barsContours, 1.0f / g.DpiX ) ) {
+                double draw = 0;
+                for( int i = 0; i < _values.Length; i++ ) {
+                    // Get widths.
+                    double w = _barWidth * (_widthEnd[i] - _widthStart[i]);
+                    draw = _widthEnd[i];
+                    drawHorizontalBar( g, fill.Brush, contours, 0, (float) (draw - w), _values[i], (float) w, atX );
+                }
             }
         }
         public void SetValues( double[] values, double[] widthstart, double[]widthend, string[] descriptions ) {
