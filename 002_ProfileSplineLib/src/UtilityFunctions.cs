@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
+using System.Globalization;
 
 namespace ProfileSplineLib
 {
@@ -120,11 +121,11 @@ namespace ProfileSplineLib
 
                         parts.Add(depth.UpperBound.ToString());
                         parts.Add(depth.LowerBound.ToString());
-                        // ToString uses the current culture, so a comma decimal separator would
+                        // ToString uses the invariant culture, so a comma decimal separator cannot
                         // split a value into two CSV fields.
-                        parts.Add(depth.Value.ToString());
-                        parts.Add(lambda.ToString());
-                        parts.Add(tsme.ToString());
+                        parts.Add(depth.Value.ToString(CultureInfo.InvariantCulture));
+                        parts.Add(lambda.ToString(CultureInfo.InvariantCulture));
+                        parts.Add(tsme.ToString(CultureInfo.InvariantCulture));
                         var line = String.Join(",",parts.ToArray());
 
                         sw.WriteLine(line);
@@ -168,9 +169,9 @@ namespace ProfileSplineLib
 
                         parts.Add(i.ToString());
                         parts.Add((i+1).ToString());
-                        parts.Add(depthValues[i].ToString());
-                        parts.Add(lambda.ToString());
-                        parts.Add(tsme.ToString());
+                        parts.Add(depthValues[i].ToString(CultureInfo.InvariantCulture));
+                        parts.Add(lambda.ToString(CultureInfo.InvariantCulture));
+                        parts.Add(tsme.ToString(CultureInfo.InvariantCulture));
                         var line = String.Join(",", parts.ToArray());
                         sw.WriteLine(line);
                     }
@@ -203,7 +204,7 @@ namespace ProfileSplineLib
 
                         parts.Add(depth.UpperBound.ToString());
                         parts.Add(depth.LowerBound.ToString());
-                        parts.Add(depth.Value.ToString());
+                        parts.Add(depth.Value.ToString(CultureInfo.InvariantCulture));
                         var line = String.Join(",", parts.ToArray());
 
                         sw.WriteLine(line);

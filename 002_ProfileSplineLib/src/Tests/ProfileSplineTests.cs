@@ -161,6 +161,27 @@ namespace ProfileSplineLib.Tests
         }
 
         [Test]
+        public void SampleStdToFileKeepsSixFieldsUnderACommaDecimalCulture()
+        {
+            var profiles = new[] { MakeProfile("P", 0, 10, 10, 10, 30, 20, 30, 60, 40) };
+            string outFile = Path.Combine(dir, "std.csv");
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                UtilityFunctions.SampleStdToFile(profiles, 0.1, UtilityFunctions.DEFAULT_S2, outFile);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            foreach (string line in File.ReadAllLines(outFile))
+                Assert.AreEqual(6, line.Split(',').Length, line);
+            Assert.AreEqual("0.1", File.ReadAllLines(outFile)[1].Split(',')[4]);
+        }
+
+        [Test]
         public void SampleDepthsToFileUsesLeastErrorLambdaPerProfile()
         {
             Profile p = MakeProfile("P", 0, 10, 10, 10, 30, 20, 30, 60, 40, 60, 100, 25);
