@@ -64,7 +64,8 @@ namespace GDAL
             {
                 using (RegistryKey rk = Registry.LocalMachine.OpenSubKey("SOFTWARE\\FWtools"))
                 {
-                    fwtools_dir = (String)rk.GetValue("Install_Dir");
+                    if (rk != null)
+                        fwtools_dir = (String)rk.GetValue("Install_Dir");
                 }
             }
             SetGdalEnvironment(fwtools_dir);
@@ -81,7 +82,7 @@ namespace GDAL
             plugin_path += data_path;
 
             String path = Environment.GetEnvironmentVariable("PATH");
-            Environment.SetEnvironmentVariable("PATH", plugin_path);
+            Environment.SetEnvironmentVariable("PATH", plugin_path + path);
 
 
             Environment.SetEnvironmentVariable("PYTHONPATH", fwtools_dir + "\\pymod");
@@ -128,7 +129,10 @@ namespace GDAL
 
             // Use that function
             if (!rasterAttributesFromGdalDataset(InDS, 1, out rows, out columns, out cellHeight, out cellWidth, out nullValue, out xllCorner, out yllCorner, out precision))
+            {
+                InDS.Dispose();
                 return false;
+            }
 
             // Close the dataset
             InDS.Dispose();
@@ -252,14 +256,14 @@ namespace GDAL
             // Open the image and get info
             try
             {
-                Dataset _inDS = Gdal.Open(templateDataset, Access.GA_Update);
+                Dataset _inDS = Gdal.Open(templateDataset, Access.GA_ReadOnly);
                 Band _inBand1 = _inDS.GetRasterBand(1);
-                Precision _precision = TypeToPrecision(_inBand1.GetType());
+                Precision _precision = PrecisionFromGdalType(_inBand1.DataType);
 
                 double[] gt = new double[6];
                 _inDS.GetGeoTransform(gt);
 
-                GdalInterface.CreateFile(GdalInterface.GdalFormat.Imagine,
+                bool created = GdalInterface.CreateFile(outFormat,
                                                         outFilename,
                                                         gt,
                                                         _precision,
@@ -267,6 +271,10 @@ namespace GDAL
                                                         _inDS.RasterYSize,
                                                         NDval,
                                                         false);
+                _inBand1.Dispose();
+                _inDS.Dispose();
+                if (!created)
+                    return null;
                 Raster outRaster = TIME.DataTypes.IO.abstractGdalRasterIO.OpenGdalTimeRaster(outFilename, Access.GA_Update);
                 return outRaster;
             }
@@ -286,7 +294,7 @@ namespace GDAL
             Band band = inDS.GetRasterBand(bandNum);
             band.GetNoDataValue(out nodataval, out hasval);
 
-            Precision precision = TypeToPrecision(band.GetType());
+            Precision precision = PrecisionFromGdalType(band.DataType);
 
             double[] geoTransform = new double[6];
             inDS.GetGeoTransform(geoTransform);
@@ -328,7 +336,7 @@ namespace GDAL
         {
             if (rows <= 0 || columns <= 0)
                 return null;
-            double[] geoTransform = GeoTransform(rows, columns, xllCorner, yllCorner + (columns + 1) * cellWidth, cellHeight, cellWidth);
+            double[] geoTransform = GeoTransform(rows, columns, xllCorner, yllCorner + rows * cellHeight, cellHeight, cellWidth);
 
             if (!CreateFile(outFormat, outFilename, geoTransform,
                                     precision, columns, rows, nullValue, FillWithND))
@@ -488,7 +496,7 @@ namespace GDAL
                 result[5] = (cellHeight) * -1;
             else
             {
-                result[5] = cellHeight;
+                result[5] = (cellHeight) * -1;
             }
 
             result[0] = xllCorner;
@@ -546,10 +554,11 @@ namespace GDAL
             FileInfo inFileInfo = new FileInfo(inShapefilePathName);
             String inShapeName = inFileInfo.Name.Replace(inFileInfo.Extension, "");
 
+            DataSource inDs = null;
             try
             {
                 OSGeo.OGR.Driver vectorDrv = Ogr.GetDriverByName("ESRI Shapefile");
-                DataSource inDs = vectorDrv.Open(inShapefilePathName, 0);
+                inDs = vectorDrv.Open(inShapefilePathName, 0);
 
                 Layer shapeLayer = inDs.GetLayerByName(inShapeName);
 
@@ -572,6 +581,8 @@ namespace GDAL
             }
             catch
             {
+                if (inDs != null)
+                    inDs.Dispose();
                 return null;
             }
 
