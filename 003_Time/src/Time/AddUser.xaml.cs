@@ -186,7 +186,7 @@ namespace Time
 
 
                 await DisplayAlert(Resx.AppResources.Success, successMessage, Resx.AppResources.OK);
-                picture = null;
+                picture.Source = null;
                 await AndroidReload();
 				await Navigation.PopAsync();
             }
