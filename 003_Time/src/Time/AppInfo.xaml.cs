@@ -40,7 +40,7 @@ namespace Time
 
 				Device.OpenUri(new Uri("mailto:"+MailAddress+"?subject="+subject+"&body="+EmailBody()));
 			}catch{
-
+				DisplayAlert(AppResources.Info, MailAddress, AppResources.OK);
 			}
 		}
 
