@@ -226,7 +226,7 @@ namespace Time
 
             if (item.GetType() == typeof(User))
             {
-                if (CPU.DefaultManager.User.Id == item.Id || CPU.DefaultManager.PuppetUser.Id == item.Id)
+                if (CPU.DefaultManager.User?.Id == item.Id || CPU.DefaultManager.PuppetUser?.Id == item.Id)
                 {
                     await DisplayAlert(AppResources.Warning, AppResources.LoggedInDelete, AppResources.OK);
                     return;
