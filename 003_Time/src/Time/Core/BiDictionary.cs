@@ -104,9 +104,15 @@ namespace TIME.Core
                     }
                 }
 
+                TKey otherKey;
+                if (backwards.TryGetValue(value, out otherKey) && !base.Comparer.Equals(otherKey, key))
+                {
+                    base.Remove(otherKey);
+                }
+
                 base[key] = value;
                 // Uses the indexer, so a value that is already present is repointed to this key
-                // instead of throwing.
+                // instead of throwing; the key that held it before is dropped from the forward map.
                 backwards[value] = key;
             }
         }
@@ -208,7 +214,11 @@ namespace TIME.Core
         public bool Remove(TKey key)
         {
             // The value must be read through the key before the forward entry is removed, because
-            // it is needed to find the reverse entry. A missing key makes the indexer throw.
+            // it is needed to find the reverse entry. A missing key returns false.
+            if (!base.ContainsKey(key))
+            {
+                return false;
+            }
             bool removedBack = backwards.Remove(this[key]);
             bool removedForward = base.Remove(key);
             if (removedBack != removedForward)
@@ -221,8 +231,8 @@ namespace TIME.Core
 
         public bool Remove(KeyValuePair<TKey, TValue> item)
         {
-            // Removes by key alone; item.Value is not compared.
-            return Remove(item.Key);
+            // Removes only when the key is present and its stored value matches item.Value.
+            return Contains(item) && Remove(item.Key);
         }
 
         #endregion
