@@ -50,7 +50,11 @@ namespace TIME.Core.Metadata
       }
       else
       {
-        return (double)( (DefaultValueAttribute)attrArray[0] ).Value;
+        object val = ( (DefaultValueAttribute)attrArray[0] ).Value;
+        if ( val is double )
+        {
+          return (double)val;
+        }
       }
       return 0;
     }
