@@ -28,11 +28,20 @@ namespace TIME.Core.Metadata
     public IgnoreAttribute(params string[] flags)
       : this()
     {
-      var exemptions = new Dictionary<string, ExemptDelegate>() { { ExemptDebuggerAttached, delegate { return Debugger.IsAttached; } } };
+      var exemptions = new Dictionary<string, ExemptDelegate>() { { ExemptDebuggerAttached, delegate { return Debugger.IsAttached; } }, { ExemptInDebug, IsDebugBuild } };
       foreach (var flag in from flag in flags where exemptions.ContainsKey(flag) select flag)
       {
         this.Exempt |= exemptions[flag]();
       }
+    }
+
+    private static bool IsDebugBuild()
+    {
+#if DEBUG
+      return true;
+#else
+      return false;
+#endif
     }
 
     public static bool HasIgnoreAttribute(ICustomAttributeProvider provider)
