@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Reflection;
+using System.Runtime.InteropServices;
 
 using TIME.Management;
 
@@ -62,18 +63,21 @@ namespace TIME.Core.Metadata
 
         public static Icon GetIcon(Type t, int size)
         {
-            Image img = GetImage(t);
-            if (img != null)
+            using (Image img = GetImage(t))
             {
-                return MakeIcon(img, size, true);
+                if (img != null)
+                {
+                    return MakeIcon(img, size, true);
+                }
             }
             return null;
         }
 
         private static Icon MakeIcon(Image img, int size, bool keepAspectRatio)
         {
-            Bitmap map = new Bitmap(size, size);
-            Graphics graphics = Graphics.FromImage(map);
+            using (Bitmap map = new Bitmap(size, size))
+            using (Graphics graphics = Graphics.FromImage(map))
+            {
             int x, y, width, height;
             if (!keepAspectRatio || img.Height == img.Width)
             {
@@ -102,7 +106,15 @@ namespace TIME.Core.Metadata
             graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
             graphics.DrawImage(img, x, y, width, height);
             graphics.Flush();
-            return Icon.FromHandle(map.GetHicon());
+            IntPtr hIcon = map.GetHicon();
+            Icon icon = (Icon)Icon.FromHandle(hIcon).Clone();
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                DestroyIcon(hIcon);
+            return icon;
+            }
         }
+
+        [DllImport("user32.dll", SetLastError = true)]
+        private static extern bool DestroyIcon(IntPtr hIcon);
     }
 }
