@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using TIME.Core.Metadata;
 using System.ComponentModel;
 using System.Reflection;
+using System.Runtime.Serialization;
 
 namespace TIME.Core
 {
@@ -210,6 +211,13 @@ namespace TIME.Core
                 }
                 this.subjectState &= ~SubjectState.Notifying;
             }
+        }
+
+        [OnDeserialized]
+        private void RestoreObservers(StreamingContext context)
+        {
+            _observers = new List<Observer>(INITIAL_OBSERVER_CAPACITY);
+            observerWrapper = new ObserverPersistentWrapper(_observers);
         }
 
         #endregion Methods

@@ -54,6 +54,19 @@ namespace TIME.Tests.CoreTests
         }
 
         [Test]
+        public void DeserialisedSubjectTakesObservers()
+        {
+            ResizeableData d = new ResizeableData();
+            d.add(1);
+            ResizeableData copy = (ResizeableData)TIME.Tests.TestHelpers.SerialisationHelper.binarySerialiseThenDeserialise(d);
+            Recorder r = new Recorder();
+            copy.subscribe(r);
+            copy.add(2);
+            Assert.AreEqual(1, r.updates.Count);
+            Assert.AreEqual(2, copy.itemCount());
+        }
+
+        [Test]
         public void SilencedSubjectNotifiesOnceWhenUnsilenced()
         {
             ResizeableData d = new ResizeableData();
