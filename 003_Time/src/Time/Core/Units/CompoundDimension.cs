@@ -298,7 +298,7 @@ namespace TIME.Core.Units
 						return false;
 					}
 				}
-				return true;
+				return dimension(ed)==1;
 			}
 			else if(other is DimensionLess)
 			{

@@ -1,6 +1,7 @@
 using NUnit.Framework;
 using TIME.Core;
 using TIME.Core.Exceptions;
+using TIME.Core.Units;
 
 namespace TIME.Tests.CoreTests.Units
 {
@@ -12,6 +13,14 @@ namespace TIME.Tests.CoreTests.Units
         {
             Unit percent = Unit.PredefinedUnit(CommonUnits.percent);
             Assert.AreEqual(0.5, percent.convert(50.0, Unit.PredefinedUnit(CommonUnits.proportion)), 1e-12);
+        }
+
+        [Test]
+        public void ADimensionToThePowerZeroIsNotCommensurateWithIt()
+        {
+            Dimension none = BaseDimension.length.pow(0);
+            Assert.IsFalse(none.commensurate(BaseDimension.length));
+            Assert.IsTrue(BaseDimension.length.pow(2).commensurate(BaseDimension.length * BaseDimension.length));
         }
 
         [Test]
