@@ -219,7 +219,7 @@ namespace TIME.Core.Units
 		//for raising a compoundunit to a power
 		internal string customLabel(int power)
 		{
-			return _prefix.symbol + strPow(power);
+			return _prefix.symbol + _label + strPow(power);
 		}
 
 		private string SIUnit(int power)
