@@ -269,10 +269,10 @@ namespace TIME.DataAnalysis.VectorOperations
 	                if(bufferedPolyLine.count() == 0)
 	                {
 	                    Console.WriteLine("Failed with generating buffer.");
-	                    return;
+	                    continue;
 	                }
+					bufferedGeoregions.add (new GEORegion(new Polygon(bufferedPolyLine)));
 	            }
-				bufferedGeoregions.add (new GEORegion(new Polygon(bufferedPolyLine)));
 			}
 			{
 				GEORegionData[] geoRegionDataArray = new GEORegionData[1];
