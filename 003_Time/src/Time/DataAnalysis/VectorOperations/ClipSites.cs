@@ -27,6 +27,7 @@ namespace TIME.DataAnalysis.VectorOperations
         {
             Sites srcSites = (Sites)((SiteData)src[0]).geometry;
             Sites destSites = new Sites();
+            dest.Clear();
             for (int i = 0; i < src.Count; i++)
             {
                 SiteData sd = (SiteData)src[i];
