@@ -92,7 +92,7 @@ namespace TIME.DataAnalysis.VectorOperations.Index
                 idx = pos;
             else
             {
-                for (int i = pos; comparer.Compare(sobjects[i], rnd) == 0; i++)
+                for (int i = pos; i < sobjects.Count && comparer.Compare(sobjects[i], rnd) == 0; i++)
                 {
                     if (sobjects[i] == rnd)
                     {
@@ -103,7 +103,7 @@ namespace TIME.DataAnalysis.VectorOperations.Index
 
                 if (idx == -1)
                 {
-                    for (int i = pos; comparer.Compare(sobjects[i], rnd) == 0; i--)
+                    for (int i = pos; i >= 0 && comparer.Compare(sobjects[i], rnd) == 0; i--)
                     {
                         if (sobjects[i] == rnd)
                         {
