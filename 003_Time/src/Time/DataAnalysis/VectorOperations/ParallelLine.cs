@@ -178,7 +178,7 @@ namespace TIME.DataAnalysis.VectorOperations
                     {//Adjust the earlier segment
                         if (arc.Count > 0)
                         { //adjust the Arc
-                            double best = arc.Last.distanceTo(intersection);
+                            double best = arc.First.distanceTo(intersection);
                             Coordinate lastPoint = new Coordinate();
                             while (arc.Count > 0)
                             {
