@@ -42,7 +42,10 @@ namespace TIME.DataAnalysis.VectorOperations
 
                 foreach (FileInfo fileToDelete in fi.Directory.GetFiles(basename + ".*"))
                 {
-                    fileToDelete.Delete();
+                    if (string.Equals(Path.GetFileNameWithoutExtension(fileToDelete.Name), basename, StringComparison.OrdinalIgnoreCase))
+                    {
+                        fileToDelete.Delete();
+                    }
                 }
                 return true;
             }
@@ -761,14 +764,14 @@ namespace TIME.DataAnalysis.VectorOperations
 					if (dissolvedRegion == null)
 					{
 						dissolvedRegion = new GEORegion();
-						regionsToMerge.Add(classifiedValue, dissolvedRegion);
+						regionsToMerge.Add(dissolvedRegion, classifiedValue);
 					}
 					gr = dissolvedRegion;
 				}
 				else
 				{
 					gr = new GEORegion();
-					regionsToMerge.Add(classifiedValue, gr);
+					regionsToMerge.Add(gr, classifiedValue);
 				}
 
 				for (int n = geoRegion.count(), newN = 0; newN < n; newN++)
@@ -779,21 +782,26 @@ namespace TIME.DataAnalysis.VectorOperations
 
 			foreach (object o in regionsToMerge.Keys)
 			{
-				newGeo.add((GEORegion)regionsToMerge[o]);
+				newGeo.add((GEORegion)o);
 			}
 
 			GEORegionData newData = (GEORegionData)newGeo.blankData();
 			int n1b = 0;
-			foreach (object o in regionsToMerge.Keys)
+			foreach (object k in regionsToMerge.Keys)
 			{
+				object o = regionsToMerge[k];
 				double val = n1b;
 				if (o is double)
 				{
 					val = (double)o;
 				}
+				else if (newData.Categories.ContainsValue(o))
+				{
+					val = newData.Categories.GetKey(o);
+				}
 
 				newData[n1b] = val;
-				if (!(o is double))
+				if (!(o is double) && !newData.Categories.ContainsKey(val))
 				{
 					newData.Categories.Add(val, o);
 				}
@@ -1135,6 +1143,7 @@ namespace TIME.DataAnalysis.VectorOperations
 		{
 			GEORegions testgr = grdata.regions;
 			double grid = 0;
+			List<Polygon> moved = new List<Polygon>();
 			for (int i = 0; i < testgr.count(); i++)
 			{
 				GEORegion newgr = testgr.item(i);
@@ -1146,10 +1155,14 @@ namespace TIME.DataAnalysis.VectorOperations
 						if (newgr.polygonInRegion(p))
 						{
 							newgr.remove(p); iii--;
-							grid = AddPolygon(grdata, p, regionname);
+							moved.Add(p);
 						}
 					}
 				}
+			}
+			foreach (Polygon mp in moved)
+			{
+				grid = AddPolygon(grdata, mp, regionname);
 			}
 			return grid;
 		}

@@ -45,6 +45,23 @@ namespace TIME.Tests.DataAnalysisTests
         }
 
         [Test]
+        public void testMergeByListKeepsRegionsSharingAValue()
+        {
+            GEORegions g = new GEORegions();
+            g.add(TestGEORegions.square(0, 0, 1));
+            g.add(TestGEORegions.square(2, 0, 1));
+            g.add(TestGEORegions.square(4, 0, 1));
+            GEORegionData soil = (GEORegionData)g.blankData();
+            soil.setObjectByIndex(0, "clay");
+            soil.setObjectByIndex(1, "sand");
+            soil.setObjectByIndex(2, "clay");
+
+            GEORegionData merged = PolygonTools.MergeByList(soil, new[] { g.item(1) });
+            Assert.AreEqual(3, merged.regions.count());
+            Assert.AreEqual(2, merged.Categories.Count);
+        }
+
+        [Test]
         public void testClipSites()
         {
             Sites sites = new Sites();
