@@ -1007,6 +1007,7 @@ namespace TIME.DataAnalysis.VectorOperations.RGraph
 					georegions.add(newreg);
 				}
 
+				curmark++;
 				if ((curmark >= curnum) && ((double)curmark / (double)curnum == Math.Round((double)curmark / (double)curnum)))
 				{
 					Memory.ClearAllAvailableMemory();
