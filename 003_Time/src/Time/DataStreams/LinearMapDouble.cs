@@ -38,7 +38,7 @@ namespace TIME.DataStreams {
 
         public void SetLength(double start, double end, T value) {
             if (end < 0) { return; }
-            if (end == _lengthEnd) { return; }
+            if (end == _lengthEnd) { _lengthStart = start; return; }
             if (end == 0) {
                 while (_zoneList.Count > 0) {
                     RemoveZone(0);
@@ -94,7 +94,7 @@ namespace TIME.DataStreams {
 		public Zone SetValue(double start, double end, T value) {
 			double addr = start;
 			double size = end - start;
-			double last = addr + size;
+			double last = end;
 			if(addr < 0 || last > _lengthEnd)
 				throw new Exception("Argument invalid");
 			if(size == 0)
