@@ -463,7 +463,7 @@ namespace TIME.DataTypes.DataCubeImplementation
              // buffered cell.
              foreach(tsAddress t in dirtyTSAddresses) {
                  fs.Seek(getTSPositionInRasterFormat(t), SeekOrigin.Begin);
-                 bw.Write(memTimeSeries[t.layer]);
+                 writeValue(bw, memTimeSeries[t.layer]);
              }
             
         }
@@ -471,10 +471,8 @@ namespace TIME.DataTypes.DataCubeImplementation
             // The whole series is rewritten from the cell's first value, so the dirty list is not
             // consulted in this layout.
             bw.BaseStream.Seek(getPositionInTSFormat(memRow, memCol, 0), SeekOrigin.Begin);
-            BinaryTimeSeriesIO tsIO = new BinaryTimeSeriesIO();
-            tsIO.Precision = _precision;
-            tsIO.timeSeries = memTimeSeries;
-            tsIO.writeData(bw);
+            for(int i = 0; i < _length; ++i)
+                writeValue(bw, memTimeSeries[i]);
         }
 
 
@@ -556,7 +554,14 @@ namespace TIME.DataTypes.DataCubeImplementation
             // layer.
             foreach(rasterAddress r in dirtyRasterAddresses) {
                 bw.BaseStream.Seek(getRasterPositionInTSFormat(r), SeekOrigin.Begin);
-                bw.Write(memRaster[r.row, r.column]);
+                writeValue(bw, memRaster[r.row, r.column]);
+            }
+        }
+        private void writeValue(BinaryWriter bw, double v) {
+            switch(_precision) {
+                case Precision.DOUBLE: bw.Write(v); break;
+                case Precision.INT: bw.Write((int)v); break;
+                case Precision.SINGLE: bw.Write((float)v); break;
             }
         }
         private void cleanUp() {
@@ -585,7 +590,7 @@ namespace TIME.DataTypes.DataCubeImplementation
             // Cell-major offset: (row × columns × length + col × length + layer) × width. With 2
             // rows, 3 columns and 4 layers in double precision, cell (0,1) layer 2 is (4 + 2) × 8
             // = 48 bytes past the start of data.
-            long index = _startDataIndex + (row * _cols * _length + col * _length + layer) * tsLength;
+            long index = _startDataIndex + ((long)row * _cols * _length + (long)col * _length + layer) * tsLength;
             return index;
         }
 
@@ -603,7 +608,7 @@ namespace TIME.DataTypes.DataCubeImplementation
             // Layer-major offset: (layer × rows × columns + row × columns + col) × width. The same
             // cell (0,1) layer 2 in that 2 × 3 × 4 cube is (12 + 1) × 8 = 104 bytes past the start
             // of data.
-            long index = _startDataIndex + (layer * (_rows * _cols) + row * _cols + col) * rasterLen;
+            long index = _startDataIndex + ((long)layer * _rows * _cols + (long)row * _cols + col) * rasterLen;
             return index;
         }
 

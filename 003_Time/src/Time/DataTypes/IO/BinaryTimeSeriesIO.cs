@@ -338,7 +338,11 @@ namespace TIME.DataTypes.IO {
 			try {
 				int num = _description.temporalDescription.numSteps();
 				for (int j = 0; j < num; j++) {
-					bw.Write( _description.dataDescription.missingData);
+					switch (_description.dataDescription.precision) {
+						case Core.Precision.DOUBLE: bw.Write(_description.dataDescription.missingData); break;
+						case Core.Precision.INT: bw.Write((int)_description.dataDescription.missingData); break;
+						case Core.Precision.SINGLE: bw.Write((float)_description.dataDescription.missingData); break;
+					}
 				}
 				bw.Flush();
 			}catch{

@@ -3,6 +3,8 @@ using System.IO;
 using NUnit.Framework;
 using TIME.DataTypes;
 using TIME.DataTypes.IO;
+using TIME.Core;
+using TIME.DataTypes.DataCubeImplementation;
 
 namespace TIME.Tests.DataTypesTests.DataCubeTests
 {
@@ -39,6 +41,24 @@ namespace TIME.Tests.DataTypesTests.DataCubeTests
                 Assert.AreEqual(7, back.getTimeSeriesCopy(0, 0)[0], io.description());
             }
             Directory.Delete(folder, true);
+        }
+
+        [Test]
+        public void testLazyIntCubeKeepsEditedValues()
+        {
+            // 2 x 2 cells over 10 days is stored cell-major; INT values take 4 bytes each.
+            string file = Path.Combine(AllTests.BasicDataFolder, "lazyint.bs");
+            LazyDataCubeState cube = new LazyDataCubeState(file, TimeStep.Daily, new DateTime(2000, 1, 1), new DateTime(2000, 1, 10),
+                2, 2, 0, 0, 1, 1, "lazy", -9999, Unit.PredefinedUnit(CommonUnits.none), Precision.INT);
+            for (int r = 0; r < 2; r++)
+                for (int c = 0; c < 2; c++)
+                    cube.setItem(r, c, 0, 10 * r + c + 1);
+            for (int l = 0; l < 10; l++)
+                cube.setItem(1, 0, l, 100 + l);
+            Assert.AreEqual(-9999, cube.item(0, 1, 5));
+            Assert.AreEqual(new double[] { 1, 2, 100, 12 }, new double[] { cube.item(0, 0, 0), cube.item(0, 1, 0), cube.item(1, 0, 0), cube.item(1, 1, 0) });
+            Assert.AreEqual(109, cube.item(1, 0, 9));
+            Assert.AreEqual(-9999, cube.item(1, 1, 9));
         }
 
         [Test]
