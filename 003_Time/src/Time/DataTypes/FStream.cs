@@ -159,21 +159,27 @@ namespace TIME.DataTypes
 
     public class FileReader : FStream
     {
+        private FileMode defaultFileMode = FileMode.Open;
+        private FileAccess defaultFileAccess = FileAccess.Read;
+
         public FileReader(string filename)
             : base(filename)
         { }
 
         public FileReader(string filename, FileMode fileMode, FileAccess fileAccess)
             : base(filename)
-        { }
+        {
+            this.defaultFileMode = fileMode;
+            this.defaultFileAccess = fileAccess;
+        }
 
 
         protected override System.IO.FileStream getFileStream(string filename)
         {
             return new FileStream(
                 filename.ToString(),
-                FileMode.Open,
-                FileAccess.Read,
+                this.defaultFileMode,
+                this.defaultFileAccess,
                 FileShare.Read,
                 FStream.DEFAULT_BUFFER_SIZE,
                 FileOptions.SequentialScan);
@@ -183,8 +189,8 @@ namespace TIME.DataTypes
         {
             return new FileStream(
                 filename.ToString(),
-                FileMode.Open,
-                FileAccess.Read,
+                this.defaultFileMode,
+                this.defaultFileAccess,
                 FileShare.Read,
                 bufferSize,
                 FileOptions.SequentialScan);
@@ -195,7 +201,7 @@ namespace TIME.DataTypes
             return new FileStream(
                 filename.ToString(),
                 fileMode,
-                FileAccess.Read,
+                this.defaultFileAccess,
                 FileShare.Read,
                 FStream.DEFAULT_BUFFER_SIZE,
                 FileOptions.SequentialScan);
@@ -206,7 +212,7 @@ namespace TIME.DataTypes
             return new FileStream(
                 filename.ToString(),
                 fileMode,
-                FileAccess.Read,
+                this.defaultFileAccess,
                 FileShare.Read,
                 bufferSize,
                 FileOptions.SequentialScan);
