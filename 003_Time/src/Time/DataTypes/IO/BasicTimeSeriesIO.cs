@@ -104,6 +104,9 @@ namespace TIME.DataTypes.IO
                                       List<double>[] values, string filename, double nullval)
         {
             for (int i = 0; i < values.Length; i++)
+                if (!consistent(start, end, tstep, values[i].Count))
+                    return false;
+            for (int i = 0; i < values.Length; i++)
             {
                 TimeSeries ts = null;
                 ts = this.buildTimeSeries(start, end, tstep, values[i], filename, nullval);
