@@ -102,11 +102,13 @@ namespace TIME.DataTypes.IO {
         /// <returns>a shadow file path that is as short and appears as similar to the file path as possible. if the function suggested "my_data.bs" and that file existed, it would search "my_data0.bs" and so on until it found a name without a conflict.</returns>
         public static string makeUniqueShadowPath(string filePath) {
             // Expects a path separated by backslashes or slashes whose last part has an extension.
-            // Without a separator, or without a dot, the index is -1 and Substring throws.
+            // Without a separator the index is -1 and Substring throws; a name without a dot is
+            // kept whole.
             String directory = filePath.Substring(0, filePath.LastIndexOfAny(new char[] { '\\', '/' }));
             // Keeps the leading backslash, so joining with directory later needs no separator.
             String fileName = filePath.Substring(filePath.LastIndexOfAny(new char[] { '\\', '/' }));
-            fileName = fileName.Substring(0, fileName.LastIndexOf("."));
+            if (fileName.LastIndexOf(".") >= 0)
+                fileName = fileName.Substring(0, fileName.LastIndexOf("."));
 
 
             String shadowPath = directory + fileName + SHADOW_FILE_EXT;

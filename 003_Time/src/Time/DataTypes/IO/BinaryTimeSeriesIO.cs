@@ -19,7 +19,7 @@ namespace TIME.DataTypes.IO {
 		//File extension for the shallow copy of the binary time series file.
 		public const String SHADOW_FILE_EXT = ".ShaddowFile";
 		//List of accepted types for the dates in the headers.
-		private static readonly string[] DATEFORMATS = { "yyyy-MM-dd HH:mm:ss", "yyyy-MM-dd", "dd/MM/yyyy hh:mm", "g", "dd/MM/yyyy" ,"d/MM/yyyy", "dd/M/yyyy", "d/M/yyyy", "d/MM/yyyy hh:mm" };
+		private static readonly string[] DATEFORMATS = { "yyyy-MM-dd HH:mm:ss", "yyyy-MM-dd", "dd/MM/yyyy HH:mm", "g", "dd/MM/yyyy" ,"d/MM/yyyy", "dd/M/yyyy", "d/M/yyyy", "d/MM/yyyy HH:mm" };
 		//List of common US dates.
 		private static readonly string[] DATEFORMATS_US = { "g","MM/dd/yyyy", "M/d/yyyy","M/dd/yyyy","MM/dd/yyyy","MM/d/yyyy", "MM/dd/yyyy hh:mm" };
 
@@ -82,7 +82,9 @@ namespace TIME.DataTypes.IO {
 				}
 				path += Path.DirectorySeparatorChar;
 			}
-			name = name.Substring(0, name.LastIndexOf("."));
+			if (name.LastIndexOf(".") >= 0) {
+				name = name.Substring(0, name.LastIndexOf("."));
+			}
 			shadowPath = path + name + SHADOW_FILE_EXT;
 			int i = 0;
 			while (File.Exists(shadowPath)) {
@@ -122,7 +124,7 @@ namespace TIME.DataTypes.IO {
 				line = sr.ReadLine();
 				if (line != null) line = line.Trim();
 				//initialize position
-				int position = line.Length + 2; 
+				int position = sr.CurrentEncoding.GetByteCount(line) + 2; 
 				String startDate = "";
 				String endDate = "";
 
@@ -167,7 +169,7 @@ namespace TIME.DataTypes.IO {
 					if (line == null) {
 						return;
 					} else {
-						position += line.Length + 2;
+						position += sr.CurrentEncoding.GetByteCount(line) + 2;
 						line = line.Trim();
 					}
 
@@ -265,14 +267,19 @@ namespace TIME.DataTypes.IO {
 		/// </summary>
 		public override void save(FileWriter writer) {
 			fs = writer.fileStream(FileMode.Create, 1024 * 1024);
-			sw = new StreamWriter(fs);
-			defineDescription();
-			writeHeader(sw, _description);
-			pos = sw.BaseStream.Position;
-			//Create a writer for the binary information.
-			bw = new BinaryWriter(fs);
-			bw.BaseStream.Position = pos;
-			writeData(bw);
+			try {
+				sw = new StreamWriter(fs);
+				defineDescription();
+				writeHeader(sw, _description);
+				pos = sw.BaseStream.Position;
+				//Create a writer for the binary information.
+				bw = new BinaryWriter(fs);
+				bw.BaseStream.Position = pos;
+				writeData(bw);
+				bw.Flush();
+			} finally {
+				fs.Close();
+			}
 		}
 
 		/// <summary>
