@@ -125,7 +125,7 @@ namespace TIME.DataTypes.IO
                         string label = _labels[i];
 
                         string cleanHeading;
-                        if (label.Contains(":"))
+                        if (label.Contains(":") && label.IndexOf(' ') >= 0)
                         {
                             cleanHeading = label.Substring(label.IndexOf(' ')).Trim();
                         }
@@ -214,6 +214,7 @@ namespace TIME.DataTypes.IO
             List<DateTime> dates = new List<DateTime>();
 
             data.Clear();
+            _labels.Clear();
 
             int maxDataColumns = 0;
             _lineNumber = 0;
@@ -256,6 +257,7 @@ namespace TIME.DataTypes.IO
 
                 if (components[0] == string.Empty || !char.IsDigit (components[0][0])) {
                     line = sr.ReadLine ();
+                    _lineNumber++;
                     continue;
                 }
 
@@ -353,9 +355,10 @@ namespace TIME.DataTypes.IO
 
         private void addAdditionalSeries (List<List<double>> dataLines, int columnDiff)
         {
+            int existingRows = dataLines.Count > 0 ? dataLines[0].Count : 0;
             for (int i = 0; i < columnDiff; i++) {
                 List<double> newDataLine = new List<double>();
-                for (int j = 0; j < (_lineNumber - 1); j++) {
+                for (int j = 0; j < existingRows; j++) {
                     newDataLine.Add (Data.DEFAULT_NULL_VALUE);
                 }
                 dataLines.Add (newDataLine);

@@ -43,6 +43,18 @@ namespace TIME.Tests.DataTypesTests.IOTests
         }
 
         [Test]
+        public void testCsvRowWithExtraColumnAddsSeries()
+        {
+            string fn = tempFile("TestTimeSeriesFileFormats.csv");
+            File.WriteAllText(fn, "Date,Rain\n2000-01-01,1\n2000-01-02,2,5\n");
+            CSVFileIO io = new CSVFileIO();
+            io.load(fn);
+            Assert.AreEqual(2, io.dataSets.Length);
+            TimeSeries extra = (TimeSeries)io.dataSets[1];
+            Assert.AreEqual(new double[] { extra.NullValue, 5 }, extra.ToArray());
+        }
+
+        [Test]
         public void testExcelWorkbookLoadsIntoNamedSeriesAndSavesAsXlsAndXlsx()
         {
             string fn = tempFile("TestExcel.xls");
