@@ -101,6 +101,7 @@ namespace TIME.DataTypes.IO
                     if (firstDates.Length == 1)
                     {
                         timeStep = _defaultTimeStep;
+                        formatter = new CultureDateTimeFormatter(cultureRequiredForThisFileIfNotCurrent);
                     } else {
 
                         timeStep = getTimeStep(
