@@ -42,6 +42,8 @@ namespace TIME.DataTypes.IO
         {
             DataTable table = new DataTable(filename);
             StreamReader fileReader = File.OpenText(filename);
+            try
+            {
 
             string line = fileReader.ReadLine();
 
@@ -132,8 +134,12 @@ namespace TIME.DataTypes.IO
                 if (line != null) headings = GetElements(line, seperator.ToCharArray());
             }
 
-            fileReader.Close();
             return table;
+            }
+            finally
+            {
+                fileReader.Close();
+            }
         }
 
         #endregion
@@ -179,6 +185,8 @@ namespace TIME.DataTypes.IO
         public static void SaveAsToken(DataTable table, string filename, bool columnNames, string seperator)
         {
             StreamWriter writer = File.CreateText(filename);
+            try
+            {
 
 
             if (columnNames)
@@ -210,7 +218,11 @@ namespace TIME.DataTypes.IO
                 }
             }
 
-            writer.Close();
+            }
+            finally
+            {
+                writer.Close();
+            }
         }
 
         #endregion
