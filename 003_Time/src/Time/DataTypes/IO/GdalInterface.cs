@@ -41,7 +41,7 @@ namespace TIME.DataTypes.IO
             int hasVal;
             Band templateRasterBand = inDataset.GetRasterBand(bandNum);
             templateRasterBand.GetNoDataValue(out dblNullVal, out hasVal);
-            Precision tempPrecis = TypeToPrecision(templateRasterBand.GetType());
+            Precision tempPrecis = PrecisionFromGdalType(templateRasterBand.DataType);
 
             double[] geoTransform = new double[6];
             inDataset.GetGeoTransform(geoTransform);
@@ -93,7 +93,7 @@ namespace TIME.DataTypes.IO
             if (rows <= 0 || columns <= 0)
                 return null;
 
-            double[] geoTransform = GeoTransform(xllCorner, yllCorner + (columns + 1) * cellWidth,
+            double[] geoTransform = GeoTransform(xllCorner, yllCorner + rows * cellHeight,
                                     cellHeight, cellWidth);
 
             if (!CreateFile(outFormat, outFilename, geoTransform, precision, columns, rows, nullValue, FillWithND))
@@ -193,13 +193,17 @@ namespace TIME.DataTypes.IO
                 DataSet templateDS = Gdal.Open(templateDataset, Access.GA_Update);
 
                 Band templateRasterBand = templateDS.GetRasterBand(1);
-                Precision prec = TypeToPrecision(templateRasterBand.GetType());
+                Precision prec = PrecisionFromGdalType(templateRasterBand.DataType);
 
                 double[] geoTransform = new double[6];
                 templateDS.GetGeoTransform(geoTransform);
 
-                CreateFile(GdalFormat.Imagine, outFilename, geoTransform, prec,
+                bool created = CreateFile(outFormat, outFilename, geoTransform, prec,
                             templateDS.RasterXSize, templateDS.RasterYSize, noDataVal, false);
+                templateRasterBand.Dispose();
+                templateDS.Dispose();
+                if (!created)
+                    return null;
 
                 Raster output = abstractGdalRasterIO.OpenGdalTimeRaster(outFilename, Access.GA_Update);
                 return output;
@@ -242,7 +246,7 @@ namespace TIME.DataTypes.IO
             if (yUpperRightCorner < 0)
                 geoTransform[5] = cellHeight * -1;
             else
-                geoTransform[5] = cellHeight;
+                geoTransform[5] = cellHeight * -1;
             geoTransform[0] = xllCorner;
             geoTransform[3] = yUpperRightCorner;
             return geoTransform;
@@ -285,11 +289,13 @@ namespace TIME.DataTypes.IO
             FileInfo fi = new FileInfo(inShapefilePathName);
             string justFilename = fi.Name.Replace(fi.Extension, "");
 
+            DataSource ds = null;
+            OSGeo.OGR.Layer lyr = null;
             try
             {
                 OSGeo.OGR.Driver driver = Ogr.GetDriverByName("ESRI Shapefile");
-                DataSource ds = driver.Open(inShapefilePathName, 0);
-                OSGeo.OGR.Layer lyr = ds.GetLayerByName(justFilename);
+                ds = driver.Open(inShapefilePathName, 0);
+                lyr = ds.GetLayerByName(justFilename);
 
                 Envelope envelope = new Envelope();
                 lyr.GetExtent(envelope, 0);
@@ -304,6 +310,8 @@ namespace TIME.DataTypes.IO
             }
             catch
             {
+                if (lyr != null) lyr.Dispose();
+                if (ds != null) ds.Dispose();
                 return null;
             }
             return output;
@@ -402,7 +410,10 @@ namespace TIME.DataTypes.IO
                             out cellHeight, out cellWidth,
                             out nullValue, out xllCorner, out yllCorner,
                             out precision))
+            {
+                dataset.Dispose();
                 return false;
+            }
 
             dataset.Dispose();
             return true;
