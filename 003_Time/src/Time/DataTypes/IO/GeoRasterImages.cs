@@ -28,8 +28,10 @@ namespace TIME.DataTypes.IO
             TIME.DataTypes.RasterImplementation.SpatialDescription header;
      
             RasterState state;
-            System.IO.FileStream datastream;
+            System.IO.FileStream datastream = null;
 
+            try
+            {
             if (reader.FileName.Substring(basefilename.Length).Equals(".gri", StringComparison.OrdinalIgnoreCase))
             {
                 //given the .gri version of the file, reading the header off of the .grd
@@ -52,7 +54,12 @@ namespace TIME.DataTypes.IO
 
                 state = ReadData(datastream, header);
             }
-            datastream.Close();
+            }
+            finally
+            {
+                if (datastream != null)
+                    datastream.Close();
+            }
             reader.Close();
 
             Raster raster = new Raster(state, header.rows, header.columns);
@@ -67,7 +74,9 @@ namespace TIME.DataTypes.IO
         {
             string basefilename = writer.FileName.Substring(0, writer.FileName.LastIndexOf('.'));
             Raster raster = (Raster)_dataSets[0];
-            System.IO.FileStream datastream;
+            System.IO.FileStream datastream = null;
+            try
+            {
             if (writer.FileName.Substring(basefilename.Length).Equals(".gri", StringComparison.OrdinalIgnoreCase))
             {
                 //given the .gri version of the file, write the header to the corresponding .grd
@@ -84,7 +93,12 @@ namespace TIME.DataTypes.IO
                 WriteHeader(writer.fileStream(), raster);
                 WriteData(datastream, raster);
             }
-            datastream.Close();
+            }
+            finally
+            {
+                if (datastream != null)
+                    datastream.Close();
+            }
             writer.Close();
         }
 
