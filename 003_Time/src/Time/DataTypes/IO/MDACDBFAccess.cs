@@ -137,7 +137,7 @@ namespace TIME.DataTypes.IO
                     closeConnection();
                     return fieldCount;
                 }
-                catch (OleDbException)
+                catch (System.Data.Common.DbException)
                 {
                     if (_fileRenamedDueToFilenameLengthLimitation)
                     {
@@ -174,6 +174,8 @@ namespace TIME.DataTypes.IO
             if (connection != null || connection64!=null)
             {
                 string[] names;
+                try
+                {
                 if (OSCompatibility.RunningIn64Bit())
                 {
                     // refer to http://www.connectionstrings.com/dbase-4-0
@@ -198,7 +200,11 @@ namespace TIME.DataTypes.IO
                         names[i] = datareader.GetName(i);
                     }
                 }
-                closeConnection();
+                }
+                finally
+                {
+                    closeConnection();
+                }
                 return names;
             }
             else
