@@ -31,7 +31,11 @@ namespace TIME.DataTypes.IO
                     connection64.Open();
                     OdbcDataReader datareader = command64.ExecuteReader();
                     if (datalist.Length != datareader.FieldCount)
+                    {
+                        datareader.Dispose();
+                        closeConnection();
                         throw new ArgumentException("Data count is incompatable.", "datalist");
+                    }
 
                     int readCount = 0;
 
@@ -67,7 +71,11 @@ namespace TIME.DataTypes.IO
                     connection.Open();
                     OleDbDataReader datareader = command.ExecuteReader();
                     if (datalist.Length != datareader.FieldCount)
+                    {
+                        datareader.Dispose();
+                        closeConnection();
                         throw new ArgumentException("Data count is incompatable.", "datalist");
+                    }
 
                     int readCount = 0;
 
@@ -137,6 +145,8 @@ namespace TIME.DataTypes.IO
             }
             tablename = tablename.Replace(' ', '_');
             tablename = tablename.Replace('-', '_');
+            try
+            {
             #region writeCommandParams
             if (OSCompatibility.RunningIn64Bit())
             {
@@ -153,6 +163,12 @@ namespace TIME.DataTypes.IO
             #endregion
             for (int i = 0; i < data[0].itemCount(); i++)
                 writeDataRow(data, i);
+            }
+            catch
+            {
+                closeConnection();
+                throw;
+            }
                
             closeConnection();
             if (File.Exists(temporaryFilename))
@@ -166,18 +182,22 @@ namespace TIME.DataTypes.IO
             colname = makeDBFAcceptableColumnName(colname);
             double postfix = 1;
             //see if this is unique from other columns
-            while (columns.IndexOf(colname) != -1)
+            while (columnExists(columns, colname))
             {
                 int numberOfDigits = getNumberOfDigits(postfix);
                 if (numberOfDigits > colname.Length)
                     break;
                 colname = colname.Remove(colname.Length - numberOfDigits, numberOfDigits);
-                colname = colname.Insert(colname.Length - numberOfDigits + 1, postfix.ToString());
+                colname = colname.Insert(colname.Length, postfix.ToString());
                 ++postfix;
             }
-            if (columns.IndexOf(colname) != -1)
+            if (columnExists(columns, colname))
                 throw new Exception("Could not produce unique column names");
             return colname;
+        }
+        private static bool columnExists(string columns, string colname)
+        {
+            return columns.Split(',').Select(c => c.Trim().Split(' ')[0]).Contains(colname);
         }
         private static int getNumberOfDigits(double d)
         {
@@ -228,7 +248,7 @@ namespace TIME.DataTypes.IO
                 }
                 else
                 {
-                    return d[i].ToString();
+                    return System.Convert.ToString(d[i], System.Globalization.CultureInfo.InvariantCulture);
                 }
         }
 		public void writeDataRow(Data[] data, int num)
