@@ -119,6 +119,8 @@ namespace TIME.DataTypes.IO
             while (line != null)
             {
                 string[] words = DataFileIO.splitOnWhitespace(line);
+                if (words.Length == 0)
+                    words = new string[] { "" };
                 if (_geometry == null)
                 {
                     if (words[0] == "Pline")
@@ -142,6 +144,8 @@ namespace TIME.DataTypes.IO
                 {
                     (_geometry as Sites).add(new Coordinate(double.Parse(words[1]), double.Parse(words[2])));
                     line = sr.ReadLine();
+                    if (line != null && !line.Trim().StartsWith("Symbol", StringComparison.OrdinalIgnoreCase))
+                        continue;
                 }
                 else if (words[0] == "Region")
                 {
