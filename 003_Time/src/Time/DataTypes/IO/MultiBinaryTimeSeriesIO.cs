@@ -34,9 +34,9 @@ namespace TIME.DataTypes.IO
             if (!File.Exists(filePath))
                 throw new Exception("Error: source file \"" + filePath + "\" doesn't exist!");
 
-            StreamReader sr = File.OpenText(filePath);
-
-            string[] fieldNames = sr.ReadLine().Split(',');
+            string[] fieldNames;
+            using (StreamReader sr = File.OpenText(filePath))
+                fieldNames = sr.ReadLine().Split(',');
 
             DateTime dt = new DateTime();
 
@@ -250,11 +250,15 @@ namespace TIME.DataTypes.IO
             
             int rm = br.ReadInt32();
             if (magicCookie != -9999 && rm != magicCookie)
+            {
+                br.Close();
                 throw new DataFileIOException(this, "Error: File \" " + filename + "'s magic cookie is invalid!");
+            }
 
-            _magicCookie = magicCookie;
+            _magicCookie = rm;
             // delete data when loading raw data
             data.Clear();
+            _labels.Clear();
                       
             readHeader(br);
 
@@ -327,8 +331,10 @@ namespace TIME.DataTypes.IO
                 }
                 catch (IOException)
                 {
-                    System.Threading.Thread.Sleep(1000);
                     attempts++;
+                    if (attempts >= 20)
+                        throw;
+                    System.Threading.Thread.Sleep(1000);
                 }
             }
             BinaryReader br = new BinaryReader(fs);
@@ -338,6 +344,7 @@ namespace TIME.DataTypes.IO
             
             // delete data when loading raw data
             data.Clear();
+            _labels.Clear();
             
             readHeader(br);
 
