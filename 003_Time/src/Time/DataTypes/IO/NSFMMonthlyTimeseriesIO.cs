@@ -61,6 +61,8 @@ namespace TIME.DataTypes.IO
                         lines.Add(line);
                 }
 
+                int startYear = 0;
+                int startMonth = 0;
                 for (int i = 0; i < lines.Count; i++)
                 {
                     string line = lines[i];
@@ -72,10 +74,15 @@ namespace TIME.DataTypes.IO
                     if (timeSeries == null)
                     {
                         timeSeries = new TimeSeries();
-                        timeSeries.init(new DateTime(year, month, 1), TimeStep.Monthly, lines.Count);
+                        string lastLine = lines[lines.Count - 1];
+                        int lastYear = Convert.ToInt32(lastLine.Substring(0, 4));
+                        int lastMonth = Convert.ToInt32(lastLine.Substring(4, 2));
+                        startYear = year;
+                        startMonth = month;
+                        timeSeries.init(new DateTime(year, month, 1), TimeStep.Monthly, (lastYear - year) * 12 + lastMonth - month + 1);
                     }
 
-                    timeSeries[i] = val;
+                    timeSeries[(year - startYear) * 12 + month - startMonth] = val;
 
                     timeSeries.name = _header;
                 }

@@ -180,5 +180,15 @@ namespace TIME.Tests.DataTypesTests.IOTests
             Assert.AreEqual(new double[] { 1.5, 0, 2 }, ((TimeSeries)io.dataSets[0]).ToArray());
             Assert.AreEqual(new double[] { 0.5, 0.25, 0.75 }, ((TimeSeries)io.dataSets[1]).ToArray());
         }
+
+        [Test]
+        public void testNsfmMissingMonthKeepsLaterMonths()
+        {
+            string fn = tempFile("TestTimeSeriesFileFormats.dat");
+            File.WriteAllText(fn, "Station\n2000 1      1.5\n2000 2      -999.9\n2000 3      3.5\n");
+            NSFMMonthlyTimeSeriesIO io = new NSFMMonthlyTimeSeriesIO();
+            io.load(fn);
+            Assert.AreEqual(new double[] { 1.5, io.timeSeries.NullValue, 3.5 }, io.timeSeries.ToArray());
+        }
     }
 }
