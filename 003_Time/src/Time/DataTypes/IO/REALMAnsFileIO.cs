@@ -70,6 +70,8 @@ namespace TIME.DataTypes.IO
                 throw new FileLoadException("Could Not load " + filename + " in REALM File IO");
             }
 
+            try
+            {
             OptionalLinesA = new List<string>();
 
             RestOfFile = new List<string>();
@@ -120,9 +122,6 @@ namespace TIME.DataTypes.IO
             }
             //The SCN-file name line is the 4th last line
             scnFileName = RestOfFile[RestOfFile.Count - ScnFileName_Offset_From_EOF];
-            sr.Close();
-            //Set only to vital information if no exceptions were thrown
-            FileWasLoaded = true;
 
             //extract the timespan data
             s = TimeSpanLine.Substring(0, 6);
@@ -131,6 +130,13 @@ namespace TIME.DataTypes.IO
             _startyear = int.Parse(s.Trim());
             s = TimeSpanLine.Substring(12, 6);
             _numperiods = int.Parse(s.Trim());
+            }
+            finally
+            {
+                sr.Close();
+            }
+            //Set only to vital information if no exceptions were thrown
+            FileWasLoaded = true;
 
 
         }
@@ -141,6 +147,8 @@ namespace TIME.DataTypes.IO
                 throw new LoadDataFileIOException(null, "Cannot save a file, without loading data first.", "");
 
             StreamWriter file = File.CreateText(filename);
+            try
+            {
             file.WriteLine(Header1);
             file.WriteLine(Header2);
             file.WriteLine(LogFileLine);
@@ -181,8 +189,11 @@ namespace TIME.DataTypes.IO
                 //writes everything after the scn file name
                 file.WriteLine(RestOfFile[i]);
             }
-
-            file.Close();
+            }
+            finally
+            {
+                file.Close();
+            }
         }
 
         private void ValidateReservoirLevelIndex(int ReservoirNumber)
