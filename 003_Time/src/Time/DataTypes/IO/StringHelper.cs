@@ -144,7 +144,7 @@ namespace TIME.DataTypes.IO
                 tmp = Trim(lines[i], separator);
                 if (removeMult)
                     tmp = RemoveAdjacent(tmp, separator);
-                linesSplit[i] = split(tmp, separator);
+                linesSplit[i] = split(tmp, separator, removeMult);
                 maxColumns = linesSplit[i].Length;
                 for (int k = 0; k < maxColumns; ++k)
                 {
