@@ -112,13 +112,13 @@ namespace TIME.DataTypes.IO
             string commaString = " ";
             char[] commaChar = commaString.ToCharArray();
             line = fileReader.ReadLine();
-            string[] items = line.Split(commaChar);
+            string[] items = line.Trim().Split(commaChar);
             string header = items[0];
-            header.Trim();
+            header = header.Trim();
 
             // Only the first four characters of the first space-separated token are compared, so
-            // the first line must have at least four characters before any space.
-            header = header.Substring(0, 4);
+            // a shorter first token is not recognised.
+            header = header.Substring(0, Math.Min(4, header.Length));
 
             #region DSAA
 
@@ -159,9 +159,9 @@ namespace TIME.DataTypes.IO
                     int lineNumber = 0;
                     while ((line = fileReader.ReadLine()) != null)
                     {
-                        items = line.Split(commaChar);
-                        // A line whose first space-separated token is empty, such as a blank line
-                        // or one that starts with a space, is skipped whole.
+                        items = line.Trim().Split(commaChar);
+                        // A line whose first space-separated token is empty, such as a blank line,
+                        // is skipped whole.
                         if (items[0] != "")
                         {
                             foreach (string number in items)
@@ -200,12 +200,14 @@ namespace TIME.DataTypes.IO
             #region DSBB
             else if (header == "DSBB")
             {
+                fileReader.Close();
                 throw new ApplicationException("Reading Surfer Binary Grid Files Not Yet Supported");
             }
             #endregion
             #region No match
             else
             {
+                fileReader.Close();
                 throw new ApplicationException("Not a Recognized Surfer Grid File");
             }
             #endregion
