@@ -56,8 +56,8 @@ namespace TIME.DataTypes.IO
         }
 
         /// <summary>
-        /// Appends one value to each list, taking consecutive 5-character fields from the trimmed
-        /// line and trimming again after each field; an unparsable field, or a line that runs out
+        /// Appends one value to each list, taking consecutive 5-character fields from the line
+        /// with trailing blanks removed; an unparsable field, or a line that runs out
         /// early, adds nullval instead.
         /// </summary>
         protected void dailySwatValues(List<double>[] values, string line, double nullval)
@@ -66,14 +66,15 @@ namespace TIME.DataTypes.IO
             string val = "";
             int i = 0;
 
-            vals = vals.Trim();
+            vals = vals.TrimEnd();
             for (i = 0; i < values.Length; i++)
             {
 
                 if (vals != "")
                 {
-                    val = vals.Substring(0, 5);
-                    vals = vals.Substring(5, vals.Length - 5).Trim();
+                    int w = Math.Min(5, vals.Length);
+                    val = vals.Substring(0, w);
+                    vals = vals.Substring(w, vals.Length - w);
                     double v;
                     if (_doubleFormatter.tryParse(val, out v))
                     {
@@ -176,15 +177,17 @@ namespace TIME.DataTypes.IO
                 TimeSeries[] all = series;
                 for (int i = 0; i < count; i++)
                 {
+                    DateTime dat = all[0].timeForItem(i);
+                    // Each row gets one line of year and day of year followed by every series value
+                    // in the form 000.0; for example, 4.2 on 1 February 2001 gives "2001032004.2". The
+                    // row count comes from timeSeries and indexes every series.
+                    line.Append(dat.Year.ToString("D4") + dat.DayOfYear.ToString("D3"));
                     for (int j=0;j < numSeries;j++) 
                     {
                         TimeSeries ts = all[j];
-                        DateTime dat = ts.timeForItem(i);
-                        // Each value gets its own line of year, day of year and value in the form
-                        // 000.0; for example, 4.2 on 1 February 2001 gives "2001032004.2". The row
-                        // count comes from timeSeries and indexes every series.
-                        line.Append(dat.Year.ToString("D4") + dat.DayOfYear.ToString("D3") + ts[i].ToString("000.0") + newLine);
+                        line.Append(ts[i].ToString("000.0"));
                     }//end for each series
+                    line.Append(newLine);
                 }//end for i
                 sw.Write(line.ToString());
             }

@@ -115,6 +115,21 @@ namespace TIME.Tests.DataTypesTests.IOTests
         }
 
         [Test]
+        public void testSwatPcpKeepsSeriesSideBySide()
+        {
+            string fn = tempFile("TestTimeSeriesFileFormats.pcp");
+            SwatPCPTimeSeriesIO io = new SwatPCPTimeSeriesIO();
+            io.use(new TimeSeries(new DateTime(2000, 1, 30), TimeStep.Daily, new double[] { 1.5, 0, 4 }));
+            io.use(new TimeSeries(new DateTime(2000, 1, 30), TimeStep.Daily, new double[] { 7, 12.5, 0.5 }));
+            io.save(fn);
+
+            io = new SwatPCPTimeSeriesIO();
+            io.load(fn);
+            Assert.AreEqual(2, io.dataSets.Length);
+            Assert.AreEqual(new double[] { 7, 12.5, 0.5 }, ((TimeSeries)io.dataSets[1]).ToArray());
+        }
+
+        [Test]
         public void testSiloColumnsBecomeNamedSeries()
         {
             string fn = tempFile("TestTimeSeriesFileFormats.silo2006");
