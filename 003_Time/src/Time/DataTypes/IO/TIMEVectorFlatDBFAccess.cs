@@ -42,10 +42,11 @@ namespace TIME.DataTypes.IO
             if (!databaseExist)
                 throw new Exception("File does not exist: " + _fileName);
 
+            FileStream fs = null;
             try
             {
             /// extract where datt is located
-                FileStream fs = new FileStream(_fileName, FileMode.Open, FileAccess.Read);
+                fs = new FileStream(_fileName, FileMode.Open, FileAccess.Read);
                 BinaryReader br = new BinaryReader(fs);
 
             /// Get the number of columns and rows
@@ -191,7 +192,12 @@ namespace TIME.DataTypes.IO
             }
             catch (Exception e)
             {
-                throw new ArgumentException("Failed to read TIMEFlatDBF file", e.Message);
+                throw new ArgumentException("Failed to read TIMEFlatDBF file", e);
+            }
+            finally
+            {
+                if (fs != null)
+                    fs.Close();
             }
         }
 
@@ -203,12 +209,13 @@ namespace TIME.DataTypes.IO
         /// <param name="g">geometry</param>
         public void createTable(Data[] data, IGeometry g)
         {
+            FileStream fs = null;
             try
             {
                 if (databaseExist)
                     File.Delete(_fileName);
 
-                FileStream fs = new FileStream(_fileName, FileMode.CreateNew, FileAccess.Write);
+                fs = new FileStream(_fileName, FileMode.CreateNew, FileAccess.Write);
                 BinaryWriter bw = new BinaryWriter(fs);
 
                 bw.Write(data.GetLength(0));
@@ -258,7 +265,12 @@ namespace TIME.DataTypes.IO
             }
             catch (Exception e)
             {
-                throw new ArgumentException("Failed to write file: ", e.Message);
+                throw new ArgumentException("Failed to write file: ", e);
+            }
+            finally
+            {
+                if (fs != null)
+                    fs.Close();
             }
         }
 
