@@ -711,9 +711,12 @@ namespace TIME.DataTypes.IO
         {
             string fn = fWriter.FileName;
             BinaryWriter writer = new BinaryWriter(fWriter.fileStream());
+            BinaryWriter sWriter = null;
+            try
+            {
             string shxn = fn.Substring(0, fn.Length - 4) + "shxt";
             
-            BinaryWriter sWriter = new BinaryWriter(fWriter.newFileStream(shxn));
+            sWriter = new BinaryWriter(fWriter.newFileStream(shxn));
 
 
            recordNumber = 1;
@@ -740,8 +743,12 @@ namespace TIME.DataTypes.IO
 
             dbase.createTable(this._data, this._geometry);
 
-            writer.Close();
-            sWriter.Close();
+            }
+            finally
+            {
+                writer.Close();
+                if (sWriter != null) sWriter.Close();
+            }
             
         }
 
@@ -801,6 +808,7 @@ namespace TIME.DataTypes.IO
                 }
                 finally
                 {
+                    if (this.reader != null)
                     {
                         this.reader.Close();
                     }
@@ -835,7 +843,7 @@ namespace TIME.DataTypes.IO
                     break;
                 }
                 file = file.Remove(file.Length - digits, digits);
-                file = file.Insert(file.Length - digits + 1, i.ToString());
+                file = file.Insert(file.Length, i.ToString());
                 i++;
             }
             if (File.Exists(dir.Directory + "\\" + file + dir.Extension))
