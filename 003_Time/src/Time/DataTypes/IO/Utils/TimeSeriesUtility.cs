@@ -56,7 +56,7 @@ namespace TIME.DataTypes.IO.Utils
             }
 
             TimeSeries ts = new TimeSeries(startDate, endDate, step);
-            for (int i = 0; i < ts.count(); i++)
+            for (int i = 0; i < ts.count() && i < values.Count; i++)
             {
                 ts[i] = values[i];
             }
@@ -76,10 +76,11 @@ namespace TIME.DataTypes.IO.Utils
             }
             if (ts == null)
             {
-                // Reached only when no supported step has this exact span; gaps of 28, 30 or 31
+                // Reached only when no supported step has this exact span; gaps of 28 to 31
                 // days are read as calendar months, so step.add, not a fixed span, checks later
                 // dates.
                 if (span == new TimeSpan(28, 0, 0, 0, 0)
+                        || span == new TimeSpan(29, 0, 0, 0, 0)
                         || span == new TimeSpan(30, 0, 0, 0, 0)
                         || span == new TimeSpan(31, 0, 0, 0, 0))
                 {
