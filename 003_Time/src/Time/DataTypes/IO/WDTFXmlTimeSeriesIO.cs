@@ -150,7 +150,7 @@ namespace TIME.DataTypes.IO
                                                     val = valuesNode.ChildNodes[0].Value;
                                                 }
 
-                                                if (uom != string.Empty)
+                                                if (uom != string.Empty && !nilValue)
                                                 {
                                                     double valDouble = double.Parse(val);
                                                     Unit unit = getUnit(uom);
