@@ -75,7 +75,7 @@ namespace TIME.DataTypes.NodeLinkNetwork {
                 return null;
             Coordinate edge = to.location - from.location;
             Coordinate target = c - from.location;
-            if (ReferenceEquals(to.location,from.location))
+            if (edge.mag() == 0)
                 return from.location;
             double projection = target.dot(edge) / Math.Pow(edge.mag(), 2);
             projection = Math.Max(0, Math.Min(1, projection));
