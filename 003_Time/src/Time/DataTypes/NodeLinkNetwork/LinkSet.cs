@@ -144,7 +144,7 @@ namespace TIME.DataTypes.NodeLinkNetwork {
             List<Link> tempSet = new List<Link>();
             foreach (Link l in Links)
             {
-                if (ReferenceEquals(l.to, downstream.from))
+                if (l.to != null && ReferenceEquals(l.to, downstream.from))
                 {
                     tempSet.Add(l);
                 }
@@ -157,7 +157,7 @@ namespace TIME.DataTypes.NodeLinkNetwork {
             List<Link> tempSet = new List<Link>();
             foreach (Link l in Links)
             {
-                if (ReferenceEquals(l.from, link.to))
+                if (l.from != null && ReferenceEquals(l.from, link.to))
                 {
                     tempSet.Add(l);
                 }
