@@ -97,12 +97,14 @@ namespace TIME.DataTypes.Polygons
         {
             p.subscribe(this);
             _polygons.Add(p);
+            _needRecalculation = true;
         }
 
         public void remove(Polygon p)
         {
             p.unsubscribe(this);
             _polygons.Remove(p);
+            _needRecalculation = true;
         }
 
         public bool valid()
