@@ -575,10 +575,10 @@ namespace TIME.DataTypes.Polygons
             // returns true if "to" is the next node after "from"
             // in any line making up this polygon
 
-            for (int i = 0; i < pointCount - 1; i++)
+            for (int i = 0; i < pointCount; i++)
             {
                 Coordinate c1 = point(i);
-                Coordinate c2 = point(i + 1);
+                Coordinate c2 = point((i + 1) % pointCount);
 
                 if (from.Equals(c1) && to.Equals(c2))
                     return true;
