@@ -63,7 +63,7 @@ namespace TIME.DataTypes
 		private string _temporaryFileNameOnDisk = "";
 		public Raster()
 		{
-            rastersInMemory = rastersInMemory+1;
+            System.Threading.Interlocked.Increment(ref rastersInMemory);
 			this.NullValue = Core.Data.DEFAULT_NULL_VALUE; 
 			init(DEFAULT_ROWS,DEFAULT_COLUMNS);
 			this.cellSize = 1;
@@ -74,7 +74,7 @@ namespace TIME.DataTypes
 		/// </summary>
 		public Raster(SpatialDescription e)
 		{
-			rastersInMemory++;
+			System.Threading.Interlocked.Increment(ref rastersInMemory);
             init(e.rows, e.columns);
             cellWidth = e.cellWidth;
 			cellHeight = e.cellHeight;
@@ -84,7 +84,7 @@ namespace TIME.DataTypes
 
         public Raster(double west, double east, double south, double north, double horizontalResolution, double verticalResolution, bool nullifyData)
         {
-            rastersInMemory++;
+            System.Threading.Interlocked.Increment(ref rastersInMemory);
             cellWidth = horizontalResolution;
             cellHeight = verticalResolution;
             xllCorner = west;
@@ -96,7 +96,7 @@ namespace TIME.DataTypes
 		
 		public Raster(int rows, int columns)
 		{
-			rastersInMemory++;
+			System.Threading.Interlocked.Increment(ref rastersInMemory);
 			this.NullValue = TIME.Core.Data.DEFAULT_NULL_VALUE;
 			init(rows, columns);
 			this.cellSize = 1;
@@ -104,7 +104,7 @@ namespace TIME.DataTypes
 
 		public Raster(int rows, int columns,bool writeNulls)
 		{
-			rastersInMemory++;
+			System.Threading.Interlocked.Increment(ref rastersInMemory);
 			this.NullValue = TIME.Core.Data.DEFAULT_NULL_VALUE;
 			resize(rows, columns, writeNulls);
 			this.cellSize = 1;
@@ -112,7 +112,7 @@ namespace TIME.DataTypes
 
 		public Raster(Raster src)
 		{
-			rastersInMemory++;
+			System.Threading.Interlocked.Increment(ref rastersInMemory);
 			this.NullValue = src.NullValue;
 			init(src.Rows, src.Columns, src.Precision);
 			cellHeight = src.cellHeight;
@@ -122,7 +122,7 @@ namespace TIME.DataTypes
 		}
 		public Raster(Core.Precision precision, double defaultNullValue)
 		{
-			rastersInMemory++;
+			System.Threading.Interlocked.Increment(ref rastersInMemory);
 			this.NullValue = defaultNullValue;
 			init(0,0, precision);
 			cellSize = 1;
@@ -130,7 +130,7 @@ namespace TIME.DataTypes
 
 		public Raster(Core.Precision precision, double defaultNullValue, int rows, int columns)
 		{
-			rastersInMemory++;
+			System.Threading.Interlocked.Increment(ref rastersInMemory);
 			this.NullValue = defaultNullValue;
 			init(rows, columns, precision);
 			cellSize = 1;
@@ -138,7 +138,7 @@ namespace TIME.DataTypes
 		public Raster(RasterState initialState, int rows, int columns )
 		{
 			// for internal use only, enables more control over raster creation with regards to diskrasters etc.
-			rastersInMemory++;
+			System.Threading.Interlocked.Increment(ref rastersInMemory);
 			this.Rows = rows;
 			this.Columns = columns;
 			this.cellSize = 1;
@@ -153,7 +153,7 @@ namespace TIME.DataTypes
 		/// <param name="arrayDescribingRaster">Grid row and column dimensions, and values</param>
 		public Raster(double[,] arrayDescribingRaster)
 		{
-			rastersInMemory++;
+			System.Threading.Interlocked.Increment(ref rastersInMemory);
 			this.NullValue = Core.Data.DEFAULT_NULL_VALUE;
 			init(arrayDescribingRaster.GetUpperBound(0) + 1, arrayDescribingRaster.GetUpperBound(1) + 1);
 			this.cellSize = 1;
@@ -324,7 +324,7 @@ namespace TIME.DataTypes
 
 		~Raster()
 		{
-			rastersInMemory--;
+			System.Threading.Interlocked.Decrement(ref rastersInMemory);
 		}
 
 		public Raster halve()
@@ -481,6 +481,8 @@ namespace TIME.DataTypes
             this.rows = rows;
             this.columns = columns;
 
+            if (state == null || state.Precision != precision)
+                state = (precision == Core.Precision.DOUBLE) ? (RasterState)new MemoryRasterState() : new SinglePrecisionRasterState();
             state = getState(state, Rows * Columns >= RASTER_THRESHOLD);
             state.resize(Rows, Columns);
 
@@ -929,8 +931,8 @@ namespace TIME.DataTypes
 
 		public Raster rectangularTemplate(RasterCell a, RasterCell b)
 		{
-			int rows = Math.Abs(a.Row - b.Row);
-			int columns = Math.Abs(a.Column - b.Column);
+			int rows = Math.Abs(a.Row - b.Row) + 1;
+			int columns = Math.Abs(a.Column - b.Column) + 1;
 			RasterCell upLeft = new RasterCell(Math.Max(a.Row, b.Row), Math.Min(a.Column, b.Column));
 			Coordinate upLeftCoord = coordinatesForCell(upLeft);
 			Raster result = new Raster(rows, columns);
@@ -958,7 +960,7 @@ namespace TIME.DataTypes
 		/// will be lost.
 		/// </summary>
 		public void copyPeripheralDataOnlyFrom(Raster otherRaster){
-			state = otherRaster.state;
+			state = (otherRaster.state is PausedRasterState) ? otherRaster.state : getState(otherRaster.state, false);
 			otherRaster.copyPeripheralDataTo(this);
             Columns = otherRaster.Columns;
             Rows = otherRaster.Rows;
@@ -1669,12 +1671,13 @@ namespace TIME.DataTypes
         public virtual void add(Raster r)
         {
             if (r == null) return;
-            double rNullValue = (float)r.NullValue;
+            double rNullValue = (r.Precision == Core.Precision.DOUBLE) ? r.NullValue : (float)r.NullValue;
+            double nullValue = (Precision == Core.Precision.DOUBLE) ? NullValue : (float)NullValue;
             for (int row = 0; row < Rows; row++)
             {
                 for (int col = 0; col < Columns; col++)
                 {
-                    this[row, col] = (this[row, col] == NullValue || r[row, col] == rNullValue) ? NullValue : this[row, col] + r[row, col];
+                    this[row, col] = (this[row, col] == nullValue || r[row, col] == rNullValue) ? NullValue : this[row, col] + r[row, col];
                 }
             }
 
@@ -1707,9 +1710,10 @@ namespace TIME.DataTypes
 
         public Raster(string inPathName, bool isReadOnly, int cols, int rows)
         {
+            System.Threading.Interlocked.Increment(ref rastersInMemory);
             GdalInterface.Register();
             NullValue = Core.Data.DEFAULT_NULL_VALUE;
-            if (System.IO.Directory.Exists(inPathName))
+            if (isReadOnly || System.IO.Directory.Exists(inPathName))
                 GdalDataSet = Gdal.Open(inPathName, Access.GA_ReadOnly);
             else
                 GdalDataSet = Gdal.Open(inPathName, Access.GA_Update);

@@ -86,6 +86,18 @@ namespace TIME.Tests.DataTypesTests.RasterTests
     }
 
     [Test]
+    public void copyEverythingFromKeepsTheSource()
+    {
+      Raster.RASTER_THRESHOLD = 0;
+      Raster source = ramp();
+      Raster copy = ramp();
+      copy.uniform(0);
+      copy.copyEverythingFrom(source);
+      assertRamp(source);
+      assertRamp(copy);
+    }
+
+    [Test]
     public void esriBinaryRoundTrip([Values(false, true)] bool onDemand)
     {
       string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".flt");
