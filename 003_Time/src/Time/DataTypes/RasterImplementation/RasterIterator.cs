@@ -17,7 +17,7 @@ namespace TIME.DataTypes.RasterImplementation
 
     public IEnumerator GetEnumerator()
     {
-      RasterCell thisCell = (RasterCell)Current;
+      RasterCell thisCell = _current;
       return this;
     }
 
