@@ -56,6 +56,7 @@ namespace TIME.DataTypes
       rasterCopy = aRaster;
       this.binaryMask = new BinaryMask(aRaster.Rows, aRaster.Columns);
       this.binaryMask.fillTrue();
+      this.recursionOrder = new ArrayList();
 
       int currentDepth = 0;
       this.exceededMaxDepth = false;
@@ -91,6 +92,7 @@ namespace TIME.DataTypes
     public ArrayList getOrder(Raster aRaster, RasterCell cell, Visit visit, object aValue, int maxDepth)
     {
       Raster rasterCopy = (Raster)aRaster.copy();
+      this.recursionOrder = new ArrayList();
       int currentDepth = 0;
       exceededMaxDepth = false;
       DoForCell doForCellFunc = new DoForCell(nullCell);
