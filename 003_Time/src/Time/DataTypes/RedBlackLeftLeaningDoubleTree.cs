@@ -396,6 +396,7 @@ namespace TIME.DataTypes
 					current = current.right;
 					continue;
 				}
+				break;
 			}
 			if (higherOne != null)
 			{
@@ -439,6 +440,7 @@ namespace TIME.DataTypes
 					current = current.left;
 					continue;
 				}
+				break;
 			}
 			if (lowerOne != null)
 			{
@@ -788,6 +790,10 @@ namespace TIME.DataTypes
 		{
 			// Unlike DeleteMin and DeleteMax, the count is lowered inside Delete, at the point
 			// where the matching node is removed.
+			if (!Contains(this.root, key))
+			{
+				return;
+			}
 			this.root = Delete(this.root, key);
 			if (this.root != null)
 			{

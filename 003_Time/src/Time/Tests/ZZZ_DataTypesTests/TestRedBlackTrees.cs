@@ -768,6 +768,24 @@ namespace TIME.Tests.ZZZ_DataTypesTests
         }
 
         /// <summary>
+        /// Removing a key that is not stored, from an empty tree or a filled one, leaves the tree
+        /// as it was.
+        /// </summary>
+        [Test]
+        public void testRedBlackLeftLeaningDoubleTreeRemoveMissingKey()
+        {
+            RedBlackLeftLeaningDoubleTree tree = new RedBlackLeftLeaningDoubleTree();
+            tree.Remove(1.0);
+            tree.Add(1.0, 10.0);
+            tree.Add(3.0, 30.0);
+            tree.Add(5.0, 50.0);
+            tree.Remove(4.0);
+            Assert.AreEqual(10.0, tree[1.0], "RedBlackTree Remove failed.");
+            Assert.AreEqual(30.0, tree[3.0], "RedBlackTree Remove failed.");
+            Assert.AreEqual(50.0, tree[5.0], "RedBlackTree Remove failed.");
+        }
+
+        /// <summary>
         /// Checks the indexer of the double-specialised tree. Stored keys return their value, and
         /// every absent key, including NaN and the infinities, returns NaN rather than throwing.
         /// </summary>
