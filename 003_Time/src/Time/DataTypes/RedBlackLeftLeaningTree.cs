@@ -443,6 +443,8 @@ namespace TIME.DataTypes
 		{
 			// The root can come back red or null after deletion, so it is recoloured only when
 			// present. There is no count to adjust.
+			if (!this.Contains(key))
+				return;
 			this.root = RedBlackLeftLeaningTree<Key, Value>.delete(this.root, key);
 			if (this.root != null)
 				this.root.color = BLACK;
