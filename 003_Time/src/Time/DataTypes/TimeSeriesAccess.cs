@@ -254,7 +254,7 @@ namespace TIME.DataTypes
 
             int item = itemForTime(date);
 
-            return tail(count() - item - 1);
+            return tail(count() - item);
         }
 
         public TimeSeries extractFullCalendarYears()
@@ -278,7 +278,7 @@ namespace TIME.DataTypes
                 localEnd = new DateTime((End.Year - 1), 12, 31);
             }
 
-            if (localStart > End || localEnd < Start)
+            if (localStart > End || localEnd < Start || localStart > localEnd)
             {
                 return new TimeSeries(0);
             }
@@ -482,7 +482,7 @@ namespace TIME.DataTypes
 
             // Trims by month in the same way as toAnnual: a start after the 1st drops that month,
             // and the last month is dropped unless the step after End begins the next month.
-            // Because the test below is first >= last, fewer than two full months give an empty
+            // Because the test below is first > last, fewer than one full month gives an empty
             // result.
             first = new DateTime(Start.Year, Start.Month, 1);
             last = new DateTime(End.Year, End.Month, 1);
@@ -497,7 +497,7 @@ namespace TIME.DataTypes
                 last = last.AddMonths(-1);
             }
 
-            if (first >= last)
+            if (first > last)
             {
                 results.init(last, TimeStep.Monthly, 0, Precision);
                 return results;

@@ -548,6 +548,15 @@ namespace TIME.Tests.DataTypesTests.TimeSeriesTests
         }
 
         [Test]
+        public void testToMonthlyOneFullMonth()
+        {
+            TimeSeries monthly = ramp(new DateTime(2000, 3, 1), new DateTime(2000, 3, 31), TimeStep.Daily).toMonthly();
+            Assert.AreEqual(1, monthly.count(), "Incorrect number of monthly entries");
+            Assert.AreEqual(new DateTime(2000, 3, 1), monthly.Start, "Incorrect start date for monthly TS");
+            Assert.AreEqual(465.0, monthly[0], TEN_POWER_MINUS_TWELVE, "Sum of the ramp 0 to 30");
+        }
+
+        [Test]
         public void testToMonthlyIncompleteData()
         {
             DateTime start = new DateTime(1999, 12, 14);
