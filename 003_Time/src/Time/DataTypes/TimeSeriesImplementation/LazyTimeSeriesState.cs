@@ -174,7 +174,7 @@ namespace TIME.DataTypes.TimeSeriesImplementation
         }
         private bool isWithinData(int index)
         {
-            return index >= 0 && index <= (count);
+            return index >= 0 && index < (count);
         }
 
         private void getValuesFromFile(int index)
