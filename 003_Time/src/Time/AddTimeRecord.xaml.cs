@@ -638,6 +638,8 @@ namespace Time
             var y = 0;
             foreach (var defaultTime in defaultTimes)
             {
+                if (string.IsNullOrWhiteSpace(defaultTime))
+                    continue;
                 if (x == 3)
                 {
                     x = 0;

@@ -55,6 +55,8 @@ namespace Time {
                 for (int i = 0; i < entries.Count; i++) {
                     if (!string.IsNullOrWhiteSpace(entries[i].Text))
                         times[i] = (TimeSpan.Parse(entries[i].Text)).ToString(format);
+                    else
+                        times[i] = "";
                 }
                 if (Title == AppResources.StartTimesDefaultValues)
                     defaultModel.Start_Times = string.Join("#", times);

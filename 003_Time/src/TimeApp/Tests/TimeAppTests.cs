@@ -212,6 +212,18 @@ namespace Time.Tests
         }
 
         [Test]
+        public void PauseDefaultTimeCanBeCleared()
+        {
+            Ui.Setting(AppResources.Defaults);
+            Ui.Tap(Ui.All<Label>(Ui.Shows<DefaultValues>()).First(l => l.Text == AppResources.PausesDefaultValues));
+            var times = Ui.Shows<DefaultValuesTimes>();
+            Ui.WaitFor(() => Ui.Named<Entry>(times, "entry2").Text);
+            Ui.Named<Entry>(times, "entry2").Text = "";
+            var stored = ModelManager<Default>.DefaultManager.GetItemsAsync().Result.Single();
+            Assert.AreEqual("", stored.Pauses.Split('#')[1], "the cleared time is not saved again");
+        }
+
+        [Test]
         public void PickedProjectShowsWhenTheRecordPageComesBack()
         {
             PickMenu(AppResources.Add);
