@@ -34,7 +34,10 @@ namespace Time
 				}
 				group.Add(timeRecordModel);
 			}
-			list.Add(group);
+			if (group != null)
+			{
+				list.Add(group);
+			}
 			return list;
 		}
 
