@@ -4,7 +4,7 @@ namespace Time
     {
         static string GetRandomSalt()
         {
-            return BCrypt.Net.BCrypt.GenerateSalt(5);
+            return BCrypt.Net.BCrypt.GenerateSalt();
         }
 
         public static string HashPassword(string password)
