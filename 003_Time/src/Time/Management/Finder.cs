@@ -302,6 +302,7 @@ namespace TIME.Management
             //Because it's loaded after an existing instance of the allavailableTypes array is in memory, it is 'invisible' to the finder.
             //Thus, this method will invalidate the 'stale' cache, so that the next time it's called, it is re-created (and in that
             //re-creation, it will be re-created with these fresh / new / possibly missing assemblies.
+            lock (objLock)
             if (!generatingAllTypesList)
             {
                 //Changing the reference to null will force everyone (including this method below to recreate the list the next time it's accessed.
@@ -1461,7 +1462,7 @@ namespace TIME.Management
             //strip last bit extra
             if (combination != "")
             {
-                combination = combination.TrimEnd(new char[] { ';' });
+                combination = combination.TrimEnd(new char[] { ';', ' ' });
             }
 
             combination += ")|";
