@@ -84,22 +84,25 @@ namespace TIME.Management
         {
             try
             {
-                RegistryKey regKeyLocalMachineWithData = Registry.LocalMachine.OpenSubKey("SOFTWARE");
-                if (regKeyLocalMachineWithData == null)
+                using (RegistryKey regKeyLocalMachineWithData = Registry.LocalMachine.OpenSubKey("SOFTWARE"))
                 {
-                    return false;
-                }
-                if (!TestPermissions(regKeyLocalMachineWithData))
-                {
-                    return false;
+                    if (regKeyLocalMachineWithData == null)
+                    {
+                        return false;
+                    }
+                    if (!TestPermissions(regKeyLocalMachineWithData))
+                    {
+                        return false;
+                    }
                 }
 
-                RegistryKey LocalMachineWithData = Registry.LocalMachine.OpenSubKey("SOFTWARE", true);
-                RegistryKey cu1 = LocalMachineWithData.CreateSubKey("TIME");
-
-                string dummyKey = "TestKey";
-                cu1.SetValue(dummyKey, 1);
-                cu1.DeleteValue(dummyKey, false);
+                using (RegistryKey LocalMachineWithData = Registry.LocalMachine.OpenSubKey("SOFTWARE", true))
+                using (RegistryKey cu1 = LocalMachineWithData.CreateSubKey("TIME"))
+                {
+                    string dummyKey = "TestKey";
+                    cu1.SetValue(dummyKey, 1);
+                    cu1.DeleteValue(dummyKey, false);
+                }
             }
             catch
             {
@@ -173,6 +176,10 @@ namespace TIME.Management
             {
                 return key;
             }
+            if (key != null)
+            {
+                key.Close();
+            }
             return rootKey.CreateSubKey(pathName);
         }
 
@@ -201,6 +208,7 @@ namespace TIME.Management
                         add(assemblyName, assemblyNames); 
                     }
                 }
+                key.Close();
             }
         }
 
@@ -217,9 +225,10 @@ namespace TIME.Management
                 assembliesDict.Remove(assembly);
             }
 
-            clearRegistryKey(scope);
+            RegisterScope registryScope = scope == RegisterScope.All ? RegisterScope.CurrentUser : scope;
+            clearRegistryKey(registryScope);
 
-            buildRegistryFromAssemblyNames(scope);
+            buildRegistryFromAssemblyNames(registryScope);
             if (notify)
             {
                 this.notify();
@@ -268,7 +277,10 @@ namespace TIME.Management
 
         protected void clearRegistryKey(RegisterScope whereTo)
         {
-            clearRegistryKey(findKey(whereTo));
+            using (RegistryKey key = findKey(whereTo))
+            {
+                clearRegistryKey(key);
+            }
         }
         protected static void clearRegistryKey(RegistryKey key)
         {
@@ -298,6 +310,8 @@ namespace TIME.Management
                     assemblyNamesCurrentUser.Clear();
                     break;
             }
+            if (cu != null) cu.Close();
+            if (lm != null) lm.Close();
 
             string[] assemblies = new string[assembliesDict.Keys.Count];
             assembliesDict.Keys.CopyTo(assemblies,0);
@@ -339,6 +353,7 @@ namespace TIME.Management
                 throw new ArgumentException("Cannot Add to scope All", "whereTo");
             }
             
+            int countBefore = assemblyNamesCurrentUser.Count;
             switch (whereTo)
             {
                 case RegisterScope.CurrentUser:
@@ -347,7 +362,11 @@ namespace TIME.Management
             }
 
             RegistryKey key = findKey(whereTo);
-            key.SetValue(_rootValueName + (key.ValueCount + 1), assembly);
+            if (assemblyNamesCurrentUser.Count > countBefore)
+            {
+                key.SetValue(_rootValueName + (key.ValueCount + 1), assembly);
+            }
+            key.Close();
 
             if (notify)
             {
@@ -436,6 +455,7 @@ namespace TIME.Management
                     buildRegistryFromAssemblyNames(key, assemblyNamesCurrentUser);
                     break;
             }
+            key.Close();
 
         }
         private void buildRegistryFromAssemblyNames(RegistryKey k, IList assemblyNames)
