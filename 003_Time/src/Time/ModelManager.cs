@@ -304,7 +304,10 @@ namespace Time
                     syncErrors = exc.PushResult.Errors;
                 }
             }
-            catch (Exception) {; }
+            catch (Exception)
+            {
+                return;
+            }
 
             if (syncErrors != null)
             {
