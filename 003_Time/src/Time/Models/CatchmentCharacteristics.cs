@@ -23,6 +23,7 @@ namespace TIME.Models
         {
             CatchmentCharacteristics clone = new CatchmentCharacteristics();
             clone.copyFrom(this);
+            clone.id = this.id;
             return clone;
         }
 
