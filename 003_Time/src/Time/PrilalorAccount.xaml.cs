@@ -229,26 +229,30 @@ namespace Time
 
         private async Task<string> PostRequest()
         {
-            HttpClient client = new HttpClient();
-            client.DefaultRequestHeaders.Add("ZUMO-API-VERSION", "2.0.0");
-
-            StringContent stringContent = new StringContent(CreateJson(), Encoding.UTF8, "application/json");
-
-            HttpResponseMessage response = await client.PostAsync(Constants.ApplicationURL() + "/tables/account", stringContent);
-            string content = await response.Content.ReadAsStringAsync();
-
-            if (response.IsSuccessStatusCode == false)
+            using (HttpClient client = new HttpClient())
             {
-                if (content == "email")
+                client.DefaultRequestHeaders.Add("ZUMO-API-VERSION", "2.0.0");
+
+                StringContent stringContent = new StringContent(CreateJson(), Encoding.UTF8, "application/json");
+
+                using (HttpResponseMessage response = await client.PostAsync(Constants.ApplicationURL() + "/tables/account", stringContent))
                 {
-                    throw new Exception(AppResources.UserEmailNotUniqueException);
+                    string content = await response.Content.ReadAsStringAsync();
+
+                    if (response.IsSuccessStatusCode == false)
+                    {
+                        if (content == "email")
+                        {
+                            throw new Exception(AppResources.UserEmailNotUniqueException);
+                        }
+
+                        throw new Exception("General Error.");
+                    }
+
+                    var dataObjects = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, dynamic>>(content);
+                    return dataObjects["authenticationToken"];
                 }
-
-				throw new Exception("General Error.");
             }
-
-            var dataObjects = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, dynamic>>(content);
-            return dataObjects["authenticationToken"];
         }
 
         private void OnChangeTapped(object sender, EventArgs e)
