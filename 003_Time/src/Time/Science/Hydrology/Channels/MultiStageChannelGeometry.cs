@@ -28,6 +28,8 @@ namespace TIME.Science.Hydrology.Channels
         public override ChannelGeometry deepCopy()
         {
             MultiStageChannelGeometry g = new MultiStageChannelGeometry();
+            g.manningsN = manningsN;
+            g.slope = slope;
             int n = count;
             for (int i = 0; i < n; i++)
                 g.add(stage(i).clone());
