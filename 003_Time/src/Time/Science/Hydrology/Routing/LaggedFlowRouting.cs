@@ -45,7 +45,8 @@ namespace TIME.Science.Hydrology.Routing
 
         public override LumpedFlowRouting deepCopy()
         {
-            var lfr = new LaggedFlowRouting {lag = lag};
+            var lfr = (LaggedFlowRouting) semiShallowCopy();
+            lfr._outflows = (Queue) _outflows.Clone();
             return lfr;
         }
 
