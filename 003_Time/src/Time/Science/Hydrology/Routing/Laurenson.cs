@@ -30,7 +30,9 @@ namespace TIME.Science.Hydrology.Routing
 		{
 			bool success;
 		    double Q = _solver.presentOutflow(timeStepInSeconds, totalPresentInflow(), _previousoutflow, out success);
-            return success ? Q : 0.0;
+            if (!success)
+                throw new InvalidOperationException("Laurenson solver failed to converge for the current time step.");
+            return Q;
 		}
 
 		protected override void lumpedRouting()
