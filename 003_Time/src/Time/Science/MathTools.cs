@@ -21,7 +21,8 @@ namespace TIME.Science
         private static double XMININ = 2.23e-308; // == DBL_MIN
         
         private static Double logGammaCache_res;
-        private static Double logGammaCache_x;
+        private static Double logGammaCache_x = Double.NaN;
+        private static readonly object logGammaCacheLock = new object();
         
 
         /// <summary>
@@ -116,9 +117,12 @@ namespace TIME.Science
             double PNT68 = 0.6796875;
 
 
-            if (x == logGammaCache_x)
+            lock (logGammaCacheLock)
             {
-                return logGammaCache_res;
+                if (x == logGammaCache_x)
+                {
+                    return logGammaCache_res;
+                }
             }
 
             /* else : x != logGammaCache_x */
@@ -231,8 +235,11 @@ namespace TIME.Science
                 res = double.MaxValue;
             }
 
-            logGammaCache_x = x;
-            logGammaCache_res = res;
+            lock (logGammaCacheLock)
+            {
+                logGammaCache_x = x;
+                logGammaCache_res = res;
+            }
             return res;
 
         }
