@@ -222,21 +222,33 @@ namespace TIME.Tests.DataTypesTests
 
             f.Equation(2, InterpolatedFunction.EquationDirection.stationary, out slope, out constant, out lowerBound, out upperBound);
             Assert.AreEqual(0, slope, 1E-9, "LinearPerPartFunction is reporting erroneous slope!");
-            Assert.AreEqual(0, constant, 1E-9, "LinearPerPartFunction is reporting erroneous constant!");
+            Assert.AreEqual(3, constant, 1E-9, "LinearPerPartFunction is reporting erroneous constant!");
             Assert.AreEqual(2, lowerBound, "LinearPerPartFunction is reporting wrong lower bound!");
             Assert.AreEqual(double.MaxValue, upperBound, "LinearPerPartFunction is reporting wrong upper bound!");
 
             f.Equation(3, InterpolatedFunction.EquationDirection.stationary, out slope, out constant, out lowerBound, out upperBound);
             Assert.AreEqual(0, slope, 1E-9, "LinearPerPartFunction is reporting erroneous slope!");
-            Assert.AreEqual(0, constant, 1E-9, "LinearPerPartFunction is reporting erroneous constant!");
+            Assert.AreEqual(3, constant, 1E-9, "LinearPerPartFunction is reporting erroneous constant!");
             Assert.AreEqual(2, lowerBound, "LinearPerPartFunction is reporting wrong lower bound!");
             Assert.AreEqual(double.MaxValue, upperBound, "LinearPerPartFunction is reporting wrong upper bound!");
 
             f.Equation(double.MaxValue, InterpolatedFunction.EquationDirection.stationary, out slope, out constant, out lowerBound, out upperBound);
             Assert.AreEqual(0, slope, 1E-9, "LinearPerPartFunction is reporting erroneous slope!");
-            Assert.AreEqual(0, constant, 1E-9, "LinearPerPartFunction is reporting erroneous constant!");
+            Assert.AreEqual(3, constant, 1E-9, "LinearPerPartFunction is reporting erroneous constant!");
             Assert.AreEqual(2, lowerBound, "LinearPerPartFunction is reporting wrong lower bound!");
             Assert.AreEqual(double.MaxValue, upperBound, "LinearPerPartFunction is reporting wrong upper bound!");
+        }
+
+        [Test]
+        public void TestMultiplyByScalarKeepsRange()
+        {
+            LinearPerPartFunction f = new LinearPerPartFunction();
+            f.Range = InterpolatedFunction.BoundaryConditions.OutOfRangeBottomAndTop;
+            f.Add(0, 0);
+            f.Add(2, 3);
+
+            LinearPerPartFunction g = (LinearPerPartFunction)f.MultiplyByScalar(2);
+            Assert.AreEqual(6, g.f(3), 1E-9, "LinearPerPartFunction scaled by 2 should clamp above its range");
         }
     }
 }

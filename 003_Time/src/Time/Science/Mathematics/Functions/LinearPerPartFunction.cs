@@ -87,6 +87,7 @@ namespace TIME.Science.Mathematics.Functions
             {
                 func.Add(p.Key, p.Value * magnitudeScalar);
             }
+            func.Range = this.Range;
             return func;
         }
 
@@ -97,6 +98,7 @@ namespace TIME.Science.Mathematics.Functions
             {
                 func.Add(p.Key * magnitudeScalar, p.Value);
             }
+            func.Range = this.Range;
             return func;
         }
 
@@ -171,7 +173,7 @@ namespace TIME.Science.Mathematics.Functions
                     _sortedPoints.Count == 1)
                 {
                     m = 0;
-                    c = _sortedPoints[_sortedPoints.Min()];
+                    c = _sortedPoints[_sortedPoints.Max()];
                     return;
                 }
 
