@@ -134,7 +134,7 @@ namespace TIME.Science.Mathematics.Solvers.RootFinders
             double fl = _function.f(lower);
             double fu =_function.f(upper);
 
-            if (fl == 0.0D || fu == 0.0D) 
+            if (fl == 0.0D || fu == 0.0D || almostZero(fl) || almostZero(fu)) 
             {
                 return true;
             }
@@ -174,6 +174,10 @@ namespace TIME.Science.Mathematics.Solvers.RootFinders
 
             if (found(lower, y_one, upper, y_two))
             {
+                if (double.IsNaN(result))
+                {
+                    result = (lower + upper) / 2;
+                }
                 return true;
             }
 
