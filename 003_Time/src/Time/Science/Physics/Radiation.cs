@@ -99,7 +99,7 @@ namespace TIME.Science.Physics
         /// </summary>
         public static double QI(double latitude, int dayOfYear, int hourOfDay)
         {
-            return 900/*W/m^2*/ * Radiation.SinSolarElev(latitude, dayOfYear, hourOfDay);
+            return 900/*W/m^2*/ * Math.Max(0.0, Radiation.SinSolarElev(latitude, dayOfYear, hourOfDay));
         }
 
         /// <summary>
