@@ -172,7 +172,7 @@ namespace TIME.Science.Probability
                 //
                     //  Evaluate for 12.0 <= argument.
                 //
-                if ( y <= 35.04 )
+                if ( y <= 171.624 )
                 {
                     z = y * y;
             
@@ -280,7 +280,7 @@ namespace TIME.Science.Probability
             //  Make the final adjustment of the power series.
             // 
             Double result = L;
-            return Math.Pow(I_car,H) * Math.Exp(-I_car) * result / J;
+            return Math.Exp(H * Math.Log(I_car) - I_car - (A + C - Math.Log(G_car))) * result;
         }
     }
 }

@@ -43,6 +43,12 @@ namespace TIME.Tests.TestScience.Probability
 		}
 		
 		[Test]
+		public void testGammaFunctionOfLargeArgument()
+		{
+			Assert.AreEqual(2.0397882081197444E+46, Gamma.gamma(40.0), 2.0397882081197444E+46 * TEN_POWER_MINUS_NINE, "Gamma ( 40.0 )");
+		}
+		
+		[Test]
 		public void testGammaIncComp()
 		{
 		    Assert.AreEqual(0.08837643235678554, Sfun.gamma_inc_comp(3.0, 5.5), TEN_POWER_MINUS_SEVEN, "gamma_inc_comp(3,5.5)");
