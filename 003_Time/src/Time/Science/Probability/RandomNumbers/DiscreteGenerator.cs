@@ -190,10 +190,10 @@ namespace TIME.Science.Probability.RandomNumbers
         /// </summary>
         public override double NextDouble()
         {
-            double wrnd = 1;
-            while (wrnd == 1)
+            double wrnd = 0;
+            while (wrnd == 0)
             {
-                wrnd = rnum.NextDouble(); // we don't want to hit a 1 in wrnd
+                wrnd = rnum.NextDouble(); // we don't want to hit a 0 in wrnd
             }
             return this.InverseFunction(wrnd);
         }
@@ -242,6 +242,8 @@ namespace TIME.Science.Probability.RandomNumbers
 		public override double NextDouble()
 		{
 			double u1 = rnum.NextDouble();
+			while (_t == 1.0 && u1 == 0)
+				u1 = rnum.NextDouble();
 			if (_t == 1.0)
 				return - Math.Log(u1)/_lambda;
 			double u2, V, X, Y, U2squared;
