@@ -419,7 +419,7 @@ namespace TIME.Science.Statistics
 		{
 			double retour = 0;
 
-			if (x < b)
+			if (x > a && x < b)
 			{
 				retour = (Math.Log(x) - Math.Log(a)) / (Math.Log(b) - Math.Log(a));
 			}
@@ -438,7 +438,7 @@ namespace TIME.Science.Statistics
 
 		public static double pareto_cdf(double x, double xmin, double k)
 		{
-			double retour = -1;
+			double retour = 0;
 
 			if (x >= xmin)
 			{
@@ -530,7 +530,7 @@ namespace TIME.Science.Statistics
 				throw new System.ArgumentException("Error: inverse_chi_square_cdf - arguments must be positive.");
 			}
 
-			retour = Sfun.gamma_inc(v / 2.0, 1.0 / (2.0 * x)) / Sfun.gamma(v / 2.0);
+			retour = 1.0 - Sfun.gamma_inc(v / 2.0, 1.0 / (2.0 * x));
 
 			return retour;
 		}
@@ -544,7 +544,7 @@ namespace TIME.Science.Statistics
 				throw new System.ArgumentException("Error: scale_inverse_chi_square_cdf - the argumente and parameter must be positive.");
 			}
 
-			retour = Sfun.gamma_inc(v / 2.0, scalar * v / (2 * x)) / Sfun.gamma(v / 2.0);
+			retour = 1.0 - Sfun.gamma_inc(v / 2.0, scalar * v / (2 * x));
 
 			return retour;
 		}
@@ -786,7 +786,7 @@ namespace TIME.Science.Statistics
 			double cumulProbaCurvePointP, valueCurvePointP;
 			double cumulProbaAfter, valueAfter;
 
-			for (int upperIndex = 1; upperIndex < this.Count - 1; upperIndex++)
+			for (int upperIndex = 1; upperIndex < this.Count; upperIndex++)
 			{
 				cumulProbaCurvePointP = _cdf[upperIndex - 1, INDEX_PROBABILITY];
 				valueCurvePointP = _cdf[upperIndex - 1, INDEX_VALUE];

@@ -256,7 +256,7 @@ namespace TIME.Tests.ScienceTests.Statistics
 
             Assert.AreEqual(0.802469136, AbstractCumulativeDensityFunction.pareto_cdf(3.0, 2.0, 4.0), TEN_POWER_MINUS_SEVEN, "CDF(3;2,4)");
             Assert.AreEqual(0.952305966, AbstractCumulativeDensityFunction.pareto_cdf(6.8, 3.7, 5.0), TEN_POWER_MINUS_SEVEN, "CDF(6.8;3.7,5)");
-            Assert.AreEqual(-1.0, AbstractCumulativeDensityFunction.pareto_cdf(4.1, 5.7, 4), "CDF(4.1;5.7,4)..testing xmin>x");
+            Assert.AreEqual(0.0, AbstractCumulativeDensityFunction.pareto_cdf(4.1, 5.7, 4), "CDF(4.1;5.7,4)..testing xmin>x");
         }
 
         [Test]
@@ -288,8 +288,8 @@ namespace TIME.Tests.ScienceTests.Statistics
             Assert.AreEqual(0.00071407825, ProbabilityDensity.scale_inverse_chi_square_pdf(2.31, 4, 1.5), TEN_POWER_MINUS_SEVEN, "PDF(2.31, 4. 1.5)");
             Assert.AreEqual(0.0171311478, ProbabilityDensity.scale_inverse_chi_square_pdf(3, 1, 1), TEN_POWER_MINUS_SEVEN, "PDF(3,1,1)");
 
-            Assert.AreEqual(0.372716688, AbstractCumulativeDensityFunction.scale_inverse_chi_square_cdf(2.31, 4, 1.5), TEN_POWER_MINUS_SEVEN, "CDF(2.31, 4. 1.5)");
-            Assert.AreEqual(0.246154300745, AbstractCumulativeDensityFunction.scale_inverse_chi_square_cdf(3, 1, 1), TEN_POWER_MINUS_SEVEN, "CDF(3,1,1)");
+            Assert.AreEqual(0.627283311, AbstractCumulativeDensityFunction.scale_inverse_chi_square_cdf(2.31, 4, 1.5), TEN_POWER_MINUS_SEVEN, "CDF(2.31, 4. 1.5)");
+            Assert.AreEqual(0.563702862, AbstractCumulativeDensityFunction.scale_inverse_chi_square_cdf(3, 1, 1), TEN_POWER_MINUS_SEVEN, "CDF(3,1,1)");
         }
 
         [Test]

@@ -201,6 +201,13 @@ namespace TIME.Tests.TestScience.Probability
 		}
 		
 		[Test]
+		public void testProbaLessThanValueOnLastSegment()
+		{
+			CumulativeDensityFunction cdf = new CumulativeDensityFunction(timeSeries);
+			Assert.AreEqual(0.55, cdf.probaLessThanValue(3.5), TEN_POWER_MINUS_TWELVE, "Probability to be less than 3.5");
+		}
+		
+		[Test]
 		public void testSimpleAndSingularCases()
 		{
 			TimeSeries s = new TimeSeries(3);
