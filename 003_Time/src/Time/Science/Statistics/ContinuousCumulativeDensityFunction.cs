@@ -43,7 +43,17 @@ namespace TIME.Science.Statistics
 			int i, n;
 
 			int n2 = (nonInterpolatedPointCount * 2) - 1;
-			_interpolatedCdf = new double[n2, 3];
+			_interpolatedCdf = new double[Math.Max(n2, 0), 3];
+
+			if (nonInterpolatedPointCount < 2)
+			{
+				if (nonInterpolatedPointCount == 1)
+				{
+					_interpolatedCdf[0, 0] = _cdf[0, 0];
+					_interpolatedCdf[0, 1] = 1;
+				}
+				return;
+			}
 
 			i = 1;
 

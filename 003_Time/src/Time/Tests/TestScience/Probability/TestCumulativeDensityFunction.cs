@@ -201,6 +201,16 @@ namespace TIME.Tests.TestScience.Probability
 		}
 		
 		[Test]
+		public void testInterpolatedCDFOfOneValue()
+		{
+			TimeSeries s = new TimeSeries(3);
+			s.uniform(3);
+			ContinuousCumulativeDensityFunction cdf = new ContinuousCumulativeDensityFunction(s);
+			AssertProbaOn(cdf, 2, 0, 1);
+			AssertProbaOn(cdf, 4, 1, 0);
+		}
+
+		[Test]
 		public void testProbaLessThanValueOnLastSegment()
 		{
 			CumulativeDensityFunction cdf = new CumulativeDensityFunction(timeSeries);
