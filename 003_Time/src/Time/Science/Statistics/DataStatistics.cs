@@ -1692,7 +1692,7 @@ namespace TIME.Science.Statistics
             Data lnx = y.geometry.blankData();
             for (int i = 0; i < lnx.itemCount(); i++)
             {
-                if (x[i] != y.NullValue)
+                if (x[i] != x.NullValue)
                 {
                     lnx[i] = Math.Log(x[i]);
                 }
