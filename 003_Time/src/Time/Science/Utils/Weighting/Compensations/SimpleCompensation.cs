@@ -80,6 +80,7 @@ namespace TIME.Science.Utils.Weighting.Compensations
 								if(indexChanged == indices[j])
 								{
 									copy[j] = newValue;
+									weights[indexChanged] = newValue;
 								}
 							}
 						}
