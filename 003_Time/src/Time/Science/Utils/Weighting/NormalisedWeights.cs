@@ -218,13 +218,27 @@ namespace TIME.Science.Utils.Weighting
 		/// </summary>
 		protected bool checkAndEnforceConstraints(double[] weights)
 		{			
-			if (!this.normalised())
+			double t = 0;
+			bool negative = false;
+			for (int i = 0; i < weights.Length; i++)
 			{
-				if (this.normalise())
+				t = t + weights[i];
+				if (weights[i] < 0)
 				{
+					negative = true;
+				}
+			}
+			if ((Math.Abs(t - 1) > _tolerance) || negative)
+			{
+				if (t == 0)
+				{
+					weights[0] = 1;
 					return true;
 				}
-				return false;
+				for (int i = 0; i < weights.Length; i++)
+				{
+					weights[i] = Math.Min(1, Math.Max(0, weights[i] / t));
+				}
 			}
 			return true;
 		}
@@ -335,7 +349,11 @@ namespace TIME.Science.Utils.Weighting
 		protected override void internalResize(int newSize)
 		{
 			base.internalResize(newSize);
-			this.checkAndEnforceConstraints(this.values);
+			double[] resized = this.values;
+			if (this.checkAndEnforceConstraints(resized))
+			{
+				values = resized;
+			}
 		}
 		
 		/// <summary>
