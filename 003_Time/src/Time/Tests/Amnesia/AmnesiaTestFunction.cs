@@ -47,7 +47,7 @@ namespace TIME.Tests.Amnesia
 		private static Exception error;
 		private static int streamId_next()
 		{
-			return _streamId++;
+			return Interlocked.Increment(ref _streamId) - 1;
 		}
 
 		// Test methods.
@@ -256,6 +256,8 @@ namespace TIME.Tests.Amnesia
 								stream.b = new MemoryStream();
 								stream.id = streamId_next();
 								stream.pramaters.Add(new List<object>());
+								stream.functions.Add(function);
+								stream.tests.Add(testCount);
 								_streamList.Add(stream);
 								fileNameList.Add(((AmnesiaStream)stream.a).Name);
 								break;
@@ -659,6 +661,11 @@ namespace TIME.Tests.Amnesia
 			}
 			catch (Exception ex)
 			{
+				if (stream != null)
+				{
+					stream2 = stream;
+				}
+
 				string report = "";
 				report += "Amnesia Error:" + Environment.NewLine;
 				report += Environment.NewLine;
