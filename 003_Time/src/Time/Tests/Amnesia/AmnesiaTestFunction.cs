@@ -170,7 +170,7 @@ namespace TIME.Tests.Amnesia
 
 						if (useConsole)
 						{
-							if (seedList.Count > 0)
+							if (seedList.Count > 1)
 							{
 								Console.WriteLine(Thread.CurrentThread.ManagedThreadId + " " + ((DateTime.Now - timeStart).TotalSeconds / testsPerSeed).ToString("f2") + " seconds per test");
 							}

@@ -50,7 +50,7 @@ namespace TIME.Tests.Amnesia
 
                         if (useConsole)
                         {
-                            if (Seeds.Count > 0)
+                            if (Seeds.Count > 1)
                                 Console.WriteLine(System.Threading.Thread.CurrentThread.ManagedThreadId.ToString() + 
                                     " " + 
                                     ((double)TestsPerSeed / ((DateTime.Now - TestTime).TotalSeconds)).ToString("f2") + 
