@@ -703,7 +703,7 @@ namespace TIME.Tests.CoreTests
                 {
                     throw new ArgumentException("An expected multiple of zero is highly unlikely. Check your unit tests!");
                 }
-                double deltaRelative = deltaValue / expectedMultiple;
+                double deltaRelative = Math.Abs(deltaValue / expectedMultiple);
                 Assert.IsTrue(deltaRelative < 0.00000000000001, "Unexpected multiple to base units for unit " + identifier + ". Expected " + expectedMultiple + ", got " + unit.scalingFactor + ", relative delta is " + deltaRelative);
             }
         }
@@ -848,7 +848,7 @@ namespace TIME.Tests.CoreTests
                     result[CommonUnits.MLPerWeek] = new PredefinedCommonUnitCheck(CommonUnits.MLPerWeek, 3, 0, -1, 0, 0, 0, 0, 0.0016534391534391533);
                     result[CommonUnits.GLPerDay] = new PredefinedCommonUnitCheck(CommonUnits.GLPerDay, 3, 0, -1, 0, 0, 0, 0, 11.574074074074073);
                     result[CommonUnits.cubicMetresPerSecond] = new PredefinedCommonUnitCheck(CommonUnits.cubicMetresPerSecond, 3, 0, -1, 0, 0, 0, 0, 1.0);
-                    result[CommonUnits.LPerSecond] = new PredefinedCommonUnitCheck(CommonUnits.LPerSecond, 3, 0, -1, 0, 0, 0, 0, 1000.0);
+                    result[CommonUnits.LPerSecond] = new PredefinedCommonUnitCheck(CommonUnits.LPerSecond, 3, 0, -1, 0, 0, 0, 0, 0.001);
                     result[CommonUnits.metresPerSecond] = new PredefinedCommonUnitCheck(CommonUnits.metresPerSecond, 1, 0, -1, 0, 0, 0, 0, 1.0);
                     result[CommonUnits.mmPerHour] = new PredefinedCommonUnitCheck(CommonUnits.mmPerHour, 1, 0, -1, 0, 0, 0, 0, 2.77777777777778E-7);
                     result[CommonUnits.mmPerDay] = new PredefinedCommonUnitCheck(CommonUnits.mmPerDay, 1, 0, -1, 0, 0, 0, 0, 1.1574074074074074E-8);
@@ -858,13 +858,13 @@ namespace TIME.Tests.CoreTests
                     result[CommonUnits.metresPerYear] = new PredefinedCommonUnitCheck(CommonUnits.metresPerYear, 1, 0, -1, 0, 0, 0, 0, 3.16880878140289E-8);
                     result[CommonUnits.metresPerDay] = new PredefinedCommonUnitCheck(CommonUnits.metresPerDay, 1, 0, -1, 0, 0, 0, 0, 1.1574074074074073E-5);
                     result[CommonUnits.kiloTonPerYear] = new PredefinedCommonUnitCheck(CommonUnits.kiloTonPerYear, 0, 1, -1, 0, 0, 0, 0, 31.6880878140289);
-                    result[CommonUnits.kiloTonPerDay] = new PredefinedCommonUnitCheck(CommonUnits.kiloTonPerDay, 0, 1, -1, 0, 0, 0, 0, 11574.407407407407);
+                    result[CommonUnits.kiloTonPerDay] = new PredefinedCommonUnitCheck(CommonUnits.kiloTonPerDay, 0, 1, -1, 0, 0, 0, 0, 11574.074074074074);
                     result[CommonUnits.kiloTon] = new PredefinedCommonUnitCheck(CommonUnits.kiloTon, 0, 1, 0, 0, 0, 0, 0, 1000000000.0);
                     result[CommonUnits.tonPerKm2PerYear] = new PredefinedCommonUnitCheck(CommonUnits.tonPerKm2PerYear, -2, 1, -1, 0, 0, 0, 0, 3.16880878140289E-8);
                     result[CommonUnits.tonPerKm2] = new PredefinedCommonUnitCheck(CommonUnits.tonPerKm2, -2, 1, 0, 0, 0, 0, 0, 1.0);
                     result[CommonUnits.tonPerKmPerYear] = new PredefinedCommonUnitCheck(CommonUnits.tonPerKmPerYear, -1, 1, -1, 0, 0, 0, 0, 3.16880878140289E-5);
                     result[CommonUnits.tonPerKm] = new PredefinedCommonUnitCheck(CommonUnits.tonPerKm, -1, 1, 0, 0, 0, 0, 0, 1000.0);
-                    result[CommonUnits.percent] = new PredefinedCommonUnitCheck(CommonUnits.percent, 0, 0, 0, 0, 0, 0, 0, 100.0);
+                    result[CommonUnits.percent] = new PredefinedCommonUnitCheck(CommonUnits.percent, 0, 0, 0, 0, 0, 0, 0, 0.01);
                     result[CommonUnits.proportion] = new PredefinedCommonUnitCheck(CommonUnits.proportion, 0, 0, 0, 0, 0, 0, 0, 1.0);
                     result[CommonUnits.gPerKg] = new PredefinedCommonUnitCheck(CommonUnits.proportion, 0, 0, 0, 0, 0, 0, 0, 0.001);
                     result[CommonUnits.kW] = new PredefinedCommonUnitCheck(CommonUnits.kW, 2, 1, -3, 0, 0, 0, 0, 1000000d);
