@@ -12,9 +12,9 @@ namespace TIME.Tests.DataTypesTests.Events
         protected DateTime DATE_THREE;
         protected DateTime DATE_FOUR;
 
-        protected TimeSpan TEN_HOURS = new TimeSpan(0, 10, 0);
-        protected TimeSpan FOUR_DAYS = new TimeSpan(4, 0, 0);
-        protected TimeSpan FIVE_HOURS = new TimeSpan(0, 5, 0);
+        protected TimeSpan TEN_HOURS = new TimeSpan(10, 0, 0);
+        protected TimeSpan FOUR_DAYS = new TimeSpan(4, 0, 0, 0);
+        protected TimeSpan FIVE_HOURS = new TimeSpan(5, 0, 0);
   
         public TestEventSeries()
         {
