@@ -33,7 +33,7 @@ namespace TIME.Tests.DataTypesTests.IOTests
         protected void saveAndLoad(string culture, Raster r, string fn)
         {
             deleteFile(fn);
-            TestCaseHelper.AssertFileDoesntExist("before saving", saveTestFn);
+            TestCaseHelper.AssertFileDoesntExist("before saving", fn);
             rasterIO.Raster = r;
             Assert.IsTrue(rasterIO.canSave(saveTestFn),
                           "Can save");
