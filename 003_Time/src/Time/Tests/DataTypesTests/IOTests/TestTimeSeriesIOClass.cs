@@ -35,7 +35,7 @@ namespace TIME.Tests.DataTypesTests.IOTests
         protected void saveAndLoad(string culture, TimeSeries ts, string fn)
         {
             deleteFile(fn);
-            TestCaseHelper.AssertFileDoesntExist("before saving", saveTestFn);
+            TestCaseHelper.AssertFileDoesntExist("before saving", fn);
             timeSeriesIO.timeSeries = ts;
             Assert.IsTrue(timeSeriesIO.canSave(saveTestFn),
                           "Can save");
