@@ -144,14 +144,14 @@ namespace TIME.Tests.DataTypesTests.RasterTests {
       cel.Column = 3; res.setCell(cel, 3);
       cel.Column = 4; res.setCell(cel, 1);
 
-      cel.Row = 2;
+      cel.Row = 3;
       cel.Column = 0; res.setCell(cel, 3);
       cel.Column = 1; res.setCell(cel, 9);
       cel.Column = 2; res.setCell(cel, 8);
       cel.Column = 3; res.setCell(cel, 2);
       cel.Column = 4; res.setCell(cel, 1);
 
-      cel.Row = 3;
+      cel.Row = 4;
       cel.Column = 0; res.setCell(cel, 5);
       cel.Column = 1; res.setCell(cel, 8);
       cel.Column = 2; res.setCell(cel, 0);
