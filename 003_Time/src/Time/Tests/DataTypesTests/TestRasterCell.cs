@@ -127,7 +127,7 @@ namespace TIME.Tests.DataTypesTests
 			Assert.AreEqual(origin, originCopy,"object equality");
 
 			origin.Column = 5;
-			Assert.IsTrue((object)origin != (object)originCopy,"not equals");
+			Assert.AreNotEqual(origin, originCopy,"not equals");
 			originCopy.Column += 5;
 			Assert.AreEqual(origin, originCopy, "equal after change"); 
 		}
