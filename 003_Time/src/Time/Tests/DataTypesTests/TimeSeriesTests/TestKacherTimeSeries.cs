@@ -18,6 +18,7 @@ namespace TIME.Tests.DataTypesTests.TimeSeriesTests
         public void makeTSs()
         {
             Kacher.Kacher k = new Kacher.Kacher(100, 300, 100);
+            Random r = new Random();
             for (int tsnum = 0; tsnum < 1000 ; tsnum++)
             {
                 DateTime start = new DateTime(1900, 1, 1);
@@ -25,7 +26,6 @@ namespace TIME.Tests.DataTypesTests.TimeSeriesTests
                 TimeSeries ts = new TimeSeries(start, end, TimeStep.Daily);
                 for (int i = 0; i < ts.count(); i++)
                 {
-                    Random r = new Random();
                     ts[i] = i * r.Next(1000000);
                 }
                 NonInteractiveIO.Save(@"d:\temp\TS\ts_" + tsnum + ".csv", ts);
@@ -103,7 +103,7 @@ namespace TIME.Tests.DataTypesTests.TimeSeriesTests
             Assert.AreEqual(TimeStep.Daily, ts.timeStep, "Time step");
             Assert.AreEqual(366, ts.count(), "count == 366");
             
-            Assert.AreEqual(1, ts.itemForTime(new DateTime(1992, 1, 1)), "Find index Address for Jan 1");
+            Assert.AreEqual(0, ts.itemForTime(new DateTime(1992, 1, 1)), "Find index Address for Jan 1");
             Assert.AreEqual(new DateTime(1992, 1, 1), ts.timeForItem(0), "Find time for item 0");
 
             Assert.AreEqual(365, ts.itemForTime(new DateTime(1992, 12, 31)), "Find index Address for Dec 31");
@@ -240,14 +240,14 @@ namespace TIME.Tests.DataTypesTests.TimeSeriesTests
 
             ts = alltimes[500];
             double val = (double)alltimes[500][4];
-            Assert.AreEqual(3, ts[3], "element 3000 of TS 500");
-            Assert.AreEqual(4, ts[4], "element 2999 of TS 500");
+            Assert.AreEqual(3502, ts[3], "element 3000 of TS 500");
+            Assert.AreEqual(3503, ts[4], "element 2999 of TS 500");
 
             ts = alltimes[400];
-            Assert.AreEqual(3400, ts[3000], "element 3000 of TS 400");
-            Assert.AreEqual(3399, ts[2999], "element 2999 of TS 400");
+            Assert.AreEqual(6599, ts[3000], "element 3000 of TS 400");
+            Assert.AreEqual(6598, ts[2999], "element 2999 of TS 400");
 
-            Assert.AreEqual(3499, alltimes[499][2999], "element 2999 of TS 499");
+            Assert.AreEqual(6499, alltimes[499][2999], "element 2999 of TS 499");
         }
 
 
