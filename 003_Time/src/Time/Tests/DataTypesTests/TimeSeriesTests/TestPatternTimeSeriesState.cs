@@ -123,7 +123,7 @@ namespace TIME.Tests.DataTypesTests.TimeSeriesTests
             Assert.AreEqual(367.0, item2, "Unexpected value for item: " + item2 + ", DateTime: " + time2);
             {
                 double item2a = state.item(state.itemForTime(time2.AddYears(-1)));
-                Assert.AreEqual(367.0, item2, "Unexpected value for item: " + item2a + ", DateTime: " + time2);
+                Assert.AreEqual(367.0, item2a, "Unexpected value for item: " + item2a + ", DateTime: " + time2);
             }
 
             // Set the values over which it will iterate + 1000.
@@ -190,7 +190,7 @@ namespace TIME.Tests.DataTypesTests.TimeSeriesTests
             Assert.AreEqual(12.0, item2, "Unexpected value for item: " + item2 + ", DateTime: " + time2);
             {
                 double item2a = state.item(state.itemForTime(time2.AddYears(-1)));
-                Assert.AreEqual(12.0, item2, "Unexpected value for item: " + item2a + ", DateTime: " + time2);
+                Assert.AreEqual(12.0, item2a, "Unexpected value for item: " + item2a + ", DateTime: " + time2);
             }
 
             // Set the values over which it will iterate + 1000.
