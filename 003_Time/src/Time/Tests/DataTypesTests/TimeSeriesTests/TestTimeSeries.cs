@@ -531,7 +531,7 @@ namespace TIME.Tests.DataTypesTests.TimeSeriesTests
             Assert.IsNotNull(annual, "Have a time series");
             Assert.AreEqual(expectedLastYear - expectedFirstYear + 1, annual.count(), "Has expected number of entries");
 
-            for (int year = expectedFirstYear; year < expectedLastYear; year++)
+            for (int year = expectedFirstYear; year <= expectedLastYear; year++)
             {
                 var date = new DateTime(year, 1, 1);
                 double days = annualValueProvider(year);
