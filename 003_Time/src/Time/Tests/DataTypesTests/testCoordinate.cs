@@ -32,7 +32,7 @@ namespace TIME.Tests.DataTypesTests
 			Hashtable testHash = new Hashtable( 3 );
 			testHash[cor2] = "rhs1";
 			testHash[cor3] = "rhs2";
-			Assert.AreEqual( "rhs1", testHash[cor2], "Recovers rhs1" );
+			Assert.AreEqual( "rhs1", testHash[cor1], "Recovers rhs1" );
 			Assert.AreEqual( "rhs2", testHash[cor3], "Recovers rhs2" );
 		}
 	}
