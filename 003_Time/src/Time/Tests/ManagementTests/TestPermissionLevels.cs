@@ -66,7 +66,7 @@ namespace TIME.Tests.ManagementTests
             {
                 rule.ToString();
                 var x = rule.IdentityReference;
-                var fileSystemAccessRule = rule as FileSystemAccessRule;
+                var fileSystemAccessRule = rule as FileSystemAuditRule;
                 if (fileSystemAccessRule != null)
                 {
                     // define RWX permission
