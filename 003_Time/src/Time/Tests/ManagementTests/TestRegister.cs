@@ -62,8 +62,11 @@ namespace TIME.Tests.ManagementTests
 		protected void checkEmptiness()
 		{
 			RegistryKey k = keyFor(Registry.CurrentUser);			
-			Assert.AreEqual(0, register.Count, "register empty again");
-			Assert.AreEqual(0, k.ValueCount, "Key {0} is empty again", k.Name);
+			using (k)
+			{
+				Assert.AreEqual(0, register.Count, "register empty again");
+				Assert.AreEqual(0, k.ValueCount, "Key {0} is empty again", k.Name);
+			}
 		}
 		
 		[Test]
@@ -103,18 +106,23 @@ namespace TIME.Tests.ManagementTests
 			{
 				 k = keyFor(Registry.CurrentUser) ;
 			}			
-			Assert.AreEqual( 1, k.GetValueNames().Length, "Key {0} contains 1 value", k.Name );
-			Assert.AreEqual( expectedRegistryKey, k.GetValue("Assembly1"), "Assembly1 == dummyComponent" );					
+			using (k)
+			{
+				Assert.AreEqual( 1, k.GetValueNames().Length, "Key {0} contains 1 value", k.Name );
+				Assert.AreEqual( expectedRegistryKey, k.GetValue("Assembly1"), "Assembly1 == dummyComponent" );
+			}
 		}
 		
 		protected RegistryKey keyFor(RegistryKey k)
 		{
-			return timeKey(k).OpenSubKey(registerName);
+			using (RegistryKey t = timeKey(k))
+				return t.OpenSubKey(registerName);
 		}
 		
 		protected static RegistryKey timeKey (RegistryKey k)
 		{
-			return k.OpenSubKey("Software").OpenSubKey("TIME");
+			using (RegistryKey s = k.OpenSubKey("Software"))
+				return s.OpenSubKey("TIME");
 		}
 
 		[Test]
