@@ -179,7 +179,7 @@ namespace TIME.Tests.TestHelpers
 
             for (int i = 0; i < d.itemCount(); i++)
             {
-                int next = r.Next(vals.Count-1);
+                int next = r.Next(vals.Count);
                 d[i] = (double)vals[next];
                 vals.RemoveAt(next);
             }
