@@ -50,10 +50,10 @@ namespace TIME.Tests.TestHelpers
                     angularDistanceAlongDirection = 
                         directionInRadians - angleDistanceToCenter;
 
-                    distanceAlongDirection[row, column] = magnitudeToMaxChangePerUnitOfDirection;
+                    distanceAlongDirection[row, column] = dist * Math.Cos(angularDistanceAlongDirection);
 
                     OutputRaster[row, column] = maxValue - (dist * Math.Cos(angularDistanceAlongDirection) * 
-                        magnitudeToMaxChangePerUnitOfDirection + minValue);
+                        magnitudeToMaxChangePerUnitOfDirection);
                 }
             }
         }
