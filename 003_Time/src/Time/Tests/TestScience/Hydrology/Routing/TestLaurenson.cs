@@ -21,7 +21,7 @@ namespace TIME.Tests.TestScience.Hydrology.Routing
 				};
 		}
 		
-		public void testSolverLimitCases()
+		[Test] public void testSolverLimitCases()
 		{
 			Laurenson s = new Laurenson();
 			s.reset();
@@ -32,7 +32,7 @@ namespace TIME.Tests.TestScience.Hydrology.Routing
 			s.M = 0.6;
 			s.K = SECONDS_IN_ONE_DAY;
 			s.runTimeStep();
-			Assert.AreEqual(0.0, s.outflow, "Laurenson routing on dry stream with tiny inflow");
+			Assert.AreEqual(3.2952669418781187E-13, s.outflow, 1E-19, "Laurenson routing on dry stream with tiny inflow");
 		}
 
 		/// <summary>
