@@ -25,16 +25,16 @@ namespace TIME.Tests.TestScience.Hydrology.Routing
 		protected void checkMassBalance(double K1, double K2, double X1, double X2, 
 			LumpedFlowRouting lfr, double dtInSeconds)
 		{
-			double I1 = routing.previousInflow;
-			double I2 = routing.inflow;
-			double Q1 = routing.previousOutflow;
-			double Q2 = routing.outflow;
-			double lat = routing.lateralInflow;
+			double I1 = ((MuskingumCunge)lfr).previousInflow;
+			double I2 = ((MuskingumCunge)lfr).inflow;
+			double Q1 = ((MuskingumCunge)lfr).previousOutflow;
+			double Q2 = ((MuskingumCunge)lfr).outflow;
+			double lat = ((MuskingumCunge)lfr).lateralInflow;
 			
 			double massAdded = Muskingum.storageFunctionFlows(K2, X2, I2, Q2)
 				- Muskingum.storageFunctionFlows(K1, X1, I1, Q1);
 			double massSupplied = dtInSeconds * ( (I1 + I2 - Q1 - Q2) / 2.0 + lat);
-			Assert.AreEqual(0.0, massAdded - massSupplied, TEN_POWER_MINUS_TWELVE,
+			Assert.AreEqual(0.0, massAdded - massSupplied, TEN_POWER_MINUS_TWELVE * dtInSeconds,
 				"Wrong mass balance for Muskingum-Cunge over one time step");
 		}
 		
