@@ -62,7 +62,7 @@ namespace TIME.Wetlands.Solver {
 
         private class PyramidGeometry : ICellGeometry {
             public double volumeForHeight(double height) {
-                return 500500d/height;
+                return 500500d*height;
             }
             
             public double heightForVolume(double volume) {
