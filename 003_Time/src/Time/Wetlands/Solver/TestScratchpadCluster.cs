@@ -26,6 +26,7 @@ namespace TIME.Wetlands.Solver {
 			
 			try {
 				new SolutionCluster(timeStepCluster, new double[]{1});
+				Assert.Fail("Expected an ArgumentException for a level that differs from the fixed height");
 			} catch ( ArgumentException e) {
 				Assert.AreEqual("Cell 0 is set to 1 but has a fixed height of 2",e.Message);
 			}
