@@ -165,7 +165,7 @@ namespace TIME.Amnesia
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return _list.GetEnumerator();
+            return new Enumerator(_list);
         }
 
         #endregion
