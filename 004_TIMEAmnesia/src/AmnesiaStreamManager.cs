@@ -110,6 +110,8 @@ namespace TIME.Amnesia
 
         private static void PackUp()
         {
+            lock (_streams)
+            {
             try
             {
                 for (int i = 0; i < _streams.Count; )
@@ -128,6 +130,7 @@ namespace TIME.Amnesia
                 ((IDisposable)_streams).Dispose();
             }
             catch { }
+            }
         }
 
         public static void KillWeekReferances()
