@@ -128,7 +128,7 @@ namespace TIME.Amnesia
                     continue;
                 }
 
-                sizeRead = _stream.Read(buffer, position, count);
+                sizeRead = _stream.Read(buffer, position, sizeNeed);
 
                 count -= sizeRead;
                 position += sizeRead;
