@@ -45,7 +45,7 @@ namespace TIME.Amnesia
 		private IPackUpable _parent;
 		IPackUpable IPackUpable.Parent { get { return _parent; } }
 		bool IPackUpable.IsPackedUp { get { return _isPackedUp; } }
-		void IPackUpable.SetParent(IPackUpable parent) { _parent = parent; ((IPackUpable)_shadow).SetParent(parent); }
+		void IPackUpable.SetParent(IPackUpable parent) { _parent = parent; }
 		#endregion
 
 		#region Implementaion of IDisposable
