@@ -63,7 +63,7 @@ namespace TIME.Amnesia
 			}
 
 			_length = length;
-			if (length > _dataMap.Length)
+			if (length != _dataMap.Length)
 				this.SetAddressSize(length);
 
 		}
