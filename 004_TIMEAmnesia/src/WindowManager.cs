@@ -262,15 +262,15 @@ namespace TIME.Amnesia
                 return 0;
             }
 
-            int i = _reserveList.Keys[0],
-                t = _reserveList[i].Count;
+            int i = _reserveList.Keys[0];
+            long t = _reserveList[i].Count;
 
             t = i * t * t;
 
             for (int j = 0; j < _reserveList.Count; j++)
             {
                 int k = _reserveList.Keys[j];
-                int l = _reserveList[k].Count;
+                long l = _reserveList[k].Count;
                 l = k * l * l;
                 if (l > t)
                 {
