@@ -55,16 +55,18 @@ namespace TIME.Tools.FileTools
         {
             try
             {
-                FileStream file = new System.IO.FileStream(fileName, System.IO.FileMode.Open);
-                MD5 md5 = new MD5CryptoServiceProvider();
-                string hash = "";
-                byte[] retVal = md5.ComputeHash(file);
-                for (int i = 0; i < retVal.Length; i++)
+                using (FileStream file = new System.IO.FileStream(fileName, System.IO.FileMode.Open))
                 {
-                    hash = hash + string.Format("{0:x2}", retVal[i]);
+                    MD5 md5 = new MD5CryptoServiceProvider();
+                    string hash = "";
+                    byte[] retVal = md5.ComputeHash(file);
+                    for (int i = 0; i < retVal.Length; i++)
+                    {
+                        hash = hash + string.Format("{0:x2}", retVal[i]);
+                    }
+                    file.Close();
+                    return hash;
                 }
-                file.Close();
-                return hash;
             }
             catch
             {
@@ -99,16 +101,18 @@ namespace TIME.Tools.FileTools
         {
             try
             {
-                FileStream file = new System.IO.FileStream(fileName, System.IO.FileMode.Open);
-                SHA1Managed sha1 = new SHA1Managed();
-                string hash = "";
-                byte[] retVal = sha1.ComputeHash(file);
-                for (int i = 0; i < retVal.Length; i++)
+                using (FileStream file = new System.IO.FileStream(fileName, System.IO.FileMode.Open))
                 {
-                    hash = hash + string.Format("{0:x2}", retVal[i]);
+                    SHA1Managed sha1 = new SHA1Managed();
+                    string hash = "";
+                    byte[] retVal = sha1.ComputeHash(file);
+                    for (int i = 0; i < retVal.Length; i++)
+                    {
+                        hash = hash + string.Format("{0:x2}", retVal[i]);
+                    }
+                    file.Close();
+                    return hash;
                 }
-                file.Close();
-                return hash;
             }
             catch
             {
@@ -143,16 +147,18 @@ namespace TIME.Tools.FileTools
         {
             try
             {
-                FileStream file = new System.IO.FileStream(fileName, System.IO.FileMode.Open);
-                SHA256 sha256 = new SHA256Managed();
-                string hash = "";
-                byte[] retVal = sha256.ComputeHash(file);
-                for (int i = 0; i < retVal.Length; i++)
+                using (FileStream file = new System.IO.FileStream(fileName, System.IO.FileMode.Open))
                 {
-                    hash = hash + string.Format("{0:x2}", retVal[i]);
+                    SHA256 sha256 = new SHA256Managed();
+                    string hash = "";
+                    byte[] retVal = sha256.ComputeHash(file);
+                    for (int i = 0; i < retVal.Length; i++)
+                    {
+                        hash = hash + string.Format("{0:x2}", retVal[i]);
+                    }
+                    file.Close();
+                    return hash;
                 }
-                file.Close();
-                return hash;
             }
             catch
             {
