@@ -83,6 +83,8 @@ namespace TIME.Tools.FileTools
         }
         private static void getSubDirectories(string startDirectory)
         {
+            while (startDirectory != null)
+            {
             DirectoryInfo di = new DirectoryInfo(startDirectory);
             foreach (DirectoryInfo d in di.GetDirectories())
             {
@@ -99,8 +101,8 @@ namespace TIME.Tools.FileTools
                 }
                 waitList.Remove(startDirectory);
             }
-            if (waitList.Count > 0)
-                getSubDirectories((string)waitList[0]);
+            startDirectory = waitList.Count > 0 ? (string)waitList[0] : null;
+            }
         }
     }
 }
