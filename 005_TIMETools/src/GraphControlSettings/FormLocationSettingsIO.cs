@@ -108,6 +108,10 @@ namespace TIME.Tools.GraphControlSettings
                 Log.WriteError(null, "Unable to load form location Settings.");
                 return;
             }
+            finally
+            {
+                xmlStream.Dispose();
+            }
             FillLocationSettings(myXmlDocument, fls);
         }
 
@@ -159,7 +163,8 @@ namespace TIME.Tools.GraphControlSettings
             }
             if (returnValue == null)
             {
-                throw (new System.Exception("Couldn't find valid Type for type:" + typeNameTofind + " in assembly: " + typeName.Split(new char[] { ' ', ',' })[1] + ". Assemblies (e.g. DLL files) may be invalid or not loaded, or the type is deprecated."));
+                string[] typeParts = typeName.Split(new char[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
+                throw (new System.Exception("Couldn't find valid Type for type:" + typeNameTofind + " in assembly: " + (typeParts.Length > 1 ? typeParts[1] : "(unspecified)") + ". Assemblies (e.g. DLL files) may be invalid or not loaded, or the type is deprecated."));
             }
             return returnValue;
         }
