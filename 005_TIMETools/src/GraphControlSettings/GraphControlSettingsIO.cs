@@ -694,6 +694,10 @@ namespace TIME.Tools.GraphControlSettings
                 Management.Log.WriteError(null, "Unable to load Graph Control Settings.");
                 return;
             }
+            finally
+            {
+                s.Close();
+            }
 
             FillGraphSettings(doc, gcs);
         }
@@ -751,7 +755,7 @@ namespace TIME.Tools.GraphControlSettings
             if (modelType == null)
             {
                 throw new Exception(
-                    "Couldn't find valid Type for type:" + name + " in assembly: " + nameParts[1] + "."
+                    "Couldn't find valid Type for type:" + name + " in assembly: " + (typeName.IndexOf(',') >= 0 ? typeName.Substring(typeName.IndexOf(',') + 1).Trim() : "") + "."
                     + " Assemblies (e.g. DLL files) may be invalid or not loaded, or the type is deprecated.");
             }
 
