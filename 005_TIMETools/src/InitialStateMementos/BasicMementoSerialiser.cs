@@ -78,7 +78,7 @@ namespace TIME.Tools.InitialStateMementos
         {
             BasicReflectionMemento memento = createEmpty();
             String[] components = str.Split(entryseparator);
-            if (components.Length == 0)
+            if (components.Length == 0 || components[0].Length == 0)
                 return memento;
 
             Type reflectedType = Type.GetType(components[0]);

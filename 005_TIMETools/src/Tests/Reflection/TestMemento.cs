@@ -74,5 +74,13 @@ namespace TIME.Tools.Tests.Reflection
    			foreach ( double s in  stateAccesors )
 				Assert.AreEqual ( 1.0, s, 0.000000000001, "Memory state not restored by memento" );
 		}
+
+		[Test]		public void testEmptyMementoRoundTrip ()
+		{
+			BasicMementoSerialiser argSERIAL = new BasicMementoSerialiser () ;
+			string argEmpty = argSERIAL.serialise ( new BasicReflectionMemento () );
+			BasicReflectionMemento argM = argSERIAL.deserialise ( argEmpty ) as BasicReflectionMemento ;
+			Assert.IsNull ( argM.reflectedType, "Empty memento not restored as empty" );
+		}
 	}
 }
