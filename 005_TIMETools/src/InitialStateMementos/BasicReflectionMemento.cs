@@ -62,7 +62,7 @@ namespace TIME.Tools.InitialStateMementos
 		/// <returns>a copy of this memento</returns>
 		public IMemento clone()
 			{
-			BasicReflectionMemento newMemento = new BasicReflectionMemento();
+			BasicReflectionMemento newMemento = (BasicReflectionMemento)MemberwiseClone();
 			newMemento._dictionary = _dictionary.clone();
 			newMemento._reflectedType = _reflectedType;
 			return newMemento;
