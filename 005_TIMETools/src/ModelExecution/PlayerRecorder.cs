@@ -155,7 +155,7 @@ namespace TIME.Tools.ModelExecution
         protected void flagTimeSeries(bool flag, MemberInfo field, object obj)
         {
             ReflectedItem ri = findReflectedItem(field, obj);
-            if (ri != null)
+            if (ri != null && temporalDataStores.ContainsKey(ri))
             {
                 TemporalDataStore tds = temporalDataStores[ri];
                 tds.flag = flag;
@@ -522,7 +522,7 @@ namespace TIME.Tools.ModelExecution
                     object o = prop.TargetObject;
                     if (o != null && objects.Contains(o))
                     {
-                        removeFromDataStore(prop);
+                        remove(prop);
                     }
                 }
             }
@@ -533,7 +533,7 @@ namespace TIME.Tools.ModelExecution
             ReflectedItem[] keys = findReflectedItems(property);
             foreach (ReflectedItem reflectedItem in keys)
             {
-                removeFromDataStore(reflectedItem);
+                remove(reflectedItem);
             }
         }
 
