@@ -109,6 +109,7 @@ namespace TIME.Tools.ModelExecution
             st.start = start;
             st.end = end;
             st.timeStep = timeStep;
+            st._timeStepLength = _timeStepLength;
             return st;
         }
 
