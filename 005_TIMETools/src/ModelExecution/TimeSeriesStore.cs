@@ -52,7 +52,8 @@ namespace TIME.Tools.ModelExecution
                     double idiv = timeStepInSeconds / dtStepInSeconds;
                     sum = 0;
                     int padding = _timeSeries.itemForTime(dt);
-                    for (int i = 0; i < idiv; i++)
+                    int last = _timeSeries.itemForTime(_timeSeries.End);
+                    for (int i = 0; i < idiv && padding + i <= last; i++)
                     {
                         sum += (double)this[padding + i];
                     }

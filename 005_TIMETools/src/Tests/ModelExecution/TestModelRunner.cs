@@ -52,6 +52,18 @@ namespace TIME.Tools.Tests.ModelExecution
         }
 
         [Test]
+        public void playsSumOfShorterStepsUpToTheSeriesEnd()
+        {
+            SumModel model = new SumModel();
+            Player player = new Player();
+            TimeSeries flow = daily(1, 2, 3);
+            flow.units = Unit.PredefinedUnit(CommonUnits.m3d);
+            player.play(flow, "rain", model);
+            player.setInputs(new DateTime(1901, 1, 2), 3 * 86400);
+            Assert.AreEqual(5.0, model.rain);
+        }
+
+        [Test]
         public void dynamicRunnerRerunsWhenPlayedSeriesChanges()
         {
             DynamicModelRunner dynamic = new DynamicModelRunner(typeof (SumModel));
