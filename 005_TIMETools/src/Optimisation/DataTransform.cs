@@ -737,7 +737,7 @@ namespace TIME.Tools.Optimisation
 
             for (int i = 0; i < lp.Length; i++)
             {
-                rd.add(d, lp[i].start, lp[i].end - lp[i].start);
+                rd.add(d, lp[i].start, lp[i].end - lp[i].start + 1);
             }
             rd.geometry.blankData();
             return rd;

@@ -288,7 +288,7 @@ public class ConstrainedModel : Model
 			ddt.intervals.intervals.Clear();
 			ddt.intervals.intervals.add(new Period(1, 5));
 			testTest = (Data) ddt.Transform(control, tested);
-			Assert.AreEqual(testTest.itemCount(), 4, "length of Sub-interval considered");
+			Assert.AreEqual(testTest.itemCount(), 5, "length of Sub-interval considered");
 			Assert.AreEqual(testTest.NullValue, testTest[0], 1.0E-9, "");
 			Assert.AreEqual(1.0, testTest[1], 1.0E-9, "");
 			Assert.AreEqual(1.0, testTest[2], 1.0E-9, "");
