@@ -56,7 +56,7 @@ namespace TIME.Tools.Optimisation
 				return;
 			int len=pSets.Length;
 			for(int i=0;i<len;i++)
-				_pSets.Add(pSets[i]);
+				add(pSets[i]);
 		}
 
 		/// <summary>
@@ -390,6 +390,7 @@ namespace TIME.Tools.Optimisation
             {
                 remove(ami);
             }
+            _objValues.Clear();
         }
 
 		public ParameterSet[] GetFlattenedParameterSetTree()
@@ -472,7 +473,12 @@ namespace TIME.Tools.Optimisation
                 }
 
                 // Use element to update tmp collection and move on.
-                _pSets.Add(formatter.Deserialize(reader.ReadSubtree()));
+                object item = formatter.Deserialize(reader.ReadSubtree());
+                _pSets.Add(item);
+                if (item is ParameterSet)
+                    _objValues.add(((ParameterSet)item).objValue);
+                else if (item is ParameterSets)
+                    fillObjVal((ParameterSets)item);
 
                 // Read past container element.
                 reader.ReadEndElement();
