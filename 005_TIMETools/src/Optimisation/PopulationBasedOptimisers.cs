@@ -146,11 +146,11 @@ namespace TIME.Tools.Optimisation
         /// <summary>
         /// Number of points evolving in the parameter space in an optimisation population
         /// </summary>
-        [System.ComponentModel.Description("Number of points evolving in the parameter space"), Core.Metadata.Parameter, Core.Metadata.Minimum(0), Core.Metadata.Aka("Nb. points"), System.ComponentModel.DefaultValue(40)]
+        [System.ComponentModel.Description("Number of points evolving in the parameter space"), Core.Metadata.Parameter, Core.Metadata.Minimum(1), Core.Metadata.Aka("Nb. points"), System.ComponentModel.DefaultValue(40)]
         public int populationSize
         {
             get { return _populationSize; }
-            set { _populationSize = Math.Max(0, value); }
+            set { _populationSize = Math.Max(1, value); }
         }
 
         /// <summary>
@@ -384,7 +384,7 @@ namespace TIME.Tools.Optimisation
         protected ParameterSet selectParent(ParameterSet excluded)
         {
             int index = (int)_dg.NextDouble();
-            while (_points[index] == excluded)
+            while (_points.Length > 1 && _points[index] == excluded)
             {
                 index = (int)_dg.NextDouble();
             }
