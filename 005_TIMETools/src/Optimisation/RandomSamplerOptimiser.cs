@@ -42,7 +42,7 @@ namespace TIME.Tools.Optimisation
 
         public void optimise() 
         {
-            int it = 1;
+            int it = 0;
             _startOptimisation = DateTime.Now;
 
 		    while(!aw && it < maxIter) 

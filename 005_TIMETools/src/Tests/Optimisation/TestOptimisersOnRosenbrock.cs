@@ -51,6 +51,14 @@ namespace TIME.Tools.Tests.Optimisation
         }
 
         [Test]
+        public void randomSamplerWithOnePointGivesAResult()
+        {
+            IOptimiser optimiser = setUp(new RandomSamplerOptimiser(typeof (RosenbrockModel)) {maxIter = 1});
+            optimiser.optimise();
+            Assert.IsNotNull(optimiser.result);
+        }
+
+        [Test]
         public void calibratesTwoOutputsThroughCompoundObjective()
         {
             RosenbrockOptimiser optimiser = new RosenbrockOptimiser(typeof (LinearModel)) {maxIterations = 400};
