@@ -264,7 +264,7 @@ namespace TIME.Tools.Optimisation
 				//check convergence
 				_finished = checkConvergenceCriteria();
 				_numShuffling++;
-                if (_numShuffling > maxIterations)
+                if (_numShuffling >= maxIterations)
                 {
                     _advancementStatus = 1.0;
                     OnAdvanced(new EventArgs());
@@ -343,7 +343,7 @@ namespace TIME.Tools.Optimisation
 		{
 			double minObj = double.MaxValue;
 			int sign = +1;
-			if(_objCalculator == null || _objCalculator.objFunction == null)
+			if(_objCalculator == null || _objCalculator.objFunction == null || _complexes == null)
 				return 0.0;
 			if(_objCalculator.objFunction.minimise)
 				sign = -1;

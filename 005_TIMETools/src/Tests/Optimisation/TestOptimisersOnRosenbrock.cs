@@ -59,6 +59,13 @@ namespace TIME.Tools.Tests.Optimisation
         }
 
         [Test]
+        public void shuffledComplexEvolutionObjValueBeforeOptimise()
+        {
+            ShuffledComplexEvolution sce = (ShuffledComplexEvolution) setUp(new ShuffledComplexEvolution(typeof (RosenbrockModel)));
+            Assert.AreEqual(0.0, sce.objValue);
+        }
+
+        [Test]
         public void calibratesTwoOutputsThroughCompoundObjective()
         {
             RosenbrockOptimiser optimiser = new RosenbrockOptimiser(typeof (LinearModel)) {maxIterations = 400};
