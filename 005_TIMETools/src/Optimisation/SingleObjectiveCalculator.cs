@@ -43,6 +43,7 @@ namespace TIME.Tools.Optimisation
 			{
 				_observed = value;
 				_observedCached = false; // will be recalculated at next query time
+				_calculatedCached = false;
 				_needRecalculation = true;
 			}
 		}
@@ -208,6 +209,7 @@ namespace TIME.Tools.Optimisation
 			if(s != null && s == _calculated)
 			{
 				_calculatedCached = false; // will be recalculated at next query time
+				_observedCached = false;
 				_needRecalculation = true;
 			}
 		}
