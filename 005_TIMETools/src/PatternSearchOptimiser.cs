@@ -34,6 +34,7 @@ namespace TIME.Tools
             maxIterations = DefaultMaxIterations;
             numSearches = DefaultNumSearches;
             delta = 0.1;
+            nbHalving = 7;
         }
 
         #region Configuration Parameter Setters and Getters - are the same as in old PatternSearch
@@ -203,7 +204,6 @@ namespace TIME.Tools
 			foreach(PatternSearch s in searches) 
 			{ 
 				s.stop();
-				break;
 			}
 		}
 		public double progressReport() 
@@ -288,6 +288,7 @@ namespace TIME.Tools
         }
 		public override void initModelInstances(ICustomModelConfiguration modelConfiguration)
 		{
+			this.modelConfiguration = modelConfiguration;
 			base.initModelInstances(modelConfiguration);
 			if (searches != null)
 			{
