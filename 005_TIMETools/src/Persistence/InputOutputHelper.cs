@@ -57,7 +57,10 @@ namespace TIME.Tools.Persistence
             using (StreamReader streamReader = new StreamReader(textFileName))
             {
                 string text = streamReader.ReadToEnd();
-                ParameterSet.tryParse(out parameterSet, text, modelType);
+                if (!ParameterSet.tryParse(out parameterSet, text, modelType))
+                {
+                    throw new ArgumentException("Could not parse parameter set from file " + textFileName);
+                }
             }
             return parameterSet;
         }
