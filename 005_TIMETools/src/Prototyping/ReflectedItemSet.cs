@@ -44,8 +44,9 @@ namespace TIME.Tools.Prototyping
 
         public void setValue(ReflectedAccessor key, double value)
         {
-            parameter(key).Value = value;
-            key.itemValue = value;
+            IItemCharacteristics pc = parameter(key);
+            pc.Value = value;
+            key.itemValue = pc.Value;
             onModified();
         }
 
