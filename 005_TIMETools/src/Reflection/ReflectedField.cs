@@ -72,7 +72,7 @@ namespace TIME.Tools.Reflection
                 {
                     throw new Exception(E.GetType().Name + ": " + E.Message
                         + ", accessing " + this._field.ReflectedType + "." + this._field.Name
-                        + " using a " + TargetObject.GetType().Name + ": current object is a " + this.GetType().Name   , E);
+                        + " using a " + (TargetObject == null ? "null" : TargetObject.GetType().Name) + ": current object is a " + this.GetType().Name   , E);
                 }
             }
             set
