@@ -87,7 +87,8 @@ namespace TIME.Tools.StringTools
             
             // New value = distance-weight where weight is absoltue difference between lengths
             double vu = dist-weight;
-            return vu/Math.Min(knownString.Length, compareString.Length);
+            int minLength = Math.Min(knownString.Length, compareString.Length);
+            return minLength == 0 ? vu : vu/minLength;
         }
 
        
