@@ -196,8 +196,8 @@ public class ConstrainedModel : Model
 			Assert.AreEqual(0.6, ps[miConstrained], 1.0E-6, "With constraints re-enforced, p1 goes back to 0.6 ");
 			ParameterSet cp = new ParameterSet(ps);
 			Assert.IsTrue(cp.CountFreeParams == ps.CountFreeParams , "same number of free parameters");
-			Assert.IsTrue(ps.paramSpec(miConstrained).constraint != null, "copied parameterset has constraints info on p1");
-			Assert.IsTrue(ps.paramSpec(miConstraining).constraint != null, "copied parameterset has constraints info on p2");
+			Assert.IsTrue(cp.paramSpec(miConstrained).constraint != null, "copied parameterset has constraints info on p1");
+			Assert.IsTrue(cp.paramSpec(miConstraining).constraint != null, "copied parameterset has constraints info on p2");
 		}
 	}
 [TestFixture] public class TestDataTransform : TIMETestCase 
@@ -274,7 +274,7 @@ public class ConstrainedModel : Model
 	        control.NullValue = -9999.0;
 			for (int i = 0; i < 10; i++) { tested[i] = testedVals[i]; control[i] = controlVals[i]; }
 			Data testTest = (Data) ddt.Transform(control, tested);
-			Assert.AreEqual(testTest.itemCount(), testTest.itemCount(), "");
+			Assert.AreEqual(tested.itemCount(), testTest.itemCount(), "");
 			Assert.AreEqual(1.0, testTest[0], 1.0E-9, "");
 			Assert.AreEqual(testTest.NullValue, testTest[1], 1.0E-9, "");
 			Assert.AreEqual(1.0, testTest[2], 1.0E-9, "");
