@@ -59,7 +59,13 @@ namespace TIME.Tools.Tests.Optimisation
 		                                                     ParameterSet ps2)
 		{
 			ParameterSpec psp2 = ps2.paramSpec (m1);
-			ps2.paramSpec (m2);
+			ParameterSpec origSecond = ps.paramSpec (m2);
+			ParameterSpec deserSecond = ps2.paramSpec (m2);
+			Assert.AreEqual (origSecond.min, deserSecond.min, 1e-9, "Minimum second parameter value ");
+			Assert.AreEqual (origSecond.max, deserSecond.max, 1e-9, "Maximum second parameter value ");
+			Assert.AreEqual (origSecond.Value, deserSecond.Value, 1e-9, "Second parameter value ");
+			Assert.AreEqual (origSecond.isFixed, deserSecond.isFixed, "Second parameter is fixed");
+			Assert.AreEqual (origSecond.decimalPlaces, deserSecond.decimalPlaces, "Second parameter DecimalPlaces");
 			Assert.AreEqual (ps.Count, ps2.Count, "number of parameters ");
 			//Assert on field min
 			Assert.AreEqual (psp1.min, psp2.min, 1e-9, "Minimum parameter value ");
