@@ -75,7 +75,7 @@ namespace TIME.Tools.Tests.Optimisation
 		protected void PatternOptimiser_Advanced (object sender, EventArgs ea)
 		{
 			++i;
-			double obj = po.minimisableObjValue;
+			double obj = po.latestPoint.minimisableObjValue;
 			bool b = obj <= latestObjectiveValue;
 			Assert.IsTrue (b, "Multi-Start Pattern search did not go downhil at step " + i);
 			latestObjectiveValue = obj;
@@ -123,6 +123,7 @@ namespace TIME.Tools.Tests.Optimisation
 		{
 			i = 0;
 			latestObjectiveValue = double.MaxValue;
+			po.Advanced += new AdvancedEventHandler (PatternOptimiser_Advanced);
 			po.optimise ();
 
 			ParameterSet pset = po.calibratedParameters;
