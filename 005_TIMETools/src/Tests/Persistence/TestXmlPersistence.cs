@@ -38,6 +38,7 @@ namespace TIME.Tools.Tests.Persistence
 			SimulationXmlFilesRepository repository = new SimulationXmlFilesRepository ();
 			
 			string fileDir = Path.Combine (Path.GetDirectoryName (fileName), Path.GetFileNameWithoutExtension (fileName));
+			try {
 			repository.Save (fileName, r);
 			
 			Assert.IsTrue (Directory.Exists (fileDir));
@@ -63,6 +64,9 @@ namespace TIME.Tools.Tests.Persistence
 			Assert.AreEqual (0.6, ((DummyModel)r.Model).ConstrainingParam);
 			Assert.AreEqual (0.4, ((DummyModel)r.Model).ConstrainedParam);
 			Assert.AreEqual (0.7, ((DummyModel)r.Model).DefaultParameter);
+			} finally {
+				delete (fileName, fileDir);
+			}
 		}
 		
 		private static void delete (params string[] directoriesOrFiles)
