@@ -34,7 +34,7 @@ namespace TIME.Tools.Tests.TestLinearAlgebra
         public void testBase () {
         	Base argBase = new Base ( 3 )  ;
         	
-        	for ( int i = 1; i < 3; i++ ) {
+        	for ( int i = 0; i < 3; i++ ) {
         		Assert.AreEqual ( 1.0, argBase[i][i] ) ;
         	}
         	
