@@ -439,22 +439,22 @@ namespace TIME.Visualisation
                 if (_viewNorth == 0)
                     _viewNorth = 1.0;
                 else
-                    _viewNorth += _viewNorth * 0.1;
+                    _viewNorth += Math.Abs(_viewNorth) * 0.1;
                 if (_south == 0)
                     _viewSouth = -1.0;
                 else
-                    _viewSouth -= _viewSouth * 0.1;
+                    _viewSouth -= Math.Abs(_viewSouth) * 0.1;
             }
             if (_viewEast == _viewWest)
             {
                 if (_viewEast == 0)
                     _viewEast = 1.0;
                 else
-                    _viewEast += _east * 0.1;
+                    _viewEast += Math.Abs(_viewEast) * 0.1;
                 if (_west == 0)
                     _viewWest = -1.0;
                 else
-                    _viewWest -= _viewWest * 0.1;
+                    _viewWest -= Math.Abs(_viewWest) * 0.1;
             }
             check(ref _viewWest, ref _viewEast);
             check(ref _viewSouth, ref _viewNorth);
@@ -599,16 +599,18 @@ namespace TIME.Visualisation
         /// <returns>The coordinate on the screen in (east, north) UTM</returns>
         public override TIME.DataTypes.Coordinate CoordinateOf(Graphics g, int x, int y)
         {
-            Matrix store = g.Transform.Clone();
+            Matrix store = g.Transform;
             if (visibleLayerCount() > 0)
                 SetExtent(g);
-            Matrix m = g.Transform.Clone();
+            Matrix m = g.Transform;
             m.Invert();
             PointF[] p = new PointF[1];
             p[0] = new PointF(x, y);
             m.TransformPoints(p);
 
             g.Transform = store;
+            m.Dispose();
+            store.Dispose();
 
             return new Coordinate(AtX.InverseFunction(p[0].X), AtY.InverseFunction(p[0].Y));
         }
@@ -622,7 +624,7 @@ namespace TIME.Visualisation
         /// <returns>The pixel location on the screen you would find the point at.</returns>
         public override Point PixelFor(Graphics g, double e, double n)
         {
-            Matrix store = g.Transform.Clone();
+            Matrix store = g.Transform;
             if (visibleLayerCount() > 0)
             {
                 CalculateExtent();
@@ -630,8 +632,10 @@ namespace TIME.Visualisation
             }
             PointF[] p = new PointF[1];
             p[0] = new PointF((float)AtX.Function(e), (float)AtY.Function(n));
-            g.Transform.TransformPoints(p);
+            using (Matrix m = g.Transform)
+                m.TransformPoints(p);
             g.Transform = store;
+            store.Dispose();
 
             return new Point((int)(p[0].X), (int)(p[0].Y));
         }
@@ -765,7 +769,8 @@ namespace TIME.Visualisation
                 PointF[] p = new PointF[2];
                 p[0] = new PointF(0, 0);
                 p[1] = new PointF(1, 1);
-                g.Transform.TransformPoints(p);
+                using (Matrix m = g.Transform)
+                    m.TransformPoints(p);
 
 
                 // b) compute the ratios necessary to scale the viewport accordingly
