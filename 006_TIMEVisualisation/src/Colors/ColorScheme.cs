@@ -292,7 +292,7 @@ namespace TIME.Visualisation.Colors
 			double newComponent = aComponent + aadjust;
 			// clamp
 			
-			if (Math.Abs(newComponent) > 255)
+			if (newComponent > 255)
 			{
 				newComponent = 255;
 			}
