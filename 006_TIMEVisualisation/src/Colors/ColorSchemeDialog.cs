@@ -628,7 +628,13 @@ namespace TIME.Visualisation.Colors
 						// min...0
 						// 0.. 100.1
 						// is the range value
-						if(proposed.IndexOf(rangeSeperator) != -1)
+						if(e.Column == dataSet.Tables["Discrete"].Columns[2])
+						{
+							int alpha = (int)Double.Parse(proposed);
+							if(alpha < 0 || alpha > 255)
+								e.ProposedValue = current;
+						}
+						else if(proposed.IndexOf(rangeSeperator) != -1)
 						{
 							if(isLowerBoundMin(proposed) && isUpperBoundMax(proposed))
 							{}
@@ -801,6 +807,7 @@ namespace TIME.Visualisation.Colors
 					}
 				}
 			}
+			discreteDontFireCount = 0;
 			updateForm(valid);
 		}
 
@@ -817,6 +824,20 @@ namespace TIME.Visualisation.Colors
 				{
 					if(proposed != keywordMin && proposed != keywordMax)
 						Double.Parse(proposed);
+				}
+				catch
+				{
+					e.ProposedValue = current;
+				}
+			}
+			else if(e.Column == dataSet.Tables["Continuous"].Columns[2])
+			{
+				String current = (String)e.Row[e.Column];
+				try
+				{
+					int alpha = (int)Double.Parse((String)e.ProposedValue);
+					if(alpha < 0 || alpha > 255)
+						e.ProposedValue = current;
 				}
 				catch
 				{
@@ -843,7 +864,10 @@ namespace TIME.Visualisation.Colors
 					int original_count = sorted.Count;
 					for(int c2 = 0; c2 < original_count; c2++)
 					{
-						DataRow lowest = (DataRow)sorted[0];
+						int j = 0;
+						DataRow lowest = (DataRow)sorted[j];
+						while((String)lowest[0] == keywordMax && sorted.Count > j + 1)
+							lowest = (DataRow)sorted[++j];
 						for(int i = 0; i < sorted.Count; i++)
 						{
 							DataRow row = (DataRow)sorted[i];
