@@ -78,7 +78,7 @@ namespace TIME.Visualisation.Colors
 		/// </summary>
 		public override Color getColor(int i, int num)
 		{
-			int colorIndex = (int)(((float)i * (float)(availableColorCount - 1)) / (num - 1));
+			int colorIndex = num > 1 ? (int)(((float)i * (float)(availableColorCount - 1)) / (num - 1)) : 0;
 			return this._colorList[colorIndex];
 		}
 		#endregion
@@ -139,7 +139,7 @@ namespace TIME.Visualisation.Colors
 		/// </summary>
 		public override Color getColor(int i, int num)
 		{
-			int colorIndex = (int)(((float)i * (float)(availableColorCount - 1)) / (num - 1));
+			int colorIndex = num > 1 ? (int)(((float)i * (float)(availableColorCount - 1)) / (num - 1)) : 0;
 			return this._colorList[colorIndex];
 		}
 		#endregion
@@ -203,7 +203,7 @@ namespace TIME.Visualisation.Colors
 		/// </summary>
 		public override Color getColor(int i, int num)
 		{
-			int colorIndex = (int)(((float)i * (float)(availableColorCount - 1)) / (num - 1));
+			int colorIndex = num > 1 ? (int)(((float)i * (float)(availableColorCount - 1)) / (num - 1)) : 0;
 			return this._colorList[colorIndex];
 		}
 		#endregion

@@ -191,5 +191,11 @@ namespace TIME.Visualisation.Tests
 			e.Color = Color.Red;
 			Assert.AreEqual(1, changes);
 		}
+
+		[Test]
+		public void testColorCollectionGivesAColourForASingleClass()
+		{
+			Assert.AreEqual(new BlueColorCollection().getColor(0), new BlueColorCollection().getColor(0, 1));
+		}
 	}
 }
