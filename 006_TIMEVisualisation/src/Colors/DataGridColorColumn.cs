@@ -20,6 +20,10 @@ namespace TIME.Visualisation.Colors
 		///</summary>
 		protected bool inEdit;
 
+		private bool editEmpty;
+
+		private Color editStartColor;
+
 		///<summary>
 		///Init the column
 		///</summary>
@@ -36,6 +40,7 @@ namespace TIME.Visualisation.Colors
 		///<param name="rowNum">the row</param>
 		protected override void Abort(int rowNum)
 		{
+			this.hideEditor();
 			this.inEdit=false;
 		}
 
@@ -50,7 +55,8 @@ namespace TIME.Visualisation.Colors
 			this.hideEditor();
 			if(this.inEdit)
 			{
-				this.SetColumnValueAtRow(dataSource,rowNum,this.editor.Color);
+				if(!(this.editEmpty && this.editor.Color==this.editStartColor))
+					this.SetColumnValueAtRow(dataSource,rowNum,this.editor.Color);
 				this.inEdit=false;
 				Invalidate();
 			}
@@ -105,6 +111,7 @@ namespace TIME.Visualisation.Colors
 		protected override void Edit(System.Windows.Forms.CurrencyManager source, int rowNum, System.Drawing.Rectangle bounds, bool readOnly, string instantText, bool cellIsVisible)
 		{
 			this.inEdit=true;
+			this.editEmpty=false;
 			if(cellIsVisible)
 			{
 				object v=this.GetColumnValueAtRow(source, rowNum);
@@ -118,6 +125,11 @@ namespace TIME.Visualisation.Colors
 					nb.Width+=1;
 					nb.Height+=1;
 					this.editor.Bounds=nb;
+				}
+				else
+				{
+					this.editEmpty=true;
+					this.editStartColor=this.editor.Color;
 				}
 				
 			}
@@ -167,7 +179,8 @@ namespace TIME.Visualisation.Colors
 			if(v!=null && !v.Equals(System.DBNull.Value))
 			{
 				Color c=(Color)v;
-				System.Drawing.Pen p=new System.Drawing.Pen(Color.Black);
+				using(System.Drawing.Pen p=new System.Drawing.Pen(Color.Black))
+				{
 				
 				Rectangle bs2=getNiceRectangle(bounds);
 
@@ -175,6 +188,7 @@ namespace TIME.Visualisation.Colors
 				g.FillRectangle(p.Brush,bs2);
 				p.Color=Color.Black;
 				g.DrawRectangle(p,bs2);
+				}
 
 			}
 		}
