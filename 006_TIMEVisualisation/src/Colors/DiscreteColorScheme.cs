@@ -219,7 +219,16 @@ namespace TIME.Visualisation.Colors
 			scheme.subscribe(this);
 			this._schemes.Add(scheme);
 			//check that the ranges are valid wrt the others
-			this.update(this);
+			try
+			{
+				this.update(this);
+			}
+			catch
+			{
+				this._schemes.Remove(scheme);
+				scheme.unsubscribe(this);
+				throw;
+			}
 			
 			notify();
 		}
