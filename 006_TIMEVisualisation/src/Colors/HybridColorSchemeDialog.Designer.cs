@@ -119,13 +119,16 @@ namespace TIME.Visualisation.Colors
                     }
                 }
 
-                for (int i = startWell.index; i <= endWell.index; i++)
+                int lowIndex = Math.Min(startWell.index, endWell.index);
+                int highIndex = Math.Max(startWell.index, endWell.index);
+
+                for (int i = lowIndex; i <= highIndex; i++)
                 {
                     ColourWell w = (ColourWell)this.Controls[i];
                     w.setColour(System.Drawing.Color.FromArgb(255, 255, 255));
                 }
 
-                for (int i = endWell.index + 1; i < this.Controls.Count; i++)
+                for (int i = highIndex + 1; i < this.Controls.Count; i++)
                 {
                     ColourWell w = (ColourWell)this.Controls[i];
                     w.setColour(System.Drawing.Color.FromArgb(0, 0, 0));
