@@ -180,7 +180,8 @@ namespace TIME.Visualisation
         private static void drawIcon(Graphics g, LegendItem item, RectangleF world)
         {
             PointF[] p = { world.Location, new PointF(world.Right, world.Bottom) };
-            g.Transform.TransformPoints(p);
+            using (System.Drawing.Drawing2D.Matrix transform = g.Transform)
+                transform.TransformPoints(p);
             System.Drawing.Drawing2D.Matrix store = g.Transform;
             g.ResetTransform();
             item.DrawIcon(g, Math.Min(p[0].X, p[1].X), Math.Min(p[0].Y, p[1].Y),

@@ -218,7 +218,8 @@ namespace TIME.Visualisation
         private static SizeF PixelsPerUnit(Graphics g)
         {
             PointF[] v = { new PointF(1, 0), new PointF(0, 1) };
-            g.Transform.TransformVectors(v);
+            using (Matrix transform = g.Transform)
+                transform.TransformVectors(v);
             return new SizeF(Length(v[0]), Length(v[1]));
         }
 

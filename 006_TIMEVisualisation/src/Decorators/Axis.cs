@@ -422,7 +422,7 @@ namespace TIME.Visualisation.Decorators
          _yAxisTop = YMargin + (_showYTicks ? unitSize.Height/2.0f : 0.0f);
 
          _height = _yOrigin - _yAxisTop;
-         _width = 1.0f - _xOrigin - _xMargin - (_showYTicks ? MaxLabelLength(g, xTickLabels) / 2.0f : 0.0f);
+         _width = 1.0f - _xOrigin - _xMargin - (_showXTicks ? MaxLabelLength(g, xTickLabels) / 2.0f : 0.0f);
 
 
          //Draw backwall first -- always on the bottom.
@@ -440,7 +440,8 @@ namespace TIME.Visualisation.Decorators
       protected void border(Graphics g)
       {
          if (_drawBorder)
-            g.DrawRectangle(new Pen(_borderColor, .1f / g.DpiX), _xOrigin, _yAxisTop, _width, _height);
+            using (Pen borderPen = new Pen(_borderColor, .1f / g.DpiX))
+               g.DrawRectangle(borderPen, _xOrigin, _yAxisTop, _width, _height);
       }
 
       /// <summary>
@@ -522,7 +523,8 @@ namespace TIME.Visualisation.Decorators
         pts[0] = new PointF(left, tickTop);
         pts[1] = new PointF(right, tickBottom);
 
-        g.Transform.TransformPoints(pts);
+        using (Matrix transform = g.Transform)
+            transform.TransformPoints(pts);
 
         float bottom = pts[1].Y,
           top = pts[0].Y,
@@ -565,7 +567,8 @@ namespace TIME.Visualisation.Decorators
         pts[0] = new PointF(left, tickTop);
         pts[1] = new PointF(right, tickBottom);
 
-        g.Transform.TransformPoints(pts);
+        using (Matrix transform = g.Transform)
+            transform.TransformPoints(pts);
 
         float bottom = pts[1].Y,
           top = pts[0].Y,
@@ -668,6 +671,8 @@ namespace TIME.Visualisation.Decorators
             x = tickPos[i] + _xOrigin;			// calc ticks from origin!
             DrawXTick(g, f, tickPen, tickBrush, (float)x, ticks[i]);
          }
+         tickPen.Dispose();
+         tickBrush.Dispose();
       }
 
       /// <summary>
@@ -687,6 +692,8 @@ namespace TIME.Visualisation.Decorators
             y = _yAxisTop + tickPos[i];			// calc ticks from origin!
             DrawYTick(g, f, tickPen, tickBrush, (float)y, ticks[i]);
          }
+         tickPen.Dispose();
+         tickBrush.Dispose();
       }
 
       /// <summary>

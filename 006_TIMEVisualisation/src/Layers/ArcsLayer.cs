@@ -259,7 +259,8 @@ namespace TIME.Visualisation.Layers
 			PointF[] p = new PointF[2];
 			p[0] = new PointF(left,top);
 			p[1] = new PointF(right,bottom);
-			g.Transform.TransformPoints(p);
+			using (System.Drawing.Drawing2D.Matrix m = g.Transform)
+				m.TransformPoints(p);
 
 			//calculating scalings of one dimension to another.
 			int yAxisPixelRange = (int)(p[1].Y - p[0].Y);

@@ -186,14 +186,14 @@ namespace TIME.Visualisation.Layers
 			p[0] = new PointF(g.ClipBounds.Left, g.ClipBounds.Top);
 			p[1] = new PointF(g.ClipBounds.Right, g.ClipBounds.Bottom);
 
-			g.Transform.TransformPoints(p);
+			using (Matrix m = g.Transform)
+				m.TransformPoints(p);
 			int viewBottom = (int)p[0].Y;
 			int viewTop = (int)p[1].Y;
 			int viewLeft = (int)p[0].X;
 			int viewRight = (int)p[1].X;
 		
 			GraphicsState state = g.Save();
-			g.Transform.Reset();
 			g.ResetTransform();
 			g.ResetClip();			
 			double max = cs.UseDataMax == true ? dataMax : cs.Maximum;

@@ -65,7 +65,8 @@ namespace TIME.Visualisation.Layers
             GEORegions rs = _regions.regions;
             // Line width is given in pixels, so it is scaled into world units like ArcsLayer does.
             PointF[] p = { new PointF(g.ClipBounds.Left, g.ClipBounds.Top), new PointF(g.ClipBounds.Right, g.ClipBounds.Bottom) };
-            g.Transform.TransformPoints(p);
+            using (Matrix transform = g.Transform)
+                transform.TransformPoints(p);
             float pixels = p[1].Y - p[0].Y;
             float ratio = pixels == 0 ? 1 : (g.ClipBounds.Top - g.ClipBounds.Bottom) / pixels;
             using (Pen pen = new Pen(Color.Black, System.Math.Abs(lineWidth * ratio)))

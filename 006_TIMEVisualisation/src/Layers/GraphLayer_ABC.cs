@@ -261,7 +261,8 @@ namespace TIME.Visualisation.Layers
             PointF[] points = new PointF[2];
             points[0] = new PointF(left, top);
             points[1] = new PointF(right, bottom);
-            g.Transform.TransformPoints(points);
+            using (System.Drawing.Drawing2D.Matrix transform = g.Transform)
+                transform.TransformPoints(points);
 
             int deltaY = (int) (points[1].Y - points[0].Y);
             int deltaX = (int) (points[1].X - points[0].X);
@@ -337,12 +338,14 @@ namespace TIME.Visualisation.Layers
             PointF[] bounds = new PointF[] {
 		        new PointF(g.VisibleClipBounds.Left, g.VisibleClipBounds.Bottom), 
 		        new PointF(g.VisibleClipBounds.Right, g.VisibleClipBounds.Top) };
-            g.Transform.TransformPoints(bounds);
+            using (System.Drawing.Drawing2D.Matrix transform = g.Transform)
+                transform.TransformPoints(bounds);
 
             bounds[0].X -= 1;
             bounds[0].Y -= 1;
 
-            g.Transform.TransformPoints(pts);
+            using (System.Drawing.Drawing2D.Matrix transform = g.Transform)
+                transform.TransformPoints(pts);
             g.ResetTransform();
             g.ResetClip();
             foreach (PointF p in pts)

@@ -194,7 +194,8 @@ namespace TIME.Visualisation.Layers
         PointF[] t = new PointF[2];
         t[0] = new PointF((float) West, (float) North);
         t[1] = new PointF((float) East, (float) South);
-        g.Transform.TransformPoints(t);
+        using (Matrix transform = g.Transform)
+            transform.TransformPoints(t);
         int h = ((int) t[1].Y) - ((int) t[0].Y);
         int w = ((int) t[1].X) - ((int) t[0].X);
         double scaleFactor = 1;

@@ -77,7 +77,8 @@ namespace TIME.Visualisation.Layers
 
             // world units per pixel, so the dots keep their size on screen
             PointF[] t = { new PointF(0, 0), new PointF(1, 0) };
-            g.Transform.TransformVectors(t);
+            using (System.Drawing.Drawing2D.Matrix transform = g.Transform)
+                transform.TransformVectors(t);
             float size = t[1].X != 0 ? NODE_PIXELS / System.Math.Abs(t[1].X) : NODE_PIXELS;
             for (int i = 0; i < _network.countNodes(); i++)
             {

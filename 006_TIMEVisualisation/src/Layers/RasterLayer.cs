@@ -180,7 +180,8 @@ namespace TIME.Visualisation.Layers
             PointF[] t = new PointF[2];
             t[0] = new PointF((float) West, (float) North);
             t[1] = new PointF((float) East, (float) South);
-            g.Transform.TransformPoints(t);
+            using (Matrix transform = g.Transform)
+                transform.TransformPoints(t);
 
             int h = ((int) t[1].Y) - ((int) t[0].Y);
             int w = ((int) t[1].X) - ((int) t[0].X);
@@ -190,7 +191,8 @@ namespace TIME.Visualisation.Layers
             RectangleF cb = g.ClipBounds; // Mono's libgdiplus leaves the height negative under a flipping transform
             clip[0] = new PointF(cb.Left, Math.Max(cb.Top, cb.Bottom));
             clip[1] = new PointF(cb.Right, Math.Min(cb.Top, cb.Bottom));
-            g.Transform.TransformPoints(clip);
+            using (Matrix transform = g.Transform)
+                transform.TransformPoints(clip);
 
             var cell = new RasterCell();
             // Work out which portion of image needs to be drawn.

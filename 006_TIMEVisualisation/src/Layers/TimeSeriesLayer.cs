@@ -421,7 +421,8 @@ namespace TIME.Visualisation.Layers
             pts[0] = new PointF(left, top);
             pts[1] = new PointF(right, bot);
 
-            g.Transform.TransformPoints(pts);
+            using (Matrix transform = g.Transform)
+                transform.TransformPoints(pts);
 
             int fheight = (int)(pts[1].Y - pts[0].Y);
             int fwidth = (int)(pts[1].X - pts[0].X);
