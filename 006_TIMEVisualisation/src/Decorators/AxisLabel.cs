@@ -89,7 +89,7 @@ namespace TIME.Visualisation.Decorators
       {
          //first store the current transform so it can be restored afterwards.
 
-         Matrix savedTransform = g.Transform.Clone();
+         Matrix savedTransform = g.Transform;
 
          SizeF stringSize = StringSizeInWorldCoordinates(g, f, _text);
          _brush.Color = _textColor;
@@ -119,6 +119,7 @@ namespace TIME.Visualisation.Decorators
                break;
          }
          g.Transform = savedTransform;
+         savedTransform.Dispose();
       }
 
       public override void DrawDecoration(Graphics g)
