@@ -35,6 +35,7 @@ namespace TIME.Visualisation.Decorators
         {
             Ticker = source.Ticker;
             Transform = source.Transform;
+            DecimalPlaces = source.DecimalPlaces;
         } 
         /// <summary>
         /// The AxisTicks class that defines the tick values along the axis range.
