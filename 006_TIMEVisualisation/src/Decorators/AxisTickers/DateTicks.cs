@@ -37,7 +37,7 @@ namespace TIME.Visualisation.Decorators.AxisTickers
             
             if (endVal1 < endVal2)
             {
-                while (d < endVal2)
+                while (d + 1.0 <= endVal2)
                 {
                     d += 1.0;
                     vals.Add(d);
