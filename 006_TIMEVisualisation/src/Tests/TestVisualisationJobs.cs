@@ -197,5 +197,13 @@ namespace TIME.Visualisation.Tests
 		{
 			Assert.AreEqual(new BlueColorCollection().getColor(0), new BlueColorCollection().getColor(0, 1));
 		}
+
+		[Test]
+		public void testFixedIncrementTicksStartAtTheAxisWithTheGivenIncrement()
+		{
+			double[] ticks = new FixedIncrement(25).GetTickValues(950, 1000);
+			Assert.AreEqual(950, ticks[0], 1e-9);
+			Assert.AreEqual(975, ticks[1], 1e-9);
+		}
 	}
 }

@@ -17,6 +17,7 @@ namespace TIME.Visualisation.Decorators.AxisTickers
             : base()
         {
             increment = inc;
+            incrementSet = true;
         }
 
         public double Increment
@@ -48,6 +49,8 @@ namespace TIME.Visualisation.Decorators.AxisTickers
                 startVal = Math.Pow(10.0, Math.Floor(Math.Log10(endVal1)));
             else
                 startVal = -Math.Pow(10.0, Math.Floor(Math.Log10(Math.Abs(endVal1))));
+            if (increment != 0)
+                startVal += Math.Floor((endVal1 - startVal) / increment) * increment;
 
             ticValues.Add(startVal);
 
