@@ -15,16 +15,18 @@ namespace TIME.Visualisation.Decorators.AxisTickers
             double val = Math.Floor(endVal1);
             double end = Math.Floor(endVal2);
             int incr = val > end ? -1 : 1;
+            if (incr < 0)
+                end = Math.Ceiling(endVal2);
 
             if (val == end)
             {                 
-                if (val == endVal1)
+                if (val == endVal1 || incr < 0)
                     return new double[] { val };
                 else
                     return new double[0];
             }
             
-            if (val == endVal1)
+            if (val == endVal1 || incr < 0)
                 values.Add(val);
 
             for (double d = val + incr; !reached(end,d,incr); d+=incr)
