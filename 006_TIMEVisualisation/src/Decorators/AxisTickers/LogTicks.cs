@@ -91,7 +91,7 @@ namespace TIME.Visualisation.Decorators.AxisTickers
         
         protected int guessTicksPerDecade(double endLogVal1, double endLogVal2)
         {
-            int min = (int)Math.Floor(endLogVal2-endLogVal1);
+            int min = (int)Math.Floor(Math.Abs(endLogVal2-endLogVal1));
             if (min > 2)
                 return 1;
             else if (min > 1)
