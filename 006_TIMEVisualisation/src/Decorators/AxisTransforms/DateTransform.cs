@@ -31,7 +31,7 @@ namespace TIME.Visualisation.Decorators.AxisTransforms
         {
             DateTime date = TimeSeries.dateTimeForDouble(x);
             String d = date.ToString(_format);
-            String s = d.Split(' ')[0];
+            String s = d;
             return s;
         }
 
