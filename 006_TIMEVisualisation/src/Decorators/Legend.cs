@@ -265,15 +265,23 @@ namespace TIME.Visualisation.Decorators
         #endregion
         #region ViewDecorator Members
 
+        private void replaceFont(int size)
+        {
+            Font old = _font;
+            _font = copyFont(old, size);
+            if (old != _specifiedfont)
+                old.Dispose();
+        }
+
         protected SizeF calcAutoFit(Graphics g, LegendItemGroup[] groups)
         {
-            _font = copyFont(_font, (int)_font.SizeInPoints + 1);
+            replaceFont((int)_font.SizeInPoints + 1);
             SizeF requiredSpace;
             bool sizeAcceptable; 
             do
             {
                 if (_font.SizeInPoints != 1) {
-                    _font = copyFont(_font, (int)_font.SizeInPoints - 1);
+                    replaceFont((int)_font.SizeInPoints - 1);
                 }
                 requiredSpace = LegendItemGroup.GetRequiredSize(g, groups, _font, _itemSpacing, GroupSpacing, _position);
                 if (_position == Position.Bottom || _position == Position.Top)
@@ -288,7 +296,7 @@ namespace TIME.Visualisation.Decorators
             while ( _font.SizeInPoints != 1 && !sizeAcceptable );
             do
             {
-                _font = copyFont(_font, (int)_font.SizeInPoints + 1);
+                replaceFont((int)_font.SizeInPoints + 1);
                 requiredSpace = LegendItemGroup.GetRequiredSize(g, groups, _font, _itemSpacing, GroupSpacing, _position);
                 if (_position == Position.Bottom || _position == Position.Top)
                 {
@@ -300,9 +308,9 @@ namespace TIME.Visualisation.Decorators
                 }
             }
             while (!sizeAcceptable);
-            _font = copyFont(_font, (int)_font.SizeInPoints - 1);
+            replaceFont((int)_font.SizeInPoints - 1);
             if(_specifiedfont != null && _font.SizeInPoints > _specifiedfont.SizeInPoints)
-                _font = copyFont(_font, (int)_specifiedfont.SizeInPoints);
+                replaceFont((int)_specifiedfont.SizeInPoints);
             requiredSpace = LegendItemGroup.GetRequiredSize(g, groups, _font, _itemSpacing, GroupSpacing, _position);
             return requiredSpace;
         }
