@@ -89,9 +89,11 @@ namespace TIME.Visualisation.Decorators
         {
             // At the default 270 degrees the gradient runs upward, BeginColor at the bottom edge
             // and EndColor at the top.
-            LinearGradientBrush brush = new LinearGradientBrush(rectf,
-                BeginColor, EndColor, GradientAngle);
-            g.FillRectangle(brush, rectf);
+            using (LinearGradientBrush brush = new LinearGradientBrush(rectf,
+                BeginColor, EndColor, GradientAngle))
+            {
+                g.FillRectangle(brush, rectf);
+            }
         }
 
         /// <summary>
