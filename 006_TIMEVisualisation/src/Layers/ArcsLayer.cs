@@ -269,11 +269,12 @@ namespace TIME.Visualisation.Layers
 			
 			// Create a pen for drawing our lines
 			// The linewidth is multiplied by the axis ratio to look right.
-			Pen pen = new Pen(_lineColor, lineWidth*(float)axisRatio);
-			
+			using (Pen pen = new Pen(_lineColor, lineWidth*(float)axisRatio))
+			{
 
 			// Draw them here.
 			drawArcs(g, pen, _arcs);
+			}
 		}
 		
 		/// <summary>
