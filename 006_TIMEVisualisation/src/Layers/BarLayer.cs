@@ -144,7 +144,7 @@ namespace TIME.Visualisation.Layers
 			double[] values, int i, float barWidth, AxisTransform atX)
 		{
 			float xEast = (float)(atX == null ? values[i] : atX.Function(values[i]));
-			g.FillRectangle(fillBrush, xTop, yTop, xEast, barWidth);
+			g.FillRectangle(fillBrush, Math.Min(xTop, xTop + xEast), yTop, Math.Abs(xEast), barWidth);
 			
 			g.DrawLine(contourPen, xTop, yTop, xTop + xEast, yTop);
 			g.DrawLine(contourPen, xTop + xEast, yTop, xTop + xEast, yTop + barWidth);
@@ -167,12 +167,16 @@ namespace TIME.Visualisation.Layers
 
 			Pen bgPen = new Pen(_barsColor, 1/g.DpiX);
 			Pen fgPen = new Pen(_barsContours, 1/g.DpiX);
+			Brush bgBrush = bgPen.Brush;
 			for (int i = 0; i < numBars; i++)
 			{
 				double centre = (i + 1 + _barWidth / 2);
-				drawHorizontalBar(g, bgPen.Brush, fgPen, 0, (float)(centre - _barWidth), _values, i, (float)_barWidth, atX);
+				drawHorizontalBar(g, bgBrush, fgPen, 0, (float)(centre - _barWidth), _values, i, (float)_barWidth, atX);
 			}
 			g.DrawLine(bgPen, (float)0.0,(float)_north,(float)0.0,(float)_south);
+			bgBrush.Dispose();
+			bgPen.Dispose();
+			fgPen.Dispose();
 		}
 
 

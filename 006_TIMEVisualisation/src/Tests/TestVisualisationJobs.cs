@@ -205,5 +205,15 @@ namespace TIME.Visualisation.Tests
 			Assert.AreEqual(950, ticks[0], 1e-9);
 			Assert.AreEqual(975, ticks[1], 1e-9);
 		}
+
+		[Test]
+		public void testBarLayerFillsANegativeBar()
+		{
+			Canvas c = new Canvas();
+			c.AddLayer(new BarLayer(new double[] { -2, 2 }, new string[] { "a", "b" }));
+			Bitmap b = Draw(c, 200, 200);
+			// the middle of the first bar, which runs from -2 to 0
+			Assert.IsTrue(Has(b, new Rectangle(45, 145, 10, 10), Color.Blue));
+		}
 	}
 }
