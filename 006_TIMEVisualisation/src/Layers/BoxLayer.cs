@@ -74,6 +74,7 @@ namespace TIME.Visualisation.Layers
 			g.DrawLine(pen, left, bottom, right, bottom);
 			g.DrawLine(pen, left, top, left, bottom);
 			g.DrawLine(pen, right,top, right, bottom);
+			pen.Dispose();
 
 		}
 
