@@ -30,8 +30,17 @@ namespace TIME.Visualisation.Layers
             }
             set
             {
+                List<BoxPlotParamaters> previous = bpp;
                 bpp = value;
-                checkParameterList();
+                try
+                {
+                    checkParameterList();
+                }
+                catch
+                {
+                    bpp = previous;
+                    throw;
+                }
                 update();
             }
         }
@@ -116,11 +125,11 @@ namespace TIME.Visualisation.Layers
             float top = g.ClipBounds.Top;
             float bottom = g.ClipBounds.Bottom;
 
-            Pen p = new Pen(Color.Black, (top - bottom) / (float)100);
             if (bpp==null || bpp.Count==0)
             {
                 return;
             }
+            using (Pen p = new Pen(Color.Black, (top - bottom) / (float)100))
 			for (int bci=0; bci<bpp.Count; bci++)
 			{
 				double min = bpp[bci].min;
@@ -130,8 +139,8 @@ namespace TIME.Visualisation.Layers
 				double max = bpp[bci].max;
                 double boxWidth = 0.6;
 
-                Brush b = new SolidBrush(Color.White);
-				drawStdBoxPlot(g, p, b, bci + 1, boxWidth, max, seventyFifthLine, medianLine, twentyFifthsLine, min);
+                using (Brush b = new SolidBrush(Color.White))
+					drawStdBoxPlot(g, p, b, bci + 1, boxWidth, max, seventyFifthLine, medianLine, twentyFifthsLine, min);
 			}
         }
 
