@@ -208,8 +208,8 @@ namespace TIME.Visualisation.Layers
 			SizeF s = g.MeasureString("A", Font);
 
 			int fontHeight = (int)s.Height;
-			var step = ((double) (max - min)) / (_ticks - 1);
-			float tickPixelStep = ((float)Height / (float)(_ticks - 1));
+			var step = _ticks > 1 ? ((double) (max - min)) / (_ticks - 1) : 0.0;
+			float tickPixelStep = _ticks > 1 ? ((float)Height / (float)(_ticks - 1)) : 0f;
 
 			switch (RelativePosition)
 			{
@@ -297,10 +297,11 @@ namespace TIME.Visualisation.Layers
 						top = backgroundTop + ((backgroundHeight - Height) / 2);
 						break;
 				}
-				SpecialDrawing.FillRoundRectangle(g,
-					new SolidBrush(_backgroundColor),
-					backgroundLeft, backgroundTop,
-					backgroundWidth, backgroundHeight, _backgroundBuffer);
+				using (var backgroundBrush = new SolidBrush(_backgroundColor))
+					SpecialDrawing.FillRoundRectangle(g,
+						backgroundBrush,
+						backgroundLeft, backgroundTop,
+						backgroundWidth, backgroundHeight, _backgroundBuffer);
 				
 				SpecialDrawing.DrawRoundRectangle(g,
 					Pens.Black,
