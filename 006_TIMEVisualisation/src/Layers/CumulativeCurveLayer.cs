@@ -42,7 +42,7 @@ namespace TIME.Visualisation.Layers
         
 		public Color Colour {
 			get {return colour; } 
-			set { colour = value; }
+			set { colour = value; notify(); }
 		}
 		
 		public override double East{
@@ -103,6 +103,7 @@ namespace TIME.Visualisation.Layers
 			    paintSmooth(g,linePen,atX,atY);
 			else
 				paintBasic(g,linePen,atX,atY);
+			linePen.Dispose();
 		}
 		
 		private void paintBasic(Graphics g, Pen p, AxisTransform atX ,AxisTransform atY) {
@@ -162,6 +163,11 @@ namespace TIME.Visualisation.Layers
 		}
 
 		public void update(Subject s) {
+			cumulatedFrequencies = DataStatistics.cumulatedFrequency(_data);
+			if (cumulatedFrequencies.Length > 0) {
+				west = cumulatedFrequencies[0][0];
+				east  = cumulatedFrequencies[cumulatedFrequencies.Length-1][0];
+			}
 			notify();
 		}
 	}

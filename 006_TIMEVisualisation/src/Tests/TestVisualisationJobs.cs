@@ -215,5 +215,17 @@ namespace TIME.Visualisation.Tests
 			// the middle of the first bar, which runs from -2 to 0
 			Assert.IsTrue(Has(b, new Rectangle(45, 145, 10, 10), Color.Blue));
 		}
+
+		[Test]
+		public void testCumulativeCurveFollowsItsData()
+		{
+			ArrayedData d = new ArrayedData(new double[] { 1, 2, 3 });
+			CumulativeCurveLayer l = new CumulativeCurveLayer(d);
+			d[0] = 0;
+			d[2] = 10;
+			d.notify();
+			Assert.AreEqual(0, l.West, 1e-9);
+			Assert.AreEqual(10, l.East, 1e-9);
+		}
 	}
 }
