@@ -5,7 +5,7 @@ namespace TIME.Tools.Optimisation
 {
     /// <summary>
     /// One search by Rosenbrock's rotating coordinates method from a random point. Along each
-    /// direction a trial step is taken; a point no worse is kept and the step tripled, otherwise
+    /// direction a trial step is taken; a better point is kept and the step tripled, otherwise
     /// the step is reversed and halved. Once every direction has had a success and a failure, the
     /// directions are turned (Gram-Schmidt) towards the progress made. Parameters are scaled to
     /// their ranges; the search stops after maxIterations model runs or when the steps vanish.
@@ -56,7 +56,7 @@ namespace TIME.Tools.Optimisation
                         y[parameters[j]] = x[parameters[j]] + steps[i] * directions[i][j] * range;
                     }
                     minimisableObjectiveValue(y);
-                    if (y.CompareTo(x) <= 0)
+                    if (y.CompareTo(x) < 0)
                     {
                         x = y;
                         moved[i] += steps[i];
