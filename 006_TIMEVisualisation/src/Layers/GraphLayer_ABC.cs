@@ -339,13 +339,14 @@ namespace TIME.Visualisation.Layers
 		        new PointF(g.VisibleClipBounds.Left, g.VisibleClipBounds.Bottom), 
 		        new PointF(g.VisibleClipBounds.Right, g.VisibleClipBounds.Top) };
             using (System.Drawing.Drawing2D.Matrix transform = g.Transform)
+            {
                 transform.TransformPoints(bounds);
+                transform.TransformPoints(pts);
+            }
 
             bounds[0].X -= 1;
             bounds[0].Y -= 1;
 
-            using (System.Drawing.Drawing2D.Matrix transform = g.Transform)
-                transform.TransformPoints(pts);
             g.ResetTransform();
             g.ResetClip();
             foreach (PointF p in pts)
