@@ -89,7 +89,7 @@ namespace TIME.Visualisation.Layers
                 }
                 if (_xAxis.Max == _xAxis.Min)
                 {
-                    return _xAxis.Max - (_xAxis.Max == 0.0 ? 1.0 : _xAxis.Max*0.05);
+                    return _xAxis.Max + (_xAxis.Max == 0.0 ? 1.0 : Math.Abs(_xAxis.Max)*0.05);
                 }
                 return _xAxis.Max;
             }
@@ -105,7 +105,7 @@ namespace TIME.Visualisation.Layers
                 }
                 if (_xAxis.Max == _xAxis.Min)
                 {
-                    return _xAxis.Min + (_xAxis.Min == 0.0 ? 1.0 : _xAxis.Min*0.05);
+                    return _xAxis.Min - (_xAxis.Min == 0.0 ? 1.0 : Math.Abs(_xAxis.Min)*0.05);
                 }
                 return _xAxis.Min;
             }
@@ -324,6 +324,7 @@ namespace TIME.Visualisation.Layers
                 }
                 last = next;
             }
+            myPen.Dispose();
             g.Restore(gs);
         }
 
@@ -498,7 +499,7 @@ namespace TIME.Visualisation.Layers
             if (n == 0) return;
 
             double l, t, r;
-            double delta = (East - West)/n;
+            double delta = (East - West)/(n - 1);
 
             float w = adjustPensize(g);
             Pen p = new Pen(_lineColor, w);
@@ -521,6 +522,7 @@ namespace TIME.Visualisation.Layers
                 }
                 last = next;
             }
+            p.Dispose();
         }
 
         public void setData(Data d)
@@ -660,7 +662,7 @@ namespace TIME.Visualisation.Layers
             _west = p.xMin;
             if (_east == _west)
             {
-                _east--;
+                _east++;
             }
 
             _south = p.yMin;
@@ -704,6 +706,12 @@ namespace TIME.Visualisation.Layers
             catch (OverflowException e)
             {
                 string s = e.Message;
+            }
+            finally
+            {
+                pencil.Dispose();
+                penpendicular.Dispose();
+                pickoff.Dispose();
             }
         }
 
@@ -970,6 +978,7 @@ namespace TIME.Visualisation.Layers
             if (l == 0) return;
 
             float x = 0, y = 0;
+            next = new PointF((float) Transform(_data.xValue(0), atX), (float) atY.Function(_data.yValue(0)));
             for (int i = 1; i < l; i ++)
             {
                 x = (float) Transform(_data.xValue(i), atX);
@@ -1015,6 +1024,12 @@ namespace TIME.Visualisation.Layers
             catch (OverflowException e)
             {
                 string s = e.Message;
+            }
+            finally
+            {
+                pencil.Dispose();
+                penpendicular.Dispose();
+                pickoff.Dispose();
             }
         }
 

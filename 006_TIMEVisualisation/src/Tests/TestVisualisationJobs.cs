@@ -227,5 +227,45 @@ namespace TIME.Visualisation.Tests
 			Assert.AreEqual(0, l.West, 1e-9);
 			Assert.AreEqual(10, l.East, 1e-9);
 		}
+
+		[Test]
+		public void testEqualXValuesLieInsideTheExtent()
+		{
+			foreach (double x in new double[] { 5, -5 })
+			{
+				PointListData p = new PointListData();
+				p.add(x, 0);
+				p.add(x, 10);
+				foreach (Layer l in new Layer[] { new GraphLayer(new double[] { x, x }, new double[] { 0, 10 }), new PointListDataLayer(p) })
+				{
+					Assert.LessOrEqual(l.West, x, l.GetType().Name + " " + x);
+					Assert.Greater(l.East, x, l.GetType().Name + " " + x);
+				}
+			}
+		}
+
+		[Test]
+		public void testDataLayerLineReachesTheLastItem()
+		{
+			Canvas c = new Canvas();
+			c.AddLayer(new DataLayer(new ArrayedData(new double[] { 0, 0, 0, 10 }), Color.Red));
+			Bitmap b = Draw(c, 200, 200);
+			// the last step climbs from x = 2 to x = 3, the right quarter
+			Assert.IsTrue(Has(b, new Rectangle(175, 0, 20, 200), Color.Red));
+		}
+
+		[Test]
+		public void testDurationCurveOfOneValueDrawsItsLevel()
+		{
+			DurationCurveLayer l = new DurationCurveLayer(new ArrayedData(new double[] { 5 }), Color.Red);
+			l.SmoothCurve = false;
+			Canvas c = new Canvas();
+			c.AddLayer(l);
+			c.DefaultExtents += delegate(Canvas cv, DefineExtentsArgs e) { e.South = 4; };
+			c.ResetExtent();
+			Bitmap b = Draw(c, 200, 200);
+			// the level 5 runs across the middle, from 0% to 100%
+			Assert.IsTrue(Has(b, new Rectangle(20, 90, 40, 20), Color.Red));
+		}
 	}
 }
