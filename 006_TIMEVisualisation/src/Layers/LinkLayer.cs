@@ -203,8 +203,8 @@ namespace TIME.Visualisation.Layers
             scaleFactor = (North - South)/h;
         else if (w > 0)
             scaleFactor = (East - West)/w;
-        var p = new Pen(lineColor, _lineWidth*(float) scaleFactor);
-        DrawLinks(g, p, _links, _linkData);
+        using (var p = new Pen(lineColor, _lineWidth*(float) scaleFactor))
+            DrawLinks(g, p, _links, _linkData);
     }
 
     protected void DrawLinksUrban(Graphics g, Pen p, LinkSet ls, LinkData ld)
@@ -252,7 +252,8 @@ namespace TIME.Visualisation.Layers
             {
                 arrowHeadPen = (Pen)p.Clone();
                 arrowHeadPen.EndCap = LineCap.Custom;
-                arrowHeadPen.CustomEndCap = new AdjustableArrowCap(arrowHeadWidth, arrowHeadHeight, true);
+                using (var cap = new AdjustableArrowCap(arrowHeadWidth, arrowHeadHeight, true))
+                    arrowHeadPen.CustomEndCap = cap;
                 arrowHeadPen.Color = _lineColor;
             }
             else
@@ -287,6 +288,8 @@ namespace TIME.Visualisation.Layers
                            (float) cur.from.location.N, (float) cur.to.location.E, (float) cur.to.location.N);
             }
         }
+        if (arrowHeadPen != null)
+            arrowHeadPen.Dispose();
     }
 }
 }
