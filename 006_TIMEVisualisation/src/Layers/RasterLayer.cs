@@ -251,6 +251,7 @@ namespace TIME.Visualisation.Layers
                 GraphicsState g2 = g.Save();
                 g.ResetTransform();
                 g.DrawImageUnscaled(b, unscaledX, unscaledY);
+                b.Dispose();
                 g.Restore(g2);
                 if (_drawNumbers)
                     drawNumbers(g);
@@ -260,7 +261,7 @@ namespace TIME.Visualisation.Layers
         protected void drawNumbers(Graphics g)
         {
             RasterCell rc = new RasterCell();
-            Font f = new Font("Arial", 8f);
+            using (Font f = new Font("Arial", 8f))
             // rows from the top
             for (rc.Row = 0; rc.Row < _raster.Rows; rc.Row++)
             {
