@@ -331,8 +331,10 @@ namespace TIME.Visualisation.Layers
         public override void Paint(Graphics g)
         {
             g.SmoothingMode = smoothingMode;
-            Pen pen = new Pen(this.outlineColor, this.outlineWidth / g.DpiX);
-            drawSites(g, _sites, pen, this.siteBrush);
+            using (Pen pen = new Pen(this.outlineColor, this.outlineWidth / g.DpiX))
+            {
+                drawSites(g, _sites, pen, this.siteBrush);
+            }
         }
 
         protected void drawSites(Graphics g, Sites sites, Pen pen, Brush brush)
