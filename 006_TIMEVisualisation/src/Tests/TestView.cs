@@ -23,6 +23,9 @@ namespace TIME.Visualisation.Tests
 	
 		public View view;
 
+		private Bitmap testBitmap;
+		private Graphics testGraphics;
+
 		[SetUp]
 		protected void SetUp()
 		{
@@ -39,6 +42,8 @@ namespace TIME.Visualisation.Tests
 			v = null;
 			dl = null;
 			view = null;
+			if (testGraphics != null) { testGraphics.Dispose(); testGraphics = null; }
+			if (testBitmap != null) { testBitmap.Dispose(); testBitmap = null; }
 		}
 
     [Test]
@@ -130,6 +135,8 @@ namespace TIME.Visualisation.Tests
     {
       Bitmap b = new Bitmap( 500, 500 );
       Graphics g = Graphics.FromImage( b );
+      testBitmap = b;
+      testGraphics = g;
       return g;
     }
 
