@@ -35,7 +35,10 @@ namespace TIME.Visualisation
           _view.unsubscribe(this);
         }
         _view = value;
-        _view.subscribe(this);
+        if (_view != null )
+        {
+          _view.subscribe(this);
+        }
         notify();
       }
     }

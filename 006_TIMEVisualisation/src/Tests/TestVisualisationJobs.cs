@@ -267,5 +267,14 @@ namespace TIME.Visualisation.Tests
 			// the level 5 runs across the middle, from 0% to 100%
 			Assert.IsTrue(Has(b, new Rectangle(20, 90, 40, 20), Color.Red));
 		}
+
+		[Test]
+		public void testViewContainerLetsGoOfItsView()
+		{
+			ViewContainer vc = new ViewContainer();
+			vc.View = new Canvas();
+			vc.View = null;
+			Assert.IsNull(vc.View);
+		}
 	}
 }
