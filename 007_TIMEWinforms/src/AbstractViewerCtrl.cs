@@ -146,7 +146,7 @@ namespace TIME.Winforms
 
         [Description("Gets/Sets the default title"),
         Browsable(true),
-        DefaultValue("Title")]
+        DefaultValue("")]
         /// <summary>
         /// Gets/Sets the default title
         /// </summary>
