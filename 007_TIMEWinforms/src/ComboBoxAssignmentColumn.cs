@@ -90,10 +90,12 @@ namespace TIME.Winforms
         }
         protected override void onEditObjectRetrieved(object value)
         {
+            comboBox.DropDownStyle = ComboBoxStyle.DropDownList;
             comboBox.SelectedIndex = comboBox.Items.IndexOf(value);
             //in case the item isn't in the datasource (maybe it was removed at runtime?)
             if (comboBox.SelectedIndex == -1)
             {
+                comboBox.DropDownStyle = ComboBoxStyle.DropDown;
                 comboBox.Text = textToUse(value);
             }
         }

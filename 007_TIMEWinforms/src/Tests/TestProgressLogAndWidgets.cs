@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using NUnit.Framework;
@@ -119,6 +120,21 @@ namespace TIME.Winforms.Tests
 			Assert.AreEqual(new DateTime(2000, 3, 3), tsr.end);
 			tsr.middle = new DateTime(2000, 2, 2);
 			Assert.AreEqual(new DateTime(2000, 3, 3) - new DateTime(2000, 1, 1), tsr.end - tsr.begin);
+		}
+
+		[Test]
+		public void testComboBoxAssignmentColumnShowsAValueNotInItsList()
+		{
+			ComboBoxAssignmentColumn col = new ComboBoxAssignmentColumn();
+			ComboBox cb = (ComboBox)typeof(ComboBoxAssignmentColumn).GetField("comboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(col);
+			Form f = new Form();
+			f.Controls.Add(cb);
+			f.Show();
+			col.dataSource = new object[] { "a", "b" };
+			typeof(ComboBoxAssignmentColumn).GetMethod("onEditObjectRetrieved", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(col, new object[] { "gone" });
+			string shown = cb.Text;
+			f.Close();
+			Assert.AreEqual("gone", shown);
 		}
 	}
 }
