@@ -239,6 +239,7 @@ namespace TIME.Winforms
                 }
 
                 this.Region = new Region( path );
+                path.Dispose();
 
                 _needToSetRegion = false;
                 regionInitialised = true;
@@ -282,6 +283,8 @@ namespace TIME.Winforms
         {
             if (e.Button == ( MouseButtons.Left ) && _mouseOverImage != null)
                 this.Image = _mouseOverImage;
+            else if (e.Button == ( MouseButtons.Left ) && _upImage != null)
+                this.Image = _upImage;
 
             base.OnMouseUp(e);
         }
@@ -310,6 +313,7 @@ namespace TIME.Winforms
                 SolidBrush solidBrush = new SolidBrush( this.BackColor );
 
                   pevent.Graphics.FillRectangle( solidBrush, this.ClientRectangle );
+                  solidBrush.Dispose();
 
                   if (Image != null)
                     DrawImage( pevent.Graphics, Image, 0, 0, this.Width, this.Height );
@@ -338,7 +342,7 @@ namespace TIME.Winforms
         protected void DrawImage( Graphics g, Image image, int x, int y, int width, int height )
         {
             Bitmap imageCopy = new Bitmap( image );
-            Color backColor = imageCopy.GetPixel( TransparentPixel.X, TransparentPixel.Y );
+            Color backColor = imageCopy.GetPixel( Math.Min( Math.Max( TransparentPixel.X, 0 ), imageCopy.Width - 1 ), Math.Min( Math.Max( TransparentPixel.Y, 0 ), imageCopy.Height - 1 ) );
 
             imageCopy.MakeTransparent( backColor );
 
@@ -384,6 +388,8 @@ namespace TIME.Winforms
                     g.DrawImage( imageCopy, x, y, width, height );
                     break;
             }
+
+            imageCopy.Dispose();
         }
 
         protected void DrawText( Graphics g )
@@ -444,6 +450,9 @@ namespace TIME.Winforms
                 brush = SystemBrushes.GrayText;
 
             g.DrawString( this.Text, this.Font, brush, textLocationX, textLocationY );
+
+            if (Enabled==true)
+                brush.Dispose();
         }
 
         /// <summary>Sets the button region from the given image.</summary>
@@ -453,12 +462,16 @@ namespace TIME.Winforms
             Bitmap bitmap = new Bitmap( this.Width, this.Height );
             Graphics graph = Graphics.FromImage( bitmap );
 
-            graph.FillRectangle( new SolidBrush( Color.Transparent ), new Rectangle( 0, 0, this.Width, this.Height ) );
+            using (SolidBrush clearBrush = new SolidBrush( Color.Transparent ))
+                graph.FillRectangle( clearBrush, new Rectangle( 0, 0, this.Width, this.Height ) );
             DrawImage( graph, image, 0, 0, this.Width, this.Height );
 
             Color backgroundColor = bitmap.GetPixel( TransparentPixel.X, TransparentPixel.Y );
 
             SetRegion( bitmap );
+
+            graph.Dispose();
+            bitmap.Dispose();
         }
         #endregion
 

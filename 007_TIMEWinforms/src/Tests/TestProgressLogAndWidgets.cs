@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Drawing;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -135,6 +136,36 @@ namespace TIME.Winforms.Tests
 			string shown = cb.Text;
 			f.Close();
 			Assert.AreEqual("gone", shown);
+		}
+
+		private static void Raise(Control c, string handler, EventArgs e)
+		{
+			typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { e.GetType() }, null).Invoke(c, new object[] { e });
+		}
+
+		[Test]
+		public void testCoolButtonShowsItsUpImageAgainAfterAClick()
+		{
+			CoolButton b = new CoolButton();
+			b.ImageUp = new Bitmap(10, 10);
+			b.ImageDown = new Bitmap(10, 10);
+			MouseEventArgs left = new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
+			Raise(b, "OnMouseDown", left);
+			Assert.AreSame(b.ImageDown, b.Image);
+			Raise(b, "OnMouseUp", left);
+			Assert.AreSame(b.ImageUp, b.Image);
+		}
+
+		[Test]
+		public void testCoolButtonPaintsASmallImageStretchedOverIt()
+		{
+			CoolButton b = new CoolButton();
+			b.Size = new Size(40, 40);
+			b.ImageUp = new Bitmap(4, 4);
+			b.TransparentPixel = new Point(20, 20);
+			using (Bitmap shot = new Bitmap(40, 40))
+			using (Graphics g = Graphics.FromImage(shot))
+				Raise(b, "OnPaint", new PaintEventArgs(g, new Rectangle(0, 0, 40, 40)));
 		}
 	}
 }
