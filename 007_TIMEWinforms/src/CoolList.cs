@@ -172,6 +172,7 @@ namespace TIME.Winforms
                     this._selectedIndex = -1;
                 }
                 this.SetItem(this._selectedIndex);
+                this.panel.Invalidate();
                 this.OnIndexChanged();
             }
         }
@@ -234,6 +235,9 @@ namespace TIME.Winforms
                 graphics.DrawImage(image, 0, 0);
                 Thread.Sleep(num3);
             }
+            graphics2.Dispose();
+            image.Dispose();
+            graphics.Dispose();
         }
 
         /// <summary>
@@ -266,9 +270,11 @@ namespace TIME.Winforms
             RectangleF rect = new RectangleF(0f, 0f, ((float) this.panel.ClientRectangle.Width) * 0.29f, (float) this.panel.Height);
             LinearGradientBrush brush = new LinearGradientBrush(rect, this.ShadeColor, Color.Transparent, (float) 0);
             g.FillRectangle(brush, rect);
+            brush.Dispose();
             rect = new RectangleF(((float) this.panel.ClientRectangle.Width) - (((float) this.panel.ClientRectangle.Width) * 0.31f), 0f, ((float) this.panel.ClientRectangle.Width) * 0.31f, (float) this.panel.Height);
             brush = new LinearGradientBrush(rect, Color.Transparent, this.ShadeColor, (float) 0);
             g.FillRectangle(brush, rect);
+            brush.Dispose();
         }
 
         /// <summary>
@@ -403,6 +409,10 @@ namespace TIME.Winforms
                 num += pic.Width + this._spacing;
             }
             num -= this._spacing;
+            if (this._strip != null)
+            {
+                this._strip.Dispose();
+            }
             this._strip = new Bitmap(num, base.Height);
             Graphics graphics = Graphics.FromImage(this._strip);
             graphics.Clear(this.panel.BackColor);
@@ -413,6 +423,7 @@ namespace TIME.Winforms
                 graphics.DrawImage(image, x, this._imageYOffset);
                 x += image.Width + this._spacing;
             }
+            graphics.Dispose();
         }
 
         /// <summary>

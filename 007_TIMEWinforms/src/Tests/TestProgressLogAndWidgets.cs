@@ -167,5 +167,22 @@ namespace TIME.Winforms.Tests
 			using (Graphics g = Graphics.FromImage(shot))
 				Raise(b, "OnPaint", new PaintEventArgs(g, new Rectangle(0, 0, 40, 40)));
 		}
+
+		[Test]
+		public void testCoolListRepaintsWhenTheSelectionIsSetFromCode()
+		{
+			CoolList cl = new CoolList();
+			cl.Add("a", new Bitmap(20, 20));
+			cl.Add("b", new Bitmap(20, 20));
+			Form f = new Form();
+			f.Controls.Add(cl);
+			f.Show();
+			Panel panel = (Panel)typeof(CoolList).GetField("panel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(cl);
+			bool invalidated = false;
+			panel.Invalidated += delegate { invalidated = true; };
+			cl.SelectedIndex = 1;
+			f.Close();
+			Assert.IsTrue(invalidated);
+		}
 	}
 }
