@@ -344,10 +344,15 @@ namespace TIME.Winforms.DataCalculator
         }
         public override Data calculate(Data lhs, Data rhs)
         {
+            if (!lhs.comparable(rhs))
+            {
+                throw new System.ArgumentException("lhs and rhs must be comparable", "rhs");
+            }
+            double lhsNullValue = lhs.NullValue;
             Data result = lhs.geometry.blankData();
             for (int i = 0; i < lhs.itemCount(); i++)
             {
-                result[i] = calculate(lhs[i],rhs[i]);
+                result[i] = (lhs[i] == lhsNullValue) ? rhs[i] : calculate(lhs[i], rhs[i]);
             }
             return result;
         }

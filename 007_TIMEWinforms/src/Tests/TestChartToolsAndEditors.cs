@@ -195,6 +195,16 @@ namespace TIME.Winforms.Tests
         }
 
         [Test]
+        public void MergeFillsTheLeftNullsFromTheRight()
+        {
+            Raster a = raster(1, -1, 3, -1);
+            a.NullValue = -1;
+            Raster merged = (Raster)new MergeDataOperation().calculate(a, raster(5, 6, 7, 8));
+            Assert.AreEqual(6.0, merged.getCell(new RasterCell(0, 1)));
+            Assert.AreEqual(3.0, merged.getCell(new RasterCell(1, 0)));
+        }
+
+        [Test]
         public void GradientEditorKeepsItsPreviewAtTheEditorsSize()
         {
             GradientEditor editor = new GradientEditor();
