@@ -168,6 +168,7 @@ namespace TIME.Winforms.DataCalculator
         		tpd.ShowDialog();
         		
         		viewControl.AddLayer(Canvas.LayerFor(tpd.data.copy()));
+        		tpd.Dispose();
     		}
     		else
             {
