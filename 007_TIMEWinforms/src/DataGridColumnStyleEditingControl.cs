@@ -91,11 +91,12 @@ namespace TIME.Winforms
             string s = textToUse(value);
             Rectangle rect = bounds;
             StringFormat sf = new StringFormat();
+            SolidBrush ownBack = null, ownFore = null;
             DataGridCell current = base.DataGridTableStyle.DataGrid.CurrentCell;
             if (base.DataGridTableStyle.DataGrid.IsSelected(rowNum))
             {
-                backBrush = new SolidBrush(base.DataGridTableStyle.SelectionBackColor);
-                foreBrush = new SolidBrush(base.DataGridTableStyle.SelectionForeColor);
+                backBrush = ownBack = new SolidBrush(base.DataGridTableStyle.SelectionBackColor);
+                foreBrush = ownFore = new SolidBrush(base.DataGridTableStyle.SelectionForeColor);
             }
             //check to see if the currentCell is on this same row as this column
             else if (rowNum == current.RowNumber)
@@ -103,8 +104,8 @@ namespace TIME.Winforms
                 int columnNum = this.DataGridTableStyle.GridColumnStyles.IndexOf(this);
                 if (columnNum == current.ColumnNumber)
                 {
-                    backBrush = new SolidBrush(SELECTED_CELL_BACK_COLOR);
-                    foreBrush = new SolidBrush(SELECTED_CELL_TEXT_COLOR);
+                    backBrush = ownBack = new SolidBrush(SELECTED_CELL_BACK_COLOR);
+                    foreBrush = ownFore = new SolidBrush(SELECTED_CELL_TEXT_COLOR);
                 }
             }
             if (alignToRight)
@@ -129,6 +130,8 @@ namespace TIME.Winforms
             rect.Height -= 2;  //decrease height
             g.DrawString(s, DataGridTableStyle.DataGrid.Font, foreBrush, rect, sf);
             sf.Dispose();
+            if (ownBack != null) ownBack.Dispose();
+            if (ownFore != null) ownFore.Dispose();
         }
         protected virtual string textToUse(Object target)
         {
