@@ -245,7 +245,7 @@ namespace TIME.Winforms.Designers
 			double d;
 			if (double.TryParse(tb.Text, out d))
 			{
-				if ( d > this.dataClass.Data.Min && d < this.dataClass.Data.Max)
+				if ( d >= this.dataClass.Data.Min && d <= this.dataClass.Data.Max)
 					this.dataClass.Max = d;
 				else if (d < this.dataClass.Data.Min)
 					this.dataClass.Max = this.dataClass.Data.Min;

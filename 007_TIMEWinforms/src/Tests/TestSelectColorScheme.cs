@@ -95,5 +95,17 @@ namespace TIME.Winforms.Tests
 			Assert.AreEqual(4.5, first.dataClass.Max);
 			dlg.Close();
 		}
+
+		[Test]
+		public void testTypedBoundaryMayEqualTheDataMaximum()
+		{
+			SelectColorSchemeDialog dlg = shownDialog();
+			ClassBoundaryTagControl first = (ClassBoundaryTagControl)tags(dlg)[0];
+			first.editUpperBound();
+			((TextBox)first.Controls[0]).Text = "9";
+			raise(first.Controls[0], "OnLostFocus", EventArgs.Empty);
+			Assert.AreEqual(9.0, first.dataClass.Max);
+			dlg.Close();
+		}
 	}
 }
