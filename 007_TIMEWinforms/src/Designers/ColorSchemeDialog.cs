@@ -1182,14 +1182,14 @@ namespace TIME.Winforms.Designers
 				int i = dataGrid.CurrentCell.RowNumber;
 				removeBtn.Enabled = (i >= 0 && i < dataView.Table.Rows.Count);
 			}
-			doneBtn.Enabled = true;
+			doneBtn.Enabled = dataView.Table == dataSet.Tables["Continuous"] || saveBtn.Enabled;
 		}
 		#endregion
 		#region Handlers
 		#region Discrete
 		/// <summary>
-		/// Skipped while updateDiscreteList reloads rows. The Range and Transparency columns are
-		/// both checked with the same rules after lowercasing. Text without the separator must be a
+		/// Skipped while updateDiscreteList reloads rows. Both columns are lowercased, and
+		/// Transparency must be a number from 0 to 255. In Range, text without the separator must be a
 		/// keyword or a number, and "min...max" passes as it is. For any other range, each numeric
 		/// side must parse. On failure the old value is restored, as with "20...10" or "max...5",
 		/// while "5...5" collapses to the single value "5".
@@ -1211,8 +1211,15 @@ namespace TIME.Winforms.Designers
 					// Check its all still valid
 					try
 					{
+						// Transparency has to be a number giving an alpha of 0 to 255
+						if (e.Column == dataSet.Tables["Discrete"].Columns[2])
+						{
+							int a = (int)double.Parse(newVal);
+							if (a < 0 || a > 255)
+								e.ProposedValue = oldVal;
+						}
 						// Is this format valid?
-						if (newVal.IndexOf(rangeSeperator) == -1)
+						else if (newVal.IndexOf(rangeSeperator) == -1)
 						{
 							// Has to be a number
 							if (newVal != keywordMin && newVal != keywordMax)
@@ -1410,6 +1417,8 @@ namespace TIME.Winforms.Designers
 						}
 					}
 				}
+				// Reloaded rows raise no column changes, so nothing is left to ignore.
+				discreteDontFireCount = 0;
 				updateForm(validCS);
 			}
 		}
@@ -1419,7 +1428,7 @@ namespace TIME.Winforms.Designers
 		protected void ContinuousColumn_Changing(object sender,
 			DataColumnChangeEventArgs e)
 		{
-			// Only the Value column is checked. After lowercasing it must be "min", "max" or a
+			// The Value column is checked first. After lowercasing it must be "min", "max" or a
 			// number, or the old text is restored: "abc" is rejected, and "MAX" is stored as
 			// "max".
 			if (e.Column == dataSet.Tables["Continuous"].Columns[0])
@@ -1436,6 +1445,21 @@ namespace TIME.Winforms.Designers
 					// Has to be a number
 					if (newVal != keywordMin && newVal != keywordMax)
 						double.Parse(newVal);
+				}
+				catch
+				{
+					e.ProposedValue = oldVal;
+				}
+			}
+			// Transparency must be a number giving an alpha of 0 to 255.
+			if (e.Column == dataSet.Tables["Continuous"].Columns[2])
+			{
+				string oldVal = (string)e.Row[e.Column];
+				try
+				{
+					int a = (int)double.Parse((string)e.ProposedValue);
+					if (a < 0 || a > 255)
+						e.ProposedValue = oldVal;
 				}
 				catch
 				{
@@ -1483,7 +1507,8 @@ namespace TIME.Winforms.Designers
 							else
 							{
 								double testCase = double.Parse((string)check[0]);
-								double maxCase = double.Parse((string)maxRow[0]);
+								double maxCase = ((string)maxRow[0] == keywordMax) ?
+									double.PositiveInfinity : double.Parse((string)maxRow[0]);
 
 								// Is it smaller ?
 								if (testCase < maxCase)

@@ -49,6 +49,16 @@ namespace TIME.Winforms.Tests
 			typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { e });
 		}
 
+		static System.Data.DataTable table(ColorSchemeDialog dlg, string name)
+		{
+			return ((System.Data.DataSet)typeof(ColorSchemeDialog).GetField("dataSet", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dlg)).Tables[name];
+		}
+
+		static void call(ColorSchemeDialog dlg, string method)
+		{
+			typeof(ColorSchemeDialog).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dlg, new object[] { null, EventArgs.Empty });
+		}
+
 		[Test]
 		public void testQuantileClassesGiveTheBinnedScheme()
 		{
@@ -105,6 +115,59 @@ namespace TIME.Winforms.Tests
 			((TextBox)first.Controls[0]).Text = "9";
 			raise(first.Controls[0], "OnLostFocus", EventArgs.Empty);
 			Assert.AreEqual(9.0, first.dataClass.Max);
+			dlg.Close();
+		}
+
+		[Test]
+		public void testContinuousMaxTypedIntoTheFirstRowMovesItLast()
+		{
+			ColorSchemeDialog dlg = new ColorSchemeDialog();
+			dlg.colorScheme = new ContinuousColorScheme(Color.Red, 0, Color.Blue, 10);
+			dlg.Show();
+			System.Data.DataTable con = table(dlg, "Continuous");
+			con.Rows[0][0] = "max";
+			Assert.AreEqual("10", con.Rows[0][0]);
+			Assert.AreEqual("max", con.Rows[1][0]);
+			Assert.AreEqual(Color.Red.ToArgb(), ((Color)con.Rows[1][1]).ToArgb());
+			dlg.Close();
+		}
+
+		[Test]
+		public void testContinuousTransparencyTakesOnlyAnAlpha()
+		{
+			ColorSchemeDialog dlg = new ColorSchemeDialog();
+			dlg.colorScheme = new ContinuousColorScheme(Color.Red, 0, Color.Blue, 10);
+			dlg.Show();
+			System.Data.DataTable con = table(dlg, "Continuous");
+			con.Rows[0][2] = "abc";
+			con.Rows[1][2] = "300";
+			Assert.AreEqual("255", con.Rows[0][2]);
+			Assert.AreEqual("255", con.Rows[1][2]);
+			call(dlg, "doneBtn_Click");
+			Assert.AreEqual(255, ((ContinuousColorScheme)dlg.colorScheme).MaxColor.A);
+		}
+
+		[Test]
+		public void testDiscreteEditsAfterASortAreStillChecked()
+		{
+			DiscreteColorScheme scheme = new DiscreteColorScheme();
+			scheme.addRange(new RangeColorScheme(Color.Red, 0, 10));
+			scheme.addRange(new RangeColorScheme(Color.Blue, 10, 20));
+			ColorSchemeDialog dlg = new ColorSchemeDialog();
+			dlg.colorScheme = scheme;
+			dlg.Show();
+			System.Data.DataTable dis = table(dlg, "Discrete");
+			dis.Rows[0][0] = "0...5";
+			dis.Rows[1][0] = "abc";
+			Assert.AreEqual("10...20", dis.Rows[1][0]);
+			dis.Rows[1][2] = "max";
+			Assert.AreEqual("255", dis.Rows[1][2]);
+			// overlaps 0...5, so Done goes off and a click on a cell leaves it off
+			dis.Rows[1][0] = "3...20";
+			Button done = (Button)dlg.Controls.Find("doneBtn", true)[0];
+			Assert.IsFalse(done.Enabled);
+			call(dlg, "dataGrid_CurrentCellChanged");
+			Assert.IsFalse(done.Enabled);
 			dlg.Close();
 		}
 	}
