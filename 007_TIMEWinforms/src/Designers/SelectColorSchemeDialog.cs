@@ -661,9 +661,11 @@ namespace TIME.Winforms.Designers
                 if (control is ClassBoundaryTagControl) {
                     ((ClassBoundaryTagControl) control).unregisterFromResize();
                 }
+                control.Dispose();
             }
             foreach (Control control in lines) {
                 classifyDataGroupBox.Controls.Remove(control);
+                control.Dispose();
             }
             // Clearing after the loops means the next call never removes controls twice.
             boundaryTags.Clear();
