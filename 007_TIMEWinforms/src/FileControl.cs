@@ -3,7 +3,7 @@
  * shows it in a new map window inside an MDI parent. Callers set field, obj and mdiParent before
  * the buttons are used. The open and save buttons build dialog filters from the field's declared
  * type. When the user accepts a file, the dialog's FileOk handler picks a reader or writer by file
- * extension. Each loaded file is added to the combo box, and each loaded dataset is added to data.
+ * extension. Each loaded dataset is added to data, with its file's name added to the combo box.
  * Picking a combo entry later copies the matching dataset back into the field. Each action ends by
  * raising its matching event.
  */
@@ -165,16 +165,16 @@ namespace TIME.Winforms
             DataFileIO dfio = IOf.filterFor(fi.Extension);
 			
             // One file can yield several datasets: each is written to the field in turn, so the
-            // last one stays there, and all of them are appended to data.
+            // last one stays there, and each is appended to data with its own combo entry.
             dfio.load(fileName);
 
             foreach (Data d in dfio.dataSets)
             {
                 field.SetValue(obj, d);
                 data.Add(d);
+                this.fileName.Items.Add(fileName);
             }
             geometry = dfio.geometry;
-            this.fileName.Items.Add(fileName);
             // Setting SelectedIndex raises SelectedIndexChanged, so updateButtons runs here and
             // writes data at the new index into the field.
             this.fileName.SelectedIndex = this.fileName.Items.Count - 1;
@@ -246,7 +246,7 @@ namespace TIME.Winforms
         {
             // Save and view are enabled for any non-empty entry; the field is then overwritten
             // with the dataset at the same position in data.
-            if ((string)fileName.Items[fileName.SelectedIndex] != "")
+            if (fileName.Items[fileName.SelectedIndex].ToString() != "")
             {
                 saveButton.Enabled = true;
                 viewButton.Enabled = true;
@@ -349,9 +349,9 @@ namespace TIME.Winforms
 		
 		public void add(int index, Object item)
 		{
-			// The item goes to the end of data but into the combo box at index; setting
+			// The item goes into data and into the combo box at index; setting
 			// SelectedIndex then runs updateButtons, which reads data at that same index.
-			data.Add(item);
+			data.Insert(index, item);
 			fileName.Items.Insert(index,item);
 			fileName.SelectedIndex = index;
 		}

@@ -41,6 +41,45 @@ namespace TIME.Winforms.Tests
 		}
 
 		[Test]
+		public void testFileControlKeepsEachLoadedSeriesWithItsFile()
+		{
+			string two = Path.Combine(Path.GetTempPath(), "filecontrol2.csv");
+			string one = Path.Combine(Path.GetTempPath(), "filecontrol1.csv");
+			File.WriteAllText(two, "Date,a,b\n01/03/2001,1,10\n02/03/2001,2,20\n");
+			File.WriteAllText(one, "Date,c\n01/03/2001,100\n02/03/2001,200\n");
+			Holder h = new Holder();
+			FileControl fc = new FileControl();
+			fc.obj = h;
+			fc.field = typeof(Holder).GetField("rain");
+			MethodInfo load = typeof(FileControl).GetMethod("loadFile", BindingFlags.Instance | BindingFlags.NonPublic);
+			fc.openFileDialog1.FileName = two;
+			load.Invoke(fc, new object[] { null, new CancelEventArgs() });
+			fc.openFileDialog1.FileName = one;
+			load.Invoke(fc, new object[] { null, new CancelEventArgs() });
+
+			Assert.AreEqual(100, h.rain[0]);
+			fc.fileName.SelectedIndex = 0;
+			Assert.AreEqual(1, h.rain[0]);
+		}
+
+		[Test]
+		public void testFileControlAddPutsTheItemAtItsIndex()
+		{
+			Holder h = new Holder();
+			FileControl fc = new FileControl();
+			fc.obj = h;
+			fc.field = typeof(Holder).GetField("rain");
+			TimeSeries a = new TimeSeries(new DateTime(2000, 1, 1), TimeStep.Daily, new double[] { 1 });
+			TimeSeries b = new TimeSeries(new DateTime(2000, 1, 1), TimeStep.Daily, new double[] { 2 });
+			fc.add(0, a);
+			fc.add(0, b);
+			fc.fileName.SelectedIndex = 1;
+			Assert.AreSame(a, h.rain);
+			fc.fileName.SelectedIndex = 0;
+			Assert.AreSame(b, h.rain);
+		}
+
+		[Test]
 		public void testTableDataTakesACellChosenAfterARedraw()
 		{
 			TimeSeries a = new TimeSeries(new DateTime(2000, 1, 1), TimeStep.Daily, new double[] { 2, 4, 9 });
