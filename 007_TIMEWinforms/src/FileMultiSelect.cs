@@ -203,10 +203,14 @@ namespace TIME.Winforms
             {
                 return;
             }
-            if (loadedFiles.Items.Contains(fileList.SelectedItem))
+            FileInfo selectedFile = (FileInfo)fileList.SelectedItem;
+            foreach (FileInfo loadedFile in loadedFiles.Items)
             {
-                System.Windows.Forms.MessageBox.Show("This file is allready loaded");
-                return;
+                if (loadedFile.FullName == selectedFile.FullName)
+                {
+                    System.Windows.Forms.MessageBox.Show("This file is allready loaded");
+                    return;
+                }
             }
             loadedFiles.Items.Add(fileList.SelectedItem);
 		}
