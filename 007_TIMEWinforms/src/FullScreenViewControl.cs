@@ -147,6 +147,10 @@ namespace TIME.Winforms {
 				{
 					components.Dispose();
 				}
+				if(_luToolTip != null)
+				{
+					_luToolTip.Dispose();
+				}
 			}
 			base.Dispose( disposing );
 		}
