@@ -34,6 +34,7 @@ namespace TIME.Winforms.GenericEditor
 
                     // turn the selected text back into a bool
                     value = bool.Parse((string)enumList.SelectedItem);
+                    enumList.Dispose();
                 }
             }
             return value;
