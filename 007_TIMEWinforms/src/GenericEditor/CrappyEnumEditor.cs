@@ -38,7 +38,9 @@ namespace TIME.Winforms.GenericEditor
                     edSvc.DropDownControl(enumList);
 
                     // turn the selected name back into the enum value
-                    value = Enum.Parse(t, (string)enumList.SelectedItem);
+                    if (enumList.SelectedItem != null)
+                        value = Enum.Parse(t, (string)enumList.SelectedItem);
+                    enumList.Dispose();
                 }
             }
             return value;

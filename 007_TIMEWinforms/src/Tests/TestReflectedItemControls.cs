@@ -1,7 +1,12 @@
+using System;
+using System.ComponentModel;
 using System.Drawing;
+using System.Windows.Forms;
+using System.Windows.Forms.Design;
 using NUnit.Framework;
 using TIME.Core.Metadata;
 using TIME.Tools.Reflection;
+using TIME.Winforms.GenericEditor;
 using TIME.Winforms.ReflectedItems;
 
 namespace TIME.Winforms.Tests
@@ -15,6 +20,22 @@ namespace TIME.Winforms.Tests
 			[Minimum(0), Maximum(10)]
 			public double Rate { get; set; }
 			public int Count { get; set; }
+		}
+
+		/// <summary>
+		/// A property grid's context and drop-down service whose drop-down closes at once.
+		/// </summary>
+		class DropDownService : ITypeDescriptorContext, IWindowsFormsEditorService
+		{
+			public IContainer Container { get { return null; } }
+			public object Instance { get { return null; } }
+			public PropertyDescriptor PropertyDescriptor { get { return null; } }
+			public bool OnComponentChanging() { return true; }
+			public void OnComponentChanged() { }
+			public object GetService(Type t) { return this; }
+			public void CloseDropDown() { }
+			public void DropDownControl(Control control) { }
+			public DialogResult ShowDialog(Form dialog) { return DialogResult.Cancel; }
 		}
 
 		[Test]
@@ -44,6 +65,14 @@ namespace TIME.Winforms.Tests
 			ne.ValueChanged += delegate { seen = ne.Value; };
 			ne.Text = "3.5";
 			Assert.AreEqual(3.5, seen);
+		}
+
+		[Test]
+		public void testEnumEditorKeepsAnUnnamedFlagsValue()
+		{
+			DropDownService svc = new DropDownService();
+			object value = AnchorStyles.Top | AnchorStyles.Left;
+			Assert.AreEqual(value, new CrappyEnumEditor().EditValue(svc, svc, value));
 		}
 	}
 }
