@@ -130,13 +130,14 @@ namespace TIME.Winforms
             if (e.ClipRectangle.Height > 0)
             {
                 Rectangle rect = panelTitleBar.ClientRectangle;
-                LinearGradientBrush brush = new LinearGradientBrush(rect,
+                using (LinearGradientBrush brush = new LinearGradientBrush(rect,
                     SystemColors.ActiveCaption,
                     Color.White,
-                    LinearGradientMode.Horizontal);
-                e.Graphics.FillRectangle(brush, rect);
+                    LinearGradientMode.Horizontal))
+                    e.Graphics.FillRectangle(brush, rect);
                 e.Graphics.DrawImage(pictureBox1.Image, pictureBox1.Location);
-                e.Graphics.DrawString(label1.Text, label1.Font, new SolidBrush(label1.ForeColor), label1.Location);
+                using (SolidBrush textBrush = new SolidBrush(label1.ForeColor))
+                    e.Graphics.DrawString(label1.Text, label1.Font, textBrush, label1.Location);
             }
         }
 
@@ -234,7 +235,12 @@ namespace TIME.Winforms
         
         private void useEditor(IGCEditor editor)
         {
+            Control[] removed = new Control[panelMain.Controls.Count];
+            panelMain.Controls.CopyTo(removed, 0);
             panelMain.Controls.Clear();
+            foreach (Control old in removed)
+                if (!listBoxOptions.Items.Contains(old))
+                    old.Dispose();
             editor.GraphControlClass = _gcs;
             if (editor.IsLocal == true)
                 PassLocalSettingsClass(editor);
@@ -253,11 +259,11 @@ namespace TIME.Winforms
             Rectangle rect = panel1.ClientRectangle;
             rect.Width -= 1;
             rect.Height -= 1;
-            LinearGradientBrush brush = new LinearGradientBrush(rect,
+            using (LinearGradientBrush brush = new LinearGradientBrush(rect,
                 Color.White,
                 Color.FromArgb(235, 235, 235),
-                LinearGradientMode.Vertical);
-            e.Graphics.FillRectangle(brush, rect);
+                LinearGradientMode.Vertical))
+                e.Graphics.FillRectangle(brush, rect);
             e.Graphics.DrawRectangle(SystemPens.ActiveCaption, rect);
         }
 
@@ -273,10 +279,11 @@ namespace TIME.Winforms
             Color color = e.ForeColor;
             if ((e.State & DrawItemState.Selected) > 0)
                 color = Color.White;
-            e.Graphics.DrawString(x.Title,
-                e.Font,
-                new SolidBrush(color),
-                e.Bounds.Location.X + x.Icon.Width + 3, e.Bounds.Y + 4);
+            using (SolidBrush textBrush = new SolidBrush(color))
+                e.Graphics.DrawString(x.Title,
+                    e.Font,
+                    textBrush,
+                    e.Bounds.Location.X + x.Icon.Width + 3, e.Bounds.Y + 4);
         }
         #endregion
 
@@ -309,11 +316,12 @@ namespace TIME.Winforms
             else
             {
                 GraphControlSettingsIO.LoadGraphSetting(Path.Combine(System.Windows.Forms.Application.UserAppDataPath, "GraphSettings.xml"), _gcs);
-                GraphControlSettingsIO.SaveGraphSettings(Path.Combine(System.Windows.Forms.Application.UserAppDataPath, "TempGraphSettings.xml"), _gcs);
                 if (_isRecordingSettings)
                 {
                     GraphControlSettingsIO.SaveGraphSettings(Path.Combine(System.Windows.Forms.Application.UserAppDataPath, "RecordingGraphSettings.xml"), _gcs);
                 }
+                else
+                    GraphControlSettingsIO.SaveGraphSettings(Path.Combine(System.Windows.Forms.Application.UserAppDataPath, "TempGraphSettings.xml"), _gcs);
                 reloadSeriesDictionarySettings();
             }
             ConstructForm();
