@@ -235,6 +235,7 @@ namespace TIME.Winforms.GraphControlTools
                 localChartSettings.YAxisTitle = chart1.ChartAreas["Default"].AxisY.Title;
 
             graphControlEditor.ShowDialog();
+            graphControlEditor.Dispose();
             chart1.BackColor = Color.FromArgb(1, Color.White);
             chart1.ChartAreas["Default"].BackColor = Color.FromArgb(1, Color.White);
             chart1.Legends["Default"].BackColor = Color.FromArgb(1, Color.White);
@@ -303,7 +304,8 @@ namespace TIME.Winforms.GraphControlTools
             if (timeSeriesData.Length == 1)
                 InteractiveIO.interactiveSave(new Data[] { timeSeriesData[0] });
             else
-                new SaveChartDataForm(timeSeriesData).ShowDialog();
+                using (SaveChartDataForm saveChartDataForm = new SaveChartDataForm(timeSeriesData))
+                    saveChartDataForm.ShowDialog();
         }
         #endregion
 
@@ -630,6 +632,13 @@ namespace TIME.Winforms.GraphControlTools
 
             if (chart1.Series.Count > 0)
             {
+                for (int c = panelHint.Controls.Count - 1; c >= 0; c--)
+                {
+                    Control oldControl = panelHint.Controls[c];
+                    if (oldControl is Label && ((Label)oldControl).Image != null)
+                        ((Label)oldControl).Image.Dispose();
+                    oldControl.Dispose();
+                }
                 panelHint.Controls.Clear();
                 chart1.Annotations.Clear();
                 for (int i = 0; i < chart1.Series.Count; i++)
