@@ -240,51 +240,51 @@ namespace TIME.Winforms.GraphControlTools
         {
             if (chart == null || chart.Series.Count <= 0)
                 return -9999;
-            double max = chart.Series[0].Points[0].YValues[0];
+            double max = double.NaN;
             foreach (Series series in chart.Series)
             {
-                if (series.YAxisType == axisType)
+                if (series.YAxisType == axisType && series.Points.Count > 0)
                 {
                     DataPoint point = series.Points.FindMaxByValue();
-                    if (point.YValues[0] > max)
+                    if (double.IsNaN(max) || point.YValues[0] > max)
                     {
                         max = point.YValues[0];
                     }
                 }
             }
-            return max;
+            return double.IsNaN(max) ? -9999 : max;
         }
 
         public static double GetMinYValueFromSeries(Chart chart, AxisType axisType)
         {
             if (chart == null || chart.Series.Count <= 0)
                 return -9999;
-            double min = chart.Series[0].Points[0].YValues[0];
+            double min = double.NaN;
             foreach (Series series in chart.Series)
             {
-                if (series.YAxisType == axisType)
+                if (series.YAxisType == axisType && series.Points.Count > 0)
                 {
                     DataPoint point = series.Points.FindMinByValue();
-                    if (point.YValues[0] < min)
+                    if (double.IsNaN(min) || point.YValues[0] < min)
                     {
                         min = point.YValues[0];
                     }
                 }
             }
-            return min;
+            return double.IsNaN(min) ? -9999 : min;
         }
 
         public static double GetMaxXValueFromSeries(Chart chart, AxisType axisType)
         {
             if (chart == null || chart.Series.Count <= 0)
                 return double.NaN;
-            double max = chart.Series[0].Points[0].XValue;
+            double max = double.NaN;
             foreach (Series series in chart.Series)
             {
                 SortSeriesXValueAscending(series);
-                if (series.XAxisType == axisType)
+                if (series.XAxisType == axisType && series.Points.Count > 0)
                 {
-                    if (series.Points[series.Points.Count - 1].XValue > max)
+                    if (double.IsNaN(max) || series.Points[series.Points.Count - 1].XValue > max)
                     {
                         max = series.Points[series.Points.Count - 1].XValue;
                     }
@@ -298,13 +298,13 @@ namespace TIME.Winforms.GraphControlTools
         {
             if (chart == null || chart.Series.Count <= 0)
                 return double.NaN;
-            double min = chart.Series[0].Points[0].XValue;
+            double min = double.NaN;
             foreach (Series series in chart.Series)
             {
                 SortSeriesXValueAscending(series);
-                if (series.XAxisType == axisType)
+                if (series.XAxisType == axisType && series.Points.Count > 0)
                 {
-                    if (series.Points[0].XValue < min)
+                    if (double.IsNaN(min) || series.Points[0].XValue < min)
                     {
                         min = series.Points[0].XValue;
                     }
@@ -383,7 +383,7 @@ namespace TIME.Winforms.GraphControlTools
         public static void SetSeriesColor(Series series, int colorIndex, GraphControlSettings gcs)
         {
             if (colorIndex > 6)
-                colorIndex = (colorIndex % 6) - 1;
+                colorIndex = colorIndex % 7;
             switch (colorIndex)
             {
                 case 0:
@@ -417,7 +417,7 @@ namespace TIME.Winforms.GraphControlTools
         {
             int lastIndex = name.LastIndexOf("\\");
             if (lastIndex < 0)
-                lastIndex = 0;
+                lastIndex = -1;
             string finalName = name.Substring(lastIndex + 1);
 
             // remove the file extension
@@ -448,7 +448,7 @@ namespace TIME.Winforms.GraphControlTools
             else
                 sdlg.FileName = chart.Legends["Default"].Name;
 
-            if (!IsValidPath(sdlg.FileName))
+            if (sdlg.FileName.IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) >= 0)
                 sdlg.FileName = "chartImage"; //replace invalid file name with a default one
 
             sdlg.Filter = "Bitmap (*.bmp)|*.bmp|JPEG (*.jpg)|*.jpg|EMF-Plus (*.emf)|*.emf|EMF-Dual (*.emf)|*.emf|EMF (*.emf)|*.emf|PNG (*.png)|*.png|GIF (*.gif)|*.gif|TIFF (*.tif)|*.tif";
@@ -458,35 +458,35 @@ namespace TIME.Winforms.GraphControlTools
             if (sdlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 ChartImageFormat format = ChartImageFormat.Bmp;
-                if (sdlg.FileName.EndsWith("bmp"))
+                if (sdlg.FileName.EndsWith("bmp", StringComparison.OrdinalIgnoreCase))
                 {
                     format = ChartImageFormat.Bmp;
                 }
-                else if (sdlg.FileName.EndsWith("jpg"))
+                else if (sdlg.FileName.EndsWith("jpg", StringComparison.OrdinalIgnoreCase))
                 {
                     format = ChartImageFormat.Jpeg;
                 }
-                else if (sdlg.FileName.EndsWith("emf") && sdlg.FilterIndex == 3)
+                else if (sdlg.FileName.EndsWith("emf", StringComparison.OrdinalIgnoreCase) && sdlg.FilterIndex == 3)
                 {
                     format = ChartImageFormat.EmfPlus;
                 }
-                else if (sdlg.FileName.EndsWith("emf") && sdlg.FilterIndex == 4)
+                else if (sdlg.FileName.EndsWith("emf", StringComparison.OrdinalIgnoreCase) && sdlg.FilterIndex == 4)
                 {
                     format = ChartImageFormat.EmfDual;
                 }
-                else if (sdlg.FileName.EndsWith("emf"))
+                else if (sdlg.FileName.EndsWith("emf", StringComparison.OrdinalIgnoreCase))
                 {
                     format = ChartImageFormat.Emf;                  
                 }
-                else if (sdlg.FileName.EndsWith("gif"))
+                else if (sdlg.FileName.EndsWith("gif", StringComparison.OrdinalIgnoreCase))
                 {
                     format = ChartImageFormat.Gif;
                 }
-                else if (sdlg.FileName.EndsWith("png"))
+                else if (sdlg.FileName.EndsWith("png", StringComparison.OrdinalIgnoreCase))
                 {
                     format = ChartImageFormat.Png;  
                 }
-                else if (sdlg.FileName.EndsWith("tif"))
+                else if (sdlg.FileName.EndsWith("tif", StringComparison.OrdinalIgnoreCase))
                 {
                     format = ChartImageFormat.Tiff;
                 }
@@ -535,30 +535,30 @@ namespace TIME.Winforms.GraphControlTools
         public static string GetFormattedString(TimeSeries timeseries)
         {
             if (timeseries.timeStep == TimeStep.Annual)
-                return "C";
+                return "";
             if (timeseries.timeStep == TimeStep.Daily)
-                return "C";
+                return "";
             if (timeseries.timeStep == TimeStep.FifteenMinutes)
-                return "P0";
+                return "";
             if (timeseries.timeStep == TimeStep.HalfHourly)
-                return "P0";
+                return "";
             if (timeseries.timeStep == TimeStep.Hourly)
-                return "P0";
+                return "";
             if (timeseries.timeStep == TimeStep.Irregular)
-                return "C";
+                return "";
             if (timeseries.timeStep == TimeStep.Monthly)
-                return "C";
+                return "";
             if (timeseries.timeStep == TimeStep.SixHourly)
-                return "P0";
+                return "";
             if (timeseries.timeStep == TimeStep.SixMinutes)
-                return "P0";
+                return "";
             if (timeseries.timeStep == TimeStep.ThreeHourly)
-                return "P0";
+                return "";
             if (timeseries.timeStep == TimeStep.TwoHourly)
-                return "P0";
+                return "";
             if (timeseries.timeStep == TimeStep.Weekly)
-                return "C";
-            return "C";
+                return "";
+            return "";
         }
 
         public static string GetDateTimeFormattedString(TimeSeries timeseries)
@@ -574,7 +574,7 @@ namespace TIME.Winforms.GraphControlTools
             if (timeseries.timeStep == TimeStep.Hourly)
                 return "dd/MM/yyyy\nh tt";
             if (timeseries.timeStep == TimeStep.Irregular)
-                return timeseries.ToString();
+                return "dd/MM/yyyy HH:mm";
             if (timeseries.timeStep == TimeStep.Monthly)
                 return "MM/yyyy";
             if (timeseries.timeStep == TimeStep.SixHourly)
@@ -603,7 +603,7 @@ namespace TIME.Winforms.GraphControlTools
             if (timeseries.timeStep == TimeStep.Hourly)
                 return dateTime.ToString("dd/MM/yyyy\nh tt");
             if (timeseries.timeStep == TimeStep.Irregular)
-                return timeseries.ToString();
+                return dateTime.ToString("dd/MM/yyyy HH:mm");
             if (timeseries.timeStep == TimeStep.Monthly)
                 return dateTime.ToString("MM/yyyy");
             if (timeseries.timeStep == TimeStep.SixHourly)
@@ -664,7 +664,7 @@ namespace TIME.Winforms.GraphControlTools
             for (int i = 0; i < ts.Count; i++)
             {
                 TimeSeries temp = ts[i];
-                Series series = new Series(temp.name);
+                Series series = new Series(GenerateUniqueName(chart, temp.name));
                 series.Tag = temp;
                 for (int j = 0; j < temp.count(); j++)
                 {

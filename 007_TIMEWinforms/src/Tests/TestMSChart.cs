@@ -133,6 +133,26 @@ namespace TIME.Winforms.Tests
         }
 
         [Test]
+        public void ChartTakesASeriesAfterAnEmptyOne()
+        {
+            ChartControl cc = chartOf(daily("none"), daily("flow", 2, 4));
+            Assert.AreEqual(2, cc.GetChart.Series[1].Points.Count);
+        }
+
+        [Test]
+        public void IrregularSeriesHintShowsTheDate()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "irregular" + Guid.NewGuid().ToString("N") + ".csv");
+            File.WriteAllText(file, "Date,mm\n01/03/2001,0.5\n02/03/2001,12\n07/03/2001,3\n");
+            TIME.DataTypes.IO.CSVFileIO io = new TIME.DataTypes.IO.CSVFileIO();
+            io.load(file, TimeStep.Irregular);
+            File.Delete(file);
+            TimeSeries ts = (TimeSeries)io.dataSets[0];
+            Assert.AreEqual(TimeStep.Irregular, ts.timeStep);
+            Assert.AreEqual("07/03/2001 00:00", ChartControlCommonLibrary.GetDateTimeFormattedString(ts, ts.timeForItem(2)));
+        }
+
+        [Test]
         public void ChartLabelsGoToTheTitlesAndLocalSettings()
         {
             ChartControl cc = chartOf(daily("a", 1, 2));
