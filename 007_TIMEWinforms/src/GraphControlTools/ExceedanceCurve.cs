@@ -13,9 +13,11 @@ namespace TIME.Winforms.GraphControlTools
             _xvalues = new double[ts.count()];
             TimeSeries sortedTS = new TimeSeries(ts);
            
-            ChartControlCommonLibrary.QuickSort(sortedTS, 0, sortedTS.count()-1);
+            if (sortedTS.count() > 0)
+                ChartControlCommonLibrary.QuickSort(sortedTS, 0, sortedTS.count()-1);
 
-            _xvalues[0] = 1.0;
+            if (_xvalues.Length > 0)
+                _xvalues[0] = 1.0;
             for (int i = 0; i < sortedTS.count(); i++)
             {
                 _yvalues[i] = sortedTS[i];

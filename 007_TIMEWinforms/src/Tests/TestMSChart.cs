@@ -133,6 +133,13 @@ namespace TIME.Winforms.Tests
         }
 
         [Test]
+        public void ExceedanceCurveOfAnEmptySeriesIsEmpty()
+        {
+            ExceedanceCurve curve = new ExceedanceCurve(daily("rain"));
+            Assert.AreEqual(0, curve.XValues.Length);
+        }
+
+        [Test]
         public void ChartTakesASeriesAfterAnEmptyOne()
         {
             ChartControl cc = chartOf(daily("none"), daily("flow", 2, 4));
