@@ -29,6 +29,14 @@ namespace System.Windows.Forms.DataVisualization.Charting
             }
         }
 
+        public int IndexOf(string name)
+        {
+            for (int i = 0; i < Count; i++)
+                if (this[i].Name == name)
+                    return i;
+            return -1;
+        }
+
         protected override void InsertItem(int index, T item) { item.Chart = chart; base.InsertItem(index, item); chart.Invalidate(); }
         protected override void SetItem(int index, T item) { item.Chart = chart; base.SetItem(index, item); chart.Invalidate(); }
         protected override void RemoveItem(int index) { base.RemoveItem(index); chart.Invalidate(); }

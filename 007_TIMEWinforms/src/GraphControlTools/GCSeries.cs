@@ -23,6 +23,8 @@ namespace TIME.Winforms.GraphControlTools {
         private LocalChartSettings ce;
         /// <summary>The cd.</summary>
         private ReturnTimeSeries cd;
+        /// <summary>The series list tooltip.</summary>
+        private readonly ToolTip seriesToolTip = new ToolTip();
         
         /// <summary>Initializes a new instance of the <see cref="GCSeries"/> class.</summary>
         public GCSeries() {
@@ -191,11 +193,10 @@ namespace TIME.Winforms.GraphControlTools {
             
             
             //Secondary ChartTitle
-            if (this._chart.Titles.Count == 1)
-                return;
+            if (this._chart.Titles.Count > 1)
+                this._chart.Titles[1].Visible = this._gcs.ChartTitleSecVisible;
             
-            this._chart.Titles[1].Visible = this._gcs.ChartTitleSecVisible;
-            if (this._chart.Titles[1].Visible) {
+            if (this._chart.Titles.Count > 1 && this._chart.Titles[1].Visible) {
                 this._chart.Titles[1].ForeColor = this._gcs.ChartTitleSecFontColor;
                 if (this._gcs.ChartTitleSecFontSize > 0) {
                     fontName = this._gcs.ChartTitleSecFont;
@@ -315,7 +316,7 @@ namespace TIME.Winforms.GraphControlTools {
         /// <param name="sender">The sender.</param>
         /// <param name="e">The e.</param>
         private void cbSeries_SelectedIndexChanged(object sender, EventArgs e) {
-            ToolTip toolTip = new ToolTip();
+            ToolTip toolTip = this.seriesToolTip;
             toolTip.AutoPopDelay = 0;
             toolTip.InitialDelay = 0;
             toolTip.ReshowDelay = 0;
@@ -357,6 +358,9 @@ namespace TIME.Winforms.GraphControlTools {
                 this.cbSeries.Focus();
                 
                 if (this._chart == null || this._chart.Series.Count <= 0)
+                    return;
+                
+                if (string.IsNullOrEmpty(this.textBox.Text) || this._chart.Series.IndexOf(this.textBox.Text) >= 0)
                     return;
                 
                 this._chart.Series[this._index].Name = this.textBox.Text;

@@ -84,6 +84,22 @@ namespace TIME.Winforms.Tests
         }
 
         [Test]
+        public void SeriesPageStylesTheAxisTitlesOfAChartWithOneTitle()
+        {
+            ChartControl cc = chartOf(daily("a", 1, 2));
+            ChartControlCommonLibrary.UpdateChartLabels(cc, cc.GetChart, "Flows", "ML/d", "Date");
+            GraphControlSettings gcs = new GraphControlSettings();
+            GraphControlSettingsIO.LoadGraphSettingDefaults(gcs);
+            gcs.YaxisTitleFontColor = Color.Magenta;
+            GCSeries page = new GCSeries();
+            page.LocalChartSettings = cc.LocalChartSetting;
+            page.GraphControlClass = gcs;
+            page.SeriesDictionary = cc.SeriesDictionary;
+            page.Chart = cc.GetChart;
+            Assert.AreEqual(Color.Magenta, cc.GetChart.ChartAreas["Default"].AxisY.TitleForeColor);
+        }
+
+        [Test]
         public void GraphControlEditorShowsItsPages()
         {
             ChartControl cc = chartOf(daily("a", 1, 2));
