@@ -233,6 +233,12 @@ namespace TIME.Winforms
             string filename = saveFileDialog1.FileName;
             FileInfo file = new FileInfo(filename);
 
+            if (_field.GetValue(obj) == null)
+            {
+                MessageBox.Show("No data loaded, load some data first.");
+                return;
+            }
+
             // The format is chosen only by the extension, which FileInfo gives with its dot;
             // "rain.csv" yields ".csv".
             DataFileIO df = IOf.filterFor(file.Extension);
