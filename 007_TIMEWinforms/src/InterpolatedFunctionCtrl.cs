@@ -154,6 +154,7 @@ namespace TIME.Winforms
         private void guiToData()
         {
             InterpolatedFunction f = _function;
+            if (f == null) return;
             // Every point is dropped and the function is rebuilt from the whole table in row
             // order, so it matches the grid rather than being patched one point at a time.
             f.reset();
@@ -188,6 +189,7 @@ namespace TIME.Winforms
 
                 // Rebuilds from the table first, then writes the edited row's current values so
                 // the changed point is in the function.
+                if (_function == null) return;
                 guiToData();
                 double x = (double)e.Row[0];
                 double y = (double)e.Row[1];
@@ -212,6 +214,7 @@ namespace TIME.Winforms
                 if (arr == null) return;
                 // Column 0 is taken as X and column 1 as Y; a table with one column is ignored.
                 if (arr.GetLength(1) < 2) return;//we need two columns.
+                if (_function == null) return;
                 // The reset makes the paste replace the points instead of merging with them.
                 _function.reset();
                 _function.copyPointsFrom(arr);

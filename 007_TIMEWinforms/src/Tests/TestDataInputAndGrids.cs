@@ -80,6 +80,16 @@ namespace TIME.Winforms.Tests
 		}
 
 		[Test]
+		public void testInterpolatedFunctionCtrlTakesAnEditBeforeItHasAFunction()
+		{
+			InterpolatedFunctionCtrl ctrl = new InterpolatedFunctionCtrl();
+			DataTable points = (DataTable)field(ctrl, "dataTablePoints");
+			points.Rows.Add(new object[] { 1.0, 2.0 });
+			points.Rows[0][1] = 5.0;
+			Assert.AreEqual(5.0, points.Rows[0][1]);
+		}
+
+		[Test]
 		public void testTableDataTakesACellChosenAfterARedraw()
 		{
 			TimeSeries a = new TimeSeries(new DateTime(2000, 1, 1), TimeStep.Daily, new double[] { 2, 4, 9 });
