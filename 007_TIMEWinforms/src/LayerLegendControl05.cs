@@ -323,8 +323,11 @@ namespace TIME.Winforms
                                 // Add returns the new slot, which is used for both the normal and
                                 // the selected image so the icon does not change on selection.
                                 Bitmap bitmap = new Bitmap(this.imageList.ImageSize.Width, imageList.ImageSize.Height);
-                                item.DrawIcon(System.Drawing.Graphics.FromImage(bitmap), 0, 0, bitmap.Width, bitmap.Height);
+                                using (Graphics gr = System.Drawing.Graphics.FromImage(bitmap))
+                                    item.DrawIcon(gr, 0, 0, bitmap.Width, bitmap.Height);
                                 newNode.ImageIndex = imageList.Images.Add(bitmap, Color.Transparent);
+                                if (imageList.HandleCreated)
+                                    bitmap.Dispose();
                                 newNode.SelectedImageIndex = newNode.ImageIndex;
                             }
                         } 
@@ -420,7 +423,7 @@ namespace TIME.Winforms
         /// </summary>
         private void legendView_MouseClick(object sender, MouseEventArgs e)
         {
-            if (e.Button == MouseButtons.Right)
+            if (e.Button == MouseButtons.Right && this._viewControl != null)
             {
                 this._viewControl.ContextMenu.Show(this._viewControl, e.Location);
             }
@@ -643,6 +646,10 @@ namespace TIME.Winforms
         {
             if (disposing)
             {
+                if (_canvas != null)
+                    _canvas.unsubscribe(this);
+                if (_viewContainer != null)
+                    _viewContainer.unsubscribe(this);
                 if (components != null)
                     components.Dispose();
             }

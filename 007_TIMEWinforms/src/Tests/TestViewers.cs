@@ -5,6 +5,7 @@ using NUnit.Framework;
 using TIME.Core;
 using TIME.DataTypes;
 using TIME.Management;
+using TIME.Visualisation.Layers;
 
 namespace TIME.Winforms.Tests
 {
@@ -53,6 +54,16 @@ namespace TIME.Winforms.Tests
             {
                 form.Close();
             }
+        }
+
+        [Test]
+        public void testLayerLegendRightClickWithoutViewControlDoesNothing()
+        {
+            ViewControl vc = new ViewControl();
+            vc.AddLayer(new RasterLayer(new Raster(new double[,] { { 1, 2 }, { 3, 4 } })));
+            LayerLegendControl05 legend = new LayerLegendControl05();
+            legend.Canvas = vc.Canvas;
+            typeof(LayerLegendControl05).GetMethod("legendView_MouseClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(legend, new object[] { legend, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) });
         }
 
         [Test]
