@@ -455,8 +455,11 @@ namespace TIME.Winforms
                             // The bitmap matches imageList's 16x16 size; Add returns the new
                             // image's index, which both image indexes then use.
                             Bitmap bmp = new Bitmap(imageList.ImageSize.Width, imageList.ImageSize.Height);
-                            item.DrawIcon(Graphics.FromImage(bmp), 0, 0, bmp.Width, bmp.Height);
+                            using (Graphics g = Graphics.FromImage(bmp))
+                                item.DrawIcon(g, 0, 0, bmp.Width, bmp.Height);
                             node2.ImageIndex = imageList.Images.Add(bmp, Color.Transparent);
+                            if (imageList.HandleCreated)
+                                bmp.Dispose();
                             node2.SelectedImageIndex = node2.ImageIndex;
                         }
                     }
@@ -747,6 +750,10 @@ namespace TIME.Winforms
             // container.
             if ( disposing )
             {
+                if (_canvas != null)
+                    _canvas.unsubscribe(this);
+                if (_viewContainer != null)
+                    _viewContainer.unsubscribe(this);
                 if ( components != null )
                     components.Dispose();
             }
