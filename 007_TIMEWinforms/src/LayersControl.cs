@@ -424,6 +424,8 @@ namespace TIME.Winforms
             // ItemCheck fires before the check state changes, so e.NewValue is used. Indeterminate
             // counts as hidden.
             Layer l = (Layer)this.layerListBox.Items[e.Index];
+            if (l.visible == (e.NewValue == CheckState.Checked))
+                return;
             if (e.NewValue == CheckState.Checked)
                 l.visible = true;
             else
@@ -445,6 +447,10 @@ namespace TIME.Winforms
         {
             if (disposing)
             {
+                if (_canvas != null)
+                    _canvas.unsubscribe(this);
+                if (_viewContainer != null)
+                    _viewContainer.unsubscribe(this);
                 if (components != null)
                 {
                     components.Dispose();

@@ -67,6 +67,20 @@ namespace TIME.Winforms.Tests
         }
 
         [Test]
+        public void testLayersControlRebuildRaisesNoVisibilityChange()
+        {
+            ViewControl vc = new ViewControl();
+            vc.AddLayer(new RasterLayer(new Raster(new double[,] { { 1, 2 }, { 3, 4 } })));
+            vc.AddLayer(new RasterLayer(new Raster(new double[,] { { 5, 6 }, { 7, 8 } })));
+            LayersControl layers = new LayersControl();
+            layers.ViewControl = vc;
+            int changes = 0;
+            layers.LayerVisibilityChanged += delegate { changes++; };
+            vc.Canvas.notify();
+            Assert.AreEqual(0, changes);
+        }
+
+        [Test]
         public void testRasterFormatsAreOfferedForRasters()
         {
             // RasterMapper's Open and Save offer the formats that work with Raster.
