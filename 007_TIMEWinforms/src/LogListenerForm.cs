@@ -1,6 +1,7 @@
 /*
  * Hosts a log-reporting control in a form and ties its log subscription to the form's lifecycle.
- * Load attaches it, and the OK button, the intercepted message below and Closed all detach it. The
+ * Load and each later showing attach it, and the OK button, the intercepted message below and Closed
+ * all detach it. The
  * checkbox and the reporter's GroupMessages setting stay in step, and the constructor seeds the
  * checkbox from the reporter's value.
  */
@@ -63,6 +64,8 @@ namespace TIME.Winforms
 
         private void LogListenerForm_VisibleChanged(object sender, EventArgs e)
         {
+            if (Visible)
+                ListenToLog = true;
         }
 
         private void LogListenerForm_Load(object sender, EventArgs e)
