@@ -315,7 +315,8 @@ namespace TIME.Winforms
         public void Display()
         {
             rtbMain.Clear();
-            clearCounts();
+            CountAllCategories();
+            updateLabels();
             BindListToRichtextbox();
         }
 

@@ -109,6 +109,21 @@ namespace TIME.Winforms.Tests
 		}
 
 		[Test]
+		public void testLogReporterDisplayKeepsTheCountsOfStoredMessages()
+		{
+			// With AutoDisplay off, messages are stored; Display shows them with their counts.
+			LogReporter lr = new LogReporter();
+			lr.AutoDisplay = false;
+			lr.AttachToLog();
+			Log.WriteError(this, "disk full");
+			Log.WriteError(this, "disk still full");
+			lr.DetachFromLog();
+			lr.Display();
+
+			StringAssert.StartsWith("2 Errors", lr.Controls.Find("chkbError", true)[0].Text);
+		}
+
+		[Test]
 		public void testDateTimePickerObserverFollowsAndEditsItsRecord()
 		{
 			TimeSpanRecord tsr = new TimeSpanRecord(new DateTime(2000, 1, 1), new DateTime(2000, 12, 31));
