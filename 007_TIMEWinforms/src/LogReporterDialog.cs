@@ -17,6 +17,17 @@ namespace TIME.Winforms
 			_form = new LogListenerForm();
 		}
 
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && _form != null)
+			{
+				_form.ListenToLog = false;
+				_form.Dispose();
+				_form = null;
+			}
+			base.Dispose(disposing);
+		}
+
 		[Browsable(false)]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public LogListenerForm Form 
