@@ -214,7 +214,7 @@ namespace TIME.Winforms.Parameters
             DataRow row = e.Row;
             MemberInfo member = ((ReflectedItems.MemberInfoWrapper)(row[this.members])).member;
 
-            if (member != null)
+            if (member != null && !row.IsNull(e.Column))
             {
                 if (e.Column == parameterValues)
                 {

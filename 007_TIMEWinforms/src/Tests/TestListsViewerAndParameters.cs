@@ -33,6 +33,19 @@ namespace TIME.Winforms.Tests
 		}
 
 		[Test]
+		public void testParamSetDataTableKeepsTheValueOfAClearedCell()
+		{
+			// Clearing a Value cell in the grid stores a null there: the parameter keeps its value.
+			TwoParams model = new TwoParams();
+			ParamSetDataTable t = new ParamSetDataTable();
+			t.parameters = new ParameterSet(model);
+			t.Rows[0][1] = DBNull.Value;
+			Assert.AreEqual(2.0, t.Rows[0][1]);
+			t.Rows[0][1] = 3.0;
+			Assert.AreEqual(3.0, t.parameters[typeof(TwoParams).GetField("alpha")]);
+		}
+
+		[Test]
 		public void testMemberInfoItemShowsTheAkaName()
 		{
 			Assert.AreEqual("Alpha value", new MemberInfoItem(typeof(TwoParams).GetField("alpha")).ToString());
