@@ -124,6 +124,7 @@ namespace TIME.Winforms.Processing
 				wdlg.ShowDialog(parent);
 			else
 				wdlg.ShowDialog();
+			wdlg.Dispose();
 		}
 
 		public static object RunAsync(Form parent, WaitDialogReturnDelegate Method, object[] inputs)
@@ -188,6 +189,7 @@ namespace TIME.Winforms.Processing
 				wdlg.ShowDialog(parent);
 			else
 				wdlg.ShowDialog();
+			wdlg.Dispose();
 
 			return retval;
 		}
@@ -203,6 +205,10 @@ namespace TIME.Winforms.Processing
 				components.Dispose();
 			}
 			base.Dispose(disposing);
+			if (disposing && (ready != null))
+			{
+				ready.Close();
+			}
 		}
 
 
