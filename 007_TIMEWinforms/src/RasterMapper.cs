@@ -145,7 +145,10 @@ namespace TIME.Winforms
 						if (this.originalRaster.NullValue != this.originalRaster[rows, cols])
 						{
 							object index = this.originalRaster[rows, cols];
-							this.newRaster[rows, cols] = System.Convert.ToDouble(mappingTable[index]);
+							if (mappingTable.Contains(index))
+								this.newRaster[rows, cols] = System.Convert.ToDouble(mappingTable[index]);
+							else
+								this.newRaster[rows, cols] = this.newRaster.NullValue;
 						}
 					}
 				}

@@ -81,6 +81,27 @@ namespace TIME.Winforms.Tests
         }
 
         [Test]
+        public void testRasterMapperLeavesAnUnmappedValueAsNoData()
+        {
+            RasterMapper mapper = new RasterMapper();
+            BindingFlags any = BindingFlags.Instance | BindingFlags.NonPublic;
+            typeof(RasterMapper).GetField("originalRaster", any).SetValue(mapper, new Raster(new double[,] { { 1, 2 }, { 2, 1 } }));
+            typeof(RasterMapper).GetMethod("loadData", any).Invoke(mapper, null);
+            typeof(RasterMapper).GetMethod("fillDataGrid", any).Invoke(mapper, null);
+            System.Data.DataTable table = (System.Data.DataTable)typeof(RasterMapper).GetField("dataTable", any).GetValue(mapper);
+            MethodInfo create = typeof(RasterMapper).GetMethod("CreateBtn_Click", any);
+            table.Rows[1][1] = 5.0;
+            create.Invoke(mapper, new object[] { mapper, EventArgs.Empty });
+            // The user clears the New cell of value 2 and presses Create again.
+            table.Rows[1][1] = DBNull.Value;
+            create.Invoke(mapper, new object[] { mapper, EventArgs.Empty });
+            Raster made = (Raster)typeof(RasterMapper).GetField("newRaster", any).GetValue(mapper);
+            Assert.AreEqual(1.0, made[0, 0]);
+            Assert.AreEqual(made.NullValue, made[0, 1]);
+            Assert.AreEqual(made.NullValue, made[1, 0]);
+        }
+
+        [Test]
         public void testRasterFormatsAreOfferedForRasters()
         {
             // RasterMapper's Open and Save offer the formats that work with Raster.
