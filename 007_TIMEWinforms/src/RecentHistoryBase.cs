@@ -182,6 +182,7 @@ namespace TIME.Winforms
             {
                 rkey.SetValue(Prefix + i, _history[i]);
             }
+            rkey.Close();
         }
 
         protected void Form_Closing(object sender, CancelEventArgs e)
@@ -208,6 +209,7 @@ namespace TIME.Winforms
                 {
                 }
             }
+            storageKey.Close();
             ResetMenu();
         }
 
