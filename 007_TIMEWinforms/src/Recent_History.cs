@@ -46,7 +46,7 @@ namespace TIME.Winforms
             if (_menuStyle == HistoryStyle.Inline)
             {
                 // Insert each item directly after the menu item
-                MenuItem parentOwner = (MenuItem) ParentMenu.Parent;
+                Menu parentOwner = ParentMenu.Parent;
                 int insertAt = parentOwner.MenuItems.IndexOf(ParentMenu) + 1;
                 // If we have any values
                 for (int i = 0; i < Math.Min(_itemCount, _history.Count); i++)

@@ -142,6 +142,18 @@ namespace TIME.Winforms.Tests
         }
 
         [Test]
+        public void RecentHistoryListsInlineInAContextMenu()
+        {
+            MenuItem recent = new MenuItem("Recent");
+            ContextMenu menu = new ContextMenu(new MenuItem[] { recent, new MenuItem("Exit") });
+            RecentHistory history = new RecentHistory();
+            history.ParentMenu = recent;
+            history.RecentlyUsed("a.txt");
+            Assert.AreEqual(3, menu.MenuItems.Count);
+            Assert.AreEqual("1. a.txt", menu.MenuItems[1].Text);
+        }
+
+        [Test]
         public void FullScreenViewClosesCleanly()
         {
             ViewControl vc = new ViewControl();
