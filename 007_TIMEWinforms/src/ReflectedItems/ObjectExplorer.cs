@@ -553,7 +553,7 @@ namespace TIME.Winforms.ReflectedItems {
                             // The tag keeps obj as its declaring instance but has no member, so
                             // findReflectedItem still returns null for these items.
                             itemNode.Tag = new CustomNodeTag(null, obj, item, doRecurse);
-                            node.Nodes.Add(itemNode);
+                            propertyNode.Nodes.Add(itemNode);
 
                             // recurse on the parsed object
                             if (doRecurse)

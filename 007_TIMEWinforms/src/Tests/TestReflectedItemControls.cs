@@ -74,5 +74,21 @@ namespace TIME.Winforms.Tests
 			object value = AnchorStyles.Top | AnchorStyles.Left;
 			Assert.AreEqual(value, new CrappyEnumEditor().EditValue(svc, svc, value));
 		}
+
+		public class Indexed
+		{
+			private double[] values = { 1.5, 2.5 };
+			public double this[int i] { get { return values[i]; } }
+		}
+
+		[Test]
+		public void testObjectExplorerListsIndexedItemsUnderTheirHeader()
+		{
+			ObjectExplorer oe = new ObjectExplorer();
+			System.Windows.Forms.TreeNode root = oe.treeNode(new Indexed());
+			Assert.AreEqual(1, root.Nodes.Count);
+			Assert.AreEqual("Item", root.Nodes[0].Text);
+			Assert.AreEqual(2, root.Nodes[0].Nodes.Count);
+		}
 	}
 }
