@@ -175,7 +175,7 @@ namespace TIME.Winforms.ReflectedItems
 			if (e.KeyChar == (char)Keys.Space && node != null)
 			{
 				ReflectedItem member = findReflectedItem(node);
-				if (member == null)
+				if (member == null || !recordable(node))
 					return;
 				if (this._recorder.isRecording(member))
 					this._recorder.removeRecording(member);

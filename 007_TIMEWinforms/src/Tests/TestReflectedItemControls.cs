@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
+using System.Reflection;
 using NUnit.Framework;
 using TIME.Core.Metadata;
 using TIME.Tools.Reflection;
@@ -73,6 +74,30 @@ namespace TIME.Winforms.Tests
 			DropDownService svc = new DropDownService();
 			object value = AnchorStyles.Top | AnchorStyles.Left;
 			Assert.AreEqual(value, new CrappyEnumEditor().EditValue(svc, svc, value));
+		}
+
+		private static void pressSpaceOn(SelectionRecordItemControl src, string member)
+		{
+			System.Windows.Forms.TreeView tree = (System.Windows.Forms.TreeView)typeof(ObjectExplorer)
+				.GetField("treeObject", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(src);
+			foreach (System.Windows.Forms.TreeNode n in tree.Nodes[0].Nodes)
+				if (n.Text == member)
+					tree.SelectedNode = n;
+			typeof(SelectionRecordItemControl).GetMethod("onKeyPressedTreeView", BindingFlags.Instance | BindingFlags.NonPublic)
+				.Invoke(src, new object[] { new System.Windows.Forms.KeyPressEventArgs(' ') });
+		}
+
+		[Test]
+		public void testSpaceRecordsOnlyDoubleMembers()
+		{
+			Holder h = new Holder { Name = "a", Rate = 2, Count = 3 };
+			SelectionRecordItemControl src = new SelectionRecordItemControl();
+			src.inspectedObject = h;
+			src.display();
+			pressSpaceOn(src, "Count");
+			pressSpaceOn(src, "Rate");
+			Assert.IsFalse(src.recorder.isRecording("Count", h));
+			Assert.IsTrue(src.recorder.isRecording("Rate", h));
 		}
 
 		public class Indexed
