@@ -249,7 +249,8 @@ namespace TIME.Winforms
 			else
 			{
 				_data.Remove(d);
-				// The series stays subscribed and columnLength keeps its value; only the table is
+				d.unsubscribe(this);
+				// The series is unsubscribed and columnLength keeps its value; only the table is
 				// rebuilt.
 				redrawGrid();
 				return true;
@@ -367,12 +368,12 @@ namespace TIME.Winforms
 		/// </summary>
 		protected virtual void doDrawGrid()
 		{
-			// One table row per index up to columnLength; rowheaders, when set, must hold at least
-			// that many entries.
+			// One table row per index up to columnLength; rows past the end of rowheaders keep the
+			// Date column's default.
 			for(int l = 0 ; l < columnLength ; l++)
 			{
 				DataRow row = table.NewRow();
-				if(rowheaders != null)
+				if(rowheaders != null && l < rowheaders.Count)
 				{
 					row[0] = rowheaders[l];
 				}
@@ -485,6 +486,8 @@ namespace TIME.Winforms
 			DataGridCell dgc = grid.CurrentCell;
 			columnNo = dgc.ColumnNumber;
 			rowNo = grid.CurrentCell.RowNumber;
+			if (rowNo >= ((Data)_data[columnNo - firstDataColumn]).itemCount())
+				return;
 			str = table.Rows[rowNo][columnNo].ToString();
 			// The literal NULL_STRING sets the series value to its null marker; this branch
 			// returns without notify, so observers are not told.
@@ -532,6 +535,8 @@ namespace TIME.Winforms
 			if(this.Visible)
 			{
 				// Column of the notifying series, offset past the Date column.
+				if(_data.IndexOf(s) < 0)
+					return;
 				int dataIndex = _data.IndexOf(s) + firstDataColumn;
 				Data data = (Data)s;
 				// BeginLoadData and EndLoadData suspend notifications, index upkeep and
@@ -573,7 +578,7 @@ namespace TIME.Winforms
 			int rows = table.Rows.Count;
 			if(table.Columns.Count> 0)
 			{
-				if(table.Columns[currentColumn].DataType == System.Type.GetType("String"))
+				if(table.Columns[currentColumn].DataType == System.Type.GetType("System.String"))
 				{
 					MessageBox.Show("Cannot display statistics for a string data column");
 					return;
@@ -592,8 +597,12 @@ namespace TIME.Winforms
 					return;
 				}
 
+				int counted = 0;
 				for(int i=0;i<rows; i++)
 				{
+					if(table.Rows[i][currentColumn] == DBNull.Value)
+						continue;
+					counted++;
 					val = (double)Convert.ToDouble(table.Rows[i][currentColumn]);
 					if(minVal > val)
 					{
@@ -609,7 +618,7 @@ namespace TIME.Winforms
 				}
 				// Example: 2, 4, 9 gives start 2, end 9, max 9, min 2, sum 15 and mean 5; totVal
 				// and sumVal hold the same total until this division.
-				totVal/=rows;
+				totVal/=counted;
 				MessageBox.Show("Statistics for Column "+ currentColumn +": "+table.Columns[currentColumn].ColumnName +
 					"\r\nStart Value = "+firstVal + "\r\nEnd Value = "+lastVal+
 					"\r\nMax Value = "+maxVal + "\r\nMin Value = "+minVal+

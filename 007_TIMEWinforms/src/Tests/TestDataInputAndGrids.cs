@@ -145,6 +145,70 @@ namespace TIME.Winforms.Tests
 		}
 
 		[Test]
+		public void testTableDataShowsAShorterSeriesBesideALongerOne()
+		{
+			TimeSeries a = new TimeSeries(new DateTime(2000, 1, 1), TimeStep.Daily, new double[] { 2, 4 });
+			a.name = "A";
+			TimeSeries b = new TimeSeries(new DateTime(2000, 1, 1), TimeStep.Daily, new double[] { 1, 3, 5, 7 });
+			b.name = "B";
+			TableData td = new TableData();
+			Form f = new Form();
+			f.Controls.Add(td);
+			f.Show();
+			td.readOnly = false;
+			td.CreateHeadersAutomatically = true;
+			td.add(a);
+			td.add(b);  // the dates come from A, the rows from B
+			td.grid.CurrentCell = new DataGridCell(3, 1);  // below the end of A
+			f.Close();
+
+			Assert.AreEqual(4, td.table.Rows.Count);
+			Assert.AreEqual(7.0, td.table.Rows[3][2]);
+			Assert.AreEqual(2, a.count());
+		}
+
+		[Test]
+		public void testTableDataStatisticsSkipEmptyCells()
+		{
+			TimeSeries a = new TimeSeries(new DateTime(2000, 1, 1), TimeStep.Daily, new double[] { 2, 0, 8 });
+			a[1] = a.NullValue;
+			TableData td = new TableData();
+			Form f = new Form();
+			f.Controls.Add(td);
+			f.Show();
+			td.add(a);
+			string shown = null;
+			System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer();
+			closer.Interval = 200;
+			closer.Tick += delegate
+			{
+				foreach (Form open in Application.OpenForms)
+				{
+					// Mono's message box keeps its message in msgbox_text.
+					FieldInfo text = open.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+					if (text == null)
+						continue;
+					shown = (string)text.GetValue(open);
+					open.Close();
+					break;
+				}
+			};
+			closer.Start();
+			try
+			{
+				typeof(TableData).GetMethod("mi_statistics_Click", BindingFlags.Instance | BindingFlags.NonPublic)
+					.Invoke(td, new object[] { null, EventArgs.Empty });
+			}
+			finally
+			{
+				closer.Stop();
+				f.Close();
+			}
+			StringAssert.Contains("Mean = 5", shown);
+			StringAssert.Contains("Sum = 10", shown);
+		}
+
+		[Test]
 		public void testComboboxIDCtrlReportsOnlyTheUsersChoice()
 		{
 			ComboboxIDCtrl cb = new ComboboxIDCtrl();
