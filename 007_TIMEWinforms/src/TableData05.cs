@@ -219,7 +219,8 @@ namespace TIME.Winforms
 			}
 			else
 			{
-				// The series stays subscribed and columnLength keeps its value.
+				// columnLength keeps its value.
+				((Subject)d).unsubscribe(this);
 				_data.Remove(d);
 				redrawGrid();
 				return true;
@@ -326,11 +327,11 @@ namespace TIME.Winforms
         /// </summary>
         protected virtual void doDrawGrid()
         {
-            // rowheaders, when set, must have at least columnLength entries.
+            // Rows past the end of rowheaders keep the Date column's default.
             for (int l = 0; l < columnLength; l++)
             {
                 DataRow row = table.NewRow();
-                if (rowheaders != null)
+                if (rowheaders != null && l < rowheaders.Count)
                 {
                     row[0] = rowheaders[l];
                 }
@@ -424,6 +425,8 @@ namespace TIME.Winforms
             // follow table order.
             columnNo = grid.CurrentCell.ColumnIndex;
             rowNo = grid.CurrentCell.RowIndex;
+            if (rowNo >= ((Data)_data[columnNo - firstDataColumn]).itemCount())
+                return;
             str = table.Rows[rowNo][columnNo].ToString();
             // NULL_STRING sets the null marker and returns without notify.
             if (str == NULL_STRING)
@@ -498,7 +501,7 @@ namespace TIME.Winforms
 			int rows = table.Rows.Count;
 			if(table.Columns.Count> 0)
 			{
-				if(table.Columns[currentColumn].DataType == System.Type.GetType("String"))
+				if(table.Columns[currentColumn].DataType == typeof(System.String))
 				{
 					MessageBox.Show("Cannot display statistics for a string data column");
 					return;
@@ -515,8 +518,12 @@ namespace TIME.Winforms
 					return;
 				}
 
+				int counted = 0;
 				for(int i=0;i<rows; i++)
 				{
+					if(table.Rows[i][currentColumn] == DBNull.Value)
+						continue;
+					counted++;
 					val = (double)Convert.ToDouble(table.Rows[i][currentColumn]);
 					if(minVal > val)
 					{
@@ -530,7 +537,7 @@ namespace TIME.Winforms
 					sumVal += val;
 
 				}
-				totVal/=rows;
+				totVal/=counted;
 				MessageBox.Show("Statistics for Column "+ currentColumn +": "+table.Columns[currentColumn].ColumnName +
 					"\r\nStart Value = "+firstVal + "\r\nEnd Value = "+lastVal+
 					"\r\nMax Value = "+maxVal + "\r\nMin Value = "+minVal+

@@ -209,6 +209,28 @@ namespace TIME.Winforms.Tests
 		}
 
 		[Test]
+		public void testTableData05IgnoresADeletedSeries()
+		{
+			TimeSeries a = new TimeSeries(new DateTime(2000, 1, 1), TimeStep.Daily, new double[] { 2, 4, 9 });
+			a.name = "A";
+			TimeSeries b = new TimeSeries(new DateTime(2000, 1, 1), TimeStep.Daily, new double[] { 1, 3, 5 });
+			b.name = "B";
+			TableData05 td = new TableData05();
+			Form f = new Form();
+			f.Controls.Add(td);
+			f.Show();
+			td.add(a);
+			td.add(b);
+			td.del(a);
+			a[0] = 40;
+			a.notify();  // a series the view no longer shows changes
+			f.Close();
+
+			Assert.AreEqual(1, td.table.Columns.Count);
+			Assert.AreEqual(1.0, td.table.Rows[0][0]);
+		}
+
+		[Test]
 		public void testComboboxIDCtrlReportsOnlyTheUsersChoice()
 		{
 			ComboboxIDCtrl cb = new ComboboxIDCtrl();
