@@ -76,7 +76,10 @@ namespace TIME.Winforms
 
         public void add(Data d)
         {
+            // Unhooked while adding, as the new check mark raises ItemCheck for the new item.
+            listBox.ItemCheck -= new System.Windows.Forms.ItemCheckEventHandler(this.listBox_ItemCheck);
             listBox.Items.Add(d,true);
+            listBox.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.listBox_ItemCheck);
         }
 
         /// <summary>
@@ -86,16 +89,16 @@ namespace TIME.Winforms
         {
 
             // ItemCheck fires before the state changes, so a box still reading Checked is being
-            // cleared and its series is deleted; the selected row, not e.Index, names the item.
-            if (_tabledata != null && listBox.SelectedIndex >= 0)
+            // cleared and its series is deleted; e.Index names the item.
+            if (_tabledata != null && e.Index >= 0)
             {
-                if ( listBox.GetItemCheckState( listBox.SelectedIndex ) == CheckState.Checked )
+                if ( listBox.GetItemCheckState( e.Index ) == CheckState.Checked )
                 {
-                    _tabledata.del((TIME.Core.Data)(listBox.Items[listBox.SelectedIndex]));
+                    _tabledata.del((TIME.Core.Data)(listBox.Items[e.Index]));
                 }
                 else
                 {
-                    _tabledata.add((TIME.Core.Data)(listBox.Items[listBox.SelectedIndex]));
+                    _tabledata.add((TIME.Core.Data)(listBox.Items[e.Index]));
                 }	            
             }
         }

@@ -231,6 +231,29 @@ namespace TIME.Winforms.Tests
 		}
 
 		[Test]
+		public void testTableDataDataControlTogglesTheCheckedItemsSeries()
+		{
+			TimeSeries a = new TimeSeries(new DateTime(2000, 1, 1), TimeStep.Daily, new double[] { 2, 4, 9 });
+			a.name = "A";
+			TimeSeries b = new TimeSeries(new DateTime(2000, 1, 1), TimeStep.Daily, new double[] { 1, 3, 5 });
+			b.name = "B";
+			TableData td = new TableData();
+			td.add(a);
+			td.add(b);
+			TableDataDataControl list = new TableDataDataControl();
+			list.tableDataControl = td;
+			list.add(a);
+			list.add(b);
+			Assert.AreEqual(2, td.Data.Count);
+
+			list.listBox.SelectedIndex = 0;
+			list.listBox.SetItemChecked(1, false);
+			CollectionAssert.AreEqual(new object[] { a }, td.Data);
+			list.listBox.SetItemChecked(1, true);
+			CollectionAssert.AreEqual(new object[] { a, b }, td.Data);
+		}
+
+		[Test]
 		public void testComboboxIDCtrlReportsOnlyTheUsersChoice()
 		{
 			ComboboxIDCtrl cb = new ComboboxIDCtrl();
