@@ -199,5 +199,16 @@ namespace TIME.Winforms.Tests
 			f.Close();
 			Assert.IsTrue(invalidated);
 		}
+
+		[Test]
+		public void testDateTimePickerObserverKeepsTheRecordsTimeOfDay()
+		{
+			TimeSpanRecord tsr = new TimeSpanRecord(new DateTime(2000, 1, 1), new DateTime(2000, 12, 31));
+			DateTimePickerObserver dp = new DateTimePickerObserver();
+			dp.observe(tsr, TSRDate.begin);
+			tsr.begin = new DateTime(2000, 2, 5, 9, 30, 0);
+			Assert.AreEqual(new DateTime(2000, 2, 5), dp.Value);
+			Assert.AreEqual(new DateTime(2000, 2, 5, 9, 30, 0), tsr.begin);
+		}
 	}
 }

@@ -115,6 +115,8 @@ namespace TIME.Winforms.Time
 		/// <param name="ea"></param>
 		protected void valueChangedHandler(object sender, EventArgs ea)
 		{
+			if (this._sleep)
+				return;
 			this._sleep = true;
 			this.updateTimeSpanRecord();
 			this._sleep = false;
@@ -148,6 +150,7 @@ namespace TIME.Winforms.Time
 
 			// do it
 			// values outside the picker's date range are ignored
+			this._sleep = true;
 			try
 			{
 				switch (this._date)
@@ -169,6 +172,7 @@ namespace TIME.Winforms.Time
 			catch
 			{
 			}
+			this._sleep = false;
 		}
 		
 		/// <summary>
