@@ -201,6 +201,10 @@ namespace TIME.Winforms
             {
                 components.Dispose();
             }
+            if( disposing && (_ts != null) )
+            {
+                _ts.unsubscribe(this);
+            }
             base.Dispose( disposing );
         }
 
