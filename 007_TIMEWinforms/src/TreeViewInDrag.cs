@@ -46,6 +46,7 @@ namespace TIME.Winforms
           {
             if (Math.Abs(n.Bounds.Bottom - p.Y) < shortestPath)
             {
+              shortestPath = Math.Abs(n.Bounds.Bottom - p.Y);
               dstNode = n;
             }
           }
@@ -78,7 +79,7 @@ namespace TIME.Winforms
         newParenNode = destinationNode.Parent;
         if (destinationNode.PrevNode == null) //if is the group node
         {
-          if (currentPt.Y < destinationNode.Bounds.Height/2)
+          if (currentPt.Y < destinationNode.Bounds.Top + destinationNode.Bounds.Height/2)
           {
             aNode.Remove();
             if (newParenNode != null)
@@ -166,7 +167,7 @@ namespace TIME.Winforms
         
         if (node.Index == 0)//the group node, can insert nodes at the 0 index
         {
-          if (p.Y < node.Bounds.Height / 2)
+          if (p.Y < node.Bounds.Top + node.Bounds.Height / 2)
           {
             left = new Point(node.Bounds.Left, node.Bounds.Top);
             right = new Point(node.Bounds.Right, node.Bounds.Top);
@@ -181,9 +182,13 @@ namespace TIME.Winforms
           left = new Point(node.Bounds.Left, node.Bounds.Bottom);
           right = new Point(node.Bounds.Right, node.Bounds.Bottom);
         }
-        Graphics g = CreateGraphics();
-        g.DrawLine(new Pen(Brushes.White, 1), lastLeft, lastRight);
-        g.DrawLine(new Pen(Brushes.SeaGreen, 1), left, right);
+        using (Graphics g = CreateGraphics())
+        using (Pen erasePen = new Pen(Brushes.White, 1))
+        using (Pen hintPen = new Pen(Brushes.SeaGreen, 1))
+        {
+          g.DrawLine(erasePen, lastLeft, lastRight);
+          g.DrawLine(hintPen, left, right);
+        }
         lastLeft = left;
         lastRight = right;
       }

@@ -66,6 +66,26 @@ namespace TIME.Winforms.Tests
 		}
 
 		[Test]
+		public void testTreeViewInDragPutsANodeDroppedOnTheTopOfAFirstChildBeforeIt()
+		{
+			TreeViewInDrag tree = new TreeViewInDrag();
+			tree.Nodes.Add("A").Nodes.AddRange(new TreeNode[] { new TreeNode("a1"), new TreeNode("a2") });
+			TreeNode b = tree.Nodes.Add("B");
+			TreeNode b1 = b.Nodes.Add("b1");
+			TreeNode b2 = b.Nodes.Add("b2");
+			Form f = new Form();
+			tree.Dock = DockStyle.Fill;
+			f.Controls.Add(tree);
+			f.Show();
+			tree.ExpandAll();
+			tree.moveNode(b2, b1, new System.Drawing.Point(b1.Bounds.Left + 2, b1.Bounds.Top + 1));
+			f.Close();
+
+			Assert.AreSame(b2, b.Nodes[0]);
+			Assert.AreSame(b1, b.Nodes[1]);
+		}
+
+		[Test]
 		public void testBasicViewingControlGroupsSeveralDataIntoOneMultiLayer()
 		{
 			TimeSeries a = new TimeSeries(new DateTime(2000, 1, 1), TimeStep.Daily, new double[] { 2, 4, 9 });
