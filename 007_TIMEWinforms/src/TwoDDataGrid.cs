@@ -62,7 +62,7 @@ namespace TIME.Winforms
     {
       table.BeginLoadData();
       table.Rows.Clear();
-      if (_array == null) return;
+      if (_array == null) { table.EndLoadData(); return; }
       createColumns(_array);
 
       for (int i = 0; i < _array.GetLength(0); i++)
@@ -108,7 +108,8 @@ namespace TIME.Winforms
       int rowIdx = rowIndex(table.Rows, a.Row);// table.Rows.IndexOf(a.Row); doesn't work prior to changes to the row
       int colIndex = table.Columns.IndexOf(a.Column);
       //-1 means the index could not be found, 0 is the string column
-      if (colIndex != -1 && colIndex > 0)
+      if (colIndex != -1 && colIndex > 0 && rowIdx >= 0 && rowIdx < _array.GetLength(0)
+          && !(table.Rows[rowIdx][colIndex] is DBNull))
       {
         _array[rowIdx, colIndex - 1] = (double)table.Rows[rowIdx][colIndex];
       }

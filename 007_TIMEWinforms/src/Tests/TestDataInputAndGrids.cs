@@ -254,6 +254,23 @@ namespace TIME.Winforms.Tests
 		}
 
 		[Test]
+		public void testTwoDDataGridTakesAClearedCellAndANewRow()
+		{
+			TwoDDataGrid g = new TwoDDataGrid();
+			double[,] values = { { 1, 2 }, { 3, 4 } };
+			g.twoDimArray = values;
+			DataTable t = (DataTable)g.DataSource;
+			t.Rows[0][1] = DBNull.Value;  // the user clears a cell
+			DataRow added = t.NewRow();
+			t.Rows.Add(added);  // the user types into the new row
+			added[1] = 9.0;
+			t.Rows[1][2] = 8.0;
+
+			Assert.AreEqual(1.0, values[0, 0]);
+			Assert.AreEqual(8.0, values[1, 1]);
+		}
+
+		[Test]
 		public void testComboboxIDCtrlReportsOnlyTheUsersChoice()
 		{
 			ComboboxIDCtrl cb = new ComboboxIDCtrl();
