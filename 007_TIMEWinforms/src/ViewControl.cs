@@ -170,11 +170,11 @@ namespace TIME.Winforms
 
 				if (_borderStyle == BorderStyle.Fixed3D)
 				{
-					c.ExStyle = 0x00000200; //WS_EX_CLIENTEDGE
+					c.ExStyle |= 0x00000200; //WS_EX_CLIENTEDGE
 				}
 				else if (_borderStyle == BorderStyle.FixedSingle)
 				{
-					c.Style = 0x00800000; //WS_BORDER
+					c.Style |= 0x00800000; //WS_BORDER
 				}
 				
 				return c;
@@ -242,10 +242,12 @@ namespace TIME.Winforms
 				return null;
 			}
 			
-			Graphics g = Graphics.FromImage(this._offscreenBuffer);
-			Visualisation.View v = View;
-			v.ConfigureUnitSquare(g, this.Width, this.Height);
-			return v.CoordinateOf(g, x, y);
+			using (Graphics g = Graphics.FromImage(this._offscreenBuffer))
+			{
+				Visualisation.View v = View;
+				v.ConfigureUnitSquare(g, this.Width, this.Height);
+				return v.CoordinateOf(g, x, y);
+			}
 		}
 		
 		public TIME.DataTypes.Coordinate worldCoordinate(Point pt)
@@ -260,10 +262,12 @@ namespace TIME.Winforms
 				return new Point(-1, -1);
 			}
 			
-			Graphics g = Graphics.FromImage(this._offscreenBuffer);
-			Visualisation.View v = View;
-			v.ConfigureUnitSquare(g, this.Width, this.Height);
-			return v.PixelFor(g, c.E, c.N);
+			using (Graphics g = Graphics.FromImage(this._offscreenBuffer))
+			{
+				Visualisation.View v = View;
+				v.ConfigureUnitSquare(g, this.Width, this.Height);
+				return v.PixelFor(g, c.E, c.N);
+			}
 		}
 		
 		#endregion
@@ -300,6 +304,8 @@ namespace TIME.Winforms
 					System.IDisposable d = o as System.IDisposable;
 					if (d != null) d.Dispose();
 				}
+				if (this._offscreenBuffer != null) this._offscreenBuffer.Dispose();
+				if (this._backgroundBuffer != null) this._backgroundBuffer.Dispose();
 			}
 			base.Dispose(disposing);
 		}
@@ -328,6 +334,8 @@ namespace TIME.Winforms
 		{
 			if(add)
 			{
+				// An item left in a menu that ConfigureContextMenu has since replaced is not this menu's.
+				if (this._saveMenuItem != null && this._saveMenuItem.Parent == this.ContextMenu) AddRemoveSave(false);
 				this._saveMenuItem = new MenuItem("Save");
 				this._saveMenuItem.Click += new System.EventHandler(this.saveMenuItem_OnClick);
 				
@@ -697,9 +705,11 @@ namespace TIME.Winforms
 		
 		private void newPropertiesMenuItem_Click(object sender, System.EventArgs e)
 		{
-			ViewControlEditor e2 = new ViewControlEditor(this);
-			e2.ShowInTaskbar = false;
-			e2.ShowDialog();
+			using (ViewControlEditor e2 = new ViewControlEditor(this))
+			{
+				e2.ShowInTaskbar = false;
+				e2.ShowDialog();
+			}
 		}
 		
 		private void fullScreenMenuItem_OnClick(object sender, System.EventArgs ea)
@@ -775,6 +785,7 @@ namespace TIME.Winforms
 		
 		protected override void OnResize(System.EventArgs e)
 		{
+			base.OnResize(e);
 			Redraw();
 		}
 		
@@ -805,21 +816,28 @@ namespace TIME.Winforms
 				if (this._panOffset != this._panOldOffset)
 				{
 
-					Graphics gr = this.CreateGraphics();
+					using (Graphics gr = this.CreateGraphics())
+					{
 
 					Point oldLocation = this._panOldOffset;
 					this._panHasDrawn = true;
 					Rectangle oldRectangle = new Rectangle(oldLocation, this._offscreenBuffer.Size);
 					Rectangle newRectangle = new Rectangle(this._panOffset, this._offscreenBuffer.Size);
 
-					GraphicsPath gp = new GraphicsPath();
+					using (GraphicsPath gp = new GraphicsPath())
+					{
 
 					gp.AddRectangle(oldRectangle);
 					gp.AddRectangle(newRectangle);
 
-					gr.FillPath(new SolidBrush(this.BackColor), gp);
+					using (SolidBrush sb = new SolidBrush(this.BackColor))
+					{
+						gr.FillPath(sb, gp);
+					}
 
 					gr.DrawImageUnscaled(this._offscreenBuffer, this._panOffset);
+					}
+					}
 				}
 				
 				return;
@@ -832,6 +850,7 @@ namespace TIME.Winforms
 				    this._offscreenBuffer.Height != this.Height ||
 				    this._offscreenBuffer.PixelFormat != PixelFormat.Format32bppArgb)
 				{
+					if (this._offscreenBuffer != null) this._offscreenBuffer.Dispose();
 					this._offscreenBuffer = new Bitmap(this.Width, this.Height, PixelFormat.Format32bppArgb);
 					
 				} 
@@ -841,6 +860,7 @@ namespace TIME.Winforms
 				   this._backgroundBuffer.Height != this.Height)
 				{
 					this._backdraw = true;
+					if (this._backgroundBuffer != null) this._backgroundBuffer.Dispose();
 					this._backgroundBuffer = new Bitmap(this.Bounds.Width, this.Bounds.Height, pe.Graphics);
 					this.DrawToBitmap(this._backgroundBuffer, new Rectangle(0, 0, this.Width, this.Height));
 					this._backdraw = false;
@@ -904,7 +924,8 @@ namespace TIME.Winforms
 		/// </summary>
 		public void drawBuffer()
 		{
-			Graphics offscreen = Graphics.FromImage(this._offscreenBuffer);
+			using (Graphics offscreen = Graphics.FromImage(this._offscreenBuffer))
+			{
 			
 			if(this.BackColor != Color.Transparent)
 			{
@@ -921,6 +942,7 @@ namespace TIME.Winforms
 			this.CalculateExtent();
 			ConfigureUnitSquare(offscreen);
 			draw(offscreen);
+			}
 		}
 		
 		public void drawPrint(Graphics g, int width, int height)
@@ -934,11 +956,13 @@ namespace TIME.Winforms
 		
 		public void drawToImage(Image img, Color imgBackColor)
 		{
-			Graphics offscreen = Graphics.FromImage(img);
-			offscreen.Clear(imgBackColor);
-			this.CalculateExtent();
-			ConfigureUnitSquare(offscreen);
-			draw(offscreen);
+			using (Graphics offscreen = Graphics.FromImage(img))
+			{
+				offscreen.Clear(imgBackColor);
+				this.CalculateExtent();
+				ConfigureUnitSquare(offscreen);
+				draw(offscreen);
+			}
 		}
 		
 		public void drawToImage(Image img)

@@ -183,6 +183,28 @@ namespace TIME.Winforms.Tests
         }
 
         [Test]
+        public void ShowSaveTwiceGivesOneSaveItem()
+        {
+            ViewControl vc = new ViewControl();
+            vc.ShowSave = true;
+            vc.ShowSave = true;
+            Assert.AreEqual(1, menuTexts(vc).FindAll(delegate(string t) { return t == "Save"; }).Count);
+            vc.addTool(new ViewControlAxisTool());  // builds the menu afresh
+            List<string> items = menuTexts(vc);
+            Assert.AreEqual(1, items.FindAll(delegate(string t) { return t == "Save"; }).Count);
+            CollectionAssert.Contains(items, "Copy Graph");
+            CollectionAssert.Contains(items, "Properties");
+        }
+
+        private static List<string> menuTexts(ViewControl vc)
+        {
+            List<string> items = new List<string>();
+            foreach (MenuItem m in vc.ContextMenu.MenuItems)
+                items.Add(m.Text);
+            return items;
+        }
+
+        [Test]
         public void PositionControlPicksTheClickedEdge()
         {
             PositionControl pc = new PositionControl();
