@@ -169,7 +169,7 @@ namespace TIME.Winforms
 				_drawpoints.Add(_drawpoints[0]);
 			}
 
-			var ep = new ViewControlDrawEventArgs(_drawpoints, DrawingType);
+			var ep = new ViewControlDrawEventArgs(new List<Coordinate>(_drawpoints), DrawingType);
 			// Must run before ErasePoints, since it needs the screen points to know which lines to
 			// invert.
 			EraseLines();
@@ -207,8 +207,11 @@ namespace TIME.Winforms
 			if (_drawscreenpoints.Count > 0)
 			{
 				//erase the current line
-				ControlPaint.DrawReversibleLine(control.PointToScreen(ViewStart),
-												 control.PointToScreen(oldPoint), Color.White);
+				if (oldPoint.X != -1)
+				{
+					ControlPaint.DrawReversibleLine(control.PointToScreen(ViewStart),
+													 control.PointToScreen(oldPoint), Color.White);
+				}
 
 				//Erase last point of the the lists
 				_drawscreenpoints.RemoveAt(_drawscreenpoints.Count - 1);
@@ -226,7 +229,7 @@ namespace TIME.Winforms
 				}
 
 				//draw new lines (if count > 0)
-				if (_drawscreenpoints.Count > 0 &&
+				if (_drawscreenpoints.Count > 0 && oldPoint.X != -1 &&
 					(!(_drawscreenpoints.Count == 1 & _drawingtype == DrawType.Polygon)))
 				{
 					// Skipped for a polygon left with a single vertex.
@@ -275,7 +278,7 @@ namespace TIME.Winforms
 				ControlPaint.DrawReversibleLine(control.PointToScreen(oldPoint), control.PointToScreen(_drawscreenpoints[_drawscreenpoints.Count-1]), Color.White);
 				
 				//last to first if polygon
-				if(_drawingtype== DrawType.Polygon)
+				if(_drawingtype== DrawType.Polygon && _drawscreenpoints.Count > 1)
 				{
 					ControlPaint.DrawReversibleLine(control.PointToScreen(oldPoint), control.PointToScreen(_drawscreenpoints[0]), Color.White);
 				}

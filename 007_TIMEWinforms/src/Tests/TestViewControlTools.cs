@@ -46,6 +46,24 @@ namespace TIME.Winforms.Tests
 				.Invoke(vc, new object[] { new MouseEventArgs(button, 1, x, y, delta) });
 		}
 
+		private static Bitmap onScreen(ViewControl vc)
+		{
+			Application.DoEvents();
+			Bitmap b = new Bitmap(vc.Width, vc.Height);
+			using (Graphics g = Graphics.FromImage(b))
+				g.CopyFromScreen(vc.PointToScreen(Point.Empty), Point.Empty, vc.Size);
+			return b;
+		}
+
+		private static int differing(Bitmap a, Bitmap b)
+		{
+			int n = 0;
+			for (int x = 0; x < a.Width; x++)
+				for (int y = 0; y < a.Height; y++)
+					if (a.GetPixel(x, y) != b.GetPixel(x, y)) n++;
+			return n;
+		}
+
 		[TearDown]
 		public void TearDown()
 		{
@@ -68,6 +86,39 @@ namespace TIME.Winforms.Tests
 			for (int i = 0; i < 3; i++)
 				Assert.AreEqual(clicks[i], vc.screenPixel(drawn[i]));
 			Assert.AreSame(drawn[0], drawn[3]);
+		}
+
+		[Test]
+		public void DrawnListenerKeepsTheLineAfterTheCallback()
+		{
+			ViewControl vc = shownRaster(300, 300);
+			ViewControlDrawTool tool = new ViewControlDrawTool();
+			tool.DrawingType = DrawType.Line;
+			vc.addTool(tool);
+			List<Coordinate> kept = null;
+			tool.Drawn += delegate(object s, ViewControlDrawEventArgs e) { kept = e.Coords; };
+			raise(vc, "OnMouseDown", MouseButtons.Left, 50, 50, 0);
+			raise(vc, "OnMouseDown", MouseButtons.Left, 250, 150, 0);
+			Assert.AreEqual(2, kept.Count);
+			Assert.AreEqual(new Point(250, 150), vc.screenPixel(kept[1]));
+		}
+
+		[Test]
+		public void BackspaceAndEscapeLeaveNoLinesOnScreen()
+		{
+			ViewControl vc = shownRaster(300, 300);
+			ViewControlDrawTool tool = new ViewControlDrawTool();
+			vc.addTool(tool);
+			MethodInfo keyPress = typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance);
+			Bitmap before = onScreen(vc);
+			raise(vc, "OnMouseDown", MouseButtons.Left, 50, 50, 0);
+			raise(vc, "OnMouseMove", MouseButtons.None, 150, 50, 0);
+			raise(vc, "OnMouseDown", MouseButtons.Left, 150, 50, 0);
+			keyPress.Invoke(vc, new object[] { new KeyPressEventArgs((char)8) });
+			Assert.AreEqual(0, differing(before, onScreen(vc)));
+			raise(vc, "OnMouseMove", MouseButtons.None, 250, 50, 0);
+			keyPress.Invoke(vc, new object[] { new KeyPressEventArgs((char)27) });
+			Assert.AreEqual(0, differing(before, onScreen(vc)));
 		}
 
 		[Test]
