@@ -51,6 +51,18 @@ namespace TIME.Winforms
 		{
 			control.MouseDown -= new MouseEventHandler(mouseDown);
 			control.MouseMove -= new MouseEventHandler(mouseMove);
+			hintTimer.Stop();
+			toolTip.RemoveAll();
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				hintTimer.Dispose();
+				toolTip.Dispose();
+			}
+			base.Dispose(disposing);
 		}
 
 		/// <summary>
