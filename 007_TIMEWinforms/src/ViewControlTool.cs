@@ -178,6 +178,7 @@ namespace TIME.Winforms
             eraseOldRectangle();
             ControlPaint.DrawReversibleFrame(scrR, Color.White, FrameStyle.Thick);
             oldRect = scrR;
+            g.Dispose();
         }
 
         protected void eraseOldRectangle()
