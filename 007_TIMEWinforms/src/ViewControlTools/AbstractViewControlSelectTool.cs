@@ -80,7 +80,7 @@ namespace TIME.Winforms.ViewControlTools
 		}
 
 		protected bool _allowMultiSelect;
-		protected bool _showinlegend;
+		protected bool _showinlegend = true;
 		protected Cursor _cursor;
 		protected Cursor _oldcursor;
 		protected LayerManager _layerList;
