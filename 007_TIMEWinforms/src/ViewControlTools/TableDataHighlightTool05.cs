@@ -56,7 +56,6 @@ namespace TIME.Winforms.ViewControlTools
 
             this.tableDataEventHandler = new System.EventHandler(this.tableData_SelectionChanged);
             this.selectToolEventHandler = new System.EventHandler(this.selectTool_SelectionChanged);
-            InitializeComponent();
         }
 
         public ViewControlSelectTool selectTool
@@ -223,6 +222,8 @@ namespace TIME.Winforms.ViewControlTools
         {
             if (disposing)
             {
+                selectTool = null;
+                tableData = null;
                 if (components != null)
                 {
                     components.Dispose();
