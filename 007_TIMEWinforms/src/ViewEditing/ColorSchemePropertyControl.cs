@@ -37,6 +37,7 @@ namespace TIME.Winforms.ViewEditing
 
         public override void update()
         {
+            _changed = false;
             newColorScheme = null;            
         }
 
@@ -66,6 +67,7 @@ namespace TIME.Winforms.ViewEditing
             f.colorScheme = a;
             f.ShowDialog();
             newColorScheme = f.colorScheme;
+            f.Dispose();
             // This is set however the dialog was closed, so changed reports true after any opening
             // even if the scheme is unchanged.
             _changed = true;

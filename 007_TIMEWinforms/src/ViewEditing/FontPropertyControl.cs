@@ -35,6 +35,7 @@ namespace TIME.Winforms.ViewEditing
 
         public override void update()
         {
+            _changed = false;
             fontDialog.Font =  (Font) propertyInfo.GetValue(actualObject, null);
         }
 
