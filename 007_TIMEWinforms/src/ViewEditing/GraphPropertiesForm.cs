@@ -54,6 +54,8 @@ namespace TIME.Winforms.ViewEditing
 
         public void Initialise()
         {
+            for (int i = propertyPages.TabPages.Count - 1; i >= 0; i--)
+                propertyPages.TabPages[i].Dispose();
             propertyPages.TabPages.Clear();
             if (_target != null)
             {
