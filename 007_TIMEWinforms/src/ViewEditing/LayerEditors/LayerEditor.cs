@@ -19,6 +19,7 @@ namespace TIME.Winforms.ViewEditing.LayerEditors
             Bitmap bm =  new Bitmap(size.Width, size.Height, PixelFormat.Format32bppArgb);
             Graphics graph = Graphics.FromImage(bm);
             graph.DrawImage(Properties.Resources.TimeSeriesBasic, 0, 0, size.Width, size.Height);
+            graph.Dispose();
             return bm;
         }
 
@@ -50,6 +51,7 @@ namespace TIME.Winforms.ViewEditing.LayerEditors
               Bitmap bm =  new Bitmap(size.Width, size.Height, PixelFormat.Format32bppArgb);
               Graphics graph = Graphics.FromImage(bm);
               graph.Clear(Color.Purple);
+              graph.Dispose();
             return bm;
         }
 
@@ -88,6 +90,7 @@ namespace TIME.Winforms.ViewEditing.LayerEditors
             Bitmap bm =  new Bitmap(size.Width, size.Height, PixelFormat.Format32bppArgb);
             Graphics graph = Graphics.FromImage(bm);
             graph.DrawImage(Properties.Resources.TimeSeriesBasic_Points, 0, 0, size.Width, size.Height);
+            graph.Dispose();
             return bm;
         }
 
