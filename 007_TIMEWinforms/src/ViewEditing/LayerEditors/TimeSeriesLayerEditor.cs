@@ -130,7 +130,8 @@ namespace TIME.Winforms.ViewEditing.LayerEditors
             // background.
             if (e.Index != -1 && tsl != null)
             {
-                Pen p = new Pen(SystemColors.ControlText);
+                using (Pen p = new Pen(SystemColors.ControlText))
+                {
                 p.DashStyle = (DashStyle)comboBoxStyles.Items[e.Index];
                 p.Width = 2;
                 Int32 midY;
@@ -140,6 +141,7 @@ namespace TIME.Winforms.ViewEditing.LayerEditors
 
                 e.DrawBackground();
                 e.Graphics.DrawLine(p, new Point(e.Bounds.X + 5, midY), new Point(e.Bounds.Right - 5, midY));
+                }
             }
         }
 
