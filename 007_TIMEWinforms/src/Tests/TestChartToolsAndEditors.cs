@@ -262,6 +262,27 @@ namespace TIME.Winforms.Tests
             Assert.AreEqual("Title", list.GetItemText(list.SelectedItem));
         }
 
+        private class IntHolder
+        {
+            public int Value { get; set; }
+        }
+
+        [Test]
+        public void NumberPropertyControlTakesATypedNegativeNumber()
+        {
+            IntHolder holder = new IntHolder();
+            holder.Value = 3;
+            NumberPropertyControl control = new NumberPropertyControl(typeof(IntHolder).GetProperty("Value"), holder);
+            TextBox box = (TextBox)typeof(NumberPropertyControl).GetField("textBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
+            box.Text = "";
+            Assert.IsFalse(control.changed);
+            box.Text = "-";
+            box.Text += "5";
+            Assert.IsTrue(control.changed);
+            control.applyChange();
+            Assert.AreEqual(-5, holder.Value);
+        }
+
         private class Counter : TIME.Core.Observer
         {
             public int count;

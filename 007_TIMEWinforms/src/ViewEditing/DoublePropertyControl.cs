@@ -1,7 +1,7 @@
 /*
  * Text-box editor for double properties. The value is shown as text and re-parsed into
- * originalValue, and changed and applyChange parse the box again. Any text that does not parse
- * snaps the box back to the stored value.
+ * originalValue, and changed and applyChange parse the box again. Text that does not parse, other
+ * than an empty box or a lone "-", snaps the box back to the stored value.
  */
 using System;
 using System.ComponentModel;
@@ -34,8 +34,8 @@ namespace TIME.Winforms.ViewEditing
         {
             get
             {
-                double v = double.Parse(textBox.Text);
-                return !(v == originalValue);
+                double v;
+                return double.TryParse(textBox.Text, out v) && !(v == originalValue);
             }
         }
 
@@ -57,7 +57,9 @@ namespace TIME.Winforms.ViewEditing
         }
         public override void applyChange()
         {
-            double v = double.Parse(textBox.Text);
+            double v;
+            if (!double.TryParse(textBox.Text, out v))
+                return;
             propertyInfo.SetValue(actualObject, v, null);
             originalValue = v;
         }
@@ -72,9 +74,11 @@ namespace TIME.Winforms.ViewEditing
             }
             catch
             {
-                // Clearing the box, for example, fails to parse and restores the stored value; the
-                // reassigned text raises TextChanged again, but that text parses.
-                resetValue();
+                // Text such as "1a" fails to parse and restores the stored value; the reassigned
+                // text raises TextChanged again, but that text parses. An empty box or a lone "-"
+                // is left so a value can be typed.
+                if (textBox.Text.Length > 0 && textBox.Text != "-")
+                    resetValue();
             }
         }
     }

@@ -76,9 +76,9 @@ namespace TIME.Winforms.ViewEditing
         {
             get
             {
-                Int32 result = Int32.Parse(textBox.Text);
+                Int32 result;
 
-                return result != originalValue;
+                return Int32.TryParse(textBox.Text, out result) && result != originalValue;
             }
         }
 
@@ -97,7 +97,9 @@ namespace TIME.Winforms.ViewEditing
 
         public override void applyChange()
         {
-            Int32 v = Int32.Parse(textBox.Text);
+            Int32 v;
+            if (!Int32.TryParse(textBox.Text, out v))
+                return;
             propertyInfo.SetValue(actualObject, v, null);
             originalValue = v;
         }
@@ -110,10 +112,12 @@ namespace TIME.Winforms.ViewEditing
             }
             catch
             {
-                // Text that does not parse, such as "12a" or an empty box, is replaced by the
-                // property's current value. Any unapplied edit is lost. Setting Text raises
-                // TextChanged again, but the new text parses, so the reset does not repeat.
-                resetValue();
+                // Text that does not parse, such as "12a", is replaced by the property's current
+                // value, but an empty box or a lone "-" is left so a value can be typed. Any
+                // unapplied edit is lost. Setting Text raises TextChanged again, but the new text
+                // parses, so the reset does not repeat.
+                if (textBox.Text.Length > 0 && textBox.Text != "-")
+                    resetValue();
             }
         }
     }
