@@ -92,9 +92,11 @@ namespace TIME.Winforms.ViewEditing.Themes
 		public virtual Image iconImage(Size size)
 		{
 			Bitmap result = new Bitmap(size.Width, size.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-			Graphics g = Graphics.FromImage(result);
-			g.DrawImage(Resources.BasicTheme, 0, 0, size.Width, size.Height);
-			g.DrawRectangle(Pens.Black, 0, 0, size.Width - 1, size.Height - 1);
+			using (Graphics g = Graphics.FromImage(result))
+			{
+				g.DrawImage(Resources.BasicTheme, 0, 0, size.Width, size.Height);
+				g.DrawRectangle(Pens.Black, 0, 0, size.Width - 1, size.Height - 1);
+			}
 
 			return result;
 		}
