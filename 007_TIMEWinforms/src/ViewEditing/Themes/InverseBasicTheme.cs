@@ -57,6 +57,7 @@ namespace TIME.Winforms.ViewEditing.Themes
 			Graphics g = Graphics.FromImage(result);
 			g.DrawImage(Resources.InverseBasicTheme, 0, 0, size.Width, size.Height);
 			g.DrawRectangle(Pens.Black, 0, 0, size.Width - 1, size.Height - 1);
+			g.Dispose();
 
 			return result;
 		}
