@@ -267,6 +267,7 @@ namespace TIME.Winforms.ViewEditing
 
             e.DrawBackground();  // uses the item's BackColor by default
             e.Graphics.DrawLine(pen, new Point(e.Bounds.X + 5, ypos), new Point(e.Bounds.Right - 5, ypos));
+            pen.Dispose();
         }
 
         private void comboBoxStyles_SelectedIndexChanged(object sender, EventArgs e)
