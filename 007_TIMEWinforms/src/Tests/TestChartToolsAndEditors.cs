@@ -283,6 +283,25 @@ namespace TIME.Winforms.Tests
             Assert.AreEqual(-5, holder.Value);
         }
 
+        [Test]
+        public void ALabelAddedAfterARemovalGetsItsOwnName()
+        {
+            ViewControl vc = new ViewControl();
+            vc.AddLayer(new RasterLayer(raster(1, 2, 3, 4)));
+            VCEditLabels page = new VCEditLabels();
+            page.ViewControl = vc;
+            BindingFlags f = BindingFlags.NonPublic | BindingFlags.Instance;
+            MethodInfo add = typeof(VCEditLabels).GetMethod("btnAdd_Click", f);
+            add.Invoke(page, new object[] { null, EventArgs.Empty });
+            add.Invoke(page, new object[] { null, EventArgs.Empty });
+            ListBox list = (ListBox)typeof(VCEditLabels).GetField("listBoxLabels", f).GetValue(page);
+            list.SelectedIndex = 4;
+            typeof(VCEditLabels).GetMethod("btnRemove_Click", f).Invoke(page, new object[] { null, EventArgs.Empty });
+            add.Invoke(page, new object[] { null, EventArgs.Empty });
+            Assert.AreEqual(6, list.Items.Count);
+            Assert.AreNotEqual(list.GetItemText(list.Items[4]), list.GetItemText(list.Items[5]));
+        }
+
         private class Counter : TIME.Core.Observer
         {
             public int count;

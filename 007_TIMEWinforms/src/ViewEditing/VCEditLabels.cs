@@ -282,9 +282,11 @@ namespace TIME.Winforms.ViewEditing
 			// place it in the chain
 			ctrl.View = al;
 
-			// The count minus the four special wrappers, plus one. For example, with two extras
-			// Count is 6, which gives "Label #3".
-			var alw = new AxisLabelWrapper("Label #" + (labelWrappers.Count - 4 + 1), al);
+			// Starts at the count minus the four special wrappers, plus one, and skips names already
+			// in the list. For example, with two extras Count is 6, which gives "Label #3".
+			var n = labelWrappers.Count - 4 + 1;
+			while (labelWrappers.Exists(w => w.Name == "Label #" + n)) n++;
+			var alw = new AxisLabelWrapper("Label #" + n, al);
 			labelWrappers.Add(alw);
 
 			UpdateList();
