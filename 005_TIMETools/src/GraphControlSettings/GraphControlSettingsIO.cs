@@ -755,7 +755,7 @@ namespace TIME.Tools.GraphControlSettings
             if (modelType == null)
             {
                 throw new Exception(
-                    "Couldn't find valid Type for type:" + name + " in assembly: " + (typeName.IndexOf(',') >= 0 ? typeName.Substring(typeName.IndexOf(',') + 1).Trim() : "") + "."
+                    "Couldn't find valid Type for type:" + name + " in assembly: " + (typeName.IndexOf(',') >= 0 ? typeName.Substring(typeName.IndexOf(',') + 1).Split(',')[0].Trim() : "") + "."
                     + " Assemblies (e.g. DLL files) may be invalid or not loaded, or the type is deprecated.");
             }
 

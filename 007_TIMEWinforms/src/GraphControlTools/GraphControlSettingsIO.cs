@@ -635,7 +635,7 @@ namespace TIME.Winforms.GraphControlTools
 				result = TIME.Core.Metadata.PreviousNamesAttribute.FindType(typeNameNoVersion, f.types());
 			}
 
-			if (result==null) {throw new Exception("Couldn't find valid Type for type:"+typeNameNoVersion+" in assembly: "+(typeName.IndexOf(',') >= 0 ? typeName.Substring(typeName.IndexOf(',') + 1).Trim() : "")+". Assemblies (e.g. DLL files) may be invalid or not loaded, or the type is deprecated.");}
+			if (result==null) {throw new Exception("Couldn't find valid Type for type:"+typeNameNoVersion+" in assembly: "+(typeName.IndexOf(',') >= 0 ? typeName.Substring(typeName.IndexOf(',') + 1).Split(',')[0].Trim() : "")+". Assemblies (e.g. DLL files) may be invalid or not loaded, or the type is deprecated.");}
 			return result;	
 		}
 
