@@ -22,9 +22,9 @@ namespace System.Windows.Forms.DataVisualization.Charting
         {
             get
             {
-                foreach (T element in this)
-                    if (element.Name == name)
-                        return element;
+                int index = IndexOf(name);
+                if (index >= 0)
+                    return this[index];
                 throw new ArgumentException("The collection holds no element named '" + name + "'.");
             }
         }
