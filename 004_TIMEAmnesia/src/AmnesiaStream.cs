@@ -776,7 +776,7 @@ namespace TIME.Amnesia
                 return 0;
             }
 
-            long origCount = position;            
+            long origPosition = position;            
             Window w = null;
 
             while (count > 0)
@@ -819,7 +819,7 @@ namespace TIME.Amnesia
                 }
             }
 
-            count = (int)(position - origCount);
+            count = (int)(position - origPosition);
 
             // auto Swapping
 
@@ -830,7 +830,7 @@ namespace TIME.Amnesia
 
             if (_currentWindowAccessBytes - count <= _autoSwapInPoint && _autoSwapInPoint < _currentWindowAccessBytes)
             {
-                SwapInNextWindow(origCount);
+                SwapInNextWindow(origPosition);
             }
 
             // return
@@ -848,7 +848,7 @@ namespace TIME.Amnesia
                 return;
             }
 
-            long origCount = position;
+            long origPosition = position;
             int size;
             Window w = null;
 
@@ -885,7 +885,7 @@ namespace TIME.Amnesia
                 _currentWindowAccessBytes += size;
             }
 
-            count = (int)(position - origCount);
+            count = (int)(position - origPosition);
 
             // auto Swapping
 
