@@ -98,7 +98,7 @@ namespace TIME.Amnesia
             {
                 count = (int)(_dataMap.Length - position);
             }
-            long origCount = position;
+            long origPosition = position;
 
             int sizeNeed;
             int sizeRead;
@@ -142,7 +142,7 @@ namespace TIME.Amnesia
             }
 
 
-            return (int)(position - origCount);
+            return (int)(position - origPosition);
         }
 
         void IPackUpable.PackUp()
