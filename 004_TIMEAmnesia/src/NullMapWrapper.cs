@@ -51,17 +51,16 @@ namespace TIME.Amnesia
 		/// <param name="value">New space's value.</param>
 		public void SetLength(long length, T value)
 		{
-			// oldValue holds the previous length, not a stored value.
-			long oldValue = _map.Length;
+			long oldLength = _map.Length;
 			_map.SetLength(length);
-			if (length > oldValue)
+			if (length > oldLength)
 			{
 				if (!object.ReferenceEquals(value, null))
 				{
 					// Fills only the added space. Example: with length 10 changed to 16 and v not
 					// null, Set(10, 6, v) runs, and it merges with a zone ending at 10 if that
 					// zone holds an equal v.
-					_map.Set(oldValue, length - oldValue, value);
+					_map.Set(oldLength, length - oldLength, value);
 				}
 			}
 		}
