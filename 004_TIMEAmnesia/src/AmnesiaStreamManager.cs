@@ -24,7 +24,7 @@ namespace TIME.Amnesia
             {
                 for (int i = 0; i < _streams.Count; i++)
                 {
-                    sta = (AmnesiaStream)_streams[i];
+                    sta = _streams[i];
                     if (sta == null)
                     {
                         _streams.RemoveAt(i);
