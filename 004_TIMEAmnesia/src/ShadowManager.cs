@@ -61,8 +61,7 @@ namespace TIME.Amnesia
 		/// </summary>
 		internal static TempShadow GetShadow(AmnesiaStream stream)
 		{
-			TempShadow ret = new TempShadow(stream);
-			return ret;
+			return new TempShadow(stream);
 		}
 		private static void ReturnShadow(IShadow shadow)
 		{
