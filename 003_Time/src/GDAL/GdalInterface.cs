@@ -506,7 +506,7 @@ namespace GDAL
 
         public static double[] GeoTransform(Raster inRaster)
         {
-            return GeoTransform(inRaster.Rows, inRaster.Columns, (double)inRaster.west, (double)inRaster.north, (double)inRaster.cellHeight, (double)inRaster.cellWidth);
+            return GeoTransform(inRaster.Rows, inRaster.Columns, inRaster.west, inRaster.north, inRaster.cellHeight, inRaster.cellWidth);
         }
 
         /// <summary>
@@ -529,7 +529,7 @@ namespace GDAL
             {
                 columns = RefWindow.Columns;
                 rows = RefWindow.Rows;
-                result = GeoTransform(rows, columns, (Double)RefWindow.west, (Double)RefWindow.north, cellSize, cellSize);
+                result = GeoTransform(rows, columns, RefWindow.west, RefWindow.north, cellSize, cellSize);
             }
             catch { return null; }
             return result;
@@ -571,7 +571,7 @@ namespace GDAL
                 columns = (Int32)(Math.Ceiling((extent.MaxX - extent.MinX) / cellSize));
                 rows = (Int32)(Math.Ceiling((extent.MaxY - extent.MinY) / cellSize));
 
-                result = GeoTransform(rows, columns, (Double)extent.MinX, (Double)extent.MaxY, cellSize, cellSize);
+                result = GeoTransform(rows, columns, extent.MinX, extent.MaxY, cellSize, cellSize);
 
                 Debug.WriteLine("Got Projection Information From Shapefile");
 
