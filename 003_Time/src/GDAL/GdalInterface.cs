@@ -238,8 +238,7 @@ namespace GDAL
             if (!CreateFile(outFormat, filename, geoTransform, inRaster.Precision, inRaster.Columns, inRaster.Rows, inRaster.NullValue, false))
                 return null;
                 
-            Dataset inDS = Gdal.Open(filename, Access.GA_Update);
-            return inDS;
+            return Gdal.Open(filename, Access.GA_Update);
         }
 
         public static Raster CreateGdalTimeRaster(string outFilename,
@@ -275,8 +274,7 @@ namespace GDAL
                 _inDS.Dispose();
                 if (!created)
                     return null;
-                Raster outRaster = TIME.DataTypes.IO.abstractGdalRasterIO.OpenGdalTimeRaster(outFilename, Access.GA_Update);
-                return outRaster;
+                return TIME.DataTypes.IO.abstractGdalRasterIO.OpenGdalTimeRaster(outFilename, Access.GA_Update);
             }
             catch // something went wrong.
             {
