@@ -102,34 +102,34 @@ namespace Time
 			jsCode += "var xPosProject = xPosDuration + durationWidth + spaceBetweenCol;";
 			jsCode += "var xPosTask = xPosProject + projectWidth + spaceBetweenCol;";
 			jsCode += "var fillColor = bgColor;";
-			var HeambstandAmOberenRand = 18;
-			var HeaderOben = 210;
+			var pitch = 18;
+			var top = 210;
 
 			var element = group[0];
-			int lineToDoOben = 17;
+			int linesOnPage = 17;
 			int linesDone = 0;
 			int nPagesLeft = NumberOfPages(element, 17, 24) - 1;
 
 			// Header
 			jsCode += "fillColor = bgColorWeekend;";
-			jsCode += $"doc.rect(marginLeft, {HeaderOben + linesDone * HeambstandAmOberenRand}, dateWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+			jsCode += $"doc.rect(marginLeft, {top + linesDone * pitch}, dateWidth, colHeight).fillAndStroke(fillColor, lineColor);";
 			jsCode += "doc.fillColor(\"#000000\");";
-			jsCode += $"doc.text(\"{AppResources.DayAllTimeRecords}\", marginLeft, {HeaderOben + linesDone * HeambstandAmOberenRand} + yOffset, {{width: dateWidth, align: \"center\"}});";
-			jsCode += $"doc.rect(xPosTime, {HeaderOben + linesDone * HeambstandAmOberenRand}, timeWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+			jsCode += $"doc.text(\"{AppResources.DayAllTimeRecords}\", marginLeft, {top + linesDone * pitch} + yOffset, {{width: dateWidth, align: \"center\"}});";
+			jsCode += $"doc.rect(xPosTime, {top + linesDone * pitch}, timeWidth, colHeight).fillAndStroke(fillColor, lineColor);";
 			jsCode += "doc.fillColor(\"#000000\");";
-			jsCode += $"doc.text(\"{AppResources.PeriodPdfViewer}\", xPosTime, {HeaderOben + linesDone * HeambstandAmOberenRand} + yOffset, {{width: timeWidth, align: \"center\"}});";
-			jsCode += $"doc.rect(xPosPause, {HeaderOben + linesDone * HeambstandAmOberenRand}, pauseWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+			jsCode += $"doc.text(\"{AppResources.PeriodPdfViewer}\", xPosTime, {top + linesDone * pitch} + yOffset, {{width: timeWidth, align: \"center\"}});";
+			jsCode += $"doc.rect(xPosPause, {top + linesDone * pitch}, pauseWidth, colHeight).fillAndStroke(fillColor, lineColor);";
 			jsCode += "doc.fillColor(\"#000000\");";
-			jsCode += $"doc.text(\"{AppResources.PauseAddTimeRecord}\", xPosPause, {HeaderOben + linesDone * HeambstandAmOberenRand} + yOffset, {{width: pauseWidth, align: \"center\"}});";
-			jsCode += $"doc.rect(xPosDuration, {HeaderOben + linesDone * HeambstandAmOberenRand}, durationWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+			jsCode += $"doc.text(\"{AppResources.PauseAddTimeRecord}\", xPosPause, {top + linesDone * pitch} + yOffset, {{width: pauseWidth, align: \"center\"}});";
+			jsCode += $"doc.rect(xPosDuration, {top + linesDone * pitch}, durationWidth, colHeight).fillAndStroke(fillColor, lineColor);";
 			jsCode += "doc.fillColor(\"#000000\");";
-			jsCode += $"doc.text(\"{AppResources.HoursAllTimeRecords}\", xPosDuration, {HeaderOben + linesDone * HeambstandAmOberenRand} + yOffset, {{width: durationWidth, align: \"center\"}});";
-			jsCode += $"doc.rect(xPosProject, {HeaderOben + linesDone * HeambstandAmOberenRand}, projectWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+			jsCode += $"doc.text(\"{AppResources.HoursAllTimeRecords}\", xPosDuration, {top + linesDone * pitch} + yOffset, {{width: durationWidth, align: \"center\"}});";
+			jsCode += $"doc.rect(xPosProject, {top + linesDone * pitch}, projectWidth, colHeight).fillAndStroke(fillColor, lineColor);";
 			jsCode += "doc.fillColor(\"#000000\");";
-			jsCode += $"doc.text(\"{AppResources.ProjectAddTimeRecord}\", xPosProject, {HeaderOben + linesDone * HeambstandAmOberenRand} + yOffset, {{width: projectWidth, align: \"center\", ellipsis: true, height: colHeight}});";
-			jsCode += $"doc.rect(xPosTask, {HeaderOben + linesDone * HeambstandAmOberenRand}, projectWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+			jsCode += $"doc.text(\"{AppResources.ProjectAddTimeRecord}\", xPosProject, {top + linesDone * pitch} + yOffset, {{width: projectWidth, align: \"center\", ellipsis: true, height: colHeight}});";
+			jsCode += $"doc.rect(xPosTask, {top + linesDone * pitch}, projectWidth, colHeight).fillAndStroke(fillColor, lineColor);";
 			jsCode += "doc.fillColor(\"#000000\");";
-			jsCode += $"doc.text(\"{AppResources.QuestAddTimeRecord}\", xPosTask, {HeaderOben + linesDone * HeambstandAmOberenRand} + yOffset, {{width: projectWidth, align: \"center\", ellipsis: true, height: colHeight}});";
+			jsCode += $"doc.text(\"{AppResources.QuestAddTimeRecord}\", xPosTask, {top + linesDone * pitch} + yOffset, {{width: projectWidth, align: \"center\", ellipsis: true, height: colHeight}});";
 
 			linesDone++;
 
@@ -145,26 +145,26 @@ namespace Time
 					jsCode += "fillColor = bgColorWeekend;";
 				}
 				jsCode += "doc.font(\"Courier-Bold\");";
-				jsCode += $"doc.rect(marginLeft, {HeaderOben + linesDone * HeambstandAmOberenRand}, dateWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+				jsCode += $"doc.rect(marginLeft, {top + linesDone * pitch}, dateWidth, colHeight).fillAndStroke(fillColor, lineColor);";
 				jsCode += "doc.fillColor(\"#000000\");";
-				jsCode += $"doc.text(\"{sumRecord.DisplayWeekDayNumber} {sumRecord.DisplayWeekDayName}\", marginLeft, {HeaderOben + linesDone * HeambstandAmOberenRand} + yOffset, {{width: dateWidth, align: \"center\"}});";
-				jsCode += $"doc.rect(xPosTime, {HeaderOben + linesDone * HeambstandAmOberenRand}, timeWidth + spaceBetweenCol + pauseWidth, colHeight).fillAndStroke(fillColor, lineColor);";
-				jsCode += $"doc.rect(xPosDuration, {HeaderOben + linesDone * HeambstandAmOberenRand}, durationWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+				jsCode += $"doc.text(\"{sumRecord.DisplayWeekDayNumber} {sumRecord.DisplayWeekDayName}\", marginLeft, {top + linesDone * pitch} + yOffset, {{width: dateWidth, align: \"center\"}});";
+				jsCode += $"doc.rect(xPosTime, {top + linesDone * pitch}, timeWidth + spaceBetweenCol + pauseWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+				jsCode += $"doc.rect(xPosDuration, {top + linesDone * pitch}, durationWidth, colHeight).fillAndStroke(fillColor, lineColor);";
 				jsCode += "doc.fillColor(\"#000000\");";
-				jsCode += $"doc.text(\"{sumRecord.DisplayNetHours}\", xPosDuration, {HeaderOben + linesDone * HeambstandAmOberenRand} + yOffset, {{width: durationWidth, align: \"center\"}});";
-				jsCode += $"doc.rect(xPosProject, {HeaderOben + linesDone * HeambstandAmOberenRand}, projectWidth + spaceBetweenCol + projectWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+				jsCode += $"doc.text(\"{sumRecord.DisplayNetHours}\", xPosDuration, {top + linesDone * pitch} + yOffset, {{width: durationWidth, align: \"center\"}});";
+				jsCode += $"doc.rect(xPosProject, {top + linesDone * pitch}, projectWidth + spaceBetweenCol + projectWidth, colHeight).fillAndStroke(fillColor, lineColor);";
 				jsCode += "doc.fillColor(\"#000000\");";
-				jsCode += $"doc.text(\" {sumRecord.DisplayOvertimeHours}\", xPosProject, {HeaderOben + linesDone * HeambstandAmOberenRand} + yOffset, {{width: projectWidth + spaceBetweenCol + projectWidth, align: \"left\"}});";
+				jsCode += $"doc.text(\" {sumRecord.DisplayOvertimeHours}\", xPosProject, {top + linesDone * pitch} + yOffset, {{width: projectWidth + spaceBetweenCol + projectWidth, align: \"left\"}});";
 				jsCode += "doc.font(\"Courier\");";
 
 				linesDone++;
 
-				if (linesDone == lineToDoOben && nPagesLeft > 0)
+				if (linesDone == linesOnPage && nPagesLeft > 0)
 				{
 					jsCode += "doc.addPage();";
 					linesDone = 0;
-					HeaderOben = 77;
-					lineToDoOben = 24;
+					top = 77;
+					linesOnPage = 24;
 					nPagesLeft--;
 				}
 
@@ -173,33 +173,33 @@ namespace Time
 				{
 					TimeRecord record = sumRecord.TimeRecords[j];
 
-					jsCode += $"doc.rect(marginLeft, {HeaderOben + linesDone * HeambstandAmOberenRand}, dateWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+					jsCode += $"doc.rect(marginLeft, {top + linesDone * pitch}, dateWidth, colHeight).fillAndStroke(fillColor, lineColor);";
 					jsCode += "doc.fillColor(\"#000000\");";
-					jsCode += $"doc.text(\">>>\", marginLeft, {HeaderOben + linesDone * HeambstandAmOberenRand} + yOffset, {{width: dateWidth, align: \"center\"}});";
-					jsCode += $"doc.rect(xPosTime, {HeaderOben + linesDone * HeambstandAmOberenRand}, timeWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+					jsCode += $"doc.text(\">>>\", marginLeft, {top + linesDone * pitch} + yOffset, {{width: dateWidth, align: \"center\"}});";
+					jsCode += $"doc.rect(xPosTime, {top + linesDone * pitch}, timeWidth, colHeight).fillAndStroke(fillColor, lineColor);";
 					jsCode += "doc.fillColor(\"#000000\");";
-					jsCode += $"doc.text(\"{record.StartEndTimeString()}\", xPosTime, {HeaderOben + linesDone * HeambstandAmOberenRand} + yOffset, {{width: timeWidth, align: \"center\"}});";
-					jsCode += $"doc.rect(xPosPause, {HeaderOben + linesDone * HeambstandAmOberenRand}, pauseWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+					jsCode += $"doc.text(\"{record.StartEndTimeString()}\", xPosTime, {top + linesDone * pitch} + yOffset, {{width: timeWidth, align: \"center\"}});";
+					jsCode += $"doc.rect(xPosPause, {top + linesDone * pitch}, pauseWidth, colHeight).fillAndStroke(fillColor, lineColor);";
 					jsCode += "doc.fillColor(\"#000000\");";
-					jsCode += $"doc.text(\"{record.PauseString()}\", xPosPause, {HeaderOben + linesDone * HeambstandAmOberenRand} + yOffset, {{width: pauseWidth, align: \"center\"}});";
-					jsCode += $"doc.rect(xPosDuration, {HeaderOben + linesDone * HeambstandAmOberenRand}, durationWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+					jsCode += $"doc.text(\"{record.PauseString()}\", xPosPause, {top + linesDone * pitch} + yOffset, {{width: pauseWidth, align: \"center\"}});";
+					jsCode += $"doc.rect(xPosDuration, {top + linesDone * pitch}, durationWidth, colHeight).fillAndStroke(fillColor, lineColor);";
 					jsCode += "doc.fillColor(\"#000000\");";
-					jsCode += $"doc.text(\"{record.DurationString()}\", xPosDuration, {HeaderOben + linesDone * HeambstandAmOberenRand} + yOffset, {{width: durationWidth, align: \"center\"}});";
-					jsCode += $"doc.rect(xPosProject, {HeaderOben + linesDone * HeambstandAmOberenRand}, projectWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+					jsCode += $"doc.text(\"{record.DurationString()}\", xPosDuration, {top + linesDone * pitch} + yOffset, {{width: durationWidth, align: \"center\"}});";
+					jsCode += $"doc.rect(xPosProject, {top + linesDone * pitch}, projectWidth, colHeight).fillAndStroke(fillColor, lineColor);";
 					jsCode += "doc.fillColor(\"#000000\");";
-					jsCode += $"doc.text(\"{JsEscape(record.ProjectNameString())}\", xPosProject, {HeaderOben + linesDone * HeambstandAmOberenRand} + yOffset, {{width: projectWidth, align: \"center\", ellipsis: true, height: colHeight}});";
-					jsCode += $"doc.rect(xPosTask, {HeaderOben + linesDone * HeambstandAmOberenRand}, projectWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+					jsCode += $"doc.text(\"{JsEscape(record.ProjectNameString())}\", xPosProject, {top + linesDone * pitch} + yOffset, {{width: projectWidth, align: \"center\", ellipsis: true, height: colHeight}});";
+					jsCode += $"doc.rect(xPosTask, {top + linesDone * pitch}, projectWidth, colHeight).fillAndStroke(fillColor, lineColor);";
 					jsCode += "doc.fillColor(\"#000000\");";
-					jsCode += $"doc.text(\"{JsEscape(record.QuestNameString())}\", xPosTask, {HeaderOben + linesDone * HeambstandAmOberenRand} + yOffset, {{width: projectWidth, align: \"center\", ellipsis: true, height: colHeight}});";
+					jsCode += $"doc.text(\"{JsEscape(record.QuestNameString())}\", xPosTask, {top + linesDone * pitch} + yOffset, {{width: projectWidth, align: \"center\", ellipsis: true, height: colHeight}});";
 
 					linesDone++;
 
-					if (linesDone == lineToDoOben && nPagesLeft > 0)
+					if (linesDone == linesOnPage && nPagesLeft > 0)
 					{
 						jsCode += "doc.addPage();";
 						linesDone = 0;
-						HeaderOben = 77;
-						lineToDoOben = 24;
+						top = 77;
+						linesOnPage = 24;
 						nPagesLeft--;
 					}
 				}
@@ -216,8 +216,8 @@ namespace Time
 			{
 				jsCode += "doc.addPage();";
 				linesDone = 0;
-				HeaderOben = 77;
-				lineToDoOben = 24;
+				top = 77;
+				linesOnPage = 24;
 				nPagesLeft--;
 			}
 
@@ -234,50 +234,50 @@ namespace Time
 
 			jsCode += "doc.font(\"Courier-Bold\");";
 			jsCode += "fillColor = bgColorWeekend;";
-			jsCode += $"doc.rect(marginLeft, {HeaderOben + linesDone * HeambstandAmOberenRand}, targetHoursWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+			jsCode += $"doc.rect(marginLeft, {top + linesDone * pitch}, targetHoursWidth, colHeight).fillAndStroke(fillColor, lineColor);";
 			jsCode += "doc.fillColor(\"#000000\");";
-			jsCode += $"doc.text(\"{AppResources.TargetHoursPdfViewer}\", marginLeft, {HeaderOben + linesDone * HeambstandAmOberenRand} + yOffset, {{width: targetHoursWidth, align: \"center\"}});";
+			jsCode += $"doc.text(\"{AppResources.TargetHoursPdfViewer}\", marginLeft, {top + linesDone * pitch} + yOffset, {{width: targetHoursWidth, align: \"center\"}});";
 
-			jsCode += $"doc.rect(xPosActualHours, {HeaderOben + linesDone * HeambstandAmOberenRand}, actualHoursWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+			jsCode += $"doc.rect(xPosActualHours, {top + linesDone * pitch}, actualHoursWidth, colHeight).fillAndStroke(fillColor, lineColor);";
 			jsCode += "doc.fillColor(\"#000000\");";
-			jsCode += $"doc.text(\"{AppResources.ActualHoursPdfViewer}\", xPosActualHours, {HeaderOben + linesDone * HeambstandAmOberenRand} + yOffset, {{width: actualHoursWidth, align: \"center\"}});";
+			jsCode += $"doc.text(\"{AppResources.ActualHoursPdfViewer}\", xPosActualHours, {top + linesDone * pitch} + yOffset, {{width: actualHoursWidth, align: \"center\"}});";
 
-			jsCode += $"doc.rect(xPosResultHours, {HeaderOben + linesDone * HeambstandAmOberenRand}, resultHoursWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+			jsCode += $"doc.rect(xPosResultHours, {top + linesDone * pitch}, resultHoursWidth, colHeight).fillAndStroke(fillColor, lineColor);";
 			jsCode += "doc.fillColor(\"#000000\");";
-			jsCode += $"doc.text(\"{AppResources.OvertimeHoursPdfViewer}\", xPosResultHours, {HeaderOben + linesDone * HeambstandAmOberenRand} + yOffset, {{width: resultHoursWidth, align: \"center\"}});";
+			jsCode += $"doc.text(\"{AppResources.OvertimeHoursPdfViewer}\", xPosResultHours, {top + linesDone * pitch} + yOffset, {{width: resultHoursWidth, align: \"center\"}});";
 
-			jsCode += $"doc.rect(xPosHolidayDays, {HeaderOben + linesDone * HeambstandAmOberenRand}, holidayDaysWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+			jsCode += $"doc.rect(xPosHolidayDays, {top + linesDone * pitch}, holidayDaysWidth, colHeight).fillAndStroke(fillColor, lineColor);";
 			jsCode += "doc.fillColor(\"#000000\");";
-			jsCode += $"doc.text(\"{AppResources.HolidayAddTimeRecord}\", xPosHolidayDays, {HeaderOben + linesDone * HeambstandAmOberenRand} + yOffset, {{width: holidayDaysWidth, align: \"center\"}});";
+			jsCode += $"doc.text(\"{AppResources.HolidayAddTimeRecord}\", xPosHolidayDays, {top + linesDone * pitch} + yOffset, {{width: holidayDaysWidth, align: \"center\"}});";
 
-			jsCode += $"doc.rect(xPosIllnessDays, {HeaderOben + linesDone * HeambstandAmOberenRand}, illnessDaysWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+			jsCode += $"doc.rect(xPosIllnessDays, {top + linesDone * pitch}, illnessDaysWidth, colHeight).fillAndStroke(fillColor, lineColor);";
 			jsCode += "doc.fillColor(\"#000000\");";
-			jsCode += $"doc.text(\"{AppResources.IllnessAddTimeRecord}\", xPosIllnessDays, {HeaderOben + linesDone * HeambstandAmOberenRand} + yOffset, {{width: illnessDaysWidth, align: \"center\"}});";
+			jsCode += $"doc.text(\"{AppResources.IllnessAddTimeRecord}\", xPosIllnessDays, {top + linesDone * pitch} + yOffset, {{width: illnessDaysWidth, align: \"center\"}});";
 
 			linesDone++;
 
 
 			jsCode += "doc.font(\"Courier\");";
 			jsCode += "fillColor = bgColor;";
-			jsCode += $"doc.rect(marginLeft, {HeaderOben + linesDone * HeambstandAmOberenRand}, targetHoursWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+			jsCode += $"doc.rect(marginLeft, {top + linesDone * pitch}, targetHoursWidth, colHeight).fillAndStroke(fillColor, lineColor);";
 			jsCode += "doc.fillColor(\"#000000\");";
-			jsCode += $"doc.text(\"{item.DisplayTargetHours}\", marginLeft, {HeaderOben + linesDone * HeambstandAmOberenRand} + yOffset, {{width: targetHoursWidth, align: \"center\"}});";
+			jsCode += $"doc.text(\"{item.DisplayTargetHours}\", marginLeft, {top + linesDone * pitch} + yOffset, {{width: targetHoursWidth, align: \"center\"}});";
 
-			jsCode += $"doc.rect(xPosActualHours, {HeaderOben + linesDone * HeambstandAmOberenRand}, actualHoursWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+			jsCode += $"doc.rect(xPosActualHours, {top + linesDone * pitch}, actualHoursWidth, colHeight).fillAndStroke(fillColor, lineColor);";
 			jsCode += "doc.fillColor(\"#000000\");";
-			jsCode += $"doc.text(\"{item.DisplayNetHours}\", xPosActualHours, {HeaderOben + linesDone * HeambstandAmOberenRand} + yOffset, {{width: actualHoursWidth, align: \"center\"}});";
+			jsCode += $"doc.text(\"{item.DisplayNetHours}\", xPosActualHours, {top + linesDone * pitch} + yOffset, {{width: actualHoursWidth, align: \"center\"}});";
 
-			jsCode += $"doc.rect(xPosResultHours, {HeaderOben + linesDone * HeambstandAmOberenRand}, resultHoursWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+			jsCode += $"doc.rect(xPosResultHours, {top + linesDone * pitch}, resultHoursWidth, colHeight).fillAndStroke(fillColor, lineColor);";
 			jsCode += "doc.fillColor(\"#000000\");";
-			jsCode += $"doc.text(\"{item.DisplayOvertimeHours}\", xPosResultHours, {HeaderOben + linesDone * HeambstandAmOberenRand} + yOffset, {{width: resultHoursWidth, align: \"center\"}});";
+			jsCode += $"doc.text(\"{item.DisplayOvertimeHours}\", xPosResultHours, {top + linesDone * pitch} + yOffset, {{width: resultHoursWidth, align: \"center\"}});";
 
-			jsCode += $"doc.rect(xPosHolidayDays, {HeaderOben + linesDone * HeambstandAmOberenRand}, holidayDaysWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+			jsCode += $"doc.rect(xPosHolidayDays, {top + linesDone * pitch}, holidayDaysWidth, colHeight).fillAndStroke(fillColor, lineColor);";
 			jsCode += "doc.fillColor(\"#000000\");";
-			jsCode += $"doc.text(\"{item.VacationDays()}\", xPosHolidayDays, {HeaderOben + linesDone * HeambstandAmOberenRand} + yOffset, {{width: holidayDaysWidth, align: \"center\"}});";
+			jsCode += $"doc.text(\"{item.VacationDays()}\", xPosHolidayDays, {top + linesDone * pitch} + yOffset, {{width: holidayDaysWidth, align: \"center\"}});";
 
-			jsCode += $"doc.rect(xPosIllnessDays, {HeaderOben + linesDone * HeambstandAmOberenRand}, illnessDaysWidth, colHeight).fillAndStroke(fillColor, lineColor);";
+			jsCode += $"doc.rect(xPosIllnessDays, {top + linesDone * pitch}, illnessDaysWidth, colHeight).fillAndStroke(fillColor, lineColor);";
 			jsCode += "doc.fillColor(\"#000000\");";
-			jsCode += $"doc.text(\"{item.IllnessDays()}\", xPosIllnessDays, {HeaderOben + linesDone * HeambstandAmOberenRand} + yOffset, {{width: illnessDaysWidth, align: \"center\"}});";
+			jsCode += $"doc.text(\"{item.IllnessDays()}\", xPosIllnessDays, {top + linesDone * pitch} + yOffset, {{width: illnessDaysWidth, align: \"center\"}});";
 
 			// Summary end
 
