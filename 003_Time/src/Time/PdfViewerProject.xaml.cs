@@ -142,14 +142,14 @@ namespace Time
             // build pdf file name
             pdfFileName = ProducePdfFileName(item.Name);
 
-            var iOS = "android";
+            var os = "android";
             if (Device.RuntimePlatform == Device.iOS)
             {
-                iOS = "ios";
+                os = "ios";
             }
 
             // build javascript
-            var osCode = "os = \"" + iOS + "\";";
+            var osCode = "os = \"" + os + "\";";
             var pdfCode = "doc = new PDFDocument({size: \"A4\", margin: 0, layout: \"landscape\", bufferPages: true});";
             var blobStreamCode = "stream = doc.pipe(blobStream());";
             var pdfProjectCode = PdfForProject.GenerateJsCode(item);
