@@ -52,19 +52,19 @@ namespace Time
 
 		void OnNavigating(object sender, WebNavigatingEventArgs e)
 		{
-			string time = "data:application/pdf;base64,";
-			string os   = "?xencbase=";
+			string pdfDataPrefix = "data:application/pdf;base64,";
+			string xencbaseMarker = "?xencbase=";
 
 			string base64Data = "";
 
 			// Ios
-			if (e.Url.Contains(time))
+			if (e.Url.Contains(pdfDataPrefix))
 			{
-				base64Data = e.Url.Replace(time, "");
+				base64Data = e.Url.Replace(pdfDataPrefix, "");
 			}
 
 			// Android
-			if (e.Url.Contains(os))
+			if (e.Url.Contains(xencbaseMarker))
 			{
 				base64Data = e.Url.Split(new string[] { "?xencbase=" }, StringSplitOptions.None).Last();
 			}
