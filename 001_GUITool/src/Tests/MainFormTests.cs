@@ -41,8 +41,8 @@ namespace GUITool.Tests
             form.Close();
             form.Dispose();
             Directory.Delete(dir, true);
-            // MainForm leaves TestVCEditor.txt open; its stream is closed when collected, so the
-            // next MainForm can create the file again.
+            // MainForm closes TestVCEditor.txt as soon as it has opened it; the collection only
+            // finalizes what the closed form leaves behind before the next MainForm is made.
             GC.Collect();
             GC.WaitForPendingFinalizers();
         }
