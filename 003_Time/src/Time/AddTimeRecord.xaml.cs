@@ -254,9 +254,9 @@ namespace Time
 
                 description.Text = timeRecord.Description;
 
-                holiday.IsToggled = (bool)timeRecord.Holiday;
-                illness.IsToggled = (bool)timeRecord.Illness;
-                feastDay.IsToggled = (bool)timeRecord.Feast_Day;
+                holiday.IsToggled = timeRecord.Holiday;
+                illness.IsToggled = timeRecord.Illness;
+                feastDay.IsToggled = timeRecord.Feast_Day;
 
                 Title = AppResources.Edit;
             }
