@@ -144,13 +144,13 @@ namespace TIME.Tools
                 throw new System.Reflection.TargetException(s);
             }
 
-            double[] lsd = new double[_objCalculators.Count];
-            for (int i = 0; i < lsd.Length; i++)
+            double[] values = new double[_objCalculators.Count];
+            for (int i = 0; i < values.Length; i++)
             {
-                lsd[i] = _objCalculators[i].MinimisableValue;
+                values[i] = _objCalculators[i].MinimisableValue;
             }
 
-            returnedValue = _compoundingFunction.compound(lsd);
+            returnedValue = _compoundingFunction.compound(values);
 
             return returnedValue;
         }
@@ -204,8 +204,7 @@ namespace TIME.Tools
 
         public override Optimisation.ObjectiveCalculator copy()
         {
-            CompoundObjectiveCalculator cObjCalc = new CompoundObjectiveCalculator(this);
-            return cObjCalc;
+            return new CompoundObjectiveCalculator(this);
         }
     }
 }
