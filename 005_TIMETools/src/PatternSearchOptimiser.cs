@@ -217,8 +217,7 @@ namespace TIME.Tools
         /// <returns></returns>
 		public PatternSearch randomSearch() 
 		{
-			PatternSearch s = new PatternSearch(this);
-			return s;
+			return new PatternSearch(this);
 		}
         /// <summary>
         /// Returned a string representing a summary of the results of the optimisation, suitable for dumping
