@@ -77,8 +77,7 @@ namespace TIME.Tools.Optimisation
         public double progressReport()
         {
             double a = Math.Max(1.0, (double)maxIter);
-            double pb = nbRuns / a;
-            return pb;
+            return nbRuns / a;
         }
 
         public string summary()
