@@ -166,8 +166,7 @@ namespace TIME.Tools.Optimisation
 		{
 			get
 			{
-				ParameterSet ret = new ParameterSet(result);
-				return ret;
+				return new ParameterSet(result);
 			}
 		}
 
@@ -429,8 +428,7 @@ namespace TIME.Tools.Optimisation
 		/// <summary>Checks convergence criteria to decide whether to continue optimisation or not (to be implemented)</summary>
 		public bool checkConvergenceCriteria()
 		{
-			bool ret = false;
-			return ret;
+			return false;
 		}
 
 		protected void complex_Advanced(object sender, System.EventArgs e)
