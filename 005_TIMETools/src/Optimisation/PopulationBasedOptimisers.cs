@@ -449,9 +449,7 @@ namespace TIME.Tools.Optimisation
                     mutation += (uint)Math.Pow(2, i);
                 }
             }
-            uint mutated = b ^ mutation;
-
-            return mutated;
+            return b ^ mutation;
         }
         /// <summary>
         /// Transform an integer value into a parameter value thanks
