@@ -199,8 +199,7 @@ namespace TIME.Tools.Optimisation
 		///<summary>Copy constructor</summary>
 		public override ObjectiveCalculator copy()
 		{
-			ObjectiveCalculator ret = new SingleObjectiveCalculator(this);
-			return ret;
+			return new SingleObjectiveCalculator(this);
 		}
 
 		/// <summary>From Observer interface</summary>
