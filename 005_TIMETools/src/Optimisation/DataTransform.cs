@@ -391,9 +391,9 @@ namespace TIME.Tools.Optimisation
             {
                 return null;
             }
-            double[] lsd = d.noNullValues();
-            Array.Sort(lsd);
-            return sample(this._sampling, lsd);
+            double[] values = d.noNullValues();
+            Array.Sort(values);
+            return sample(this._sampling, values);
         }
 
         /// <summary>
@@ -853,7 +853,6 @@ namespace TIME.Tools.Optimisation
             {
                 return d;
             }
-            _ = (DataTypes.TimeSeries)d;
             return Science.Hydrology.Filters.baseflow_2(d, k, C);
         }
 
