@@ -346,8 +346,7 @@ namespace TIME.Tools.ModelExecution
             TimeSeriesStore tss = tds as TimeSeriesStore;
             if (tss != null)
             {
-                TimeSeries copy = (TimeSeries) tss.Newcopy;
-                return copy;
+                return (TimeSeries) tss.Newcopy;
             }
             return null;
         }
@@ -449,8 +448,8 @@ namespace TIME.Tools.ModelExecution
             {
                 return;
             }
-            ReflectedItem mya = createReflectedItem(member, obj);
-            IndexedReflectedItem aux = new IndexedReflectedItem(mya, index);
+            ReflectedItem arrayItem = createReflectedItem(member, obj);
+            IndexedReflectedItem aux = new IndexedReflectedItem(arrayItem, index);
             setItem(aux, tds);
         }
 
@@ -584,8 +583,7 @@ namespace TIME.Tools.ModelExecution
 
         protected ReflectedItem findReflectedItem(MemberInfo member, object obj)
         {
-            ReflectedItem item = ReflectedItem.NewItem(member, obj);
-            return item;
+            return ReflectedItem.NewItem(member, obj);
         }
 
         protected ReflectedItem[] findReflectedItems(MemberInfo mi)
