@@ -239,12 +239,12 @@ namespace TIME.Tools.ModelExecution
 
 		public override object this [int i]
 		{
-			get {return ((DataCube) (_dataCube)).getRaster (_dataCube.timeForLayer (i));}
+			get {return _dataCube.getRaster (_dataCube.timeForLayer (i));}
 			set 
 				{
 				if (_dataCube == null)
 					initialiseDataCube ((Raster)(value));
-				((DataCube) (_dataCube)).getRaster (i).copyFrom ((Raster)(value));
+				_dataCube.getRaster (i).copyFrom ((Raster)(value));
 				}
 		}
 
@@ -257,14 +257,14 @@ namespace TIME.Tools.ModelExecution
 		{
 			get 
 				{
-				return ((DataCube) (_dataCube)).getRaster (dt);
+				return _dataCube.getRaster (dt);
 				}
 			set 
 				{
 				if (_dataCube == null)
 					initialiseDataCube ((Raster)(value));
 
-				((DataCube) (_dataCube)).getRaster (dt).copyFrom ((Raster)(value));
+				_dataCube.getRaster (dt).copyFrom ((Raster)(value));
 				}
 		}
 
