@@ -51,11 +51,11 @@ namespace TIME.Tools.ModelExecution
                 {
                     double idiv = timeStepInSeconds / dtStepInSeconds;
                     sum = 0;
-                    int padding = _timeSeries.itemForTime(dt);
+                    int first = _timeSeries.itemForTime(dt);
                     int last = _timeSeries.itemForTime(_timeSeries.End);
-                    for (int i = 0; i < idiv && padding + i <= last; i++)
+                    for (int i = 0; i < idiv && first + i <= last; i++)
                     {
-                        sum += (double)this[padding + i];
+                        sum += (double)this[first + i];
                     }
                     return sum;
                 }
