@@ -18,9 +18,7 @@ namespace TIME.Tools.ModelExecution
 
 		public IModelRunner CreateModelRunner(Type modelType)
 		{
-			IModelRunner runner = new ModelRunner(modelType, useFastTimeSeriesIndexing);
-
-			return runner;
+			return new ModelRunner(modelType, useFastTimeSeriesIndexing);
 		}
 
 		private bool useFastTimeSeriesIndexing;
