@@ -150,8 +150,7 @@ namespace TIME.Tools.Reflection
                 return TimeSpan.Zero;
             }
 
-            var res = t.GetTemporalOffset(_member);
-            return res;
+            return t.GetTemporalOffset(_member);
         }
 
     }
