@@ -56,15 +56,15 @@ namespace TIME.Tools.InitialStateMementos
             sb.Append(basicReflectionMemento.reflectedType.AssemblyQualifiedName);
             sb.Append(entryseparator);
 
-            AccessorToValue typeToValue = basicReflectionMemento.dictionary;
-            foreach (AccessorMemberInfo mi in typeToValue.Keys)
+            AccessorToValue accessorToValue = basicReflectionMemento.dictionary;
+            foreach (AccessorMemberInfo mi in accessorToValue.Keys)
             {
                 // add the property or field name
                 sb.Append(mi.Name);
                 sb.Append(separator);
 
                 // add the value
-                sb.Append(_formatter.toString(typeToValue[mi]));
+                sb.Append(_formatter.toString(accessorToValue[mi]));
                 sb.Append(entryseparator);
             }
 
