@@ -86,9 +86,9 @@ namespace TIME.Tools.StringTools
             double weight = Math.Abs(Math.Max(knownString.Length,compareString.Length)-Math.Min(knownString.Length,compareString.Length));
             
             // New value = distance-weight where weight is absoltue difference between lengths
-            double vu = dist-weight;
+            double weightedDistance = dist-weight;
             int minLength = Math.Min(knownString.Length, compareString.Length);
-            return minLength == 0 ? vu : vu/minLength;
+            return minLength == 0 ? weightedDistance : weightedDistance/minLength;
         }
 
        
