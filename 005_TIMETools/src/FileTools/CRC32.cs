@@ -38,7 +38,7 @@ namespace TIME.Tools.FileTools
 		/// <returns></returns>
 		public uint GetCrc32(Stream stream)
 		{
-			uint value = ((uint)0xffffffff);
+			uint value = 0xffffffff;
 			int count = BUFFER_SIZE;
 			byte[] bytes = new byte[BUFFER_SIZE];
 			int readsize = stream.Read(bytes, 0, count);
