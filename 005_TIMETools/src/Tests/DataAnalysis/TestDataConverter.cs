@@ -23,8 +23,8 @@ namespace TIME.Tools.Tests.DataAnalysis
             dc.targetUnit = Unit.PredefinedUnit(CommonUnits.MM_per_Day);
             dc.quantity = new TIME.Core.Quantity(1.0, TIME.Core.Units.BaseUnit.electricCurrent);
             Assert.IsTrue(!dc.tryConvert(ts, out dconverted), "The conversion from ML/day to mm/day should have failed with improper quantity");
-            Quantity savq = new Quantity(2.0,TIME.Core.Unit.PredefinedUnit(TIME.Core.CommonUnits.KM2));
-            dc.quantity = 1.0/savq;
+            Quantity catchmentArea = new Quantity(2.0,TIME.Core.Unit.PredefinedUnit(TIME.Core.CommonUnits.KM2));
+            dc.quantity = 1.0/catchmentArea;
 
             Assert.IsTrue(dc.tryConvert(ts, out dconverted), "The conversion from ML/day to mm/day should have been successful with proper quantity converter");
             tscon = (TimeSeries)dconverted;
