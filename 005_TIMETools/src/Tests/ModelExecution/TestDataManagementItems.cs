@@ -74,16 +74,16 @@ namespace TIME.Tools.Tests.ModelExecution
             runner.execute();
 
             // Check January (31 days)
-            Raster decRaster = ((RasterDataManagementItem)aggregateMonthly.item(0)).raster;
-            this.checkUniformity(decRaster, 31.0);
+            Raster janRaster = ((RasterDataManagementItem)aggregateMonthly.item(0)).raster;
+            this.checkUniformity(janRaster, 31.0);
 
             // Check February (28 days)
             Raster febRaster = ((RasterDataManagementItem)aggregateMonthly.item(1)).raster;
             this.checkUniformity(febRaster, 28.0);
 
             // Check June (30 days)
-            Raster aprRaster = ((RasterDataManagementItem)aggregateMonthly.item(5)).raster;
-            this.checkUniformity(aprRaster, 30.0);
+            Raster junRaster = ((RasterDataManagementItem)aggregateMonthly.item(5)).raster;
+            this.checkUniformity(junRaster, 30.0);
 
             // Check January next year (31 days)
             Raster janNY_Raster = ((RasterDataManagementItem)aggregateMonthly.item(12)).raster;
