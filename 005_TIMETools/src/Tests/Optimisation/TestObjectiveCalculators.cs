@@ -273,30 +273,30 @@ public class ConstrainedModel : Model
 			TimeSeries control = new TimeSeries(10);
 	        control.NullValue = -9999.0;
 			for (int i = 0; i < 10; i++) { tested[i] = testedVals[i]; control[i] = controlVals[i]; }
-			Data testTest = (Data) ddt.Transform(control, tested);
-			Assert.AreEqual(tested.itemCount(), testTest.itemCount(), "");
-			Assert.AreEqual(1.0, testTest[0], 1.0E-9, "");
-			Assert.AreEqual(testTest.NullValue, testTest[1], 1.0E-9, "");
-			Assert.AreEqual(1.0, testTest[2], 1.0E-9, "");
-			Assert.AreEqual(1.0, testTest[3], 1.0E-9, "");
-			Assert.AreEqual(1.0, testTest[4], 1.0E-9, "");
-			Assert.AreEqual(testTest.NullValue, testTest[5], 1.0E-9, "");
-			Assert.AreEqual(1.0, testTest[6], 1.0E-9, "");
-			Assert.AreEqual(1.0, testTest[7], 1.0E-9, "");
-			Assert.AreEqual(1.0, testTest[8], 1.0E-9, "");
-			Assert.AreEqual(1.0, testTest[9], 1.0E-9, "");
+			Data transformed = ddt.Transform(control, tested);
+			Assert.AreEqual(tested.itemCount(), transformed.itemCount(), "");
+			Assert.AreEqual(1.0, transformed[0], 1.0E-9, "");
+			Assert.AreEqual(transformed.NullValue, transformed[1], 1.0E-9, "");
+			Assert.AreEqual(1.0, transformed[2], 1.0E-9, "");
+			Assert.AreEqual(1.0, transformed[3], 1.0E-9, "");
+			Assert.AreEqual(1.0, transformed[4], 1.0E-9, "");
+			Assert.AreEqual(transformed.NullValue, transformed[5], 1.0E-9, "");
+			Assert.AreEqual(1.0, transformed[6], 1.0E-9, "");
+			Assert.AreEqual(1.0, transformed[7], 1.0E-9, "");
+			Assert.AreEqual(1.0, transformed[8], 1.0E-9, "");
+			Assert.AreEqual(1.0, transformed[9], 1.0E-9, "");
 			ddt.intervals.intervals.Clear();
 			ddt.intervals.intervals.add(new Period(1, 5));
-			testTest = (Data) ddt.Transform(control, tested);
-			Assert.AreEqual(testTest.itemCount(), 5, "length of Sub-interval considered");
-			Assert.AreEqual(testTest.NullValue, testTest[0], 1.0E-9, "");
-			Assert.AreEqual(1.0, testTest[1], 1.0E-9, "");
-			Assert.AreEqual(1.0, testTest[2], 1.0E-9, "");
-			Assert.AreEqual(1.0, testTest[3], 1.0E-9, "");
+			transformed = ddt.Transform(control, tested);
+			Assert.AreEqual(transformed.itemCount(), 5, "length of Sub-interval considered");
+			Assert.AreEqual(transformed.NullValue, transformed[0], 1.0E-9, "");
+			Assert.AreEqual(1.0, transformed[1], 1.0E-9, "");
+			Assert.AreEqual(1.0, transformed[2], 1.0E-9, "");
+			Assert.AreEqual(1.0, transformed[3], 1.0E-9, "");
 	
 		}
 	
-	    private  static string _lengthOnes = "Unexpected data length after sampling";
+	    private  static string _unexpectedLength = "Unexpected data length after sampling";
 	
 	    [Test]
 		public void testSampledDurationCurve()
@@ -306,20 +306,20 @@ public class ConstrainedModel : Model
 			
 			TimeSeries control = DataGenerationHelper.getRandomisedTimeSeries(1000);
 			transformed = sdc.Transform(control);
-			Assert.AreEqual(sdc.sampling, transformed.itemCount(), _lengthOnes);
+			Assert.AreEqual(sdc.sampling, transformed.itemCount(), _unexpectedLength);
 	
 			control = DataGenerationHelper.getRandomisedTimeSeries(100);
 	        transformed = sdc.Transform(control);
-			Assert.AreEqual(sdc.sampling, transformed.itemCount(), _lengthOnes);
+			Assert.AreEqual(sdc.sampling, transformed.itemCount(), _unexpectedLength);
 	
 			control = DataGenerationHelper.getRandomisedTimeSeries(1);
 			transformed = sdc.Transform(control);
-			Assert.AreEqual(sdc.sampling, transformed.itemCount(), _lengthOnes);
+			Assert.AreEqual(sdc.sampling, transformed.itemCount(), _unexpectedLength);
 	
 			control = new TimeSeries(1000);
 			control.uniform(control.NullValue);
 			transformed = sdc.Transform(control);
-			Assert.AreEqual(sdc.sampling, transformed.itemCount(), _lengthOnes);
+			Assert.AreEqual(sdc.sampling, transformed.itemCount(), _unexpectedLength);
 		}
 	}
 [TestFixture] public class TestObjectiveCalculator : TIMETestCase
