@@ -67,7 +67,7 @@ namespace TIME.Tools.Tests.Optimisation
 			runoff = new TimeSeries (10);
 			Random r = new Random ();
 			for (int i = 1; i < 10; i++) {
-				rainfall [i] = (double)r.NextDouble ();
+				rainfall [i] = r.NextDouble ();
 			}
 			obsrunoff = (TimeSeries)rainfall.copy ();
 		}
