@@ -53,7 +53,7 @@ namespace TIME.Winforms
         /// trigger a rebuild.
         /// </summary>
         private int oldPicCount;
-        private EventHandler ae;
+        private EventHandler indexChanged;
         private IContainer components;
         private CoolButton leftBtn;
         private Panel panel;
@@ -69,27 +69,27 @@ namespace TIME.Winforms
         {
             add
             {
-                EventHandler handler2;
-                EventHandler ae = this.ae;
+                EventHandler expected;
+                EventHandler current = this.indexChanged;
                 do
                 {
-                    handler2 = ae;
-                    EventHandler handler3 = (EventHandler)Delegate.Combine(handler2, value);
-                    ae = Interlocked.CompareExchange<EventHandler>(ref this.ae, handler3, handler2);
+                    expected = current;
+                    EventHandler updated = (EventHandler)Delegate.Combine(expected, value);
+                    current = Interlocked.CompareExchange<EventHandler>(ref this.indexChanged, updated, expected);
                 }
-                while (ae != handler2);
+                while (current != expected);
             }
             remove
             {
-                EventHandler handler2;
-                EventHandler ae = this.ae;
+                EventHandler expected;
+                EventHandler current = this.indexChanged;
                 do
                 {
-                    handler2 = ae;
-                    EventHandler handler3 = (EventHandler)Delegate.Remove(handler2, value);
-                    ae = Interlocked.CompareExchange<EventHandler>(ref this.ae, handler3, handler2);
+                    expected = current;
+                    EventHandler updated = (EventHandler)Delegate.Remove(expected, value);
+                    current = Interlocked.CompareExchange<EventHandler>(ref this.indexChanged, updated, expected);
                 }
-                while (ae != handler2);
+                while (current != expected);
             }
         }
 
@@ -222,18 +222,18 @@ namespace TIME.Winforms
         {
             Graphics graphics = this.panel.CreateGraphics();
             int x = (this.panel.ClientRectangle.Width / 2) - this.MiddleOfImage(from);
-            int num2 = (this.panel.ClientRectangle.Width / 2) - this.MiddleOfImage(to);
-            int num3 = 60;
-            int num4 = this._timeForAnimation / num3;
-            float num5 = ((float) (num2 - x)) / ((float) num4);
+            int endX = (this.panel.ClientRectangle.Width / 2) - this.MiddleOfImage(to);
+            int frameDelay = 60;
+            int frameCount = this._timeForAnimation / frameDelay;
+            float step = ((float) (endX - x)) / ((float) frameCount);
             Bitmap image = new Bitmap(this.panel.ClientRectangle.Width, this.panel.ClientRectangle.Height);
             Graphics graphics2 = Graphics.FromImage(image);
-            for (int i = 1; i < (num4 + 1); i++)
+            for (int i = 1; i < (frameCount + 1); i++)
             {
-                graphics2.DrawImage(this._strip, x + ((int) (i * num5)), 0);
+                graphics2.DrawImage(this._strip, x + ((int) (i * step)), 0);
                 this.DrawMask(graphics2);
                 graphics.DrawImage(image, 0, 0);
-                Thread.Sleep(num3);
+                Thread.Sleep(frameDelay);
             }
             graphics2.Dispose();
             image.Dispose();
@@ -359,17 +359,17 @@ namespace TIME.Winforms
         /// </summary>
         protected int MiddleOfImage(int index)
         {
-            int width = this.panel.ClientRectangle.Width / 2;
-            int num2 = 0;
+            int left = this.panel.ClientRectangle.Width / 2;
+            int i = 0;
             foreach (CoolListItem item in this._items)
             {
                 Image pic = item.pic;
-                if (num2 == index)
+                if (i == index)
                 {
-                    return (width + (pic.Width / 2));
+                    return (left + (pic.Width / 2));
                 }
-                width += pic.Width + this._spacing;
-                num2++;
+                left += pic.Width + this._spacing;
+                i++;
             }
             return 0;
         }
@@ -402,18 +402,18 @@ namespace TIME.Winforms
         /// </summary>
         protected void CreateImageStrip()
         {
-            int num = this.panel.ClientRectangle.Width;
+            int width = this.panel.ClientRectangle.Width;
             foreach (CoolListItem item in this._items)
             {
                 Image pic = item.pic;
-                num += pic.Width + this._spacing;
+                width += pic.Width + this._spacing;
             }
-            num -= this._spacing;
+            width -= this._spacing;
             if (this._strip != null)
             {
                 this._strip.Dispose();
             }
-            this._strip = new Bitmap(num, base.Height);
+            this._strip = new Bitmap(width, base.Height);
             Graphics graphics = Graphics.FromImage(this._strip);
             graphics.Clear(this.panel.BackColor);
             int x = this.panel.ClientRectangle.Width / 2;
@@ -444,9 +444,9 @@ namespace TIME.Winforms
         /// </summary>
         protected void OnIndexChanged()
         {
-            if (this.ae != null)
+            if (this.indexChanged != null)
             {
-                this.ae(this, EventArgs.Empty);
+                this.indexChanged(this, EventArgs.Empty);
             }
         }
 
@@ -563,9 +563,9 @@ namespace TIME.Winforms
             public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
             {
                 UITypeEditor instance = new CollectionEditor(typeof(CoolListItemCollection));
-                object obj2 = instance.EditValue(context, provider, value);
+                object editedValue = instance.EditValue(context, provider, value);
                 context.OnComponentChanged();
-                return obj2;
+                return editedValue;
             }
 
             public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
