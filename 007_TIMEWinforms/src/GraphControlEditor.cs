@@ -15,7 +15,7 @@ namespace TIME.Winforms
 {
     public class GraphControlEditor : Form
     {
-        private ReturnTimeSeries bd;
+        private ReturnTimeSeries importTimeSeries;
 
         #region Private Fields
 
@@ -162,8 +162,8 @@ namespace TIME.Winforms
 
         public event ReturnTimeSeries ImportTimeSeries
         {
-            add { bd += value; }
-            remove { bd -= value; }
+            add { importTimeSeries += value; }
+            remove { importTimeSeries -= value; }
         }
 
         public void ConstructForm()
@@ -204,7 +204,7 @@ namespace TIME.Winforms
                         {
                             list.Insert(0, ed);
                             GCSeries series = (GCSeries)ed;
-                            series.ImportTimeSeries += bd;
+                            series.ImportTimeSeries += importTimeSeries;
                         }
                         else
                         {
