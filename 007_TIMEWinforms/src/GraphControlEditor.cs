@@ -272,18 +272,18 @@ namespace TIME.Winforms
             e.DrawBackground();
             if (e.Index < 0 || e.Index >= listBoxOptions.Items.Count)
                 return;
-            IGCEditor x = (IGCEditor)listBoxOptions.Items[e.Index];
-            e.Graphics.DrawImage(x.Icon,
+            IGCEditor editor = (IGCEditor)listBoxOptions.Items[e.Index];
+            e.Graphics.DrawImage(editor.Icon,
                 e.Bounds.Location.X,
-                e.Bounds.Location.Y + (e.Bounds.Height - x.Icon.Height) / 2);
+                e.Bounds.Location.Y + (e.Bounds.Height - editor.Icon.Height) / 2);
             Color color = e.ForeColor;
             if ((e.State & DrawItemState.Selected) > 0)
                 color = Color.White;
             using (SolidBrush textBrush = new SolidBrush(color))
-                e.Graphics.DrawString(x.Title,
+                e.Graphics.DrawString(editor.Title,
                     e.Font,
                     textBrush,
-                    e.Bounds.Location.X + x.Icon.Width + 3, e.Bounds.Y + 4);
+                    e.Bounds.Location.X + editor.Icon.Width + 3, e.Bounds.Y + 4);
         }
         #endregion
 
