@@ -207,7 +207,7 @@ namespace TIME.Winforms
 
         private void dataGrid_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
         {
-            if (ClipboardHelper.isControlV((System.Windows.Forms.KeyEventArgs)e))
+            if (ClipboardHelper.isControlV(e))
             {
                 // A null result means no usable table was found.
                 double[,] arr = ClipboardHelper.getTableFromClipboard();
