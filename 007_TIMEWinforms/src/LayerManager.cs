@@ -573,7 +573,7 @@ namespace TIME.Winforms
         private void upBtn_Click(object sender, EventArgs e)
         {
             TreeNode selectedNode = legendView.SelectedNode;
-            if (selectedNode != null && ((TreeNode)selectedNode).Tag is Layer)
+            if (selectedNode != null && selectedNode.Tag is Layer)
             {
                 // The target is one row higher; Parent is null for top-level layer nodes.
                 moveLayer(selectedNode.Tag, selectedNode.Parent, selectedNode.Index, selectedNode.Parent, selectedNode.Index - 1);
@@ -630,7 +630,7 @@ namespace TIME.Winforms
         private void dwnBtn_Click(object sender, EventArgs e)
         {
             TreeNode selectedNode = legendView.SelectedNode;
-            if (selectedNode != null && ((TreeNode)selectedNode).Tag is Layer)
+            if (selectedNode != null && selectedNode.Tag is Layer)
             {
                 // The target is one row lower, the mirror of upBtn_Click.
                 moveLayer(selectedNode.Tag, selectedNode.Parent, selectedNode.Index, selectedNode.Parent, selectedNode.Index + 1);
