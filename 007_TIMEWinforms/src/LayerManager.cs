@@ -850,7 +850,7 @@ namespace TIME.Winforms
         /// <summary>
         /// Backing delegate for AddButtonClicked; null while no handler is attached.
         /// </summary>
-        private EventHandler bo;
+        private EventHandler addButtonClicked;
         protected ListOrder _order = ListOrder.Inverted;
 
 
@@ -880,7 +880,7 @@ namespace TIME.Winforms
         {
             // True when no AddButtonClicked handler is attached, letting derived classes use their
             // own add behaviour.
-            get { return bo == null; }
+            get { return addButtonClicked == null; }
         }
 
         
@@ -970,8 +970,8 @@ namespace TIME.Winforms
         /// </summary>
         public event EventHandler AddButtonClicked
         {
-            add { bo += value; }
-            remove { bo -= value; }
+            add { addButtonClicked += value; }
+            remove { addButtonClicked -= value; }
         }
 
         /// <summary>
@@ -983,7 +983,7 @@ namespace TIME.Winforms
         {
             // Invokes without a null check, so it throws when no handler is attached; check
             // UseDefaultAddEvent first.
-            bo(sender, e);
+            addButtonClicked(sender, e);
         }
 
         /// <summary>
@@ -995,9 +995,9 @@ namespace TIME.Winforms
         {
             // Does nothing when no handler is attached; derived classes may override it to add
             // their own behaviour.
-            if (bo != null)
+            if (addButtonClicked != null)
             {
-                bo(sender, e);
+                addButtonClicked(sender, e);
             }
         }
         #endregion
