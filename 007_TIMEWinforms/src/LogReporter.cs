@@ -491,8 +491,8 @@ namespace TIME.Winforms
         {
             // The keys are copied first because entries are removed inside the loop, and removing
             // from a Dictionary while enumerating its Keys throws.
-            ArrayList views = new ArrayList(flashingLabels.Keys);
-            foreach (LogType msgType in views)
+            ArrayList flashingTypes = new ArrayList(flashingLabels.Keys);
+            foreach (LogType msgType in flashingTypes)
             {
                 bool removed = false;
                 int timer = flashingLabels[msgType];
