@@ -130,11 +130,11 @@ namespace TIME.Winforms
 					}
 					else
 					{
-						double key = (double)mapped;
+						double newValue = (double)mapped;
 						// Add throws on a duplicate key, so CreateBtn_Click clears the table
 						// before each run. A row with Original 3 and New 10 turns every cell
 						// holding 3 into 10.
-						mappingTable.Add(value, key);
+						mappingTable.Add(value, newValue);
 					}
 				}
 
@@ -144,9 +144,9 @@ namespace TIME.Winforms
 					{
 						if (this.originalRaster.NullValue != this.originalRaster[rows, cols])
 						{
-							object index = this.originalRaster[rows, cols];
-							if (mappingTable.Contains(index))
-								this.newRaster[rows, cols] = System.Convert.ToDouble(mappingTable[index]);
+							object cellValue = this.originalRaster[rows, cols];
+							if (mappingTable.Contains(cellValue))
+								this.newRaster[rows, cols] = System.Convert.ToDouble(mappingTable[cellValue]);
 							else
 								this.newRaster[rows, cols] = this.newRaster.NullValue;
 						}
