@@ -221,9 +221,8 @@ namespace TIME.Winforms
 		{
 			// Example: Min 0, Max 50 and a slider of 0 to 1000 at position 200 give 0 +
 			// 50*200/1000 = 10.
-			double val = this.Min + ((this.Max - this.Min) * (tb - Slider.Minimum))
+			return this.Min + ((this.Max - this.Min) * (tb - Slider.Minimum))
 				/ (Slider.Maximum - Slider.Minimum);
-			return val;
 		}
 
 		//================================================================
