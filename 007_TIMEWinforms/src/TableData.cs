@@ -588,8 +588,8 @@ namespace TIME.Winforms
 				{
 					// First and last cells are converted up front; an empty table, or a cell that
 					// is not numeric such as DBNull, lands in the catch and shows the message.
-					firstVal = (double)Convert.ToDouble(table.Rows[0][currentColumn]);
-					lastVal = (double)Convert.ToDouble(table.Rows[rows-1][currentColumn]);
+					firstVal = Convert.ToDouble(table.Rows[0][currentColumn]);
+					lastVal = Convert.ToDouble(table.Rows[rows-1][currentColumn]);
 				}
 				catch
 				{
@@ -603,7 +603,7 @@ namespace TIME.Winforms
 					if(table.Rows[i][currentColumn] == DBNull.Value)
 						continue;
 					counted++;
-					val = (double)Convert.ToDouble(table.Rows[i][currentColumn]);
+					val = Convert.ToDouble(table.Rows[i][currentColumn]);
 					if(minVal > val)
 					{
 						minVal = val;
