@@ -509,8 +509,8 @@ namespace TIME.Winforms
                 double firstVal, lastVal, maxVal = double.MinValue, minVal = double.MaxValue, totVal = 0, sumVal = 0, val;
 				try
 				{
-					firstVal = (double)Convert.ToDouble(table.Rows[0][currentColumn]);
-					lastVal = (double)Convert.ToDouble(table.Rows[rows-1][currentColumn]);
+					firstVal = Convert.ToDouble(table.Rows[0][currentColumn]);
+					lastVal = Convert.ToDouble(table.Rows[rows-1][currentColumn]);
 				}
 				catch
 				{
@@ -524,7 +524,7 @@ namespace TIME.Winforms
 					if(table.Rows[i][currentColumn] == DBNull.Value)
 						continue;
 					counted++;
-					val = (double)Convert.ToDouble(table.Rows[i][currentColumn]);
+					val = Convert.ToDouble(table.Rows[i][currentColumn]);
 					if(minVal > val)
 					{
 						minVal = val;
