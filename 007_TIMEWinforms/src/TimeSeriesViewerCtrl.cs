@@ -26,7 +26,7 @@ namespace TIME.Winforms
         /// <summary>
         /// Backing delegate for the timeSeriesChanged event.
         /// </summary>
-        EventHandler ct;
+        EventHandler timeSeriesChangedHandler;
         private System.ComponentModel.IContainer components;
 
         public TimeSeriesViewerCtrl()
@@ -161,9 +161,9 @@ namespace TIME.Winforms
         void onTimeSeriesChanged()
         {
             // The delegate is null when no handler is attached.
-            if (ct != null)
+            if (timeSeriesChangedHandler != null)
             {
-                ct(this, EventArgs.Empty);
+                timeSeriesChangedHandler(this, EventArgs.Empty);
             }
         }
 
@@ -171,11 +171,11 @@ namespace TIME.Winforms
         {
             add
             {
-                ct += value;
+                timeSeriesChangedHandler += value;
             }
             remove
             {
-                ct -= value;
+                timeSeriesChangedHandler -= value;
             }
         }
 
