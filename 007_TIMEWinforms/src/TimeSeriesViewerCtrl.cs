@@ -139,8 +139,7 @@ namespace TIME.Winforms
 
             // Only the first dropped item is used; if it is not a TimeSeries, `as` yields null and
             // the setter ignores it.
-            TimeSeries newTS = datas[0] as TimeSeries;
-            this.timeSeries = newTS;
+            this.timeSeries = datas[0] as TimeSeries;
         }
 
         protected override void onGraphColorChanged(Color newGraphColor)
