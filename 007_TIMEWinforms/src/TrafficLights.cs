@@ -125,7 +125,7 @@ namespace TIME.Winforms
 				_selectedLight = value;
 				// Copies the grid button's image into every state of coolButton1, so the strip
 				// always mirrors the stored value.
-				setImage(coolButton1,(Image) getImageForSelectedLight(value));
+				setImage(coolButton1,getImageForSelectedLight(value));
 				this.Invalidate();
 			}
 		}
