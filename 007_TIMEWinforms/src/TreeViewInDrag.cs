@@ -153,11 +153,11 @@ namespace TIME.Winforms
     //show the hint for where the node will be dropped
     private void legendView_DragOver(object sender, DragEventArgs e)
     {
-      TreeNode dsttNode = (TreeNode)e.Data.GetData(typeof(TreeNode));
+      TreeNode draggedNode = (TreeNode)e.Data.GetData(typeof(TreeNode));
       Point p = ((TreeView)sender).PointToClient(new Point(e.X, e.Y));
 
       TreeNode node = ((TreeView)sender).GetNodeAt(p);
-      if (DragOnlySibilings && !isSibiling(dsttNode, node))
+      if (DragOnlySibilings && !isSibiling(draggedNode, node))
       {
         return;
       }
