@@ -705,10 +705,10 @@ namespace TIME.Winforms
 		
 		private void newPropertiesMenuItem_Click(object sender, System.EventArgs e)
 		{
-			using (ViewControlEditor e2 = new ViewControlEditor(this))
+			using (ViewControlEditor editor = new ViewControlEditor(this))
 			{
-				e2.ShowInTaskbar = false;
-				e2.ShowDialog();
+				editor.ShowInTaskbar = false;
+				editor.ShowDialog();
 			}
 		}
 		
