@@ -53,7 +53,7 @@ namespace TIME.Winforms
 
         public override void detach()
         {
-            if (_oldCursor != (Cursor)null)
+            if (_oldCursor != null)
                 control.Cursor = _oldCursor;
 
             control.MouseDown -= new MouseEventHandler(mouseDown);
