@@ -172,7 +172,7 @@ namespace TIME.Winforms
         {
           oldHandler = exchangedHandler;
           DropHandler newHandler = (DropHandler)Delegate.Combine( oldHandler, value );
-          exchangedHandler = (DropHandler)System.Threading.Interlocked.CompareExchange<DropHandler>( ref DropEvent, newHandler, oldHandler );
+          exchangedHandler = System.Threading.Interlocked.CompareExchange<DropHandler>( ref DropEvent, newHandler, oldHandler );
         } while ( exchangedHandler != oldHandler );
       }
       remove
@@ -183,7 +183,7 @@ namespace TIME.Winforms
         {
           oldHandler = exchangedHandler;
           DropHandler newHandler = (DropHandler)Delegate.Remove( oldHandler, value );
-          exchangedHandler = (DropHandler)System.Threading.Interlocked.CompareExchange<DropHandler>( ref DropEvent, newHandler, oldHandler );
+          exchangedHandler = System.Threading.Interlocked.CompareExchange<DropHandler>( ref DropEvent, newHandler, oldHandler );
         } while ( exchangedHandler != oldHandler );
       }
     }
