@@ -225,7 +225,7 @@ namespace TIME.Winforms
             v.addTool(new ViewControlZoomTool());
             v.addTool(new ViewControlDropTool());
 			
-            Layer l = (Layer)Canvas.LayerFor(d);
+            Layer l = Canvas.LayerFor(d);
             if (l.GetType() == typeof(NetworkLayer))
             {
                 ((NetworkLayer)l).linkLayer.lineStyle = lineStyle;
