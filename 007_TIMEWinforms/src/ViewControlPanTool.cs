@@ -113,10 +113,10 @@ namespace TIME.Winforms
             if (active && (Control.MouseButtons & activeButton) != 0)
             {
                 Canvas c = control.Canvas;				
-                Coordinate nomw = control.worldCoordinate(e.X, e.Y);
-				Coordinate osemw = control.worldCoordinate(start.X, start.Y);
-                double deltaY = c.AtY.Function(nomw.N) - c.AtY.Function(osemw.N);
-                double deltaX = c.AtX.Function(nomw.E) - c.AtX.Function(osemw.E);
+                Coordinate mouseWorld = control.worldCoordinate(e.X, e.Y);
+				Coordinate startWorld = control.worldCoordinate(start.X, start.Y);
+                double deltaY = c.AtY.Function(mouseWorld.N) - c.AtY.Function(startWorld.N);
+                double deltaX = c.AtX.Function(mouseWorld.E) - c.AtX.Function(startWorld.E);
 
                 double NM = c.AtY.Function(c.North);
                 double SM = c.AtY.Function(c.South);
