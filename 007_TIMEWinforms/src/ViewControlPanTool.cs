@@ -120,8 +120,8 @@ namespace TIME.Winforms
 
                 double NM = c.AtY.Function(c.North);
                 double SM = c.AtY.Function(c.South);
-                double EM = c.AtX.Function(c.West);
-                double WM = c.AtX.Function(c.East);
+                double WM = c.AtX.Function(c.West);
+                double EM = c.AtX.Function(c.East);
 
                 double west = c.West;
                 double east = c.East;
@@ -129,8 +129,8 @@ namespace TIME.Winforms
                 double south = c.South;
                 if (_capability == PanCapabilities.Both)
                 {
-                    west = c.AtX.InverseFunction(EM - deltaX);
-                    east = c.AtX.InverseFunction(WM - deltaX);
+                    west = c.AtX.InverseFunction(WM - deltaX);
+                    east = c.AtX.InverseFunction(EM - deltaX);
                     north = c.AtY.InverseFunction(NM - deltaY);
                     south = c.AtY.InverseFunction(SM - deltaY);
                 }
@@ -141,8 +141,8 @@ namespace TIME.Winforms
                 }
                 else
                 {
-                    west = c.AtX.InverseFunction(EM - deltaX);
-                    east = c.AtX.InverseFunction(WM - deltaX);
+                    west = c.AtX.InverseFunction(WM - deltaX);
+                    east = c.AtX.InverseFunction(EM - deltaX);
                 }
 
                 
