@@ -320,20 +320,18 @@ namespace TIME.Winforms
                 double dy = beginPointCoord.N - newPoint.N;
                 double dx = newPoint.E - beginPointCoord.E;
                 // The current view shrinks into the box. With view West 0, East 100 and a box from
-                // 25 to 50, ratioX is 4, east becomes 0 - 25 * 4 = -100 and west becomes 100 + 50
+                // 25 to 50, ratioX is 4, west becomes 0 - 25 * 4 = -100 and east becomes 100 + 50
                 // * 4 = 300, so the view widens fourfold. ratioY scales the vertical edges.
                 double ratioX = (canvas.ViewEast - canvas.ViewWest) / dx;
                 double ratioY = (canvas.ViewNorth - canvas.ViewSouth) / dy;
-                double east = canvas.ViewWest - ((beginPointCoord.E - canvas.ViewWest) * ratioX);
-                double west = canvas.ViewEast + ((canvas.ViewEast - newPoint.E) * ratioX);
+                double west = canvas.ViewWest - ((beginPointCoord.E - canvas.ViewWest) * ratioX);
+                double east = canvas.ViewEast + ((canvas.ViewEast - newPoint.E) * ratioX);
                 double south = canvas.ViewSouth - ((newPoint.N - canvas.ViewSouth) * ratioY);
                 double north = canvas.ViewNorth + ((canvas.ViewNorth - beginPointCoord.N) * ratioY);
 
                 if (dx > 0 && dy != 0)
                 {
-                    // The value held in east is the west bound of the new extent and west is the
-                    // east bound, matching the parameter order of NewZoom.
-                    NewZoom(east, north, west, south);
+                    NewZoom(west, north, east, south);
                 }
             }
 
