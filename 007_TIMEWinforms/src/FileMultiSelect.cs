@@ -184,10 +184,10 @@ namespace TIME.Winforms
 			System.Collections.ArrayList fileTypes = new ArrayList(2);
 			fileTypes.Add("*.asc");
 			fileTypes.Add("*.tra");
-			foreach(object valueType in fileTypes)
+			foreach(object fileType in fileTypes)
 			{
-				String valueTypeString = valueType.ToString();
-				FileInfo[] files = diInput.GetFiles(valueTypeString);
+				String searchPattern = fileType.ToString();
+				FileInfo[] files = diInput.GetFiles(searchPattern);
 				foreach(FileInfo fi in files)
 				{
 					fileList.Items.Add(fi);
