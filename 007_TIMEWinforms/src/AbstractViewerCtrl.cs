@@ -61,11 +61,9 @@ namespace TIME.Winforms
             Axis.Backwall.EndColor = Color.White;
             Axis.Backwall.Fill = true;
 
-            AxisStyle xAxisStyle = AxisStyle.DecimalTicks;
-            xAxisStyle.ApplyTo(Axis.XAxisStyle);
+            AxisStyle.DecimalTicks.ApplyTo(Axis.XAxisStyle);
 
-            AxisStyle yAxisStyle = AxisStyle.DecimalTicks;
-            yAxisStyle.ApplyTo(Axis.YAxisStyle);
+            AxisStyle.DecimalTicks.ApplyTo(Axis.YAxisStyle);
         }
 
         //========================================================
