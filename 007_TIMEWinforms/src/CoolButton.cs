@@ -367,21 +367,21 @@ namespace TIME.Winforms
                     double imageRatio = ( double )image.Height / ( double )image.Width;
                     double targetRatio = ( double )height / ( double )width;
 
-                    int height1 = ( int )( height / imageRatio );
-                    int width1 = height;
+                    int width1 = ( int )( height / imageRatio );
+                    int height1 = height;
 
-                    int x1 = x + ( width - height1 ) / 2;
+                    int x1 = x + ( width - width1 ) / 2;
                     int y1 = y;
 
                     if (targetRatio > imageRatio)
                     {
-                        height1 = width;
-                        width1 = ( int )( width * imageRatio );
+                        width1 = width;
+                        height1 = ( int )( width * imageRatio );
                         x1 = x;
-                        y1 = y + ( height - width1 ) / 2;
+                        y1 = y + ( height - height1 ) / 2;
                     }
 
-                    g.DrawImage( imageCopy, x1, y1, height1, width1 );
+                    g.DrawImage( imageCopy, x1, y1, width1, height1 );
 
                     break;
                 default:
