@@ -546,9 +546,9 @@ namespace TIME.Winforms
                 }
             }
 
-            public void Add(CoolListItem aMyItem)
+            public void Add(CoolListItem item)
             {
-                this.List.Add(aMyItem);
+                this.List.Add(item);
             }
         }
 
