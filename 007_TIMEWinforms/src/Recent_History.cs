@@ -51,9 +51,9 @@ namespace TIME.Winforms
                 // If we have any values
                 for (int i = 0; i < Math.Min(_itemCount, _history.Count); i++)
                 {
-                    string text2 = (string) _history[i];
+                    string text = (string) _history[i];
 
-                    parentOwner.MenuItems.Add(insertAt, CreateMenuItem(i + 1, text2));
+                    parentOwner.MenuItems.Add(insertAt, CreateMenuItem(i + 1, text));
                     insertAt++;
                 }
                 // Show the menu only when items are added to it
@@ -64,8 +64,8 @@ namespace TIME.Winforms
                 // Add each item to the end of this MenuItem
                 for (int i = 0; i < Math.Min(_itemCount, _history.Count); i++)
                 {
-                    string text2 = (string) _history[i];
-                    ParentMenu.MenuItems.Add(CreateMenuItem(i + 1, text2));
+                    string text = (string) _history[i];
+                    ParentMenu.MenuItems.Add(CreateMenuItem(i + 1, text));
                 }
             }
         }
