@@ -66,11 +66,11 @@ namespace TIME.Tests.ManagementTests
             {
                 rule.ToString();
                 var x = rule.IdentityReference;
-                var fileSystemAccessRule = rule as FileSystemAuditRule;
-                if (fileSystemAccessRule != null)
+                var fileSystemAuditRule = rule as FileSystemAuditRule;
+                if (fileSystemAuditRule != null)
                 {
                     // define RWX permission
-                    FileSystemRights rights0 = fileSystemAccessRule.FileSystemRights;
+                    FileSystemRights rights0 = fileSystemAuditRule.FileSystemRights;
                 }
             }
 
