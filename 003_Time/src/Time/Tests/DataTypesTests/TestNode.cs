@@ -47,9 +47,9 @@ namespace TIME.Tests.DataTypesTests
         {
             Assert.AreNotEqual(new Node(), new Node(),
                 "Two new nodes are not .Equal() - Reference equality");
-            Node _10_10_5 = new Node(new Coordinate(1, 1), 5, "test", 0);
-            Node _1_1__0 = new Node(new Coordinate(1, 1), 5, "test", 0);
-            Assert.AreNotEqual(_10_10_5, _1_1__0,
+            Node n1 = new Node(new Coordinate(1, 1), 5, "test", 0);
+            Node n2 = new Node(new Coordinate(1, 1), 5, "test", 0);
+            Assert.AreNotEqual(n1, n2,
                 "Two new nodes are not .Equal() - Reference equality");
         }
     }
