@@ -37,7 +37,7 @@ namespace TIME.Tests.TestHelpers
 
             double magnitudeToMaxChangePerUnitOfDirection = (maxValue - minValue) / 
                 Math.Abs(Math.Cos(directionInRadians -
-                    Math.Atan2((double)rows, (double)columns)) * 
+                    Math.Atan2(rows, columns)) * 
                         Math.Sqrt(Math.Pow(rows, 2) + Math.Pow(columns, 2)));
 
             for (int row = 0; row < OutputRaster.Rows; row++)
