@@ -20,7 +20,7 @@ namespace TIME.Tests.DataTypesTests.RasterTests
 			}
 			foreach( RasterCell c in r2.Enumerate( AbstractGrid.GridEnumerator.byColumnAndRow ) )
 			{
-				r3[c] = ( double )r2[c];
+				r3[c] = r2[c];
 			}
 			for( int i = 0; i < r3.Rows; i++ )
 			{
