@@ -164,37 +164,37 @@ namespace TIME.Tests.DataTypesTests.PolygonTests
 			for(int x=0;x<3;x++)
 				arcs.add(new Arc(polygons[0].item(x).polyLine));
 			
-			Assert.AreEqual(true,(bool)region.needsUpdating,"Need to update");
-			Assert.AreEqual(true,(bool)arcs.needsUpdating,"Need to update");
+			Assert.AreEqual(true,region.needsUpdating,"Need to update");
+			Assert.AreEqual(true,arcs.needsUpdating,"Need to update");
 
 			_ = region.north;			
-			Assert.AreEqual(false,(bool)region.needsUpdating,"No need to update");	
-			Assert.AreEqual(true,(bool)arcs.needsUpdating,"Need to update arcs");
+			Assert.AreEqual(false,region.needsUpdating,"No need to update");	
+			Assert.AreEqual(true,arcs.needsUpdating,"Need to update arcs");
 			
 			_ = arcs.north;			
-			Assert.AreEqual(false,(bool)region.needsUpdating,"No need to update");	
-			Assert.AreEqual(false,(bool)arcs.needsUpdating,"No need to update arcs");
+			Assert.AreEqual(false,region.needsUpdating,"No need to update");	
+			Assert.AreEqual(false,arcs.needsUpdating,"No need to update arcs");
 		
 			_ = region.south;	
 			_ = arcs.north;
 			
-			Assert.AreEqual(false,(bool)region.needsUpdating,"No need to update");	
-			Assert.AreEqual(false,(bool)arcs.needsUpdating,"No need to update");	
+			Assert.AreEqual(false,region.needsUpdating,"No need to update");	
+			Assert.AreEqual(false,arcs.needsUpdating,"No need to update");	
 
 			polygons[0].item(0).polyLine.add(new PointF(0,0));
-			Assert.AreEqual(true,(bool)region.needsUpdating,"Need to update because line changed");	
-			Assert.AreEqual(true,(bool)arcs.needsUpdating,"Need to update Arcs because line changed");
+			Assert.AreEqual(true,region.needsUpdating,"Need to update because line changed");	
+			Assert.AreEqual(true,arcs.needsUpdating,"Need to update Arcs because line changed");
 			_ = arcs.east;
-			Assert.AreEqual(true,(bool)region.needsUpdating,"Still need to update");	
-			Assert.AreEqual(false,(bool)arcs.needsUpdating,"No need to update arcs");
+			Assert.AreEqual(true,region.needsUpdating,"Still need to update");	
+			Assert.AreEqual(false,arcs.needsUpdating,"No need to update arcs");
 						
 			_ = region.south;
 			arcs.item(0).add(new PolyLine());
-			Assert.AreEqual(false,(bool)region.needsUpdating,"No need to update because arc changed (not region)");	
-			Assert.AreEqual(true,(bool)arcs.needsUpdating,"Need to update Arcs because arc changed");
+			Assert.AreEqual(false,region.needsUpdating,"No need to update because arc changed (not region)");	
+			Assert.AreEqual(true,arcs.needsUpdating,"Need to update Arcs because arc changed");
 			_ = arcs.east;
-			Assert.AreEqual(false,(bool)region.needsUpdating,"Still need to update");	
-			Assert.AreEqual(false,(bool)arcs.needsUpdating,"No need to update arcs");
+			Assert.AreEqual(false,region.needsUpdating,"Still need to update");	
+			Assert.AreEqual(false,arcs.needsUpdating,"No need to update arcs");
 			
 		}
 		[Test]
