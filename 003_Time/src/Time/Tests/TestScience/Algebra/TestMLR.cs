@@ -20,7 +20,7 @@ namespace TIME.Tests.TestScience.Algebra
 			bool throughIntercept = true;
 			mlr = new MultipleLinearRegression(m,v,throughIntercept);		
 			mlr.calcCoefficients();
-			coeff = (Vector) mlr.coefficients;
+			coeff = mlr.coefficients;
 			Assert.AreEqual( 1, coeff[0], 1e-10, " Unexpected vector value (0)");
 			Assert.AreEqual ( 0.7, coeff[1], 1e-10, " Unexpected vector value (1)");	
 		}
@@ -59,7 +59,7 @@ namespace TIME.Tests.TestScience.Algebra
 			
 			mlr = new MultipleLinearRegression(m,v, throughIntercept);		
 			mlr.calcCoefficients();
-			coeff = (Vector) mlr.coefficients;
+			coeff = mlr.coefficients;
 			/*
 				let c = [0.7;0.214;0.571];
 				√c
@@ -105,7 +105,7 @@ namespace TIME.Tests.TestScience.Algebra
 			
 			mlr = new MultipleLinearRegression(m,v, throughIntercept);		
 			mlr.calcCoefficients();
-			coeff = (Vector) mlr.coefficients;				
+			coeff = mlr.coefficients;				
 			
 	
 				/*
@@ -134,7 +134,7 @@ namespace TIME.Tests.TestScience.Algebra
 			try
 			{
 				mlr.calcCoefficients();
-				coeff = (Vector) mlr.coefficients;
+				coeff = mlr.coefficients;
 			}
 			catch {error = true;}
 			Assert.IsTrue( error, "Unexpected NullException to be thrown ");
@@ -165,7 +165,7 @@ namespace TIME.Tests.TestScience.Algebra
 			bool throughIntercept = false;		
 			slr = new MultipleLinearRegression(m,v,throughIntercept);		
 			slr.calcCoefficients();
-			coeff = (Vector) slr.coefficients;
+			coeff = slr.coefficients;
 			Assert.AreEqual(-1.6, coeff[0],1e-10, " Unexpected vector value");
 			Assert.AreEqual(6.1, coeff[1],1e-10, " Unexpected vector value");
 		}
