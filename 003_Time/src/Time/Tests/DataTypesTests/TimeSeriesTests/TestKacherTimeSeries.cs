@@ -142,14 +142,14 @@ namespace TIME.Tests.DataTypesTests.TimeSeriesTests
             {
                 for (int j = 0; j < (alltimes.Length / 2); j++)
                 {
-                    double value = (double)alltimes[j][i];
+                    double value = alltimes[j][i];
                     alltimes[j].setItem(i, alltimes[alltimes.Length - j - 1][i]);
                     alltimes[alltimes.Length - j - 1].setItem(i, value);
                 }
             }
 
             ts = alltimes[500];
-            double val = (double)alltimes[500][4];
+            double val = alltimes[500][4];
             Assert.AreEqual(3502, ts[3], "element 3 of TS 500");
             Assert.AreEqual(3503, ts[4], "element 4 of TS 500");
 
@@ -232,14 +232,14 @@ namespace TIME.Tests.DataTypesTests.TimeSeriesTests
             {
                 for (int j = 0; j < (alltimes.Length / 2); j++)
                 {
-                    double value = (double)alltimes[j][i];
+                    double value = alltimes[j][i];
                     alltimes[j].setItem(i, alltimes[alltimes.Length - j - 1][i]);
                     alltimes[alltimes.Length - j - 1].setItem(i, value);
                 }
             }
 
             ts = alltimes[500];
-            double val = (double)alltimes[500][4];
+            double val = alltimes[500][4];
             Assert.AreEqual(3502, ts[3], "element 3000 of TS 500");
             Assert.AreEqual(3503, ts[4], "element 2999 of TS 500");
 
