@@ -54,7 +54,7 @@ namespace TIME.Tests.DataTypesTests.TimeSeriesTests
                         break;
                 }
 
-                DateTime plusTime = DateTime.Now;
+                DateTime startTime = DateTime.Now;
                 int loopcount = 10;
 
                 // Get the list of timeseries to add.
@@ -85,9 +85,9 @@ namespace TIME.Tests.DataTypesTests.TimeSeriesTests
                 }
 
                 // Finished
-                DateTime mintus = DateTime.Now;
+                DateTime endTime = DateTime.Now;
                 TimeSpan ts = new TimeSpan();
-                ts = mintus - plusTime;
+                ts = endTime - startTime;
             }
         }
         
