@@ -61,8 +61,7 @@ namespace TIME.Tests.ZZZ_DataTypesTests
                 // only reads from it, copying its one element into newPerm.
                 if (source.Length == 1)
                 {
-                    T[] array1 = source;
-                    return new T[][] { array1 };
+                    return new T[][] { source };
                 }
 
                 // One slot for each ordering of the whole source, sized by
