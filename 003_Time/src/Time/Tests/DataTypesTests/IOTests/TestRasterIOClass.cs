@@ -138,8 +138,8 @@ namespace TIME.Tests.DataTypesTests.IOTests
         protected void saveAndLoad(string culture, int rows, int cols)
         {
             string fn = fileName(rows, cols);
-            Raster ts = DataGenerationHelper.getRandomisedRaster(rows, cols);
-            saveAndLoad(culture, ts, fn);
+            Raster r = DataGenerationHelper.getRandomisedRaster(rows, cols);
+            saveAndLoad(culture, r, fn);
         }
 
         protected string fileName(int rows, int cols)
