@@ -451,13 +451,11 @@ namespace TIME.Wetlands.Solver {
 		}
 
 		private static LinearPerPartFunction CreateDefaultConveyanceRelationship() {
-			LinearPerPartFunction theConveyanceRelationship = new FakeLinearPerPartFunction ( 1000 );
-			return theConveyanceRelationship;
+			return new FakeLinearPerPartFunction ( 1000 );
 		}
 		
 		private static LinearPerPartFunction CreateStandardOutflow() {
-			LinearPerPartFunction theConveyanceRelationship = new FakeLinearPerPartFunction ( 1 );
-			return theConveyanceRelationship;
+			return new FakeLinearPerPartFunction ( 1 );
 		}
 
 		#endregion
