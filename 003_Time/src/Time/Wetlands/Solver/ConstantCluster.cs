@@ -35,9 +35,7 @@ namespace TIME.Wetlands.Solver
 			bool rightToLeftFlow = true)
 		{
 			Conveyance c;
-			bool r2l = rightToLeftFlow;
-			bool l2r = leftToRightFlow;
-			c = new Conveyance(cell1, cell2, relationship, 0.5, l2r, r2l);
+			c = new Conveyance(cell1, cell2, relationship, 0.5, leftToRightFlow, rightToLeftFlow);
 
 			AddConveyanceLink(c);
 		}
