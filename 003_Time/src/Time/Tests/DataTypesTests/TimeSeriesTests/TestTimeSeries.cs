@@ -509,8 +509,7 @@ namespace TIME.Tests.DataTypesTests.TimeSeriesTests
         private static TimeSeries createToAnnual(DateTime startdate, DateTime enddate, TimeStep timeStep) {
             var timeSeries = new TimeSeries(startdate, enddate, timeStep);
             timeSeries.uniform(1.0d);
-            var annualdData = timeSeries.toAnnual();
-            return annualdData;
+            return timeSeries.toAnnual();
         }
 
         private double getMonthsInYear(int year) {
