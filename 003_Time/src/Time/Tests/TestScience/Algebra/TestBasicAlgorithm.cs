@@ -11,8 +11,8 @@ namespace TIME.Tests.TestScience.Algebra
 
 		[Test] public void testFactorial()
 		{
-				Assert.AreEqual( 1d, BasicAlgorithms.factorial((int) 0), "0!" );
-				Assert.AreEqual( 24d, BasicAlgorithms.factorial((int) 4), "4!" );
+				Assert.AreEqual( 1d, BasicAlgorithms.factorial(0), "0!" );
+				Assert.AreEqual( 24d, BasicAlgorithms.factorial(4), "4!" );
 		}
 		
 		[Test] public void testFactorial_log()
