@@ -207,8 +207,8 @@ namespace TIME.Winforms.DataCalculator
             Data result = rhs.geometry.blankData();
             for (int i = 0; i < rhs.itemCount(); i++)
             {
-                double lV = rhs[i];
-                if (lV == rhsNullValue)
+                double rV = rhs[i];
+                if (rV == rhsNullValue)
                 {
                     result[i] = result.NullValue;
                 }
