@@ -172,7 +172,7 @@ namespace TIME.Winforms.DataCalculator
     		}
     		else
             {
-        		viewControl.AddLayer(Canvas.LayerFor((Data)allData[0].copy()));
+        		viewControl.AddLayer(Canvas.LayerFor(allData[0].copy()));
     		}
 
     		// Assigning the text fires textBox_TextChanged, which writes this same name back to
