@@ -546,8 +546,8 @@ namespace TIME.Winforms.GraphControlTools
                 foreach (DataPoint dp in series.Points)
                 {
                     DateTime dpTime = DateTime.FromOADate(dp.XValue);
-                    TimeSpan calculator = dpTime - time;
-                    double timeDiffInSeconds = Math.Abs(calculator.TotalSeconds);
+                    TimeSpan timeDiff = dpTime - time;
+                    double timeDiffInSeconds = Math.Abs(timeDiff.TotalSeconds);
 
                     if (timeDiffInSeconds < diffOfSeconds)
                     {
