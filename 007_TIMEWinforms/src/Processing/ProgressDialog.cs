@@ -335,7 +335,7 @@ namespace TIME.Winforms.Processing
 			superThread.Start();
 
 			// Do paint events while work is being done, unless an abort was requested
-			while ((superThread.IsAlive || aliveTime < 100) && !threadAboutDetected)
+			while ((superThread.IsAlive || aliveTime < MIN_ALIVE_TIME) && !threadAboutDetected)
 			{
 				// aliveTime counts sleeps, not wall time, so the loop makes at least five 20 ms
 				// passes, about 100 ms on screen, even when the work ends at once.
