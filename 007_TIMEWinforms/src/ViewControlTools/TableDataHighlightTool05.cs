@@ -166,7 +166,7 @@ namespace TIME.Winforms.ViewControlTools
 
             // Example: with 4 regions and rows 1 and 3 selected, regions 1 and 3 are passed to the
             // tool.
-            for(int i=0;i<(int)regions.count();i++)
+            for(int i=0;i<regions.count();i++)
             {
                 if (tableData.grid.Rows[i].Selected)
                 {
