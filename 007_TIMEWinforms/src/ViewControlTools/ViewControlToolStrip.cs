@@ -79,9 +79,9 @@ namespace TIME.Winforms.ViewControlTools
                 }
             }
 
-            foreach (var strip in removedComponents)
+            foreach (var item in removedComponents)
             {
-                removeTool(strip);
+                removeTool(item);
             }
 
             // if it's null, then we did the remove above to remove all the items. If it's not null, we use viewControl.Tools to add those tools.
