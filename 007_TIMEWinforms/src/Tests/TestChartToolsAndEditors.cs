@@ -25,8 +25,7 @@ namespace TIME.Winforms.Tests
 
         private static Raster raster(double a, double b, double c, double d)
         {
-            Raster r = new Raster(new double[,] { { a, b }, { c, d } });
-            return r;
+            return new Raster(new double[,] { { a, b }, { c, d } });
         }
 
         [Test]
