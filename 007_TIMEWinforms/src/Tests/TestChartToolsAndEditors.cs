@@ -220,7 +220,7 @@ namespace TIME.Winforms.Tests
         public void RasterMultiplierOperationMultipliesCellByCell()
         {
             Raster a = raster(1, 2, 3, 4);
-            Raster b = raster(2, 2, b0, 10);
+            Raster b = raster(2, 2, rasterNullValue, 10);
             Raster product = (Raster)new MulitResolutionRasterMulitplierMultipleDataOperation().calculate(a, b);
             Assert.AreEqual(2.0, product.getCell(new RasterCell(0, 0)));
             Assert.AreEqual(40.0, product.getCell(new RasterCell(1, 1)));
@@ -331,7 +331,7 @@ namespace TIME.Winforms.Tests
             Assert.Greater(lime, 0);
         }
 
-        private static double b0 { get { return new Raster(1, 1).NullValue; } }
+        private static double rasterNullValue { get { return new Raster(1, 1).NullValue; } }
 
         [Test]
         public void ColorSchemeDialogSaveWritesTheSchemeToItsFile()
