@@ -113,13 +113,13 @@ namespace TIME.Winforms.ViewEditing
 		public static AxisLabel FindXAxisLabel( ViewControl vc )
 		{
 			AxisLabel[] labels = FindAllLabels( vc );
-			AxisLabel title = null;
+			AxisLabel xAxisLabel = null;
 			foreach ( AxisLabel label in labels )
 				if ( label.Position == Decorators.Position.Bottom )
 				{
-					title = label;
+					xAxisLabel = label;
 				}
-			return title;
+			return xAxisLabel;
 		}
 
 		public static AxisLabel AddXAxisLabel( ViewControl vc, Font f )
@@ -161,13 +161,13 @@ namespace TIME.Winforms.ViewEditing
 		public static AxisLabel FindYAxisLabel( ViewControl vc )
 		{
 			AxisLabel[] labels = FindAllLabels( vc );
-			AxisLabel title = null;
+			AxisLabel yAxisLabel = null;
 			foreach ( AxisLabel label in labels )
 				if ( label.Position == Decorators.Position.Left )
 				{
-					title = label;
+					yAxisLabel = label;
 				}
-			return title;
+			return yAxisLabel;
 		}
 
 		public static AxisLabel AddYAxisLabel( ViewControl vc, Font f )
