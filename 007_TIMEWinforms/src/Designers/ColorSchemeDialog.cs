@@ -1472,9 +1472,9 @@ namespace TIME.Winforms.Designers
 			DataColumnChangeEventArgs e)
 		{
 			// After a value edit, the two rows are re-sorted so the smaller value is in row 0. A
-			// "min" row always comes first, and "max" rows are never compared. Whole rows move, so
-			// each colour and alpha stays with its value; for example, editing row 0 to "50" while
-			// row 1 holds "10" swaps the rows.
+			// "min" row always comes first, and a "max" row counts as larger than any number. Whole
+			// rows move, so each colour and alpha stays with its value; for example, editing row 0
+			// to "50" while row 1 holds "10" swaps the rows.
 			if (!avoidingOverflow_continuous)
 			{
 				// Reorder the rows so the smallest value comes first
