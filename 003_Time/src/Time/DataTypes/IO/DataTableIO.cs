@@ -62,9 +62,9 @@ namespace TIME.DataTypes.IO
 
 
             double test;
-            bool hasser = !double.TryParse(headings[0], out test);
+            bool hasHeadings = !double.TryParse(headings[0], out test);
 
-            if (hasser)
+            if (hasHeadings)
             { //the first line holds headings rather than numbers
 
                 for (int i = 0; i < headings.Length; ++i)
@@ -113,11 +113,11 @@ namespace TIME.DataTypes.IO
                     {
                         counter++;
 
-                        double romper;
+                        double number;
 
-                        if (double.TryParse(heading, out romper))
+                        if (double.TryParse(heading, out number))
                         {
-                            row[counter] = romper;
+                            row[counter] = number;
                         }
                         else
                         {
