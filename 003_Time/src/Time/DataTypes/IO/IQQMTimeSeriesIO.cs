@@ -472,16 +472,16 @@ namespace TIME.DataTypes.IO
                 return TimeStep.Daily;
             }
 
-            string buildRest = line.ToLower();
-            buildRest = buildRest.Replace(":", " ");
+            string lowerLine = line.ToLower();
+            lowerLine = lowerLine.Replace(":", " ");
 
-            if (buildRest.IndexOf("interval", 0) == -1)
+            if (lowerLine.IndexOf("interval", 0) == -1)
             {
                 return TimeStep.Daily;
             }
 
-            buildRest = buildRest.Substring(buildRest.IndexOf("interval", 0));
-            string[] split = StringHelper.split(buildRest, " ");
+            lowerLine = lowerLine.Substring(lowerLine.IndexOf("interval", 0));
+            string[] split = StringHelper.split(lowerLine, " ");
 
             if (split.Length < 2)
             {
@@ -1208,7 +1208,7 @@ namespace TIME.DataTypes.IO
             ret.Add(year.ToString());
 
             double yearlyTotal = 0;
-            bool used = false;
+            bool hasMissingMonth = false;
             DateTime dt = new DateTime(year, 1, 1);
             int i;
             for (i = 0; i < 12; i++)
@@ -1220,13 +1220,13 @@ namespace TIME.DataTypes.IO
                 else
                 {
                     ret.Add("-1");
-                    used = true;
+                    hasMissingMonth = true;
                 }
 
                 dt = dt.AddMonths(1);
             }
 
-            if (used)
+            if (hasMissingMonth)
             {
                 ret.Add("-1");
             }
