@@ -71,7 +71,7 @@ namespace TIME.DataTypes
 
         public override int numSteps(DateTime start, DateTime end)
         {
-            return (int)((end - start).Ticks / (long)_span.Ticks) + 1;
+            return (int)((end - start).Ticks / _span.Ticks) + 1;
         }
 
         protected override TimeStep internalAggregate(int numStepsAggregated)
