@@ -421,7 +421,7 @@ namespace TIME.DataTypes.IO
                 RecordHeader.writeHeader(writer, this.recordNumber, len);
                 RecordHeader.writeHeader(shxWriter, this.offset, len);
                 Coordinate c = ((Sites)this._geometry).item(i);
-                writer.Write((int)POINT);
+                writer.Write(POINT);
                 writer.Write(c.E);
                 writer.Write(c.N);
                 this.recordNumber++;
