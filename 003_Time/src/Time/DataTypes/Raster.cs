@@ -1507,8 +1507,8 @@ namespace TIME.DataTypes
 						continue;
 					}
 					
-					double valCurrent = (double)this[current];
-					double valOther = (double)other[currentOther];
+					double valCurrent = this[current];
+					double valOther = other[currentOther];
 					answer[r, c] = (valCurrent * width) + valOther;
 				}
 			}
@@ -1629,7 +1629,7 @@ namespace TIME.DataTypes
 		{
 			get
 			{
-				return xllCorner + ((double)cellWidth * Columns);
+				return xllCorner + (cellWidth * Columns);
 			}
 		}
 		
@@ -1645,7 +1645,7 @@ namespace TIME.DataTypes
 		{
 			get
 			{
-				return yllCorner + ((double)cellHeight * Rows);
+				return yllCorner + (cellHeight * Rows);
 			}
 		}
 		
