@@ -136,7 +136,7 @@ namespace TIME.DataTypes
         if (this.binaryMask != null)
         {
           if (this.binaryMask.ValidCell(neighbour)
-            && (bool)this.binaryMask[neighbour]
+            && this.binaryMask[neighbour]
             && validCell(aRaster, neighbour)
             && visit(aRaster, cell, neighbour)
             && !this.exceededMaxDepth)
@@ -160,7 +160,7 @@ namespace TIME.DataTypes
         {
           if (this.binaryMask != null)
           {
-            if ((bool)this.binaryMask[cell] == true)
+            if (this.binaryMask[cell] == true)
             {
               RasterCell outCell;
               outCell = new RasterCell(cell.Row, cell.Column);
