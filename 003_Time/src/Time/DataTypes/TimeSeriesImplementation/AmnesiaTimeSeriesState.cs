@@ -264,7 +264,7 @@ namespace TIME.DataTypes.TimeSeriesImplementation
         /// </summary>
         public override float getSingle(int index)
         {
-            return (float)_stream.ReadFloat(index * 4);
+            return _stream.ReadFloat(index * 4);
         }
 
         /// <summary>
