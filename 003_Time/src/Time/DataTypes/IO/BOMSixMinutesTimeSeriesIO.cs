@@ -88,34 +88,34 @@ namespace TIME.DataTypes.IO {
 			TimeSeries ts = new TimeSeries(start, TimeStep.SixMinutes, days.Days * NUM_ENTRIES_PER_DAY);
 			
 			//fill the times.
-			int itsTime = 0;
+			int item = 0;
 			DateTime d;
 			DateTime lastD;
 			double[] record;
 			int numDates = _dates.Count;
 			for(int i = 0; i < numDates; i++) {
 				d = _dates[i];
-				while (d != ts.timeForItem(itsTime)) {
+				while (d != ts.timeForItem(item)) {
 					lastD = _dates[i - 1];
 					for (int j = 0; j < NUM_ENTRIES_PER_DAY; j++) {
-						if (d.Year > ts.timeForItem(itsTime).Year) {
-							if (lastD.Year == ts.timeForItem(itsTime).Year) {
+						if (d.Year > ts.timeForItem(item).Year) {
+							if (lastD.Year == ts.timeForItem(item).Year) {
 								//Last day of the time step year
-								ts[itsTime] = 0;
+								ts[item] = 0;
 							} else {
 								//Two days missing. Data set incomplete.
-								ts[itsTime] = ts.NullValue;
+								ts[item] = ts.NullValue;
 							}
 						} else { //Zero filling beginning of the bsm file.
-							ts[itsTime] = 0;
+							ts[item] = 0;
 						}
-						itsTime++;
+						item++;
 					}
 				}
 				record = _values[i];
 				for (int j = 0; j < NUM_ENTRIES_PER_DAY; j++) {
-					ts[itsTime] = record[j];
-					itsTime++;
+					ts[item] = record[j];
+					item++;
 				}
 			}
 			timeSeries = ts;
