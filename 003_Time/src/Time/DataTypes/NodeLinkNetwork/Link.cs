@@ -62,12 +62,12 @@ namespace TIME.DataTypes.NodeLinkNetwork {
         /// <param name="c"></param>
         /// <returns></returns>
         public double distanceToLink(Coordinate c) {
-            Coordinate linkCenter = closestPoint(c);
-            if (linkCenter == null) {
+            Coordinate nearestPoint = closestPoint(c);
+            if (nearestPoint == null) {
                 return double.PositiveInfinity;
             }
 
-            return c.distanceTo(linkCenter);
+            return c.distanceTo(nearestPoint);
         }
 
         public Coordinate closestPoint(Coordinate c) {
@@ -79,8 +79,7 @@ namespace TIME.DataTypes.NodeLinkNetwork {
                 return from.location;
             double projection = target.dot(edge) / Math.Pow(edge.mag(), 2);
             projection = Math.Max(0, Math.Min(1, projection));
-            Coordinate linkCenter = from.location + edge * projection;
-            return linkCenter;
+            return from.location + edge * projection;
         }
 
         /// <summary>
