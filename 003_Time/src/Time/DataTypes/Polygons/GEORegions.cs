@@ -360,8 +360,7 @@ namespace TIME.DataTypes.Polygons
 
         public override Data blankData()
         {
-            var data = new GEORegionData(this);
-            return data;
+            return new GEORegionData(this);
         }
 
         public override double weight(int i)
