@@ -1245,8 +1245,7 @@ namespace TIME.DataTypes.IO
             }
 
             var total = new[] {ret.ToArray()};
-            string s = StringHelper.ToStringTabular(total, TextAlign.Right, _mthlyTabulation);
-            return s;
+            return StringHelper.ToStringTabular(total, TextAlign.Right, _mthlyTabulation);
         }
     }
 }
