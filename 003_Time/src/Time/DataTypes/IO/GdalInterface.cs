@@ -205,8 +205,7 @@ namespace TIME.DataTypes.IO
                 if (!created)
                     return null;
 
-                Raster output = abstractGdalRasterIO.OpenGdalTimeRaster(outFilename, Access.GA_Update);
-                return output;
+                return abstractGdalRasterIO.OpenGdalTimeRaster(outFilename, Access.GA_Update);
             }
             catch
             {
