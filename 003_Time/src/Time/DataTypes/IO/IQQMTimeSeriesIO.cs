@@ -246,7 +246,7 @@ namespace TIME.DataTypes.IO
             for (int i = 0; i < count; i++)
             {
                 val = timeSeries[i];
-                if ((val < 0) || (val == nullVal))
+                if ((val < MISSING_BELOW_THRESHOLD) || (val == nullVal))
                 {
                     newTs[i] = iqqmNullVal;
                 }
@@ -833,7 +833,7 @@ namespace TIME.DataTypes.IO
             {
                 return nullValue;
             }
-            else if (ret < 0)
+            else if (ret < MISSING_BELOW_THRESHOLD)
             {
                 return nullValue;
             }
@@ -1135,7 +1135,7 @@ namespace TIME.DataTypes.IO
                 bestExponentForLoop = currentPlace;
                 for (i = start; i <= end; i++)
                 {
-                    if (ts[i] < 0.0)
+                    if (ts[i] < MISSING_BELOW_THRESHOLD)
                     {
                         continue;
                     }
