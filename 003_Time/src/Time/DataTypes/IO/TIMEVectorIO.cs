@@ -101,7 +101,7 @@ namespace TIME.DataTypes.IO
 
                 if (g.GetType() == typeof(Arcs))
                 {
-                    shapeType = 3;
+                    shapeType = POLYLINE;
                     for (int i = 0; i < ((Arcs)g).count(); i++)
                     {
                         Arc line = ((Arcs)g).item(i);
@@ -116,7 +116,7 @@ namespace TIME.DataTypes.IO
                 }
                 else if (g.GetType() == typeof(GEORegions))
                 {
-                    shapeType = 5;
+                    shapeType = POLYGON;
                     for (int i = 0; i < ((GEORegions)g).count(); i++)
                     {
                         GEORegion polygon = ((GEORegions)g).item(i);
@@ -136,7 +136,7 @@ namespace TIME.DataTypes.IO
                 }
                 else if (g.GetType() == typeof(Sites))
                 {
-                    shapeType = 1;
+                    shapeType = POINT;
                     for (int i = 0; i < ((Sites)g).count(); i++)
                     {
                         fileLength += 14;
@@ -181,7 +181,7 @@ namespace TIME.DataTypes.IO
 
                 if (g.GetType() == typeof(Arcs))
                 {
-                    shapeType = 3;
+                    shapeType = POLYLINE;
                     for (int i = 0; i < ((Arcs)g).count(); i++)
                     {
                         fileLength += 4;
@@ -194,7 +194,7 @@ namespace TIME.DataTypes.IO
                 }
                 else if (g.GetType() == typeof(GEORegions))
                 {
-                    shapeType = 5;
+                    shapeType = POLYGON;
                     for (int i = 0; i < ((GEORegions)g).count(); i++)
                     {
                         fileLength += 4;
@@ -207,7 +207,7 @@ namespace TIME.DataTypes.IO
                 }
                 else if (g.GetType() == typeof(Sites))
                 {
-                    shapeType = 1;
+                    shapeType = POINT;
                     for (int i = 0; i < ((Sites)g).count(); i++)
                     {
                         fileLength += 4;
