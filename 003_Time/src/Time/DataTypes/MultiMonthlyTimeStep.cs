@@ -42,7 +42,7 @@ namespace TIME.DataTypes
         {
             get
             {
-                return 12 / _numPerStep;
+                return monthsPerYear / _numPerStep;
             }
         }
 
@@ -82,13 +82,13 @@ namespace TIME.DataTypes
         protected override TimeStep internalAggregate(int numStepsAggregated)
         {
             int newNumPerStep = _numPerStep * numStepsAggregated;
-            if (newNumPerStep == 12)
+            if (newNumPerStep == monthsPerYear)
             {
                 return new AnnualTimeStep();
             }
-            if (newNumPerStep % 12 == 0)
+            if (newNumPerStep % monthsPerYear == 0)
             {
-                return new MultiAnnualTimeStep(newNumPerStep / 12);
+                return new MultiAnnualTimeStep(newNumPerStep / monthsPerYear);
             }
             return new MultiMonthlyTimeStep(newNumPerStep);
         }
