@@ -107,7 +107,7 @@ namespace TIME.DataTypes
         /// </summary>
         public static int NumberOfFullMonths(DateTime start, DateTime end)
         {
-            int months = (end.Year - start.Year) * 12 + end.Month - start.Month;
+            int months = (end.Year - start.Year) * TimeStep.monthsPerYear + end.Month - start.Month;
             if (start.AddMonths(months) > end)
             {
                 months--;
