@@ -872,7 +872,7 @@ namespace TIME.DataTypes
 		private double mostOccuring(ArrayList cells, int threshold)
 		{
 			int count = 0;
-			double edge = 0;
+			double mostCommon = 0;
 			int counted = 0;
 
 			foreach(RasterCell cell in cells)
@@ -887,13 +887,13 @@ namespace TIME.DataTypes
 				count--;
 				if (count > counted)
 				{
-					edge = test;
+					mostCommon = test;
 					counted = count;
 				}
 				count =0;
 			}
 			if(counted >= threshold)
-				return edge;
+				return mostCommon;
 			else
 				return NullValue;
 		}
@@ -1487,11 +1487,11 @@ namespace TIME.DataTypes
 		
 	
 			// How many zeros do we need to represent all values in 'other'?
-			int results = (int)Math.Floor(Math.Log10(other.Max))+1;
+			int digits = (int)Math.Floor(Math.Log10(other.Max))+1;
 			
 			// We can use this to construct a composite value representing the intersect of both
 			// input rasters.
-			int width = (int)Math.Pow(10, results);
+			int width = (int)Math.Pow(10, digits);
 			
 			for(int r = 0; r < answer.Rows;++r)
 			{
