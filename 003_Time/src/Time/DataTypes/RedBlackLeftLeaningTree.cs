@@ -203,13 +203,13 @@ namespace TIME.DataTypes
 				// Only the sign of CompareTo matters. Nodes passed with the item on their left
 				// become upper, and nodes with the item on their right become lower. With keys 1,
 				// 3, 5 and item 4, the result is lower 3 and upper 5.
-				double value = item.CompareTo(node.key);
-				if (value < 0.0)
+				double compareResult = item.CompareTo(node.key);
+				if (compareResult < 0.0)
 				{
 					upper = node;
 					node = node.left;
 				}
-				else if (value > 0.0)
+				else if (compareResult > 0.0)
 				{
 					lower = node;
 					node = node.right;
