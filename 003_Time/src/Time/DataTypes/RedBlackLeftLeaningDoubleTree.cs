@@ -469,18 +469,18 @@ namespace TIME.DataTypes
 			// lower 3 and upper 5.
 			while (node != null)
 			{
-				double value = node.key;
-				if (item > value)
+				double key = node.key;
+				if (item > key)
 				{
 					lower = node;
 					node = node.right;
 				}
-				else if ((item < value))
+				else if ((item < key))
 				{
 					upper = node;
 					node = node.left;
 				}
-				else if (item == value)
+				else if (item == key)
 				{
 					// An equal key is taken as the upper bound when falling and as the lower bound
 					// otherwise, and the walk continues to find the other neighbour. With keys 1,
