@@ -586,11 +586,11 @@ namespace TIME.DataTypes.DataCubeImplementation
         }
 
         private long getPositionInTSFormat(int row, int col, int layer) {
-            int tsLength = getNumBytesInPrecision(_precision);
+            int bytesPerValue = getNumBytesInPrecision(_precision);
             // Cell-major offset: (row × columns × length + col × length + layer) × width. With 2
             // rows, 3 columns and 4 layers in double precision, cell (0,1) layer 2 is (4 + 2) × 8
             // = 48 bytes past the start of data.
-            long index = _startDataIndex + ((long)row * _cols * _length + (long)col * _length + layer) * tsLength;
+            long index = _startDataIndex + ((long)row * _cols * _length + (long)col * _length + layer) * bytesPerValue;
             return index;
         }
 
@@ -604,11 +604,11 @@ namespace TIME.DataTypes.DataCubeImplementation
         }
 
         private long getPositionInRasterFormat(int row, int col, int layer) {
-            int rasterLen = getNumBytesInPrecision(_precision);
+            int bytesPerValue = getNumBytesInPrecision(_precision);
             // Layer-major offset: (layer × rows × columns + row × columns + col) × width. The same
             // cell (0,1) layer 2 in that 2 × 3 × 4 cube is (12 + 1) × 8 = 104 bytes past the start
             // of data.
-            long index = _startDataIndex + ((long)layer * _rows * _cols + (long)row * _cols + col) * rasterLen;
+            long index = _startDataIndex + ((long)layer * _rows * _cols + (long)row * _cols + col) * bytesPerValue;
             return index;
         }
 
