@@ -63,7 +63,7 @@ namespace TIME.DataTypes.TimeSeriesImplementation
         internal TimeSeriesThread GetBestTSthread()
         {
             TimeSeriesThread tSthread;
-            TimeSeriesThread bestBest = null;//start with no match
+            TimeSeriesThread bestThread = null;//start with no match
             int bestMatch = int.MaxValue;//initialize to a poor match
             //find the best match to TS requirements;
             for (int i = 0; i < Kacher.Kacher.TSthreadCount; i++)
@@ -73,10 +73,10 @@ namespace TIME.DataTypes.TimeSeriesImplementation
                 if (match >= 0 && match < bestMatch)//collect best match
                 {
                     bestMatch = match;
-                    bestBest = tSthread;
+                    bestThread = tSthread;
                 }
             }
-            return bestBest;
+            return bestThread;
         }
         #endregion
 
