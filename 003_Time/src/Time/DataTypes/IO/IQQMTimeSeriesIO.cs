@@ -690,9 +690,9 @@ namespace TIME.DataTypes.IO
         private void padRestYear(List<double> a, int year, int month, double val)
         {
             // Pad the rest of the year
-            DateTime midMonth = new DateTime(year, month, 1);
+            DateTime monthStart = new DateTime(year, month, 1);
             DateTime endYear = new DateTime(year + 1, 1, 1);
-            for (DateTime dt = midMonth; dt < endYear; dt = dt.AddDays(1))
+            for (DateTime dt = monthStart; dt < endYear; dt = dt.AddDays(1))
             {
                 a.Add(val);
             }
