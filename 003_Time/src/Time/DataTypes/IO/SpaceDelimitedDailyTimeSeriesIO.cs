@@ -59,18 +59,18 @@ namespace TIME.DataTypes.IO
             {
                 sw = new StreamWriter(writer.fileStream());
                 {
-                    string strBuilder;
+                    string line;
 
                     for (int i = 0; i < timeSeries.count(); i++)
                     {
                         DateTime dt = timeSeries.timeForItem(i);
                         // Date parts carry no zero padding, so 1 February 2001 starts the line
                         // "2001 2 1 ", followed by the value text from valueToString.
-                        strBuilder = dt.Year.ToString() +
+                        line = dt.Year.ToString() +
                         " " + dt.Month.ToString() +
                         " " + dt.Day.ToString() +
                         " " + valueToString(timeSeries[i]);
-                        sw.WriteLine(strBuilder);
+                        sw.WriteLine(line);
                     }
                 }
             }
