@@ -824,9 +824,9 @@ namespace TIME.DataTypes.IO
         public static string makeValidShapeFileName(string n, int maxLength)
         {
             if (maxLength == 0) maxLength = 8;
-            FileInfo dir = new FileInfo(n);
-            string file = dir.Name;
-            file = file.Remove(file.Length - dir.Extension.Length, dir.Extension.Length);
+            FileInfo fi = new FileInfo(n);
+            string file = fi.Name;
+            file = file.Remove(file.Length - fi.Extension.Length, fi.Extension.Length);
             file = DBFAccess.makeDBFAcceptableTableName(file);
             
             if (file.Length > maxLength)
@@ -835,7 +835,7 @@ namespace TIME.DataTypes.IO
             }
 
             int i = 1;
-            while (File.Exists(dir.Directory + "\\" + file + dir.Extension))
+            while (File.Exists(fi.Directory + "\\" + file + fi.Extension))
             {
                 int digits = getNumberOfDigits(i);
                 if (digits > file.Length)
@@ -846,11 +846,11 @@ namespace TIME.DataTypes.IO
                 file = file.Insert(file.Length, i.ToString());
                 i++;
             }
-            if (File.Exists(dir.Directory + "\\" + file + dir.Extension))
+            if (File.Exists(fi.Directory + "\\" + file + fi.Extension))
             {
                 throw new Exception("Could not generate unique name for shape file");
             }
-            return dir.Directory + "\\" + file + dir.Extension;
+            return fi.Directory + "\\" + file + fi.Extension;
         }
 
         static int getNumberOfDigits(int d)
