@@ -107,10 +107,10 @@ namespace TIME.DataTypes.IO
             if (databaseExist)
             {
                 database = ShapeLib.DBFOpen(tableFilename, "rb");
-                int col = ShapeLib.DBFGetFieldCount(database);
+                int fieldCount = ShapeLib.DBFGetFieldCount(database);
 
                 ShapeLib.DBFClose(database);
-                return col;
+                return fieldCount;
             }
             return 0;
         }
@@ -123,14 +123,14 @@ namespace TIME.DataTypes.IO
             {
                 database = ShapeLib.DBFOpen(tableFilename, "rb");
 
-                int id = ShapeLib.DBFGetFieldCount(database);
+                int fieldCount = ShapeLib.DBFGetFieldCount(database);
 
-                string[] result = new string[id];
+                string[] result = new string[fieldCount];
 
                 StringBuilder sb = new StringBuilder();
                 int notused = 0;
                 int otherunused = 0;
-                for (int i = 0; i < id; ++i)
+                for (int i = 0; i < fieldCount; ++i)
                 {
                     ShapeLib.DBFGetFieldInfo(database, i, sb, ref notused, ref otherunused);
                     result[i] = sb.ToString();
