@@ -309,9 +309,8 @@ namespace TIME.DataTypes
             // Clamps again in tick units so the DateTime constructor always receives a count
             // inside its valid range, even for values right at the edges of the day bounds.
             long y = Math.Max(MIN_TICKS, Math.Min(MAX_TICKS, x));
-            DateTime dt = new DateTime(y);
 
-            return dt;
+            return new DateTime(y);
         }
 
         /// <summary>
