@@ -35,9 +35,8 @@ namespace TIME.DataTypes.IO
 
 
             Regex re = new Regex(separator);
-            string[] split = re.Split(str);
 
-            return split;
+            return re.Split(str);
         }
         public static string[] split(string str, string separator)
         {
