@@ -117,9 +117,7 @@ namespace TIME.DataTypes.IO
             if (!CreateFile(outFormat, filename, geoTransform, inRaster.Precision, inRaster.Columns, inRaster.Rows, inRaster.NullValue, false))
                 return null;
 
-            DataSet ds = Gdal.Open(filename, Access.GA_Update);
-
-            return ds;
+            return Gdal.Open(filename, Access.GA_Update);
         }
 
         public static bool CreateFile(GdalFormat outFormat, string filename,
