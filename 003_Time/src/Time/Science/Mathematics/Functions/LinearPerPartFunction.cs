@@ -35,7 +35,7 @@ namespace TIME.Science.Mathematics.Functions
             {
                 if (x == lower.Key.GetValueOrDefault() && lower.Key != null) return lower.Value.GetValueOrDefault();
                 if (x == upper.Key.GetValueOrDefault() && upper.Key != null) return upper.Value.GetValueOrDefault();
-                return (double)MathUtils.linearInterpolation(x, lower.Key.GetValueOrDefault(), lower.Value.GetValueOrDefault(), upper.Key.GetValueOrDefault(), upper.Value.GetValueOrDefault());
+                return MathUtils.linearInterpolation(x, lower.Key.GetValueOrDefault(), lower.Value.GetValueOrDefault(), upper.Key.GetValueOrDefault(), upper.Value.GetValueOrDefault());
             }
             int count = _sortedPoints.Count;
             if (count == 1)
@@ -145,8 +145,8 @@ namespace TIME.Science.Mathematics.Functions
                     return;
                 }
 
-                iMax = (double)_sortedPoints.Higher(higherBound).Value; //ie click on point then query line to the right 
-                maxY = (double)_sortedPoints.Higher(higherBound).Key;
+                iMax = _sortedPoints.Higher(higherBound).Value; //ie click on point then query line to the right 
+                maxY = _sortedPoints.Higher(higherBound).Key;
 
                 deltaY = iMax - upper.Value.GetValueOrDefault();
                 deltaX = maxY - upper.Key.GetValueOrDefault();
@@ -180,7 +180,7 @@ namespace TIME.Science.Mathematics.Functions
                 var lowerResult = _sortedPoints.Lower(lowerBound);
                 m_min = lower.Value.GetValueOrDefault();
                 deltaY = m_min - lowerResult.Value; //ie click on point the query line to the left
-                deltaX = lowerBound - (double)lowerResult.Key;
+                deltaX = lowerBound - lowerResult.Key;
             } else
             {
                 higherBound = upper.Key.GetValueOrDefault();
