@@ -123,8 +123,8 @@ namespace TIME.Science.Mathematics.Functions
 
             double deltaY;
             double deltaX;
-            double maxY;
-            double iMax;
+            double higherX;
+            double higherY;
 
             if (lower.Key == null)
             {
@@ -145,11 +145,11 @@ namespace TIME.Science.Mathematics.Functions
                     return;
                 }
 
-                iMax = _sortedPoints.Higher(higherBound).Value; //ie click on point then query line to the right 
-                maxY = _sortedPoints.Higher(higherBound).Key;
+                higherY = _sortedPoints.Higher(higherBound).Value; //ie click on point then query line to the right 
+                higherX = _sortedPoints.Higher(higherBound).Key;
 
-                deltaY = iMax - upper.Value.GetValueOrDefault();
-                deltaX = maxY - upper.Key.GetValueOrDefault();
+                deltaY = higherY - upper.Value.GetValueOrDefault();
+                deltaX = higherX - upper.Key.GetValueOrDefault();
 
                 if ((deltaX != 0) && (!double.IsInfinity(deltaX)))
                 {
@@ -164,7 +164,7 @@ namespace TIME.Science.Mathematics.Functions
                 return;
             }
 
-            double m_min;
+            double lowerY;
             if (upper.Key == null)
             {
                 higherBound = double.MaxValue;
@@ -178,16 +178,16 @@ namespace TIME.Science.Mathematics.Functions
                 }
 
                 var lowerResult = _sortedPoints.Lower(lowerBound);
-                m_min = lower.Value.GetValueOrDefault();
-                deltaY = m_min - lowerResult.Value; //ie click on point the query line to the left
+                lowerY = lower.Value.GetValueOrDefault();
+                deltaY = lowerY - lowerResult.Value; //ie click on point the query line to the left
                 deltaX = lowerBound - lowerResult.Key;
             } else
             {
                 higherBound = upper.Key.GetValueOrDefault();
                 lowerBound = lower.Key.GetValueOrDefault();
                     
-                m_min = lower.Value.GetValueOrDefault();
-                deltaY = upper.Value.GetValueOrDefault() - m_min;
+                lowerY = lower.Value.GetValueOrDefault();
+                deltaY = upper.Value.GetValueOrDefault() - lowerY;
                 deltaX = higherBound - lowerBound;
             }
             if ((deltaX != 0) && (!double.IsInfinity(deltaX)))
@@ -200,7 +200,7 @@ namespace TIME.Science.Mathematics.Functions
                 m = 0;
             }
 
-            c = m_min - (m * lowerBound);
+            c = lowerY - (m * lowerBound);
         }
 
         #endregion
