@@ -153,8 +153,7 @@ namespace TIME.Core.Units
 					}
 				}
 				
-				double retVal = theScalingFactor * _prefix.factor;
-				return retVal;
+				return theScalingFactor * _prefix.factor;
 			}
 		}
 
