@@ -522,8 +522,7 @@ namespace TIME.Science.Statistics
         public static double skew(Data data, double mean, double standardDeviation)
         {
             double f3 = DataStatistics.sumOfPowerDeviations(data, 3, mean) / data.itemCount();
-            double result = DataStatistics.skew(f3, standardDeviation);
-            return result;
+            return DataStatistics.skew(f3, standardDeviation);
         }
 
         /// <summary>
