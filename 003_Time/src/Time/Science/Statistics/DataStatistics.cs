@@ -998,7 +998,7 @@ namespace TIME.Science.Statistics
             double stdDev = DataStatistics.stdDev(d);
             double skew = 0.0;
             int count = d.itemCount();
-            int numPrima = 0;
+            int nonNullCount = 0;
             if (Math.Abs(stdDev) < 1e-10)
             {
                 return 0.0;
@@ -1010,12 +1010,12 @@ namespace TIME.Science.Statistics
                 {
                     double diff = d[i] - mean;
                     skew += diff * diff * diff;
-                    numPrima++;
+                    nonNullCount++;
                 }
             }
-            if (numPrima > 2)
+            if (nonNullCount > 2)
             {
-                skew *= numPrima / ((numPrima - 1) * (double)(numPrima - 2) * Math.Pow(stdDev, 3));
+                skew *= nonNullCount / ((nonNullCount - 1) * (double)(nonNullCount - 2) * Math.Pow(stdDev, 3));
             }
             else
             {
