@@ -84,19 +84,19 @@ namespace TIME.Science.Statistics
 			_curveDescription.Clear();
 			for (int curveIndex = 0; curveIndex < count; curveIndex++)
 			{
-				_curveDescription.add(_cdf[curveIndex, 0], _cdf[curveIndex, 1]);
+				_curveDescription.add(_cdf[curveIndex, INDEX_VALUE], _cdf[curveIndex, INDEX_PROBABILITY]);
 			}
 			_curveDescription.silence = false;
 		}
 
 		protected double cdfValue(int itemIndex)
 		{
-			return _cdf[itemIndex, 0];
+			return _cdf[itemIndex, INDEX_VALUE];
 		}
 
 		protected double cdfProbability(int itemIndex)
 		{
-			return _cdf[itemIndex, 1];
+			return _cdf[itemIndex, INDEX_PROBABILITY];
 		}
 
 		public virtual PointListData curve
