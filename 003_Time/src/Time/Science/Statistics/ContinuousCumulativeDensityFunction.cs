@@ -49,8 +49,8 @@ namespace TIME.Science.Statistics
 			{
 				if (nonInterpolatedPointCount == 1)
 				{
-					_interpolatedCdf[0, 0] = _cdf[0, 0];
-					_interpolatedCdf[0, 1] = 1;
+					_interpolatedCdf[0, INDEX_VALUE] = _cdf[0, INDEX_VALUE];
+					_interpolatedCdf[0, INDEX_PROBABILITY] = 1;
 				}
 				return;
 			}
@@ -60,24 +60,24 @@ namespace TIME.Science.Statistics
 			while ((i < (nonInterpolatedPointCount - 1)))
 			{
 				n = 2 * i;
-				_interpolatedCdf[n, 0] = _cdf[i, 0];
-				_interpolatedCdf[n, 1] = (_cdf[i, 1] + _cdf[i + 1, 1]) / 2.0;
-				_interpolatedCdf[n + 1, 0] = (_cdf[i, 0] + _cdf[i + 1, 0]) / 2.0;
-				_interpolatedCdf[n + 1, 1] = _cdf[i + 1, 1];
+				_interpolatedCdf[n, INDEX_VALUE] = _cdf[i, INDEX_VALUE];
+				_interpolatedCdf[n, INDEX_PROBABILITY] = (_cdf[i, INDEX_PROBABILITY] + _cdf[i + 1, INDEX_PROBABILITY]) / 2.0;
+				_interpolatedCdf[n + 1, INDEX_VALUE] = (_cdf[i, INDEX_VALUE] + _cdf[i + 1, INDEX_VALUE]) / 2.0;
+				_interpolatedCdf[n + 1, INDEX_PROBABILITY] = _cdf[i + 1, INDEX_PROBABILITY];
 				i++;
 			}
 
 			n = 0;
 			i = 0;
-			_interpolatedCdf[n + 1, 0] = (_cdf[i, 0] + _cdf[i + 1, 0]) / 2.0;
-			_interpolatedCdf[n + 1, 1] = _cdf[i + 1, 1];
-			_interpolatedCdf[n, 0] = _interpolatedCdf[n + 1, 0] - (_cdf[i + 1, 0] - _cdf[i, 0]);
-			_interpolatedCdf[n, 1] = 0;
+			_interpolatedCdf[n + 1, INDEX_VALUE] = (_cdf[i, INDEX_VALUE] + _cdf[i + 1, INDEX_VALUE]) / 2.0;
+			_interpolatedCdf[n + 1, INDEX_PROBABILITY] = _cdf[i + 1, INDEX_PROBABILITY];
+			_interpolatedCdf[n, INDEX_VALUE] = _interpolatedCdf[n + 1, INDEX_VALUE] - (_cdf[i + 1, INDEX_VALUE] - _cdf[i, INDEX_VALUE]);
+			_interpolatedCdf[n, INDEX_PROBABILITY] = 0;
 
 			i = nonInterpolatedPointCount - 1;
 			n = 2 * i;
-			_interpolatedCdf[n, 0] = _interpolatedCdf[n - 1, 0] + (_cdf[i, 0] - _cdf[i - 1, 0]);
-			_interpolatedCdf[n, 1] = 1;
+			_interpolatedCdf[n, INDEX_VALUE] = _interpolatedCdf[n - 1, INDEX_VALUE] + (_cdf[i, INDEX_VALUE] - _cdf[i - 1, INDEX_VALUE]);
+			_interpolatedCdf[n, INDEX_PROBABILITY] = 1;
 
 			_maxProbabilityDensity = Double.MinValue;
 			double proba = 0;
@@ -86,9 +86,9 @@ namespace TIME.Science.Statistics
 
 			while (n < (n2 - 1))
 			{
-				proba = MathUtils.slope(_interpolatedCdf[n, 0], _interpolatedCdf[n, 1], _interpolatedCdf[n + 1, 0], _interpolatedCdf[n + 1, 1]);
+				proba = MathUtils.slope(_interpolatedCdf[n, INDEX_VALUE], _interpolatedCdf[n, INDEX_PROBABILITY], _interpolatedCdf[n + 1, INDEX_VALUE], _interpolatedCdf[n + 1, INDEX_PROBABILITY]);
 
-				_interpolatedCdf[n, 2] = proba;
+				_interpolatedCdf[n, INDEX_PROBABILITY_DENSITY] = proba;
 				if (proba > _maxProbabilityDensity)
 				{
 					_modalValue = xValue(n);
