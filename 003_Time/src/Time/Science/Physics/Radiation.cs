@@ -122,12 +122,12 @@ namespace TIME.Science.Physics
         /// </summary>
         public static double QE(double airTemperature, double windspeed, double relativeHumidity)
         {
-            double airSpec = 0.622 * VaporPressureAtWaterSurface(airTemperature) / 101325.0;
+            double airSpec = 0.622 * VaporPressureAtWaterSurface(airTemperature) / PhysicalConstants.STANDARD_ATMOSPHERE;
 
-            double waterSpec = 0.622 * VaporPressureOfWater(airTemperature, relativeHumidity) / 101325.0;
+            double waterSpec = 0.622 * VaporPressureOfWater(airTemperature, relativeHumidity) / PhysicalConstants.STANDARD_ATMOSPHERE;
 
             return LATENT_HEAT_OF_EVAPORATION
-                * Atmosphere.DensityOfDryAir(airTemperature, 101325.0)
+                * Atmosphere.DensityOfDryAir(airTemperature, PhysicalConstants.STANDARD_ATMOSPHERE)
                 * EXCHANGE_COEFFICIENT_EVAPORATIVE_HEAT
                 * windspeed
                 * (airSpec - waterSpec);
@@ -140,8 +140,8 @@ namespace TIME.Science.Physics
         {
             double waterTemperature = 1.2 * airTemperature;
 
-            return 1004.68
-                * Atmosphere.DensityOfDryAir(waterTemperature, 101325.0)
+            return Atmosphere.HEAT_CAPACITY_OF_AIR
+                * Atmosphere.DensityOfDryAir(waterTemperature, PhysicalConstants.STANDARD_ATMOSPHERE)
                 * EXCHANGE_COEFFICIENT_SENSIBLE_HEAT
                 * windSpeed
                 * (waterTemperature - airTemperature);
