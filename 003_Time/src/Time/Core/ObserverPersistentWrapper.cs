@@ -59,7 +59,7 @@ namespace TIME.Core {
         }
 
         public bool Remove(Observer item) {
-            return this.observerInternalList.Remove((Observer)item);
+            return this.observerInternalList.Remove(item);
         }
 
         public IEnumerator<Observer> GetEnumerator() {
