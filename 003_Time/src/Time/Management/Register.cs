@@ -97,11 +97,11 @@ namespace TIME.Management
                 }
 
                 using (RegistryKey LocalMachineWithData = Registry.LocalMachine.OpenSubKey("SOFTWARE", true))
-                using (RegistryKey cu1 = LocalMachineWithData.CreateSubKey("TIME"))
+                using (RegistryKey timeKey = LocalMachineWithData.CreateSubKey("TIME"))
                 {
                     string dummyKey = "TestKey";
-                    cu1.SetValue(dummyKey, 1);
-                    cu1.DeleteValue(dummyKey, false);
+                    timeKey.SetValue(dummyKey, 1);
+                    timeKey.DeleteValue(dummyKey, false);
                 }
             }
             catch
