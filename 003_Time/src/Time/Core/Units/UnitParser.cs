@@ -115,7 +115,6 @@ namespace TIME.Core.Units
 			string prefix,subString;
 			UnitPrefix prefix_obj ;
 			Unit refu;
-			CompoundUnit compu;
 			for(int i=0;i<str.Length;i++)
 			{
 				subString = str.Substring(i,str.Length-i);
@@ -135,8 +134,7 @@ namespace TIME.Core.Units
 							//we have an additional prefix
 							if(refu == SimpleUnit.degCelsius)
 							{
-								compu = new CompoundUnit(prefix_obj,SimpleUnit.degCelsius);
-								unit = compu;
+								unit = new CompoundUnit(prefix_obj,SimpleUnit.degCelsius);
 								return true;
 							}
 							else if(refu is CompoundUnit)
