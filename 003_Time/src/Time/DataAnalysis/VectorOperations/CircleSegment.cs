@@ -555,10 +555,10 @@ namespace TIME.DataAnalysis.VectorOperations
             double x2 = _end.E;
             double y2 = _end.N;
         
-            double minX = Math.Max(x1,x2) + ErrorMargin ;
-            double maxX = Math.Min(x1,x2) - ErrorMargin ;
-            double minY = Math.Max(y1,y2) + ErrorMargin ;
-            double maxY = Math.Min(y1,y2) - ErrorMargin ;
+            double xmax = Math.Max(x1,x2) + ErrorMargin ;
+            double xmin = Math.Min(x1,x2) - ErrorMargin ;
+            double ymax = Math.Max(y1,y2) + ErrorMargin ;
+            double ymin = Math.Min(y1,y2) - ErrorMargin ;
 
 
             double m,n,o;
@@ -624,8 +624,8 @@ namespace TIME.DataAnalysis.VectorOperations
                     intersection.N = y1 + a * (intersection.E - x1);
                 }
                 
-                if(intersection.E >= maxX && intersection.E <= minX
-                && intersection.N >= maxY && intersection.N <= minY)
+                if(intersection.E >= xmin && intersection.E <= xmax
+                && intersection.N >= ymin && intersection.N <= ymax)
                 {
                     m = GetTheta(_centre,intersection);
                         if(m < 0)
@@ -683,8 +683,8 @@ namespace TIME.DataAnalysis.VectorOperations
                 bool OutOfRange = false;
                 
                 // intersection1
-                if(intersection1.E >= maxX && intersection1.E <= minX
-                && intersection1.N >= maxY && intersection1.N <= minY)
+                if(intersection1.E >= xmin && intersection1.E <= xmax
+                && intersection1.N >= ymin && intersection1.N <= ymax)
                 {
                     // first check the theta angles
                     m = GetTheta(_centre, intersection1) ;
@@ -710,8 +710,8 @@ namespace TIME.DataAnalysis.VectorOperations
                 }
                 
                 // intersection2
-                if(intersection2.E >= maxX && intersection2.E <= minX
-                && intersection2.N >= maxY && intersection2.N <= minY)
+                if(intersection2.E >= xmin && intersection2.E <= xmax
+                && intersection2.N >= ymin && intersection2.N <= ymax)
                 {
                     o = GetTheta(_centre, intersection2) ;
                         
