@@ -130,17 +130,17 @@ namespace TIME.DataAnalysis.VectorOperations
                 }
                 else if (t.FullName.Substring(t.FullName.LastIndexOf(".") + 1) == "ParallelLine")
                 {
-                    ParallelLine thisLine = (ParallelLine)lastSegment;
-                    Coordinate c1 = thisLine.Start;
-                    Coordinate c2 = thisLine.End;
+                    ParallelLine previousLine = (ParallelLine)lastSegment;
+                    Coordinate c1 = previousLine.Start;
+                    Coordinate c2 = previousLine.End;
                     Coordinate c3 = _start;
                     Coordinate c4 = _end;
                     int result = Line_Line_Intersection(ref intersection, c1, c2, c3, c4);
                     if (result == 2)
                     {
-                        if (thisLine.count > 1) thisLine.RemoveLastPoint(); //already added
-                        thisLine.End = intersection;
-                        lastSegment = thisLine;
+                        if (previousLine.count > 1) previousLine.RemoveLastPoint(); //already added
+                        previousLine.End = intersection;
+                        lastSegment = previousLine;
                         _coordinates.Add(intersection);
                         _coordinates.Add(_end);
                         _start = intersection;
@@ -208,18 +208,18 @@ namespace TIME.DataAnalysis.VectorOperations
                 }
                 else if (t.FullName.Substring(t.FullName.LastIndexOf(".") + 1) == "ParallelLine")
                 {
-                    ParallelLine thisLine = (ParallelLine)lastSegment;
-                    Coordinate c1 = thisLine.Start;
-                    Coordinate c2 = thisLine.End;
+                    ParallelLine previousLine = (ParallelLine)lastSegment;
+                    Coordinate c1 = previousLine.Start;
+                    Coordinate c2 = previousLine.End;
                     Coordinate c3 = _start;
                     Coordinate c4 = _end;
                     int result = Line_Line_Intersection(ref intersection, c1, c2, c3, c4);
                     if (result == 2)
                     {
-                        thisLine.RemoveFirstPoint(); //already added
-                        thisLine.Insert(intersection);
-                        thisLine.Start = intersection;
-                        lastSegment = thisLine;
+                        previousLine.RemoveFirstPoint(); //already added
+                        previousLine.Insert(intersection);
+                        previousLine.Start = intersection;
+                        lastSegment = previousLine;
                         _coordinates.Add(intersection);
                         _coordinates.Add(_end);
                         _start = intersection;
