@@ -110,23 +110,23 @@ namespace TIME.DataAnalysis.VectorOperations
 		{
 			int size = sourceregions.GetLength(0);
 
-			double northmax = double.MinValue;
-			double northmin = double.MaxValue;
-			double southmax = double.MinValue;
-			double southmin = double.MaxValue;
+			double north = double.MinValue;
+			double south = double.MaxValue;
+			double east = double.MinValue;
+			double west = double.MaxValue;
 
 			for (int i = 0; i < size; i++)
 			{
 				GEORegionData grData = sourceregions[i];
 				GEORegions gr = grData.regions;
 
-				if (gr.east > southmax) southmax = gr.east;
-				if (gr.north > northmax) northmax = gr.north;
-				if (gr.south < northmin) northmin = gr.south;
-				if (gr.west < southmin) southmin = gr.west;
+				if (gr.east > east) east = gr.east;
+				if (gr.north > north) north = gr.north;
+				if (gr.south < south) south = gr.south;
+				if (gr.west < west) west = gr.west;
 			}
 
-			rg.SetInputExtents(northmax, southmax, northmin, southmin, sourceregions.GetLength(0));
+			rg.SetInputExtents(north, east, south, west, sourceregions.GetLength(0));
 		}
 
 		/// <summary>
