@@ -314,15 +314,15 @@ namespace TIME.Core.Units
 				CompoundDimension cd = (CompoundDimension)other;
 				foreach(ElementaryDimension key in _dimensions.Keys)
 				{
-					int cdDim = this.dimension(key);
+					int thisDim = this.dimension(key);
 					int otherDim = cd.dimension(key);
-					if(cdDim!=otherDim) { return false; }
+					if(thisDim!=otherDim) { return false; }
 				}
 				foreach(ElementaryDimension edKey in cd._dimensions.Keys)
 				{
-					int cdDim = this.dimension(edKey);
+					int thisDim = this.dimension(edKey);
 					int otherDim = cd.dimension(edKey);
-					if(cdDim!=otherDim) { return false; }
+					if(thisDim!=otherDim) { return false; }
 				}
 				return true;
 			}
