@@ -174,7 +174,7 @@ namespace TIME.Core.Units
 
 			Dimension retVal = DimensionLess.dimensionless;
 			ICollection keys = this.Keys;
-			bool first=false;
+			bool found=false;
 
 			foreach(ElementaryDimension ed in keys)
 			{
@@ -184,14 +184,14 @@ namespace TIME.Core.Units
 				}
 				else if(dimension(ed)==1)
 				{
-					if(first)
+					if(found)
 					{
 						return this;
 					}
 					else
 					{
 						retVal = ed;
-						first=true;
+						found=true;
 					}
 				}
 			}
