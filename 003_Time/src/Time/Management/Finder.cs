@@ -348,8 +348,7 @@ namespace TIME.Management
 		{
 			// Builds a fresh Finder on every call, so the result reflects the shared list as it is
 			// now.
-			Finder assembliesFinder = new Finder(parentClass);
-			return assembliesFinder.types();
+			return new Finder(parentClass).types();
         }
 
 
