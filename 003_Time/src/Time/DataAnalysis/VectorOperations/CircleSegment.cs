@@ -787,7 +787,7 @@ namespace TIME.DataAnalysis.VectorOperations
         
         private bool circleSegment(Coordinate _intersection)
         {
-            double _thetaSquare = 2 * Math.PI / numberOfPoints;
+            double thetaStep = 2 * Math.PI / numberOfPoints;
             
             double segmentTheta = _theta;
             double segmentPreviousTheta = _previousTheta;
@@ -809,7 +809,7 @@ namespace TIME.DataAnalysis.VectorOperations
                 return false;
             }
             
-            if((intersectionTheta - segmentTheta) <= _thetaSquare)
+            if((intersectionTheta - segmentTheta) <= thetaStep)
             {
                 coord.N = _radius * Math.Cos(intersectionTheta);
                 coord.E = -_radius * Math.Sin(intersectionTheta);
@@ -821,7 +821,7 @@ namespace TIME.DataAnalysis.VectorOperations
             }
             else
             {
-                for(double theta = intersectionTheta; theta >=segmentTheta ; theta -= _thetaSquare)
+                for(double theta = intersectionTheta; theta >=segmentTheta ; theta -= thetaStep)
                 {
                     coord.N = _radius * Math.Cos(theta);
                     coord.E = -_radius * Math.Sin(theta);
@@ -833,7 +833,7 @@ namespace TIME.DataAnalysis.VectorOperations
 
         private bool ReverseCircleSegment(Coordinate _intersection)
         {
-            double _thetaSquare = 2 * Math.PI / numberOfPoints;
+            double thetaStep = 2 * Math.PI / numberOfPoints;
             
             double segmentTheta = _theta;
 
@@ -857,7 +857,7 @@ namespace TIME.DataAnalysis.VectorOperations
                 return false;
             }
             
-            if((segmentPreviousTheta - intersectionTheta) <= _thetaSquare)
+            if((segmentPreviousTheta - intersectionTheta) <= thetaStep)
             {
                 coord.N = _radius * Math.Cos(segmentPreviousTheta);
                 coord.E = -_radius * Math.Sin(segmentPreviousTheta);
@@ -869,7 +869,7 @@ namespace TIME.DataAnalysis.VectorOperations
             }
             else
             {
-                for(double theta = segmentPreviousTheta; theta >=intersectionTheta ; theta -= _thetaSquare)
+                for(double theta = segmentPreviousTheta; theta >=intersectionTheta ; theta -= thetaStep)
                 {
                     coord.N = _radius * Math.Cos(theta);
                     coord.E = -_radius * Math.Sin(theta);
