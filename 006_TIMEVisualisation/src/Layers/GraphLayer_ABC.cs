@@ -692,16 +692,16 @@ namespace TIME.Visualisation.Layers
             if (_data == null) return;
 
             float w = adjustXPensize(g);
-            Pen pencil = new Pen(_colour, w);
+            Pen xPen = new Pen(_colour, w);
 
             w = adjustYPensize(g);
-            Pen penpendicular = new Pen(_colour, w);
+            Pen yPen = new Pen(_colour, w);
 
-            Pen pickoff = new Pen(_colour, Math.Min(pencil.Width, penpendicular.Width));
+            Pen thinPen = new Pen(_colour, Math.Min(xPen.Width, yPen.Width));
             try
             {
-                if (_avoidDashing) paintAvoidDashing(g, atX, atY, pickoff);
-                else paintBasic(g, atX, atY, pencil, penpendicular);
+                if (_avoidDashing) paintAvoidDashing(g, atX, atY, thinPen);
+                else paintBasic(g, atX, atY, xPen, yPen);
             }
             catch (OverflowException e)
             {
@@ -709,9 +709,9 @@ namespace TIME.Visualisation.Layers
             }
             finally
             {
-                pencil.Dispose();
-                penpendicular.Dispose();
-                pickoff.Dispose();
+                xPen.Dispose();
+                yPen.Dispose();
+                thinPen.Dispose();
             }
         }
 
@@ -1010,16 +1010,16 @@ namespace TIME.Visualisation.Layers
             if (_dCurve == null) return;
 
             float w = adjustXPensize(g);
-            Pen pencil = new Pen(_colour, w);
+            Pen xPen = new Pen(_colour, w);
 
             w = adjustYPensize(g);
-            Pen penpendicular = new Pen(_colour, w);
+            Pen yPen = new Pen(_colour, w);
 
-            Pen pickoff = new Pen(_colour, Math.Min(pencil.Width, penpendicular.Width));
+            Pen thinPen = new Pen(_colour, Math.Min(xPen.Width, yPen.Width));
             try
             {
-                if (_avoidDashing) paintAvoidDashing(g, atX, atY, pickoff);
-                else paintBasic(g, atX, atY, pencil, penpendicular);
+                if (_avoidDashing) paintAvoidDashing(g, atX, atY, thinPen);
+                else paintBasic(g, atX, atY, xPen, yPen);
             }
             catch (OverflowException e)
             {
@@ -1027,9 +1027,9 @@ namespace TIME.Visualisation.Layers
             }
             finally
             {
-                pencil.Dispose();
-                penpendicular.Dispose();
-                pickoff.Dispose();
+                xPen.Dispose();
+                yPen.Dispose();
+                thinPen.Dispose();
             }
         }
 
