@@ -494,7 +494,7 @@ namespace TIME.Visualisation.Layers
                 DateTime currentTime = _timeSeries.timeForItem(x);
                 px = (double)currentTime.Ticks / (double)(incPerDay);
 
-                double prevIncrement = prevY;
+                double lastY = prevY;
 
                 prevY = _timeSeries[x];
 
@@ -506,7 +506,7 @@ namespace TIME.Visualisation.Layers
                 newPoint.X = (float)(lpoint + (Transform(px, atX) - left) * ratioX);
                 newPoint.Y = (float)(botpoint - (Transform(prevY, atY) - bot) * ratioY);
 
-                if (prevY != _timeSeries.NullValue && prevIncrement != _timeSeries.NullValue)
+                if (prevY != _timeSeries.NullValue && lastY != _timeSeries.NullValue)
                 {
                     g.DrawLine(graphLine, prevP, newPoint);
                 }
