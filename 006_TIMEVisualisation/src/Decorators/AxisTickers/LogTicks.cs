@@ -91,10 +91,10 @@ namespace TIME.Visualisation.Decorators.AxisTickers
         
         protected int guessTicksPerDecade(double endLogVal1, double endLogVal2)
         {
-            int min = (int)Math.Floor(Math.Abs(endLogVal2-endLogVal1));
-            if (min > 2)
+            int decades = (int)Math.Floor(Math.Abs(endLogVal2-endLogVal1));
+            if (decades > 2)
                 return 1;
-            else if (min > 1)
+            else if (decades > 1)
                 return 3;
             else 
                 return 9;
