@@ -166,8 +166,8 @@ namespace TIME.Visualisation.Colors
 			foreach(Type t in types)
 			{
 				ConstructorInfo defaultConstructor = t.GetConstructor(new Type[]{});
-				ColorCollection ig = (ColorCollection)defaultConstructor.Invoke(new Object[]{});
-				colorCombo.Items.Add(ig);
+				ColorCollection cc = (ColorCollection)defaultConstructor.Invoke(new Object[]{});
+				colorCombo.Items.Add(cc);
 			}
 		}
 	
