@@ -114,15 +114,15 @@ namespace TIME.Visualisation.Layers
 		        float nl = (float) Transform(cumulatedFrequencies[i][0],atX);
 		        float nr = (float) Transform(cumulatedFrequencies[i][1],atY);
 
-		        PointF s = new PointF((float) l,(float) r);
-		        PointF e = new PointF((float) nl,(float) r);
+		        PointF s = new PointF(l,r);
+		        PointF e = new PointF(nl,r);
 
 		        // draw the horiz. line
 		        g.DrawLine(p,s,e);
 
 		        // the the vertical line
 		        s=e;
-		        e = new PointF((float) nl,(float) nr);
+		        e = new PointF(nl,nr);
 		        g.DrawLine(p,s,e);
 		    }
 		}
@@ -140,8 +140,8 @@ namespace TIME.Visualisation.Layers
 		        float nl = (float) Transform(cumulatedFrequencies[i][0],atX);
 
 		        if (farEnough(nl,l,mnLx)) {
-		            PointF s = new PointF((float) l,(float) r);
-		            PointF e = new PointF((float) nl,(float) r);
+		            PointF s = new PointF(l,r);
+		            PointF e = new PointF(nl,r);
 
 		            // draw the horiz. line
 		            g.DrawLine(p,s,e);
@@ -151,8 +151,8 @@ namespace TIME.Visualisation.Layers
 		            if (farEnough(nr,r,mnLy)) {
 		                // only if the cumulative freq has shifted enough
 		                    // the the vertical line
-		                    s=new PointF((float) nl,(float) r);
-		                    e = new PointF((float) nl,(float) nr);
+		                    s=new PointF(nl,r);
+		                    e = new PointF(nl,nr);
 		                    g.DrawLine(p,s,e);
 		                    // change our vertical co-ordinate
 		                    r =nr;
