@@ -436,7 +436,7 @@ namespace TIME.Visualisation.Colors
 			foreach(double key in categories.Keys)
 			{
 				//the value for this key
-				double v=(double)key;
+				double v=key;
 
 				//the name of this category
 				string name=categories[v].ToString();
