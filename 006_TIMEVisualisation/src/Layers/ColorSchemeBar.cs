@@ -208,7 +208,7 @@ namespace TIME.Visualisation.Layers
 			SizeF s = g.MeasureString("A", Font);
 
 			int fontHeight = (int)s.Height;
-			var step = _ticks > 1 ? ((double) (max - min)) / (_ticks - 1) : 0.0;
+			var step = _ticks > 1 ? (max - min) / (_ticks - 1) : 0.0;
 			float tickPixelStep = _ticks > 1 ? ((float)Height / (float)(_ticks - 1)) : 0f;
 
 			switch (RelativePosition)
