@@ -30,9 +30,7 @@ namespace TIME.Visualisation.Decorators.AxisTransforms
         public override string InverseTransform(double x, int decimalPlaces)
         {
             DateTime date = TimeSeries.dateTimeForDouble(x);
-            String d = date.ToString(_format);
-            String s = d;
-            return s;
+            return date.ToString(_format);
         }
 
         public override double Function(double x)
