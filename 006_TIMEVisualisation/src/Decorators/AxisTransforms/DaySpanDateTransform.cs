@@ -25,8 +25,7 @@ namespace TIME.Visualisation.Decorators.AxisTransforms
             long zeroL = (long)(Math.Floor(TimeSeries.doubleDateTime(_timeSeries.Start)));
 
             long numDays = xL - zeroL;
-            String s = numDays.ToString();
-            return s;
+            return numDays.ToString();
         }
     }
 }
