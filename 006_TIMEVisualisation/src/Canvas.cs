@@ -481,8 +481,7 @@ namespace TIME.Visualisation
 
         public override View Clone()
         {
-            Canvas ret = (Canvas)(this.MemberwiseClone());
-            return ret;
+            return (Canvas)(this.MemberwiseClone());
         }
 
 
