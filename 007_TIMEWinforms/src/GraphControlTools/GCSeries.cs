@@ -19,10 +19,10 @@ namespace TIME.Winforms.GraphControlTools {
         private GraphControlEditor _graphControlEditor;
         /// <summary>The _index.</summary>
         private int _index;
-        /// <summary>The ce.</summary>
-        private LocalChartSettings ce;
-        /// <summary>The cd.</summary>
-        private ReturnTimeSeries cd;
+        /// <summary>The local chart settings.</summary>
+        private LocalChartSettings localChartSettings;
+        /// <summary>The handlers of ImportTimeSeries.</summary>
+        private ReturnTimeSeries importTimeSeries;
         /// <summary>The series list tooltip.</summary>
         private readonly ToolTip seriesToolTip = new ToolTip();
         
@@ -34,11 +34,11 @@ namespace TIME.Winforms.GraphControlTools {
         /// <summary>Gets or sets LocalChartSettings.</summary>
         public LocalChartSettings LocalChartSettings {
             get {
-                return this.ce;
+                return this.localChartSettings;
             }
             
             set {
-                this.ce = value;
+                this.localChartSettings = value;
             }
         }
         
@@ -131,10 +131,10 @@ namespace TIME.Winforms.GraphControlTools {
 
         public event ReturnTimeSeries ImportTimeSeries {
             add {
-                cd += value;
+                importTimeSeries += value;
             }
             remove {
-                cd -= value;
+                importTimeSeries -= value;
             }
         }
 
@@ -432,7 +432,7 @@ namespace TIME.Winforms.GraphControlTools {
         /// <param name="e">The e.</param>
         private void btnAdd_Click(object sender, EventArgs e) {
             Data[] ser = null;
-            if (cd != null)
+            if (importTimeSeries != null)
             {
                 ser = interactiveloadFromDisk();
             }
