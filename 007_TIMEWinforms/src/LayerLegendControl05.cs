@@ -419,7 +419,7 @@ namespace TIME.Winforms
         }
 
         /// <summary>
-        /// Right-click opens the ViewControl's context menu, so ViewControl must be set.
+        /// Right-click opens the ViewControl's context menu; with no ViewControl set it does nothing.
         /// </summary>
         private void legendView_MouseClick(object sender, MouseEventArgs e)
         {
