@@ -587,9 +587,9 @@ namespace TIME.Winforms
         }
 
         /// <summary>
-        /// Apart from clearCounts, this is the only place the button captions are refreshed and
-        /// flashing is started, so with AutoDisplay off or GroupMessages on neither happens when a
-        /// message arrives.
+        /// Apart from clearCounts and Display, this is the only place the button captions are
+        /// refreshed and flashing is started, so with AutoDisplay off or GroupMessages on neither
+        /// happens when a message arrives.
         /// </summary>
         protected void addFormattedMessage(LogMessageArgs args)
         {
