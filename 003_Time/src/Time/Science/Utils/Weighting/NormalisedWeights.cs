@@ -212,9 +212,9 @@ namespace TIME.Science.Utils.Weighting
 		}
 		
 		/// <summary>
-		/// Checks the internal array of weights for constraint transgressions, which would mean that the second
+		/// Checks the given array of weights for constraint transgressions, which would mean that the second
 		/// fundamental theorem of weighted methods is broken: TICS weights must always sum to one, with no weight value
-		/// greater than zero and smaller than one.
+		/// smaller than zero or greater than one.
 		/// </summary>
 		protected bool checkAndEnforceConstraints(double[] weights)
 		{			
