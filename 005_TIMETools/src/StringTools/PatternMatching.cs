@@ -70,7 +70,7 @@ namespace TIME.Tools.StringTools
             return d[sl, tl];
         }
         /// <summary>
-        /// Based on levenshtein distance, produces a value between 0 and 1, where one indicated a perfect match.
+        /// Based on levenshtein distance, produces a value between 0 and 1, where zero indicates a perfect match.
         /// </summary>
         /// <param name="knownString">The truth in terms of what we are looking for.</param>
         /// <param name="compareString">The string to compare to the original.</param>
