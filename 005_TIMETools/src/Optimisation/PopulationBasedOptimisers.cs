@@ -380,7 +380,7 @@ namespace TIME.Tools.Optimisation
         /// This method exclude the excluded point given as parameter.
         /// </summary>
         /// <param name="excluded">Point to exclude for selection</param>
-        /// <returns>A point that is not the excluded point</returns>
+        /// <returns>A point that is not the excluded point, unless the set holds only one point</returns>
         protected ParameterSet selectParent(ParameterSet excluded)
         {
             int index = (int)_dg.NextDouble();
