@@ -956,8 +956,8 @@ namespace TIME.DataTypes
 		}
 		
 		/// <summary>
-		/// Copies the raster state from 'this', and other-sundries from 'that'. everythng in 'this'
-		/// will be lost.
+		/// Gives 'this' a new raster state of the precision of 'that' (a paused state is shared), and copies
+		/// other-sundries from 'that'. everythng in 'this' will be lost.
 		/// </summary>
 		public void copyPeripheralDataOnlyFrom(Raster otherRaster){
 			state = (otherRaster.state is PausedRasterState) ? otherRaster.state : getState(otherRaster.state, false);
