@@ -1348,7 +1348,7 @@ namespace TIME.Winforms.Designers
 				double d = double.MinValue;
 				bool flag = false;
 				bool flag2 = false;
-				// The counter is set before clearing, so the ColumnChanged events from the reload
+				// The counter is set before clearing, so any ColumnChanged events from the reload
 				// below are ignored instead of starting another sort.
 				discreteDontFireCount = dr2.Count;
 				// Run Through dr2
