@@ -44,12 +44,12 @@ namespace TIME.DataTypes.IO {
 
 		public override void save(FileWriter writer) {
 			FileStream fs = writer.fileStream();
-			ZipOutputStream zis = new ZipOutputStream(fs);
-			zis.CompressionLevel = CompressionLevel.Level6;
+			ZipOutputStream zos = new ZipOutputStream(fs);
+			zos.CompressionLevel = CompressionLevel.Level6;
 			
-			writeRasterHeader(zis);
-			writeTemporalHeader(zis);
-			//Encoding an array into the zis
+			writeRasterHeader(zos);
+			writeTemporalHeader(zos);
+			//Encoding an array into the zos
 			ESRIBinaryRasterIO data;
 			MemoryStream memStream;
 			for (int k = 0; k < _cube.length; k++) {
@@ -58,11 +58,11 @@ namespace TIME.DataTypes.IO {
 				data.use(r);
 				memStream = new MemoryStream();
 				data.writeBinaryData(new BinaryWriter(memStream), "zip file entry");
-				zis.PutNextEntry( dateString(_cube,k) + data.filter());
-				zis.Timestamp = ZipEntryTimestamp.Windows;
-				zis.Write(memStream.GetBuffer(), 0, (int)memStream.Length);
+				zos.PutNextEntry( dateString(_cube,k) + data.filter());
+				zos.Timestamp = ZipEntryTimestamp.Windows;
+				zos.Write(memStream.GetBuffer(), 0, (int)memStream.Length);
 			}
-			zis.Close();
+			zos.Close();
 		}
 
 		public DateTime fromDateString(String s, TimeStep ts) {
