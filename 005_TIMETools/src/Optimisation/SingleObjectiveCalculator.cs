@@ -20,9 +20,9 @@ namespace TIME.Tools.Optimisation
 		protected Data _transformedObserved;
 		///<summary>The calculated data for the modelled variable with some preprocessing (+transform, +mask, -transform)</summary>
 		protected Data _transformedCalculated;
-		/// <summary>Internal flag: the calculated data has not been cached recently</summary>
+		/// <summary>Internal flag: the calculated data has been cached since it last changed</summary>
 		protected bool _calculatedCached;
-		/// <summary>Internal flag: the observed data has not been cached recently</summary>
+		/// <summary>Internal flag: the observed data has been cached since it last changed</summary>
 		protected bool _observedCached;
 		/// <summary>Preprocessing applied to the calculated and observed data</summary>
 		protected DualDataTransform _ddt;
