@@ -4,6 +4,7 @@ using System.Text;
 using System.IO;
 using TIME.Core.Metadata;
 using TIME.Core;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Collections;
 
@@ -263,6 +264,7 @@ namespace TIME.DataTypes.IO
             readHeader(br);
 
             BinaryFormatter formatter = new BinaryFormatter();
+            formatter.Binder = new TimeSeriesBinder();
             try
             {
                 Object obj = formatter.Deserialize(fs);
@@ -349,6 +351,7 @@ namespace TIME.DataTypes.IO
             readHeader(br);
 
             BinaryFormatter formatter = new BinaryFormatter();
+            formatter.Binder = new TimeSeriesBinder();
             try
             {
                 Object obj = formatter.Deserialize(fs);
@@ -372,6 +375,36 @@ namespace TIME.DataTypes.IO
 
                 if (reader != null)
                     reader.Close();
+            }
+        }
+
+        /// <summary>
+        /// Builds only the types that a saved TimeSeries array holds: this library's own types and
+        /// the plain values and collections of mscorlib; any other type in a file is refused.
+        /// </summary>
+        private class TimeSeriesBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (type == null || !allowed(type))
+                    throw new SerializationException("Type " + typeName + " is not part of a saved time series");
+                return type;
+            }
+
+            private static bool allowed(Type type)
+            {
+                if (type.IsArray)
+                    return allowed(type.GetElementType());
+                foreach (Type argument in type.GetGenericArguments())
+                    if (!allowed(argument))
+                        return false;
+                if (type.Assembly == typeof(TimeSeries).Assembly)
+                    return true;
+                return type.Assembly == typeof(object).Assembly && (type.IsPrimitive || type.IsEnum ||
+                    type.Namespace == "System.Collections" || type.Namespace == "System.Collections.Generic" ||
+                    type == typeof(object) || type == typeof(string) || type == typeof(decimal) ||
+                    type == typeof(DateTime) || type == typeof(TimeSpan));
             }
         }
 

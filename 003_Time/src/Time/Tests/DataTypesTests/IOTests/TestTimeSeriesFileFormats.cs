@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using Microsoft.Office.Interop.Excel;
 using NUnit.Framework;
 using TIME.DataTypes;
@@ -112,6 +114,30 @@ namespace TIME.Tests.DataTypesTests.IOTests
             io = new BinaryTimeSeriesIO();
             io.load(fn);
             Assert.AreEqual(new double[] { 1.5, 2.25, -3.5 }, io.timeSeries.ToArray());
+        }
+
+        [Test]
+        public void testMultiBinaryLoadsSeriesArraysOnly()
+        {
+            string fn = tempFile("TestTimeSeriesFileFormats.mbt");
+            TimeSeries rain = series("rain", 1.5);
+            rain.units = TIME.Core.Unit.parse("mm/day");
+            rain.Categories.Add(1.5, "wet");
+            MultiBinaryTimeSeriesIO io = new MultiBinaryTimeSeriesIO();
+            io.use("rain", rain);
+            io.save(fn, 7);
+            io = new MultiBinaryTimeSeriesIO();
+            io.load(fn, 7);
+            Assert.AreEqual(rain.ToArray(), ((TimeSeries)io.dataSets[0]).ToArray());
+            Assert.AreEqual("wet", io.dataSets[0].Categories[1.5]);
+
+            using (FileStream fs = new FileStream(fn, FileMode.Create))
+            {
+                new BinaryWriter(fs).Write(7);
+                fs.WriteByte(0);
+                new BinaryFormatter().Serialize(fs, new Version(1, 2));
+            }
+            Assert.Throws<SerializationException>(delegate { io.load(fn, 7); }, "a file holding no series array");
         }
 
         [Test]
