@@ -9,6 +9,7 @@ namespace TIME.DataTypes.IO
     public class GeoRasterImages : DataFileIO
     {
         private Data[] _dataSets = new Data[1];
+        private double _noDataValue;
 
         public GeoRasterImages() { }
 
@@ -67,6 +68,7 @@ namespace TIME.DataTypes.IO
             raster.yllCorner = header.south;
             raster.cellWidth = header.cellWidth;
             raster.cellHeight = header.cellHeight;
+            raster.NullValue = _noDataValue;
             _dataSets[0] = raster;
         }
 
@@ -169,6 +171,7 @@ namespace TIME.DataTypes.IO
                 }
                 if (line.StartsWith("NoDataValue="))
                 {
+                    _noDataValue = double.Parse(line.Substring("NoDataValue=".Length, line.Length - "NoDataValue=".Length));
                     hasNoData = true;
                 }
             }

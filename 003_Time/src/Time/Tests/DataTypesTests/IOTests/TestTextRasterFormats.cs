@@ -50,5 +50,23 @@ namespace TIME.Tests.DataTypesTests.IOTests
             Assert.IsTrue(r.IsCompatibleWith(r2), "same extent");
             TestCaseHelper.AssertDataNumericallyEqual("same cells", r, r2, 0);
         }
+
+        [Test]
+        public void testNoDataCellsLoadAsMissing()
+        {
+            Raster r = new Raster(2, 3);
+            r.NullValue = -32768;
+            for (int i = 0; i < r.itemCount(); i++)
+                r[i] = i % 2 == 0 ? -32768 : i;
+            string fn = AllTests.BasicDataFolder + "testGeoRasterNoData.grd";
+            GeoRasterImages io = new GeoRasterImagesII();
+            io.use(r);
+            io.save(fn);
+            io = new GeoRasterImages();
+            io.load(System.IO.Path.ChangeExtension(fn, ".gri"));
+            Raster r2 = (Raster)io.dataSets[0];
+            Assert.AreEqual(-32768, r2.NullValue);
+            Assert.AreEqual(3, r2.NotNullCount);
+        }
     }
 }
