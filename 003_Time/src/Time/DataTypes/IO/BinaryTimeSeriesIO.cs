@@ -105,7 +105,7 @@ namespace TIME.DataTypes.IO {
 				fs = reader.fileStream(FileMode.Open, 1024 * 1024);
 				sr = new StreamReader(fs);
 				readHeader(sr);
-				LazyTimeSeriesState lazyState = new LazyTimeSeriesState(shadowPath,_description.temporalDescription.timeStep,_description.temporalDescription.startDate,_description.temporalDescription.endDate,pos);
+				LazyTimeSeriesState lazyState = new LazyTimeSeriesState(shadowPath,_description.temporalDescription.timeStep,_description.temporalDescription.startDate,_description.temporalDescription.endDate,pos,_description.dataDescription.precision);
 				timeSeries = new TimeSeries(lazyState);
 				timeSeries.units = _description.dataDescription.units;
 				timeSeries.name = _description.dataDescription.name;
@@ -331,7 +331,11 @@ namespace TIME.DataTypes.IO {
 			try {
 				TimeSeries ts = timeSeries;
 				for (int i = 0; i < ts.count(); i++) {
-					bw.Write(ts[i]);
+					switch (_description.dataDescription.precision) {
+						case Core.Precision.INT: bw.Write((int)ts[i]); break;
+						case Core.Precision.SINGLE: bw.Write((float)ts[i]); break;
+						default: bw.Write(ts[i]); break;
+					}
 				}
 			} catch {
 				if (bw != null) {

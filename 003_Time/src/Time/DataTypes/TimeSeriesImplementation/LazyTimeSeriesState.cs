@@ -17,14 +17,15 @@ namespace TIME.DataTypes.TimeSeriesImplementation
     {
         /// <summary>
         /// Attaches to a file that already exists; startDataIndex is the byte offset at which the
-        /// first double value begins.
+        /// first value begins, and precision is the type the values are stored as.
         /// </summary>
         public LazyTimeSeriesState(String existingFileName, TimeStep timeStep,
-           System.DateTime startDate, System.DateTime endDate, long startDataIndex)
+           System.DateTime startDate, System.DateTime endDate, long startDataIndex, Precision precision = Precision.DOUBLE)
             : base(timeStep)
         {
             _fileName = existingFileName;
             _startDataIndex = startDataIndex;
+            _precision = precision;
             _isDirty = false;
             _end = endDate;
             _start = startDate;
@@ -124,6 +125,7 @@ namespace TIME.DataTypes.TimeSeriesImplementation
         private BinaryWriter bw;
         private String _fileName;
         private long _startDataIndex;
+        private Precision _precision = Precision.DOUBLE;
         private int _firstWindowIndex;
         private int _windowSize;
         private bool _isDirty;
@@ -211,16 +213,21 @@ namespace TIME.DataTypes.TimeSeriesImplementation
                         _firstWindowIndex = index;
                     }
 
-                    // Each value is a double of 8 bytes, so window start 900 seeks to
-                    // _startDataIndex + 7200.
-                    fs.Seek(_startDataIndex + (_firstWindowIndex * sizeof(Double)), 
+                    // Each value is a double of 8 bytes (an INT or SINGLE of 4), so window start
+                    // 900 of doubles seeks to _startDataIndex + 7200.
+                    fs.Seek(_startDataIndex + (_firstWindowIndex * (_precision == Precision.INT || _precision == Precision.SINGLE ? sizeof(Int32) : sizeof(Double))), 
                             SeekOrigin.Begin); 
             
                     try
                     {
                         for (int i = 0; i < _windowSize; i++)
                         {
-                            values[i] = br.ReadDouble();
+                            switch (_precision)
+                            {
+                                case Precision.INT: values[i] = br.ReadInt32(); break;
+                                case Precision.SINGLE: values[i] = br.ReadSingle(); break;
+                                default: values[i] = br.ReadDouble(); break;
+                            }
                         }
                     }
                     //should never happen now...just in case
@@ -254,10 +261,15 @@ namespace TIME.DataTypes.TimeSeriesImplementation
                 bw = new BinaryWriter(fs);
                 // The write goes to the offset of the window as it still stands, before the caller
                 // recomputes it.
-                fs.Seek(_startDataIndex + (_firstWindowIndex * sizeof(Double)), SeekOrigin.Begin);
+                fs.Seek(_startDataIndex + (_firstWindowIndex * (_precision == Precision.INT || _precision == Precision.SINGLE ? sizeof(Int32) : sizeof(Double))), SeekOrigin.Begin);
                 for (int i = 0; i < _windowSize; i++)
                 {
-                    bw.Write(values[i]);
+                    switch (_precision)
+                    {
+                        case Precision.INT: bw.Write((int)values[i]); break;
+                        case Precision.SINGLE: bw.Write((float)values[i]); break;
+                        default: bw.Write(values[i]); break;
+                    }
                 }
             }
             finally

@@ -62,6 +62,22 @@ namespace TIME.Tests.DataTypesTests.DataCubeTests
         }
 
         [Test]
+        public void testCellMajorIntCubeLoadsBack()
+        {
+            string file = Path.Combine(AllTests.BasicDataFolder, "cellmajor.bdc");
+            DataCube cube = new DataCube(2, 3, new DateTime(2000, 1, 30), new DateTime(2000, 2, 2), TimeStep.Daily);
+            for (int i = 0; i < cube.itemCount(); i++) cube[i] = i;
+            BinaryDataCubeIO io = new BinaryDataCubeIO();
+            io.precision = Precision.INT;
+            io.disk_format_mode = false;
+            io.use(cube);
+            io.save(file);
+            io = new BinaryDataCubeIO();
+            io.load(file);
+            Assert.IsTrue(((DataCube)io.dataSets[0]).equalData(cube));
+        }
+
+        [Test]
         public void testMissingDayIsNullAndOtherDaysKept()
         {
             string folder = Path.Combine(AllTests.BasicDataFolder, "cubegap");

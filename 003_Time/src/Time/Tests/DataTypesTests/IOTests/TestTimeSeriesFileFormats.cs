@@ -117,6 +117,28 @@ namespace TIME.Tests.DataTypesTests.IOTests
         }
 
         [Test]
+        public void testBinaryTimeSeriesKeepsItsPrecision()
+        {
+            string fn = tempFile("TestTimeSeriesFileFormatsPrecision" + new BinaryTimeSeriesIO().filter());
+            foreach (TIME.Core.Precision precision in new[] { TIME.Core.Precision.INT, TIME.Core.Precision.SINGLE })
+            {
+                BinaryTimeSeriesIO io = new BinaryTimeSeriesIO();
+                io.use(series("rain", 1.5));
+                io.Precision = precision;
+                io.save(fn);
+                Assert.AreEqual(io.StartDataIndex + 3 * 4, new FileInfo(fn).Length, "three 4-byte values");
+
+                io = new BinaryTimeSeriesIO();
+                io.load(fn);
+                Assert.AreEqual(precision, io.Precision);
+                Assert.AreEqual(precision == TIME.Core.Precision.INT ? new double[] { 1, 2, -3 } : new double[] { 1.5, 2.25, -3.5 }, io.timeSeries.ToArray());
+                io.timeSeries[0] = 5;
+                io.timeSeries.ToArray();
+                Assert.AreEqual(new double[] { 5, 2 }, new double[] { io.timeSeries[0], Math.Floor(io.timeSeries[1]) }, "an edit is written back in place");
+            }
+        }
+
+        [Test]
         public void testMultiBinaryLoadsSeriesArraysOnly()
         {
             string fn = tempFile("TestTimeSeriesFileFormats.mbt");
