@@ -292,7 +292,7 @@ namespace TIME.DataTypes.RasterImplementation
       }
       catch
       {
-        throw;
+        // a finalizer must not throw: a shadow file or folder still in use is left behind
       }
     }
 
