@@ -70,6 +70,8 @@ namespace TIME.Core.Metadata
     	public static Type FindType  (string previousName)
     	{
     		foreach (Assembly a in AppDomain .CurrentDomain.GetAssemblies ()){
+				if (a.IsDynamic)
+					continue;
 				Type t = FindType (previousName, a.GetExportedTypes ());
 				if (t != null) {
 					return t;

@@ -1,4 +1,6 @@
 using System;
+using System.Reflection;
+using System.Reflection.Emit;
 using TIME.Core.Metadata;
 using TIME.Tests.TestHelpers;
 using NUnit.Framework;
@@ -27,6 +29,13 @@ namespace TIME.Tests.CoreTests
             }
             Assert.IsFalse(PreviousNamesAttribute.WasNamed(renamedClass, INVALID_PREVIOUS_NAME),
                 "Invalid name recognised as former name of class");
+        }
+
+        [Test]
+        public void testFindTypeSkipsDynamicAssemblies()
+        {
+            AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("TestPreviousNamesDynamic"), AssemblyBuilderAccess.Run);
+            Assert.IsNull(PreviousNamesAttribute.FindType(INVALID_PREVIOUS_NAME));
         }
     }
 
