@@ -61,7 +61,7 @@ namespace TIME.DataTypes.IO
             string[] bits = splitOnWhitespace(line);
             if (values == null)
                 values = new List<double>[bits.Length - 1];
-            for (int i = 0; i < bits.Length; i++)
+            for (int i = 0; i < values.Length; i++)
             {
                 double val;
                 if (double.TryParse(bits[i], out val))

@@ -245,6 +245,17 @@ namespace TIME.Tests.DataTypesTests.IOTests
         }
 
         [Test]
+        public void testMultipleDailyReadsANumericLastColumn()
+        {
+            string fn = AllTests.BasicDataFolder + "TestTimeSeriesReadersKeepData.mddat";
+            File.WriteAllText(fn, "Date Rain Evap Flag\n20000101 1.5 0.5 1\n20000102 0 0.25 1\n");
+            MultipleDailyTimeSeriesIO io = new MultipleDailyTimeSeriesIO();
+            io.load(fn);
+            Assert.AreEqual(2, io.dataSets.Length);
+            Assert.AreEqual(new double[] { 0.5, 0.25 }, ((TimeSeries)io.dataSets[1]).ToArray());
+        }
+
+        [Test]
         public void testNsfmMissingMonthKeepsLaterMonths()
         {
             string fn = tempFile("TestTimeSeriesFileFormats.dat");
