@@ -70,10 +70,7 @@ namespace TIME.DataTypes.IO
                 for (int i = 0; i < headings.Length; ++i)
                 {
                     string head = headings[i];
-                    if (!string.IsNullOrEmpty(head))
-                    {
-                        table.Columns.Add(new DataColumn(head));
-                    }
+                    table.Columns.Add(new DataColumn(head));
                 }
 
                 line = fileReader.ReadLine();
@@ -90,11 +87,7 @@ namespace TIME.DataTypes.IO
 
                 for (int i = 0; i < headings.Length; ++i)
                 {
-                    string head = headings[i];
-                    if (!string.IsNullOrEmpty(head))
-                    {
-                        table.Columns.Add(new DataColumn());
-                    }
+                    table.Columns.Add(new DataColumn());
                 }
             }
 
@@ -109,10 +102,9 @@ namespace TIME.DataTypes.IO
                 for (int i = 0; i < headings.Length; ++i)
                 {
                     string heading = headings[i];
+                    counter++;
                     if (!string.IsNullOrEmpty(heading))
                     {
-                        counter++;
-
                         double number;
 
                         if (double.TryParse(heading, out number))

@@ -256,6 +256,17 @@ namespace TIME.Tests.DataTypesTests.IOTests
         }
 
         [Test]
+        public void testDataTableKeepsColumnsOfBlankCells()
+        {
+            string fn = tempFile("TestTimeSeriesFileFormats.csv");
+            File.WriteAllText(fn, ",A,B\nr1,1,\nr2,3,4\n");
+            System.Data.DataTable table = DataTableIO.LoadFromCsv(fn);
+            Assert.AreEqual(3, table.Columns.Count);
+            Assert.AreEqual(new object[] { "r1", "1", DBNull.Value }, table.Rows[0].ItemArray);
+            Assert.AreEqual("4", table.Rows[1]["B"]);
+        }
+
+        [Test]
         public void testNsfmMissingMonthKeepsLaterMonths()
         {
             string fn = tempFile("TestTimeSeriesFileFormats.dat");
