@@ -910,8 +910,8 @@ namespace TIME.DataTypes
         /// </summary>
         public void LinearInterpNoDataValues()
         {
-            // Fills each run of nulls that follows a real value; nulls at the very start of the
-            // series are left unchanged.
+            // Fills each run of nulls that lies between real values; nulls at the very start or
+            // end of the series are left unchanged.
             for (int i = 0; i < count() - 1; i++)
             {
                 if (this[i] != NullValue && this[i + 1] == NullValue)
@@ -927,6 +927,8 @@ namespace TIME.DataTypes
                     }
 
                     double upperBound = this[j];
+                    if (upperBound == NullValue)
+                        break;
                     // Example: the values 2, null, null, 8 give slope (8 - 2) / 3 = 2 and fill the
                     // gap with 4 and 6.
                     double slope = (upperBound - lowerBound) / (j - i);

@@ -337,6 +337,15 @@ namespace TIME.Tests.DataTypesTests.TimeSeriesTests
         }
 
         [Test]
+        public void testLinearInterpNoDataValuesLeavesTrailingNulls()
+        {
+            TimeSeries ts = new TimeSeries(new DateTime(2000, 1, 1), TimeStep.Daily, new double[] { 2, 0, 0, 8, 5, 0, 0 });
+            ts[1] = ts[2] = ts[5] = ts[6] = ts.NullValue;
+            ts.LinearInterpNoDataValues();
+            Assert.AreEqual(new double[] { 2, 4, 6, 8, 5, ts.NullValue, ts.NullValue }, ts.ToArray());
+        }
+
+        [Test]
         public void testOverlapDetermination()
         {
             ts1 = new TimeSeries();
