@@ -75,12 +75,12 @@ namespace TIME.Tools.ModelExecution
         {
 
             onBeforeTimeStep();
+            player.setInputs(simulationTime.Now, simulationTime.timeStepInSeconds);
             for (int i = 0; i < execOrder.Length; ++i)
             {
-                player.setInputs(simulationTime.Now, simulationTime.timeStepInSeconds);
                 execute(execOrder[i]);
-                recorder.recordValues(simulationTime.Now);
             }
+            recorder.recordValues(simulationTime.Now);
             onAfterTimeStep();
         }
 
