@@ -90,6 +90,11 @@ namespace TIME.Tools
             this.stateInit = stateInit;
         }
 
+        public ISimulationStateInitialization StateInitializer
+        {
+            get { return stateInit; }
+        }
+
         private void findPeriod()
         {
             TimeSeries[] played = player.getTimeSeries();

@@ -33,6 +33,7 @@ namespace TIME.Tools.Persistence.DataMapping
 					Inputs = buildInputDefinition(modelRunner, xmlFilename),
 					Outputs = buildOutputDefinition(modelRunner),
 					Parameterization = buildParameterization(modelRunner.Model),
+					StateInitialization = modelRunner.StateInitializer as AbstractXmlSerializableSimulationStateInitialization,
 					StartDate = modelRunner.StartDate,
 					EndDate = modelRunner.EndDate
 				}, xmlFilename);

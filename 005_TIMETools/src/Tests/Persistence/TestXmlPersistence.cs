@@ -4,6 +4,7 @@ using NUnit.Framework;
 using TIME.Core;
 using TIME.DataTypes;
 using TIME.Tests.TestHelpers;
+using TIME.Tools.Persistence;
 using TIME.Tools.Persistence.DataMapping;
 
 namespace TIME.Tools.Tests.Persistence
@@ -33,6 +34,9 @@ namespace TIME.Tools.Tests.Persistence
 			r.Record (testModelRecordableVariable);
 			
 			r.SetPeriod (ts.Start.AddDays (1), ts.End.AddDays (-1));
+			SimpleStateForcingInitialization initialState = new SimpleStateForcingInitialization ();
+			initialState.InitialStates ["PositiveParameter"] = 3;
+			r.UseStateInitializer (initialState);
 			
 			string fileName = Path.GetTempFileName ();
 			SimulationXmlFilesRepository repository = new SimulationXmlFilesRepository ();
@@ -64,6 +68,10 @@ namespace TIME.Tools.Tests.Persistence
 			Assert.AreEqual (0.6, ((DummyModel)r.Model).ConstrainingParam);
 			Assert.AreEqual (0.4, ((DummyModel)r.Model).ConstrainedParam);
 			Assert.AreEqual (0.7, ((DummyModel)r.Model).DefaultParameter);
+			
+			// the initial state is set again when the loaded simulation runs
+			r.execute ();
+			Assert.AreEqual (3, ((DummyModel)r.Model).PositiveParameter);
 			} finally {
 				delete (fileName, fileDir);
 			}
