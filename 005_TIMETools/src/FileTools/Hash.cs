@@ -77,8 +77,7 @@ namespace TIME.Tools.FileTools
         {
             try
             {
-                byte[] inputArray = new byte[inString.Length];
-                for (int i = 0; i < inString.Length; i++) inputArray[i] = (byte)inString[i];
+                byte[] inputArray = System.Text.Encoding.UTF8.GetBytes(inString);
                 byte[] hashArray = new byte[32];
                 MD5 md5 = new MD5CryptoServiceProvider();
 
@@ -123,8 +122,7 @@ namespace TIME.Tools.FileTools
         {
             try
             {
-                byte[] inputArray = new byte[inString.Length];
-                for (int i = 0; i < inString.Length; i++) inputArray[i] = (byte)inString[i];
+                byte[] inputArray = System.Text.Encoding.UTF8.GetBytes(inString);
                 byte[] hashArray = new byte[32];
                 SHA1Managed sha1 = new SHA1Managed();
                 string hash = "";
@@ -169,8 +167,7 @@ namespace TIME.Tools.FileTools
         {
             try
             {
-                byte[] inputArray = new byte[inString.Length];
-                for (int i = 0; i < inString.Length; i++) inputArray[i] = (byte)inString[i];
+                byte[] inputArray = System.Text.Encoding.UTF8.GetBytes(inString);
                 byte[] hashArray = new byte[32];
                 SHA256 sha256 = new SHA256Managed();
                 string hash = "";
@@ -212,8 +209,7 @@ namespace TIME.Tools.FileTools
         {
             try
             {
-                byte[] inputArray = new byte[inString.Length];
-                for (int i = 0; i < inString.Length; i++) inputArray[i] = (byte)inString[i];
+                byte[] inputArray = System.Text.Encoding.UTF8.GetBytes(inString);
                 byte[] hashArray = new byte[32];
                 SHA384 sha384 = new SHA384Managed();
                 string hash = "";
@@ -255,8 +251,7 @@ namespace TIME.Tools.FileTools
         {
             try
             {
-                byte[] inputArray = new byte[inString.Length];
-                for (int i = 0; i < inString.Length; i++) inputArray[i] = (byte)inString[i];
+                byte[] inputArray = System.Text.Encoding.UTF8.GetBytes(inString);
                 byte[] hashArray = new byte[32];
                 SHA512 sha512 = new SHA512Managed();
                 string hash = "";

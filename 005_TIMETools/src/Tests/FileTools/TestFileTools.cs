@@ -31,6 +31,9 @@ namespace TIME.Tools.Tests.FileTools
         {
             Assert.AreEqual(0xCBF43926u, new CRC32().GetCrc32(new MemoryStream(Encoding.ASCII.GetBytes("123456789"))));
             Assert.AreEqual("900150983cd24fb0d6963f7d28e17f72", Hash.hashString("abc", Hash.hashTypeToUse.MD5).ToLower());
+            Assert.AreEqual("bca53fde466a76b7bee3e18997e94a7a", Hash.hashString("\u20ac", Hash.hashTypeToUse.MD5));
+            Assert.AreEqual("1b6cc657469e2cb8772227e50df0e7300a23ac0359e2dc0c2163c3dd5c8480e8d6193b6c54678263f2ff7a54cb905cc49c42cdecb544b6647be470c1e2d14b4d",
+                            Hash.hashString("\u20ac", Hash.hashTypeToUse.SHA512));
             Assert.AreEqual("f7c3bc1d808e04732adf679965ccc34ca7ae3441",
                             Hash.hashFile(Path.Combine(root, Path.Combine("a", "one.txt")), Hash.hashTypeToUse.SHA1).ToLower());
         }
