@@ -434,7 +434,7 @@ namespace TIME.Winforms.GraphControlTools {
             Data[] ser = null;
             if (importTimeSeries != null)
             {
-                ser = interactiveloadFromDisk();
+                ser = importTimeSeries();
             }
             else
                 ser = interactiveloadFromDisk();

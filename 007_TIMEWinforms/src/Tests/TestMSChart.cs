@@ -84,6 +84,22 @@ namespace TIME.Winforms.Tests
         }
 
         [Test]
+        public void AddingASeriesTakesItFromTheImportHandler()
+        {
+            ChartControl cc = chartOf(daily("a", 1, 2));
+            GCSeries page = seriesPage(cc);
+            page.ImportTimeSeries += delegate { return new TimeSeries[] { daily("b", 3, 4) }; };
+            // Closes a file dialog opened instead, so the test ends.
+            Timer closer = new Timer();
+            closer.Interval = 1000;
+            closer.Tick += delegate { foreach (Form f in Application.OpenForms) { f.Close(); break; } };
+            closer.Start();
+            typeof(GCSeries).GetMethod("btnAdd_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { null, EventArgs.Empty });
+            closer.Stop();
+            Assert.AreEqual("b", cc.GetChart.Series[1].Name);
+        }
+
+        [Test]
         public void SeriesPageStylesTheAxisTitlesOfAChartWithOneTitle()
         {
             ChartControl cc = chartOf(daily("a", 1, 2));
