@@ -279,6 +279,9 @@ namespace TIME.Winforms.Processing
 			// Running the work through ExceptionHandledThread makes an exception on the worker
 			// appear in an error popup rather than escaping the thread.
 			Thread superThread = new Thread(exceptionHandledThreadInstance.start);
+			// The handle is made before the worker starts, so even its first report is marshalled
+			// onto this thread.
+			CreateHandle();
 			superThread.Start();
 			
 			// Show dialog while thread works

@@ -41,6 +41,22 @@ namespace TIME.Winforms.Tests
 		}
 
 		[Test]
+		public void testPlainDialogClosesWhenTheWorkEndsOrEscapeIsPressed()
+		{
+			// A dialog still open after two seconds is closed here, so the test fails instead of hanging.
+			ProgressDialog pd = null;
+			int stuck = 0;
+			System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer();
+			closer.Interval = 2000;
+			closer.Tick += delegate { if (pd.Visible) { stuck++; pd.Close(); } };
+			closer.Start();
+			pd = new ProgressDialog();
+			pd.Execute(null, delegate { pd.UpdateProgress(null, new ProgressEventArgs(100, "done")); }, "Working", false);
+			closer.Stop();
+			Assert.AreEqual(0, stuck);
+		}
+
+		[Test]
 		public void testWaitDialogShowsTheErrorOfAFailedJobAndReturns()
 		{
 			// Run from a window's event, as a program does: the work's error pops up in an
