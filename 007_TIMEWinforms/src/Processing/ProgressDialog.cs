@@ -285,12 +285,12 @@ namespace TIME.Winforms.Processing
 			superThread.Start();
 			
 			// Show dialog while thread works
-			ShowDialog(parent);
+			Show(parent);
 			// Wait for thread to finish
 			while (superThread.IsAlive && !threadAboutDetected)
 			{
-				// Reached once the modal dialog has returned; pumps messages every SLEEP_TIME ms
-				// until the worker ends or the abort flag is set.
+				// Runs while the dialog is shown; pumps messages every SLEEP_TIME ms, which delivers
+				// the worker's reports and Escape, until the worker ends or the abort flag is set.
 				Application.DoEvents();
 				Thread.Sleep(SLEEP_TIME);
 			}

@@ -52,6 +52,12 @@ namespace TIME.Winforms.Tests
 			closer.Start();
 			pd = new ProgressDialog();
 			pd.Execute(null, delegate { pd.UpdateProgress(null, new ProgressEventArgs(100, "done")); }, "Working", false);
+			pd = new ProgressDialog();
+			pd.Execute(null, delegate { pd.UpdateProgress(null, new ProgressEventArgs(50, "half")); }, "Working", false);
+			pd = new ProgressDialog();
+			pd.ThreadAboutEnabled = true;
+			pd.Shown += delegate { typeof(ProgressDialog).GetMethod("ProgressDialog_KeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(pd, new object[] { pd, new KeyPressEventArgs((char)Keys.Escape) }); };
+			pd.Execute(null, delegate { Thread.Sleep(Timeout.Infinite); }, "Working", false);
 			closer.Stop();
 			Assert.AreEqual(0, stuck);
 		}
