@@ -71,6 +71,10 @@ namespace TIME.Winforms
 
         private void ViewControlLogTool_DisabledEvent(object sender, EventArgs e)
         {
+            // detach leaves this handler on for the disable that follows it; a tool taken off its
+            // control in the meantime has no axis to restyle.
+            if (control == null)
+                return;
             if (Axis == TIME.Winforms.AxisType.XAxis)
                 control.Canvas.XAxisStyle = _DisabledStyle;
             else

@@ -69,6 +69,19 @@ namespace TIME.Winforms.Tests
         }
 
         [Test]
+        public void AxisToolTakenOffItsViewCanBeSwitchedOff()
+        {
+            ViewControl vc = new ViewControl();
+            ViewControlAxisTool tool = new ViewControlAxisTool();
+            vc.addTool(tool);
+            vc.removeTool(tool);
+            tool.enabled = false;
+            vc.addTool(tool);
+            tool.enabled = true;
+            Assert.AreSame(tool.EnabledStyle, vc.Canvas.YAxisStyle);
+        }
+
+        [Test]
         public void PropertiesFormHasATabPerDecoratorAndLayer()
         {
             ViewControl vc = new ViewControl();
