@@ -1,11 +1,11 @@
 /*
- * Runs a ThreadStart on a worker thread while a small modal form shows either a progress bar or,
- * when animating, a moving gradient drawn straight onto the window. Execute picks the path: the
- * animated path starts timer1, and its single tick starts the worker, then pumps messages and
- * paints until the worker ends; the other path starts the worker and then shows the dialog. The
- * worker reports through UpdateProgress, which marshals onto the UI thread and closes the dialog
- * at 100 percent. Escape sets a flag that both polling loops read to abort the worker, but only
- * when ThreadAboutEnabled is set.
+ * Runs a ThreadStart on a worker thread while a small form (modal on the animated path) shows
+ * either a progress bar or, when animating, a moving gradient drawn straight onto the window.
+ * Execute picks the path: the animated path starts timer1, and its single tick starts the worker,
+ * then pumps messages and paints until the worker ends; the other path starts the worker and then
+ * shows the dialog. The worker reports through UpdateProgress, which marshals onto the UI thread
+ * and closes the dialog at 100 percent. Escape sets a flag that both polling loops read to abort
+ * the worker, but only when ThreadAboutEnabled is set.
  */
 using System;
 using System.Windows.Forms;
