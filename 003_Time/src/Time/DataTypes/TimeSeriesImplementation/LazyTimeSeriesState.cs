@@ -129,6 +129,12 @@ namespace TIME.DataTypes.TimeSeriesImplementation
         private int _firstWindowIndex;
         private int _windowSize;
         private bool _isDirty;
+
+        // Bytes per stored value: 4 for INT and SINGLE, 8 for DOUBLE.
+        private int valueSize
+        {
+            get { return _precision == Precision.INT || _precision == Precision.SINGLE ? sizeof(Int32) : sizeof(Double); }
+        }
         
         public override double item(int i)
         {
@@ -215,7 +221,7 @@ namespace TIME.DataTypes.TimeSeriesImplementation
 
                     // Each value is a double of 8 bytes (an INT or SINGLE of 4), so window start
                     // 900 of doubles seeks to _startDataIndex + 7200.
-                    fs.Seek(_startDataIndex + (_firstWindowIndex * (_precision == Precision.INT || _precision == Precision.SINGLE ? sizeof(Int32) : sizeof(Double))), 
+                    fs.Seek(_startDataIndex + (_firstWindowIndex * valueSize), 
                             SeekOrigin.Begin); 
             
                     try
@@ -261,7 +267,7 @@ namespace TIME.DataTypes.TimeSeriesImplementation
                 bw = new BinaryWriter(fs);
                 // The write goes to the offset of the window as it still stands, before the caller
                 // recomputes it.
-                fs.Seek(_startDataIndex + (_firstWindowIndex * (_precision == Precision.INT || _precision == Precision.SINGLE ? sizeof(Int32) : sizeof(Double))), SeekOrigin.Begin);
+                fs.Seek(_startDataIndex + (_firstWindowIndex * valueSize), SeekOrigin.Begin);
                 for (int i = 0; i < _windowSize; i++)
                 {
                     switch (_precision)
